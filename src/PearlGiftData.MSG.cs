@@ -1,0 +1,15 @@
+using Fish;
+
+//破産ギフトパック
+public class MsgPearlBankruptGift
+{
+    public int countdown;
+    public SmBankruptPresent bankrupt_present;
+}
+
+//免費破産ギフトパック
+public class MsgPearlBankruptFreeGift
+{
+    public int countdown;
+    public SmBankruptPresent bankrupt_present;
+}
