@@ -1,4 +1,3 @@
-using SimpleJSON;
 using Spine.Unity;
 using System.Collections.Generic;
 using TMPro;

@@ -1,7 +1,6 @@
 using Spine.Unity;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 namespace Fish

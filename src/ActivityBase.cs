@@ -1,4 +1,3 @@
-using SimpleJSON;
 using UnityEngine;
 using Newtonsoft.Json.Linq;
 

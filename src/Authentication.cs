@@ -1,4 +1,3 @@
-using MotionFramework.Console;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Raldetra;
 using DG.Tweening;
 using Math;
 using UnityEngine.Animations;

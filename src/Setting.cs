@@ -1,5 +1,4 @@
 using DG.Tweening;
-using MotionFramework.Resource;
 using UnityEngine;
 using UnityEngine.UI;
 

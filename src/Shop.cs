@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using DNA.Security.Cryptography;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using MiniJSON;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

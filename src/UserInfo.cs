@@ -1,4 +1,3 @@
-using MotionFramework.Resource;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

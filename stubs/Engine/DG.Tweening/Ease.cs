@@ -1,0 +1,8 @@
+// Stand-in for DOTween's easing names.
+namespace DG.Tweening
+{
+    public enum Ease
+    {
+        Linear,
+    }
+}

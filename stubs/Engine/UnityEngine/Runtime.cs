@@ -1,0 +1,100 @@
+// Stand-in for Unity's runtime services: Debug (prints to standard output), Application (the
+// data folder is FISH_DATA or a folder under the user's home; streaming assets are the
+// repository's StreamingAssets/), Screen and UnityException.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message)
+        {
+            Console.WriteLine(message);
+        }
+
+        public static void LogWarning(object message)
+        {
+            Console.WriteLine("Warning: " + message);
+        }
+
+        public static void LogError(object message)
+        {
+            Console.WriteLine("Error: " + message);
+        }
+
+        public static void LogException(Exception exception)
+        {
+            Console.WriteLine("Exception: " + exception);
+        }
+    }
+
+    public static class Application
+    {
+        private static string dataPath;
+        private static string assetsPath;
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (dataPath == null)
+                {
+                    string path = Environment.GetEnvironmentVariable("FISH_DATA");
+                    if (string.IsNullOrEmpty(path))
+                    {
+                        path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".fish");
+                    }
+                    Directory.CreateDirectory(path);
+                    dataPath = path;
+                }
+                return dataPath;
+            }
+        }
+
+        /// <summary>The StreamingAssets folder of the repository this runs from.</summary>
+        public static string streamingAssetsPath
+        {
+            get
+            {
+                if (assetsPath == null)
+                {
+                    assetsPath = FindUp(Environment.CurrentDirectory) ?? FindUp(AppContext.BaseDirectory) ?? Path.GetFullPath("StreamingAssets");
+                }
+                return assetsPath;
+            }
+        }
+
+        private static string FindUp(string dir)
+        {
+            for (DirectoryInfo d = new DirectoryInfo(dir); d != null; d = d.Parent)
+            {
+                string candidate = Path.Combine(d.FullName, "StreamingAssets");
+                if (Directory.Exists(candidate))
+                {
+                    return candidate;
+                }
+            }
+            return null;
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1136;
+        public static int height { get; private set; } = 640;
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+        }
+    }
+
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message)
+        {
+        }
+    }
+}

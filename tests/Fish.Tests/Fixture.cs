@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Fish.Tests
+{
+    /// <summary>Drives the engine stand-in in-process: a fresh empty scene, then fixed frames.</summary>
+    public static class Fixture
+    {
+        public const float Step = 1f / 30;
+
+        /// <summary>Loads an empty scene, so nothing of an earlier test is left.</summary>
+        public static void EmptyScene()
+        {
+            SceneManager.builders["empty"] = () => { };
+            SceneManager.LoadScene("empty");
+            Screen.SetResolution(1136, 640, true);
+            PlayerLoop.Frame(Step);
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                PlayerLoop.Frame(Step);
+            }
+        }
+
+        /// <summary>A UI canvas of the given size, as the scenes hold one.</summary>
+        public static GameObject Canvas(float width, float height)
+        {
+            GameObject canvas = new GameObject("Canvas", typeof(Canvas));
+            canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
+            return canvas;
+        }
+    }
+}
