@@ -23,6 +23,11 @@ namespace UnityEngine
             Console.WriteLine("Error: " + message);
         }
 
+        public static void LogWarningFormat(string format, params object[] args)
+        {
+            LogWarning(string.Format(format, args));
+        }
+
         public static void LogException(Exception exception)
         {
             Console.WriteLine("Exception: " + exception);
@@ -84,10 +89,51 @@ namespace UnityEngine
         public static int width { get; private set; } = 1136;
         public static int height { get; private set; } = 640;
 
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+        public static bool autorotateToLandscapeLeft { get; set; } = true;
+        public static bool autorotateToLandscapeRight { get; set; } = true;
+        public static bool autorotateToPortrait { get; set; }
+        public static bool autorotateToPortraitUpsideDown { get; set; }
+
+        /// <summary>The whole screen: the stand-in has no notch.</summary>
+        public static Rect safeArea
+        {
+            get { return new Rect(0, 0, width, height); }
+        }
+
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
             Screen.height = height;
+        }
+    }
+
+    public enum ScreenOrientation
+    {
+        Portrait = 1,
+        PortraitUpsideDown = 2,
+        LandscapeLeft = 3,
+        LandscapeRight = 4,
+        AutoRotation = 5,
+    }
+
+    public enum DeviceOrientation
+    {
+        Unknown,
+        Portrait,
+        PortraitUpsideDown,
+        LandscapeLeft,
+        LandscapeRight,
+        FaceUp,
+        FaceDown,
+    }
+
+    /// <summary>Input as the host's taps give it; the stand-in device lies landscape.</summary>
+    public static class Input
+    {
+        public static DeviceOrientation deviceOrientation
+        {
+            get { return DeviceOrientation.LandscapeLeft; }
         }
     }
 
