@@ -50,9 +50,18 @@ namespace UnityEngine
         /// <summary>The state last asked to play.</summary>
         public string state;
 
+        /// <summary>The integer parameters as last set.</summary>
+        [System.NonSerialized]
+        public readonly System.Collections.Generic.Dictionary<string, int> integers = new System.Collections.Generic.Dictionary<string, int>();
+
         public void Play(string stateName)
         {
             state = stateName;
+        }
+
+        public void SetInteger(string name, int value)
+        {
+            integers[name] = value;
         }
     }
 }
