@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -10,6 +13,13 @@ namespace Fish.Tests
     public static class Fixture
     {
         public const float Step = 1f / 30;
+
+        /// <summary>Keeps what the tests download and save out of the user's data folder.</summary>
+        [ModuleInitializer]
+        internal static void UseTemporaryDataFolder()
+        {
+            Environment.SetEnvironmentVariable("FISH_DATA", Path.Combine(Path.GetTempPath(), "fish-tests-" + Environment.ProcessId));
+        }
 
         /// <summary>Loads an empty scene, so nothing of an earlier test is left.</summary>
         public static void EmptyScene()
