@@ -39,6 +39,9 @@ namespace UnityEngine
         private static string dataPath;
         private static string assetsPath;
 
+        /// <summary>Frames a second the game asks for; -1 (Unity's default) is the platform's own rate.</summary>
+        public static int targetFrameRate { get; set; } = -1;
+
         public static string persistentDataPath
         {
             get
