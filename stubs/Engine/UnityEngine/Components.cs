@@ -26,10 +26,15 @@ namespace UnityEngine
     [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour
     {
+        public bool overrideSorting { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingOrder { get; set; }
     }
 
     public class Renderer : Component
     {
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingOrder { get; set; }
     }
 
     public class SpriteRenderer : Renderer

@@ -135,6 +135,49 @@ namespace UnityEngine
         {
             get { return DeviceOrientation.LandscapeLeft; }
         }
+
+        private static bool held;
+        private static int downFrame = -1;
+        private static int upFrame = -1;
+
+        /// <summary>The pointer in screen pixels, origin bottom-left.</summary>
+        public static Vector3 mousePosition { get; private set; }
+
+        /// <summary>
+        /// Not Unity's: what a finger or the left mouse button does, for a host or test. The pointer
+        /// moves to position now; a press or release shows from the next frame.
+        /// </summary>
+        public static void SetMouse(bool pressed, Vector3 position)
+        {
+            mousePosition = position;
+            if (pressed != held)
+            {
+                held = pressed;
+                if (pressed)
+                {
+                    downFrame = Time.frameCount + 1;
+                }
+                else
+                {
+                    upFrame = Time.frameCount + 1;
+                }
+            }
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return button == 0 && downFrame == Time.frameCount;
+        }
+
+        public static bool GetMouseButtonUp(int button)
+        {
+            return button == 0 && upFrame == Time.frameCount;
+        }
+
+        public static bool GetMouseButton(int button)
+        {
+            return button == 0 && (held ? Time.frameCount >= downFrame : Time.frameCount < upFrame);
+        }
     }
 
     public class UnityException : Exception

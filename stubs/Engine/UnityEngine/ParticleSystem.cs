@@ -1,0 +1,7 @@
+// Stand-in for Unity's ParticleSystem component: nothing is emitted.
+namespace UnityEngine
+{
+    public class ParticleSystem : Component
+    {
+    }
+}
