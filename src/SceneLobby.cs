@@ -1,8 +1,6 @@
 using System.IO;
 using UnityEngine;
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using Newtonsoft.Json.Linq;
 
 namespace Fish

@@ -1,7 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using Newtonsoft.Json.Linq;
 
 namespace Fish

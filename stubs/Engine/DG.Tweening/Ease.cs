@@ -4,5 +4,7 @@ namespace DG.Tweening
     public enum Ease
     {
         Linear,
+        /// <summary>DOTween's default ease.</summary>
+        OutQuad,
     }
 }

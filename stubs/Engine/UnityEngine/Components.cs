@@ -35,6 +35,7 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
+        public Color color = Color.white;
     }
 
     public class MeshFilter : Component
