@@ -17,6 +17,11 @@ namespace Spine
         /// <summary>Each track's current animation first, then those queued after it.</summary>
         public readonly Dictionary<int, List<TrackEntry>> tracks = new Dictionary<int, List<TrackEntry>>();
 
+        public void ClearTracks()
+        {
+            tracks.Clear();
+        }
+
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
             tracks[trackIndex] = new List<TrackEntry>();

@@ -39,6 +39,7 @@ namespace UnityEngine.UI
     {
         private Sprite imageSprite;
         public float fillAmount = 1;
+        public float alphaHitTestMinimumThreshold;
 
         public Sprite sprite
         {
