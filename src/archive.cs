@@ -9,20 +9,6 @@ using UnityEngine.UI;
 
 namespace Fish
 {
-  public class MsgCommonItem
-  {
-    public int itemId;
-    public int itemCount;
-    public int gain;
-
-    public MsgCommonItem() { }
-    public MsgCommonItem(int id, int count)
-    {
-      itemId = id;
-      itemCount = count;
-    }
-  }
-
   public class MsgGiftItem
   {
     public int _id;
@@ -34,14 +20,6 @@ namespace Fish
       _count = count;
       _evtId = HandlerPlayerProperty.inst.RegisterPropertyEvent(40, count, id);
     }
-  }
-
-  public class MsgArtifactAddition
-  {
-    public int itemId;
-    public int ratio;
-
-    public MsgArtifactAddition() { }
   }
 
   public class LuaComponent : MonoBehaviour
