@@ -5,6 +5,7 @@ public class MsgPearlBankruptGift
 {
     public int countdown;
     public SmBankruptPresent bankrupt_present;
+    public System.Collections.Generic.List<MsgPearBankruptGiftInfo> giftList;
 }
 
 //免費破産ギフトパック

@@ -1,0 +1,9 @@
+namespace Fish
+{
+    /// <summary>Month card daily reward (game_member_daily_reward).</summary>
+    public class MsgMonthMemReward
+    {
+        public int code;
+        public MsgArtifactAddition artifactAddition;
+    }
+}
