@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+
+namespace Fish
+{
+    /// <summary>item_list: the bag's items (no field is read yet: Bag.SetBagInfo takes it).</summary>
+    public class MsgItemList
+    {
+    }
+
+    /// <summary>game_get_artifact_info: the artifacts and their bonuses.</summary>
+    public class MsgGetArtifactInfo
+    {
+        public List<Item> items;
+
+        /// <summary>One artifact.</summary>
+        public class Item
+        {
+            public int itemId;
+            public int state;
+            public int addition;
+        }
+    }
+}
