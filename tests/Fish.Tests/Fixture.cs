@@ -38,6 +38,17 @@ namespace Fish.Tests
             }
         }
 
+        /// <summary>Runs frames, with real time passing for network work, until done or ten seconds.</summary>
+        public static void FramesUntil(Func<bool> done)
+        {
+            DateTime deadline = DateTime.Now.AddSeconds(10);
+            while (!done() && DateTime.Now < deadline)
+            {
+                PlayerLoop.Frame(Step);
+                System.Threading.Thread.Sleep(5);
+            }
+        }
+
         /// <summary>A UI canvas of the given size, as the scenes hold one.</summary>
         public static GameObject Canvas(float width, float height)
         {

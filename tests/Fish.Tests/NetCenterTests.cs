@@ -23,7 +23,7 @@ namespace Fish.Tests
             NetCenter.Listen("game_present", onPresent);
             server.Write("{\"cmd\":\"catch_failed\",\"reason\":2,\"fishId\":31,\"bulletId\":7}");
             server.Write("{\"cmd\":\"game_present\",\"result\":{\"reason\":0}}");
-            ServerLine.FramesUntil(() => present != null);
+            Fixture.FramesUntil(() => present != null);
             NetCenter.Ignore("catch_failed", onFailed);
             NetCenter.Ignore("game_present", onPresent);
 
@@ -44,15 +44,15 @@ namespace Fish.Tests
 
             server.Write("{\"cmd\":\"focus_fish\",\"seatId\":1,\"fId\":1}");
             server.Write("{\"cmd\":\"heart_beat\"}");
-            ServerLine.FramesUntil(() => beat);
+            Fixture.FramesUntil(() => beat);
             NetCenter.Listen("focus_fish", onLock);
             server.Write("{\"cmd\":\"focus_fish\",\"seatId\":1,\"fId\":2}");
-            ServerLine.FramesUntil(() => heard.Count > 0);
+            Fixture.FramesUntil(() => heard.Count > 0);
             NetCenter.Ignore("focus_fish", onLock);
             beat = false;
             server.Write("{\"cmd\":\"focus_fish\",\"seatId\":1,\"fId\":3}");
             server.Write("{\"cmd\":\"heart_beat\"}");
-            ServerLine.FramesUntil(() => beat);
+            Fixture.FramesUntil(() => beat);
             EventCenter.Ignore("socket_recv_heartbeat", onBeat);
 
             Assert.Equal(new[] { 2 }, heard);
@@ -68,7 +68,7 @@ namespace Fish.Tests
             NetCenter.Listen("socket_closed", onClosed);
 
             server.Drop();
-            ServerLine.FramesUntil(() => closed);
+            Fixture.FramesUntil(() => closed);
             NetCenter.Ignore("socket_closed", onClosed);
 
             Assert.True(closed);

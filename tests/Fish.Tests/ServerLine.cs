@@ -3,9 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 
 namespace Fish.Tests
 {
@@ -49,17 +47,6 @@ namespace Fish.Tests
         public void Drop()
         {
             client.Close();
-        }
-
-        /// <summary>Runs frames until the condition holds, up to five seconds of real time.</summary>
-        public static void FramesUntil(Func<bool> done)
-        {
-            DateTime deadline = DateTime.Now.AddSeconds(5);
-            while (!done() && DateTime.Now < deadline)
-            {
-                Thread.Sleep(5);
-                PlayerLoop.Frame(Fixture.Step);
-            }
         }
 
         public void Dispose()

@@ -54,17 +54,6 @@ namespace Fish.Tests
             }
         }
 
-        /// <summary>Runs frames, with real time passing for the HTTP, until done or 10 seconds.</summary>
-        private static void FramesUntil(Func<bool> done)
-        {
-            DateTime deadline = DateTime.Now.AddSeconds(10);
-            while (!done() && DateTime.Now < deadline)
-            {
-                PlayerLoop.Frame(Fixture.Step);
-                Thread.Sleep(5);
-            }
-        }
-
         [Fact]
         public void SyncFallsBackToTheBackupCdnAndSavesTheFile()
         {
@@ -79,7 +68,7 @@ namespace Fish.Tests
                 List<string> finished = new List<string>();
 
                 SyncOne.Sync(name, null, (file, success) => finished.Add(file + ":" + success));
-                FramesUntil(() => finished.Count > 0);
+                Fixture.FramesUntil(() => finished.Count > 0);
 
                 Assert.Equal(new[] { name + ":True" }, finished);
                 Assert.Equal(2, broken.hits);
@@ -100,7 +89,7 @@ namespace Fish.Tests
                 Utils.HttpGet2(ok.url + "status.txt", 5000, (code, text) => results.Add(code + " " + text));
                 Utils.HttpGet(broken.url + "status.txt", 5, (code, text) => results.Add(code.ToString()));
                 Utils.HttpGet2("http://127.0.0.1:1/", 5000, (code, text) => results.Add(code.ToString()));
-                FramesUntil(() => results.Count == 3);
+                Fixture.FramesUntil(() => results.Count == 3);
 
                 results.Sort(StringComparer.Ordinal);
                 Assert.Equal(new[] { "-1", "-2", "0 {\"code\":0}" }, results);
