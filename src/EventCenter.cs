@@ -40,22 +40,22 @@ namespace Fish
         {
             if (listeners.TryGetValue(evt, out List<Action<object[]>> list))
             {
-                foreach (Action<object[]> func in list.ToArray())
-                {
-                    if (list.Contains(func))
-                    {
-                        func(args);
-                    }
-                }
+                Call(list, func => func(args));
             }
             if (csListeners.TryGetValue(evt, out List<Action<string, object[]>> csList))
             {
-                foreach (Action<string, object[]> func in csList.ToArray())
+                Call(csList, func => func(evt, args));
+            }
+        }
+
+        /// <summary>Calls each listener in order, skipping those removed while it runs.</summary>
+        internal static void Call<T>(List<T> list, Action<T> call)
+        {
+            foreach (T func in list.ToArray())
+            {
+                if (list.Contains(func))
                 {
-                    if (csList.Contains(func))
-                    {
-                        func(evt, args);
-                    }
+                    call(func);
                 }
             }
         }
@@ -82,7 +82,7 @@ namespace Fish
             }
         }
 
-        private static void Add<T>(Dictionary<string, List<T>> table, string evt, T func)
+        internal static void Add<T>(Dictionary<string, List<T>> table, string evt, T func)
         {
             if (!table.TryGetValue(evt, out List<T> list))
             {
@@ -91,7 +91,7 @@ namespace Fish
             list.Add(func);
         }
 
-        private static void Remove<T>(Dictionary<string, List<T>> table, string evt, T func)
+        internal static void Remove<T>(Dictionary<string, List<T>> table, string evt, T func)
         {
             if (table.TryGetValue(evt, out List<T> list))
             {
