@@ -447,37 +447,34 @@ namespace Fish
         /// <summary>Asks the server to check a shot at (x, y), given as fractions of the screen.</summary>
         public static void FireVerify(long userId, int tableId, int seatId, int weaponId, float x, float y, int fireId)
         {
-            JObject msg = TableMessage("fire", userId, tableId, seatId);
-            msg["wpId"] = weaponId;
-            msg["x"] = x;
-            msg["y"] = y;
-            msg["fireId"] = fireId;
-            Send(msg);
+            NetSender.JObjectWrapper w = TableCall("fire", userId, tableId, seatId);
+            w.SetParam("wpId", weaponId);
+            w.SetParam("x", x);
+            w.SetParam("y", y);
+            w.SetParam("fireId", fireId);
+            Send(w.jobj);
         }
 
         /// <summary>Asks the server whether a bullet hitting a fish at (x, y) caught it.</summary>
         public static void CatchVerify(long userId, int tableId, int seatId, int bulletId, int weaponId, int fishId, float x, float y)
         {
-            JObject msg = TableMessage("catch", userId, tableId, seatId);
-            msg["bulletId"] = bulletId;
-            msg["wpId"] = weaponId;
-            msg["fishId"] = fishId;
-            msg["x"] = x;
-            msg["y"] = y;
-            Send(msg);
+            NetSender.JObjectWrapper w = TableCall("catch", userId, tableId, seatId);
+            w.SetParam("bulletId", bulletId);
+            w.SetParam("wpId", weaponId);
+            w.SetParam("fishId", fishId);
+            w.SetParam("x", x);
+            w.SetParam("y", y);
+            Send(w.jobj);
         }
 
-        private static JObject TableMessage(string action, long userId, int tableId, int seatId)
+        /// <summary>A table request for that seat's player (the user's own or a robot's).</summary>
+        private static NetSender.JObjectWrapper TableCall(string action, long userId, int tableId, int seatId)
         {
-            JObject msg = new JObject();
-            msg["cmd"] = "table_call";
-            msg["action"] = action;
-            msg["userId"] = userId;
-            msg["gameId"] = Global.fishGameId;
-            msg["roomId"] = Game.roomId;
-            msg["tableId"] = tableId;
-            msg["seatId"] = seatId;
-            return msg;
+            NetSender.JObjectWrapper w = NetSender.WrapTableMsg("table_call", action);
+            w.SetParam("userId", userId);
+            w.SetParam("tableId", tableId);
+            w.SetParam("seatId", seatId);
+            return w;
         }
 
         private void Update()
