@@ -1,7 +1,8 @@
 // Stand-in for Unity's runtime services: Debug (prints to standard output), Application (the
 // data folder is FISH_DATA or a folder under the user's home; streaming assets are the
-// repository's StreamingAssets/), Screen and UnityException.
+// repository's StreamingAssets/), Screen, Input and UnityException.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -38,6 +39,14 @@ namespace UnityEngine
     {
         private static string dataPath;
         private static string assetsPath;
+
+        /// <summary>Raised when the player quits, for the host to stop running frames.</summary>
+        public static event Action quitting;
+
+        public static void Quit()
+        {
+            quitting?.Invoke();
+        }
 
         /// <summary>Frames a second the game asks for; -1 (Unity's default) is the platform's own rate.</summary>
         public static int targetFrameRate { get; set; } = -1;
@@ -139,6 +148,7 @@ namespace UnityEngine
             get { return DeviceOrientation.LandscapeLeft; }
         }
 
+        private static readonly Dictionary<KeyCode, int> keyDownFrames = new Dictionary<KeyCode, int>();
         private static bool held;
         private static int downFrame = -1;
         private static int upFrame = -1;
@@ -165,6 +175,17 @@ namespace UnityEngine
                     upFrame = Time.frameCount + 1;
                 }
             }
+        }
+
+        /// <summary>Not Unity's: a key press (as the Android back button gives Escape), shown from the next frame.</summary>
+        public static void PressKey(KeyCode key)
+        {
+            keyDownFrames[key] = Time.frameCount + 1;
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return keyDownFrames.TryGetValue(key, out int frame) && frame == Time.frameCount;
         }
 
         public static bool GetMouseButtonDown(int button)

@@ -1,0 +1,186 @@
+// Stand-in for the Android native SDK's entry class (com.talnotia.plugin.framework.FrameworkHelper),
+// a plain sign-in, billing and real-name service. callSDKFunction takes a JSON command and answers
+// as the native SDK does, by UnitySendMessage to Framework4Unity.OnJavaMessage with a JSON whose
+// "cmd" names the event: guest, type and token login give a user id and token stable per device;
+// payment answers unpaid; the player is unverified until an identity is submitted, and the age comes
+// from the ID number; a phone verification code is always sent and binding succeeds. Commands it does
+// not know get no answer. Client id and server URL come from the same settings as the client's;
+// files are read from StreamingAssets/.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json.Nodes;
+using com.unity3d.player;
+using UnityEngine;
+
+namespace com.talnotia.plugin.framework
+{
+    public class FrameworkHelper
+    {
+        /// <summary>Not the SDK's: set by a test to have payments succeed.</summary>
+        public static bool pays;
+
+        private static bool initialized;
+        private static long signedIn;
+        private static readonly Dictionary<long, string> idCards = new Dictionary<long, string>();
+
+        public static void callSDKFunction(string json)
+        {
+            JsonNode cmd = JsonNode.Parse(json);
+            switch ((string)cmd["cmd"])
+            {
+                case "initSdk":
+                    initialized = true;
+                    break;
+                case "loginByType":
+                    string type = (string)cmd["loginType"];
+                    Login(string.IsNullOrEmpty(type) ? 0 : UserId(type));
+                    break;
+                case "loginByToken":
+                    Login(FromToken((string)cmd["token"]));
+                    break;
+                case "shanyanLogin":
+                    Answer(new JsonObject { ["cmd"] = "shanyan_login_failed" });
+                    break;
+                case "payDiamond":
+                case "buyCoinDirect":
+                    Answer(new JsonObject { ["cmd"] = pays ? "pay_success_ret" : "pay_failed_ret", ["prodOrderId"] = (string)cmd["prodOrderId"] });
+                    break;
+                case "CheckUserIdentify":
+                    CheckUserIdentify((int)cmd["interval"]);
+                    break;
+                case "DoUserIdentify":
+                    string idCard = (string)cmd["idCardNo"];
+                    bool valid = signedIn != 0 && BirthDate(idCard) != null;
+                    if (valid)
+                    {
+                        idCards[signedIn] = idCard;
+                    }
+                    Answer(new JsonObject { ["cmd"] = valid ? "do_useridentify_success" : "do_useridentify_failed" });
+                    break;
+                case "getV5LoginVerifyCode":
+                    Answer(new JsonObject { ["cmd"] = "get_v5_login_verify_code_ret", ["code"] = 0 });
+                    break;
+                case "binbSnid":
+                    Answer(new JsonObject { ["cmd"] = "bind_sns_id_succ" });
+                    break;
+            }
+        }
+
+        public static string getClientId()
+        {
+            string settings = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "settings.json"));
+            return (string)JsonNode.Parse(settings)["clientId"];
+        }
+
+        public static string getServerUrl()
+        {
+            string url = Environment.GetEnvironmentVariable("FISH_SERVER_URL");
+            return string.IsNullOrEmpty(url) ? "http://127.0.0.1:5080/" : url;
+        }
+
+        /// <summary>A file packaged in the app's assets, or null when there is none.</summary>
+        public static byte[] getFileData(string path)
+        {
+            string file = Path.Combine(Application.streamingAssetsPath, path);
+            return File.Exists(file) ? File.ReadAllBytes(file) : null;
+        }
+
+        public static string readTextFromClipboard()
+        {
+            return GUIUtility.systemCopyBuffer;
+        }
+
+        public static void writeTextToClipboard(string text)
+        {
+            GUIUtility.systemCopyBuffer = text;
+        }
+
+        private static void Answer(JsonObject message)
+        {
+            UnityPlayer.UnitySendMessage("Framework4Unity", "OnJavaMessage", message.ToJsonString());
+        }
+
+        /// <summary>The account of this device for a login type: an 8-digit id.</summary>
+        private static long UserId(string loginType)
+        {
+            return 10000000 + BitConverter.ToUInt32(Hash(loginType), 0) % 90000000;
+        }
+
+        /// <summary>"id.signature", the signature binding the id to this device.</summary>
+        private static string Token(long userId)
+        {
+            return userId + "." + Convert.ToHexString(Hash(userId.ToString()), 0, 8).ToLowerInvariant();
+        }
+
+        private static long FromToken(string token)
+        {
+            string[] parts = (token ?? "").Split('.');
+            return long.TryParse(parts[0], out long userId) && Token(userId) == token ? userId : 0;
+        }
+
+        private static byte[] Hash(string text)
+        {
+            return SHA256.HashData(Encoding.UTF8.GetBytes(SystemInfo.deviceUniqueIdentifier + "/" + text));
+        }
+
+        private static void Login(long userId)
+        {
+            if (!initialized || userId == 0)
+            {
+                Answer(new JsonObject { ["cmd"] = "login_failed_ret" });
+                return;
+            }
+            signedIn = userId;
+            string token = Token(userId);
+            Answer(new JsonObject
+            {
+                ["cmd"] = "login_success_ret",
+                ["userId"] = userId,
+                ["token"] = token,
+                ["jwttoken"] = token,
+                ["userPwd"] = "",
+                ["mobile"] = "",
+                ["authorCode"] = "",
+            });
+        }
+
+        /// <summary>
+        /// The player's real-name state, to be checked again after interval seconds (five minutes
+        /// when none is asked): an unverified player or a minor has an hour of play left today.
+        /// </summary>
+        private static void CheckUserIdentify(int interval)
+        {
+            DateTime? birth = idCards.TryGetValue(signedIn, out string idCard) ? BirthDate(idCard) : null;
+            int age = 0;
+            if (birth != null)
+            {
+                age = DateTime.Today.Year - birth.Value.Year;
+                if (birth.Value.AddYears(age) > DateTime.Today)
+                {
+                    age--;
+                }
+            }
+            Answer(new JsonObject
+            {
+                ["cmd"] = "check_useridentify_success",
+                ["verified"] = birth != null,
+                ["age"] = age,
+                ["remaining_time"] = birth != null && age >= 18 ? 86400 : 3600,
+                ["nextCheckTime"] = interval > 0 ? interval : 300,
+                ["login_limited_code"] = 0,
+                ["charge_limited_code"] = 0,
+            });
+        }
+
+        /// <summary>The birth date in a 18-digit (yyyyMMdd) or 15-digit (yyMMdd) ID number.</summary>
+        private static DateTime? BirthDate(string idCard)
+        {
+            string digits = idCard == null ? "" : idCard.Length == 18 ? idCard.Substring(6, 8) : idCard.Length == 15 ? "19" + idCard.Substring(6, 6) : "";
+            return DateTime.TryParseExact(digits, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date) ? date : null;
+        }
+    }
+}
