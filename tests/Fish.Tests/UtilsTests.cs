@@ -12,58 +12,18 @@ namespace Fish.Tests
 {
     public class UtilsTests
     {
-        /// <summary>A loopback HTTP server that answers every GET with one status and body, and counts the requests.</summary>
-        private sealed class Server : IDisposable
-        {
-            private readonly HttpListener listener = new HttpListener();
-            public readonly string url;
-            public int hits;
-
-            public Server(int status, string body)
-            {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-                probe.Stop();
-                listener.Prefixes.Add(url);
-                listener.Start();
-                new Thread(() =>
-                {
-                    while (listener.IsListening)
-                    {
-                        try
-                        {
-                            HttpListenerContext context = listener.GetContext();
-                            Interlocked.Increment(ref hits);
-                            byte[] data = Encoding.UTF8.GetBytes(body);
-                            context.Response.StatusCode = status;
-                            context.Response.OutputStream.Write(data, 0, data.Length);
-                            context.Response.Close();
-                        }
-                        catch (Exception)
-                        {
-                            return;
-                        }
-                    }
-                }) { IsBackground = true }.Start();
-            }
-
-            public void Dispose()
-            {
-                listener.Close();
-            }
-        }
-
         [Fact]
         public void SyncFallsBackToTheBackupCdnAndSavesTheFile()
         {
             Fixture.EmptyScene();
-            using (Server broken = new Server(404, "missing"))
-            using (Server backup = new Server(200, "bundle data"))
+            using (CdnServer broken = new CdnServer())
+            using (CdnServer backup = new CdnServer())
             {
                 Global.cdnUrl1 = broken.url;
                 Global.cdnUrl2 = backup.url;
                 string name = "utils_test_" + Guid.NewGuid().ToString("N") + ".txt";
+                string served = "/" + Global.cdnVer + "/" + Global.platform + "/" + name;
+                backup.files[served] = "bundle data";
                 string path = Path.Combine(Application.persistentDataPath, Global.cdnVer, name);
                 List<string> finished = new List<string>();
 
@@ -71,8 +31,8 @@ namespace Fish.Tests
                 Fixture.FramesUntil(() => finished.Count > 0);
 
                 Assert.Equal(new[] { name + ":True" }, finished);
-                Assert.Equal(2, broken.hits);
-                Assert.Equal(1, backup.hits);
+                Assert.Equal(2, broken.Hits(served));
+                Assert.Equal(1, backup.Hits(served));
                 Assert.Equal("bundle data", File.ReadAllText(path));
                 File.Delete(path);
             }
@@ -82,9 +42,10 @@ namespace Fish.Tests
         public void HttpGetGivesTheBodyOrTheErrorCode()
         {
             Fixture.EmptyScene();
-            using (Server broken = new Server(404, "missing"))
-            using (Server ok = new Server(200, "{\"code\":0}"))
+            using (CdnServer broken = new CdnServer())
+            using (CdnServer ok = new CdnServer())
             {
+                ok.files["/status.txt"] = "{\"code\":0}";
                 List<string> results = new List<string>();
                 Utils.HttpGet2(ok.url + "status.txt", 5000, (code, text) => results.Add(code + " " + text));
                 Utils.HttpGet(broken.url + "status.txt", 5, (code, text) => results.Add(code.ToString()));
