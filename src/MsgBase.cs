@@ -10,20 +10,23 @@ namespace Fish
     {
         public bool Bool(JObject jobj, string key, bool defaultValue)
         {
-            JToken token = jobj[key];
-            return token == null || token.Type == JTokenType.Null ? defaultValue : (bool)token;
+            return Read(jobj, key, defaultValue);
         }
 
         public int Int(JObject jobj, string key, int defaultValue)
         {
-            JToken token = jobj[key];
-            return token == null || token.Type == JTokenType.Null ? defaultValue : (int)token;
+            return Read(jobj, key, defaultValue);
         }
 
         public string String(JObject jobj, string key, string defaultValue)
         {
+            return Read(jobj, key, defaultValue);
+        }
+
+        private static T Read<T>(JObject jobj, string key, T defaultValue)
+        {
             JToken token = jobj[key];
-            return token == null || token.Type == JTokenType.Null ? defaultValue : (string)token;
+            return token == null || token.Type == JTokenType.Null ? defaultValue : token.ToObject<T>();
         }
     }
 }
