@@ -300,6 +300,15 @@ namespace Fish
             }
         }
 
+        /// <summary>
+        /// The avatar of a head URL (".../avatar/head_3.png" chosen in UserInfoHead): the sprite
+        /// of that file name in the avatar atlas.
+        /// </summary>
+        public static Sprite GetHeadSprite(string headUrl)
+        {
+            return Asset.LoadSprite("atlas_head", Path.GetFileNameWithoutExtension(headUrl ?? ""));
+        }
+
         /// <summary>This device's id: made once and kept in the data folder.</summary>
         public static string GetDeviceUUID()
         {
