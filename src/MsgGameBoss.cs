@@ -19,8 +19,9 @@ namespace Fish
         public int maxValue;
     }
 
-    /// <summary>game_co_lottery_pool: the golden pig's lottery pool (no field is read).</summary>
+    /// <summary>game_co_lottery_pool: the golden pig's lottery pool.</summary>
     public class MsgGameCoLotteryPool
     {
+        public long pool;
     }
 }

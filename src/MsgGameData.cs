@@ -25,6 +25,7 @@ namespace Fish
             public List<int> rareGunLists;
             public Dictionary<string, int> rareGunDict;
             public int dressWing;
+            public bool inGoldenPig;
         }
     }
 

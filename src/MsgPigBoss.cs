@@ -1,8 +1,10 @@
 namespace Fish
 {
-    /// <summary>Golden pig boss state (goldenPigInfo).</summary>
+    /// <summary>Golden pig boss state (goldenPigInfo): state 0 none, 1 coming, 2 out; pool the lottery pool.</summary>
     public class MsgPigBossInfo
     {
+        public int state;
+        public long pool;
     }
 
     /// <summary>Golden pig boss appears (game_gold_pig_start).</summary>
@@ -15,6 +17,7 @@ namespace Fish
     {
         public int code;
         public int seatId;
+        public int fishId;
         public int rewardChip;
     }
 }
