@@ -5,6 +5,21 @@ namespace Fish
     /// <summary>Table match state (cmtbMatch_info).</summary>
     public class MsgRoomMatchInfo
     {
+        /// <summary>The match id in the tournament config.</summary>
+        public int matchConfigId;
+        /// <summary>1 for the low-multiple match, 2 for the high one.</summary>
+        public int level;
+        /// <summary>0 before the start.</summary>
+        public int matchState;
+        /// <summary>The match runs and the player is in it.</summary>
+        public bool isInMatch;
+        /// <summary>Seconds until the start.</summary>
+        public int timerLeft;
+        /// <summary>Seconds left while the match runs.</summary>
+        public int timeLong;
+        /// <summary>Each seat's score.</summary>
+        public List<RankData> ranks;
+
         public class RankData
         {
             public int sid;
@@ -15,16 +30,22 @@ namespace Fish
     /// <summary>Table match countdown starts (cmTbMatch_countDownStart).</summary>
     public class MsgRoomTournamentCountDownStart
     {
+        /// <summary>Seconds until the start.</summary>
+        public int timerLeft;
     }
 
     /// <summary>Table match starts (cmTbMatch_start).</summary>
     public class MsgRoomTournamentStart
     {
+        /// <summary>Seconds the match runs.</summary>
+        public int timeLong;
     }
 
     /// <summary>Table match countdown ends (cmTbMatch_countDownEnd).</summary>
     public class MsgRoomTournamentCountDownEnd
     {
+        /// <summary>Seconds left in the match.</summary>
+        public int timeLong;
     }
 
     /// <summary>Table match result (cmTbMatch_end).</summary>
@@ -34,6 +55,8 @@ namespace Fish
         public int score;
         public int tableRank;
         public string nextTime;
+        /// <summary>The final ranking.</summary>
+        public List<RMRankData> rankList;
     }
 
     /// <summary>A player's match score and rank (cmTbMatch_score).</summary>
