@@ -56,11 +56,20 @@ namespace UnityEngine
         /// <summary>The state last asked to play.</summary>
         public string state;
 
-        /// <summary>The integer parameters as last set.</summary>
+        public float speed = 1;
+
+        /// <summary>The parameters as last set.</summary>
         [System.NonSerialized]
         public readonly System.Collections.Generic.Dictionary<string, int> integers = new System.Collections.Generic.Dictionary<string, int>();
+        [System.NonSerialized]
+        public readonly System.Collections.Generic.Dictionary<string, bool> bools = new System.Collections.Generic.Dictionary<string, bool>();
 
         public void Play(string stateName)
+        {
+            state = stateName;
+        }
+
+        public void CrossFade(string stateName, float normalizedTransitionDuration)
         {
             state = stateName;
         }
@@ -68,6 +77,11 @@ namespace UnityEngine
         public void SetInteger(string name, int value)
         {
             integers[name] = value;
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            bools[name] = value;
         }
     }
 }
