@@ -4,7 +4,10 @@ using Newtonsoft.Json.Linq;
 
 namespace Fish
 {
-    /// <summary>chg: a change of a user's data; ud holds the changed values.</summary>
+    /// <summary>
+    /// chg: a change of a user's data; ud holds the changed values, named as in user_info's udata
+    /// (chip, diamond, exp, level, vipLevel, vipExp, vipExpNext).
+    /// </summary>
     public class MsgChg
     {
         public long userId;

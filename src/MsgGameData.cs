@@ -25,6 +25,12 @@ namespace Fish
             public List<int> rareGunLists;
             public Dictionary<string, int> rareGunDict;
             public int dressWing;
+            public int gLv;
+            public bool isMonthMember;
+            public int monthMemRemainDays;
+            public bool monthMemCanCheckin;
+            public int lotteryFishNum;
+            public long lotteryPool;
         }
     }
 

@@ -7,9 +7,23 @@ namespace Fish
     {
         public Udata udata;
 
+        /// <summary>The profile: chip is the gold; items maps item id to count.</summary>
         public class Udata
         {
             public Dictionary<int, long> wingsInfo;
+            public string name;
+            public int sex;
+            public string purl;
+            public int level;
+            public int exp;
+            public int vipLevel;
+            public int vipExp;
+            public int vipExpNext;
+            public int super_vip;
+            public long chip;
+            public long diamond;
+            public long conch;
+            public Dictionary<int, int> items;
         }
     }
 
