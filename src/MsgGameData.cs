@@ -26,6 +26,12 @@ namespace Fish
             public Dictionary<string, int> rareGunDict;
             public int dressWing;
             public bool inGoldenPig;
+            public int gLv;
+            public bool isMonthMember;
+            public int monthMemRemainDays;
+            public bool monthMemCanCheckin;
+            public int lotteryFishNum;
+            public long lotteryPool;
         }
     }
 
