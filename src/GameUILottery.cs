@@ -134,7 +134,7 @@ namespace Fish
 				{
 					return;
 				}
-				Player player = Game.players.Get(seatId);
+				PlayerInfo player = Game.players.Get(seatId);
 				int bossCoin = 0;
 				int priceCoin = 0;
 				int bossType = Config.GetFish(boss.fishResId).fishType;

@@ -1,5 +1,3 @@
-// GameUILottery names a seated player Player; it is this class.
-global using Player = Fish.PlayerInfo;
 
 using Newtonsoft.Json.Linq;
 
