@@ -6,28 +6,32 @@ namespace Fish
         public int seatId;
     }
 
-    /// <summary>fish_benefits_useup: the relief grants are used up.</summary>
+    /// <summary>fish_benefits_useup: the relief grants of the day are used up.</summary>
     public class MsgBenefitsUseUp
     {
     }
 
-    /// <summary>fish_benefits_countdown: the relief countdown.</summary>
+    /// <summary>fish_benefits_countdown: seconds until the next relief grant.</summary>
     public class MsgBenefitsCountDown
     {
+        public int seconds;
     }
 
-    /// <summary>fish_benefits_yesterday_send: yesterday's relief.</summary>
+    /// <summary>fish_benefits_yesterday_send: the relief gold sent for yesterday.</summary>
     public class MsgBenefitsYesterday
     {
+        public int chip;
     }
 
-    /// <summary>fish_benefits_get: a relief grant was received.</summary>
+    /// <summary>fish_benefits_get: a relief grant of gold was received.</summary>
     public class MsgBenefitsGet
     {
+        public int chip;
     }
 
-    /// <summary>fish_benefits_timesLeft: the relief grants left.</summary>
+    /// <summary>fish_benefits_timesLeft: the relief grants left today.</summary>
     public class MsgBenefitsLeftTime
     {
+        public int timesLeft;
     }
 }

@@ -25,6 +25,10 @@ namespace Fish
             public List<int> rareGunLists;
             public Dictionary<string, int> rareGunDict;
             public int dressWing;
+            /// <summary>Item counts by client item id (game 28).</summary>
+            public Dictionary<int, int> items;
+            public bool isCertification;
+            public bool isNeedBindNumber;
         }
     }
 
@@ -38,13 +42,15 @@ namespace Fish
         public JToken nianRewards;
     }
 
-    /// <summary>module_tip_update: module red-dot notifications (no field is read).</summary>
+    /// <summary>module_tip_update: module red-dot notifications, by module name (above 0: pending).</summary>
     public class MsgGameNotify
     {
+        public Dictionary<string, int> modules;
     }
 
-    /// <summary>module_tip_report: a module red-dot report (no field is read).</summary>
+    /// <summary>module_tip_report: the answer to a module's report that it was seen.</summary>
     public class MsgGameNotifyReport
     {
+        public string module;
     }
 }

@@ -2,9 +2,10 @@ using System.Collections.Generic;
 
 namespace Fish
 {
-    /// <summary>item_list: the bag's items (no field is read yet: Bag.SetBagInfo takes it).</summary>
+    /// <summary>item_list: the bag's entries, in the order the bag shows them.</summary>
     public class MsgItemList
     {
+        public List<BagItemInfo> items;
     }
 
     /// <summary>game_get_artifact_info: the artifacts and their bonuses.</summary>

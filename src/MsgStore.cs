@@ -13,6 +13,7 @@ namespace Fish
 
         public class StoreMedal
         {
+            public string id;
         }
 
         public class StoreChip

@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Fish
+{
+    /// <summary>
+    /// The equipment hall (ui_lobby/gun): the gun change page, or the forge page on the tab
+    /// named by showTap (each forge tab toggle is named after its page, e.g. "翅膀"). Callers set
+    /// the static choice before asking the server to open the hall.
+    /// </summary>
+    public class Equipment : MonoBehaviour
+    {
+        public static bool showForge;
+        public static string showTap = "";
+
+        public GameObject changeView;
+        public GameObject forgeView;
+        public Toggle[] forgeTabs;
+
+        public void ShowView()
+        {
+            changeView.SetActive(!showForge);
+            forgeView.SetActive(showForge);
+            if (!showForge)
+            {
+                return;
+            }
+            foreach (Toggle tab in forgeTabs)
+            {
+                if (tab.name == showTap)
+                {
+                    tab.isOn = true;
+                }
+            }
+        }
+    }
+}
