@@ -135,5 +135,28 @@ namespace Fish.Tests
             }
             Assert.Equal("Show2", animated.GetComponent<Animator>().state);
         }
+
+        [Fact]
+        public void AchievementRowsStepDownAndOpenAGapBelowTheExpandedRow()
+        {
+            Fixture.EmptyScene();
+            GameObject list = new GameObject("list", typeof(RectTransform));
+            new GameObject("row", typeof(RectTransform)).transform.SetParent(list.transform);
+            AchievementMainScrollView view = list.AddComponent<AchievementMainScrollView>();
+            RectTransform[] rows = new RectTransform[5];
+            for (int i = 0; i < 5; i++)
+            {
+                rows[i] = view.Copy(i).GetComponent<RectTransform>();
+            }
+            float top = rows[0].offsetMax.y;
+
+            view.InsertItem(1, 100);
+            Assert.Equal(new[] { 0f, -73f, -246f, -319f, -392f }, rows.Select(r => r.anchoredPosition.y));
+            Assert.Equal(top - 73 * 6 - 100, list.GetComponent<RectTransform>().offsetMin.y, 3);
+
+            view.ResetList();
+            Assert.Equal(new[] { 0f, -73f, -146f, -219f, -292f }, rows.Select(r => r.anchoredPosition.y));
+            Assert.Equal(top - 73 * 6, list.GetComponent<RectTransform>().offsetMin.y, 3);
+        }
     }
 }
