@@ -79,6 +79,21 @@ namespace Fish
         }
 
         /// <summary>
+        /// Where a seat is drawn: the game view turns half round for a player in seat 3 or 4, so
+        /// the player's own seat always shows at the bottom (seat 3 as 1, 4 as 2, 1 as 3, 2 as 4).
+        /// </summary>
+        public static int GetRelativeSeat(int seatId)
+        {
+            return (seatId - 1 + (Game.seatId > 2 ? 2 : 0)) % 4 + 1;
+        }
+
+        /// <summary>A point of the game view as the player sees it, turned with the view.</summary>
+        public static Vector2 ConvertPtUI(Vector2 pt)
+        {
+            return Game.seatId > 2 ? -pt : pt;
+        }
+
+        /// <summary>
         /// The seat's point on its table edge, a quarter of the UI width from the centre; the
         /// seat's panel stands on it.
         /// </summary>
