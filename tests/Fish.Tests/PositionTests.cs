@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -53,6 +54,18 @@ namespace Fish.Tests
             Assert.Equal(at[2].y, -at[0].y, 3);
             Assert.Equal(Position.GetFirePositionUI(1).y + 150, at[0].y, 3);
             Assert.True(Position.GetSeatPositionUI(1).y < Position.GetFirePositionUI(1).y);
+        }
+
+        [Fact]
+        public void APlayerInAnUpperSeatSeesTheTableTurnedWithTheirSeatAtTheBottom()
+        {
+            Game.seatId = 2;
+            Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { 1, 2, 3, 4 }.Select(Position.GetRelativeSeat));
+            Assert.Equal(new Vector2(10, 20), Position.ConvertPtUI(new Vector2(10, 20)));
+
+            Game.seatId = 3;
+            Assert.Equal(new[] { 3, 4, 1, 2 }, new[] { 1, 2, 3, 4 }.Select(Position.GetRelativeSeat));
+            Assert.Equal(new Vector2(-10, -20), Position.ConvertPtUI(new Vector2(10, 20)));
         }
 
         [Fact]
