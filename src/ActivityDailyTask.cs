@@ -14,6 +14,8 @@ namespace Fish
         public List<Item> items = new List<Item>();
         /// <summary>The state of boxes 1 to 5 (a BoxStatue value each).</summary>
         public int[] rewardStatue = new int[5];
+        /// <summary>The rewards of the last box opened.</summary>
+        public List<MsgGiftItem> gifts = new List<MsgGiftItem>();
 
         /// <summary>A reward box's state.</summary>
         public enum BoxStatue

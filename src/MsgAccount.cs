@@ -40,13 +40,13 @@ namespace Fish
     {
         public string action;
         public int code;
-        // public List<MsgGiftItem> giftItems;  // added once archive.cs (MsgGiftItem) is in the build
+        public List<MsgGiftItem> giftItems;
     }
 
     /// <summary>user_fishExCode: result of redeeming a gift code; 0 success, 1 wrong code, else used.</summary>
     public class MsgCodeGift
     {
         public int code;
-        // public List<MsgGiftItem> giftItems;  // added once archive.cs (MsgGiftItem) is in the build
+        public List<MsgGiftItem> giftItems;
     }
 }

@@ -33,7 +33,7 @@ namespace Fish
     public class MsgArenaReward
     {
         public int reason;
-        // public List<MsgGiftItem> reward;  // added once archive.cs (MsgGiftItem) is in the build
+        public List<MsgGiftItem> reward;
     }
 
     /// <summary>match_result: the player's arena match result; reason -1 or 0 is a normal finish.</summary>

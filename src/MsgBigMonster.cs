@@ -64,7 +64,7 @@ namespace Fish
     {
         public int code;
         public long userId;
-        // public List<MsgGiftItem> rewards;  // added once archive.cs (MsgGiftItem) is in the build
+        public List<MsgGiftItem> rewards;
     }
 
     /// <summary>game_big_nian_near_end: the big monster is about to end for a user.</summary>

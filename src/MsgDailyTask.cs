@@ -21,7 +21,7 @@ namespace Fish
     public class MsgDailyTaskReward
     {
         public List<int> gotReward;
-        // public List<MsgGiftItem> gifts; // add once archive.cs (MsgGiftItem) is in the build
+        public List<MsgGiftItem> gifts;
         public int rewardLevel;
         public int position_id;
     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace Fish
 {
     /// <summary>get_share_info_get: what to share.</summary>
@@ -15,6 +16,6 @@ namespace Fish
     public class MsgGetShareReward
     {
         public int code;
-        // public List<MsgGiftItem> giftItems; // add once archive.cs (MsgGiftItem) is in the build
+        public List<MsgGiftItem> giftItems;
     }
 }

@@ -37,6 +37,6 @@ namespace Fish
     public class MsgGiftStoreReward
     {
         public int code;
-        // public List<MsgGiftItem> rewards; // add once archive.cs (MsgGiftItem) is in the build
+        public List<MsgGiftItem> rewards;
     }
 }

@@ -53,7 +53,7 @@ namespace Fish
             public int levelId;
             public int multiple;
             public int stat;
-            // public List<MsgGiftItem> items; // add once archive.cs (MsgGiftItem) is in the build
+            public List<MsgGiftItem> items;
         }
     }
 
@@ -67,6 +67,6 @@ namespace Fish
     public class MsgGrowthGiftInfoGet
     {
         public int code;
-        // public List<MsgGiftItem> items; // add once archive.cs (MsgGiftItem) is in the build
+        public List<MsgGiftItem> items;
     }
 }

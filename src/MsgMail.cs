@@ -22,5 +22,6 @@ namespace Fish
     /// <summary>Claimed mail attachments (message_receive).</summary>
     public class MsgMailReceive
     {
+        public List<MsgGiftItem> msgGiftItems;
     }
 }

@@ -19,6 +19,7 @@ namespace Fish
     {
         public int reason;
         public int damage;
+        public List<MsgGiftItem> rwx;
         public MsgArtifactAddition artifactAddition;
     }
 }

@@ -87,6 +87,7 @@ namespace Fish
     {
         public long userId;
         public int code;
+        public List<MsgGiftItem> msgGiftItems;
     }
 
     /// <summary>One row of the match end ranking (RoomMatchEndCell).</summary>

@@ -17,7 +17,7 @@ namespace Fish
     public class MsgSigninCheckin
     {
         public int code;
-        // Sign also reads `public List<MsgGiftItem> items;` — MsgGiftItem is in archive.cs, not in the build yet.
+        public List<MsgGiftItem> items;
         public MsgArtifactAddition artifactAddition;
     }
 

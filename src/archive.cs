@@ -9,19 +9,6 @@ using UnityEngine.UI;
 
 namespace Fish
 {
-  public class MsgGiftItem
-  {
-    public int _id;
-    public int _count;
-    public int _evtId;
-    public MsgGiftItem(int id, int count, int evtId = -1)
-    {
-      _id = id;
-      _count = count;
-      _evtId = HandlerPlayerProperty.inst.RegisterPropertyEvent(40, count, id);
-    }
-  }
-
   public class LuaComponent : MonoBehaviour
   {
 
