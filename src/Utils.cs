@@ -300,6 +300,12 @@ namespace Fish
             }
         }
 
+        /// <summary>The item-table row of a reward name ("user:chip", "item:1023", ...), or null.</summary>
+        public static Config.Item GetItem(string name)
+        {
+            return Config.GetItem(Config.GetItemId(name));
+        }
+
         /// <summary>
         /// The avatar of a head URL (".../avatar/head_3.png" chosen in UserInfoHead): the sprite
         /// of that file name in the avatar atlas.
