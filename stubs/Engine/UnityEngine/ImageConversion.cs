@@ -1,5 +1,9 @@
 // Stand-in for Unity's ImageConversion: LoadImage takes a PNG or JPEG file's size (no pixels are
-// decoded) and returns false for anything else, as Unity does for data it cannot read.
+// decoded) and returns false for anything else, as Unity does for data it cannot read; PNG
+// encoding is real (zlib through System.IO.Compression).
+using System.IO;
+using System.IO.Compression;
+
 namespace UnityEngine
 {
     public static class ImageConversion
@@ -28,6 +32,66 @@ namespace UnityEngine
                 }
             }
             return false;
+        }
+
+        internal static byte[] EncodePng(Color32[] pixels, int width, int height)
+        {
+            MemoryStream raw = new MemoryStream();
+            using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Optimal, true))
+            {
+                for (int y = 0; y < height; y++)
+                {
+                    z.WriteByte(0);
+                    for (int x = 0; x < width; x++)
+                    {
+                        Color32 c = pixels[y * width + x];
+                        z.Write(new[] { c.r, c.g, c.b, c.a }, 0, 4);
+                    }
+                }
+            }
+            MemoryStream png = new MemoryStream();
+            png.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 }, 0, 8);
+            byte[] header = new byte[13];
+            Put(header, 0, width);
+            Put(header, 4, height);
+            header[8] = 8;
+            header[9] = 6;
+            Chunk(png, "IHDR", header);
+            Chunk(png, "IDAT", raw.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        private static void Chunk(MemoryStream png, string type, byte[] data)
+        {
+            byte[] head = new byte[8];
+            Put(head, 0, data.Length);
+            for (int i = 0; i < 4; i++)
+            {
+                head[4 + i] = (byte)type[i];
+            }
+            png.Write(head, 0, 8);
+            png.Write(data, 0, data.Length);
+            uint crc = 0xFFFFFFFF;
+            for (int i = 4; i < 8 + data.Length; i++)
+            {
+                crc ^= i < 8 ? head[i] : data[i - 8];
+                for (int k = 0; k < 8; k++)
+                {
+                    crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
+                }
+            }
+            byte[] end = new byte[4];
+            Put(end, 0, (int)~crc);
+            png.Write(end, 0, 4);
+        }
+
+        private static void Put(byte[] data, int offset, int value)
+        {
+            data[offset] = (byte)(value >> 24);
+            data[offset + 1] = (byte)(value >> 16);
+            data[offset + 2] = (byte)(value >> 8);
+            data[offset + 3] = (byte)value;
         }
 
         private static int BigEndian(byte[] data, int offset, int count)
