@@ -177,9 +177,10 @@ namespace Fish
             return new SpawnAction(actions);
         }
 
-        public static GAction Repeat(GAction action, int times)
+        /// <summary>Runs the action that many times (callers count in int or uint).</summary>
+        public static GAction Repeat(GAction action, long times)
         {
-            return new RepeatAction(action, times);
+            return new RepeatAction(action, (int)times);
         }
 
         public static GAction RepeatForever(GAction action)

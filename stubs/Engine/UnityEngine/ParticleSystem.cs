@@ -1,7 +1,67 @@
-// Stand-in for Unity's ParticleSystem component: nothing is emitted.
+// Stand-in for Unity's ParticleSystem component: nothing is emitted; a system plays for its
+// duration after it is made, and one whose stop action is Destroy then removes its GameObject.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
+        public struct MainModule
+        {
+            private readonly ParticleSystem system;
+
+            internal MainModule(ParticleSystem system)
+            {
+                this.system = system;
+            }
+
+            public float duration
+            {
+                get { return system.duration; }
+            }
+
+            public ParticleSystemStopAction stopAction
+            {
+                get { return system.stopAction; }
+                set
+                {
+                    system.stopAction = value;
+                    if (value == ParticleSystemStopAction.Destroy)
+                    {
+                        Destroy(system.gameObject, system.duration);
+                    }
+                }
+            }
+        }
+
+        private float duration = 5;
+        private ParticleSystemStopAction stopAction;
+
+        public MainModule main
+        {
+            get { return new MainModule(this); }
+        }
+
+        public void Play()
+        {
+        }
+    }
+
+    public enum ParticleSystemStopAction
+    {
+        None,
+        Disable,
+        Destroy,
+        Callback,
+    }
+
+    public static class LayerMask
+    {
+        private static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+
+        /// <summary>The index of a named layer; the project's own layers follow Unity's built-in ones.</summary>
+        public static int NameToLayer(string layerName)
+        {
+            int index = System.Array.IndexOf(layers, layerName);
+            return index >= 0 ? index : layerName == "Effect" ? 8 : -1;
+        }
     }
 }
