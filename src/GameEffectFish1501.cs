@@ -1,0 +1,10 @@
+namespace Fish
+{
+    /// <summary>
+    /// The effects of boss 1501: GameEffectBossBase plays them from the boss's
+    /// ct_boss_base_effect row.
+    /// </summary>
+    public class GameEffectFish1501 : GameEffectBossBase
+    {
+    }
+}

@@ -1,0 +1,141 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Fish
+{
+    /// <summary>
+    /// One seat's bomb skill (5110 the bomb, 5111 the super bomb). The bomb waits at the seat's
+    /// cannon; on the local seat the next touch throws it, as a skill shot at that point in
+    /// percent of the UI, which the server answers with nbomb_fire to the table. It flies to that
+    /// point, bursts there on nbomb_explode showing the seat's win, then removes itself.
+    /// </summary>
+    public class GameEffectNbomb : MonoBehaviour
+    {
+        private const float FlyTime = 0.6f;
+        private const float ShowTime = 3f;
+
+        private int seatId;
+        private int skillId;
+        private GameObject bombGo;
+        private Vector2 target;
+        private bool isFired;
+        private bool isExploded;
+        private TouchListener listener;
+
+        private void OnEnable()
+        {
+            EventCenter.Listen("nbomb_fire", OnEventNbombFire);
+            EventCenter.Listen("nbomb_explode", OnEventNbombExplode);
+        }
+
+        private void OnDisable()
+        {
+            EventCenter.Ignore("nbomb_fire", OnEventNbombFire);
+            EventCenter.Ignore("nbomb_explode", OnEventNbombExplode);
+            RemoveTouch();
+        }
+
+        public void Init(int seatId, int skillId)
+        {
+            this.seatId = seatId;
+            this.skillId = skillId;
+            target = Position.GetFirePositionUI(Position.GetRelativeSeat(seatId));
+            bombGo = Asset.LoadPrefab(transform, "effect", "nbomb_" + skillId);
+            if (bombGo != null)
+            {
+                bombGo.transform.localPosition = target;
+                bombGo.transform.localScale = Vector3.zero;
+                bombGo.RunAction(GAction.ScaleTo(0.2f, 1f, 1f, 1f).Ease(EaseType.QuadOut));
+            }
+            if (seatId == Game.seatId)
+            {
+                listener = new TouchListener();
+                listener.swallow = true;
+                listener.onTouchBegin = OnTouchBegin;
+                TouchEngine.Add(listener);
+            }
+        }
+
+        /// <summary>The local player's throw: one shot per bomb; the touch fires no bullet under it.</summary>
+        private bool OnTouchBegin(Vector2 ptUI)
+        {
+            RemoveTouch();
+            Vector2 percent = Position.Value2PercentUI(ptUI);
+            NetSender.SendTableMsg("table_call", "skill", "subAction", "shot", "skillId", skillId,
+                "loc", new List<float> { percent.x, percent.y });
+            return true;
+        }
+
+        private void RemoveTouch()
+        {
+            if (listener != null)
+            {
+                TouchEngine.Remove(listener);
+                listener = null;
+            }
+        }
+
+        /// <summary>arr: seat id, the point thrown at in percent of the UI.</summary>
+        private void OnEventNbombFire(params object[] arr)
+        {
+            if ((int)arr[0] != seatId || isFired || isExploded)
+            {
+                return;
+            }
+            isFired = true;
+            RemoveTouch();
+            Vector2 percent = (Vector2)arr[1];
+            target = Position.Percent2ValueUI(percent.x, percent.y);
+            if (bombGo != null)
+            {
+                bombGo.RunAction(GAction.MoveTo(FlyTime, target).Ease(EaseType.QuadIn));
+            }
+        }
+
+        /// <summary>arr: seat id, the chips won by the burst.</summary>
+        private void OnEventNbombExplode(params object[] arr)
+        {
+            if ((int)arr[0] != seatId || isExploded)
+            {
+                return;
+            }
+            isExploded = true;
+            RemoveTouch();
+            int win = (int)arr[1];
+            if (bombGo != null)
+            {
+                Destroy(bombGo);
+            }
+            GameObject explodeGo = Asset.LoadPrefab(transform, "effect", "nbomb_explode");
+            if (explodeGo != null)
+            {
+                explodeGo.transform.localPosition = target;
+            }
+            ShowWin(target, win);
+            gameObject.RunAction(GAction.Sequence(
+                GAction.DelayTime(ShowTime),
+                GAction.RemoveSelf()
+            ));
+        }
+
+        /// <summary>The won chips pop up at pos and fade out.</summary>
+        private void ShowWin(Vector2 pos, int win)
+        {
+            GameObject numGo = Asset.LoadPrefab(transform, "effect", "skill_win_num");
+            if (numGo == null)
+            {
+                return;
+            }
+            numGo.transform.localPosition = pos;
+            numGo.GetComponent<Text>().text = Utils.GetGainNumberString(win);
+            numGo.transform.localScale = Vector3.zero;
+            numGo.RunAction(GAction.Sequence(
+                GAction.ScaleTo(0.2f, 1.2f, 1.2f, 1f),
+                GAction.ScaleTo(0.1f, 1f, 1f, 1f),
+                GAction.DelayTime(2f),
+                GAction.FadeTo(0.5f, 0f)
+            ));
+        }
+    }
+}
