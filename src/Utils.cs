@@ -300,6 +300,19 @@ namespace Fish
             }
         }
 
+        /// <summary>
+        /// The four-digit art resource of a fish (the FishID numbers the effects match): a longer
+        /// resource id is a variant of it and keeps its first four digits (150102 → 1501).
+        /// </summary>
+        public static int GetFishResId(int fishResId)
+        {
+            while (fishResId >= 10000)
+            {
+                fishResId /= 10;
+            }
+            return fishResId;
+        }
+
         /// <summary>The item-table row of a reward name ("user:chip", "item:1023", ...), or null.</summary>
         public static Config.Item GetItem(string name)
         {
