@@ -23,10 +23,10 @@ namespace Fish
             {
                 return bundle;
             }
-            string path = Path.Combine(Application.persistentDataPath, Global.cdnVer, name);
+            string path = System.IO.Path.Combine(Application.persistentDataPath, Global.cdnVer, name);
             if (!File.Exists(path))
             {
-                path = Path.Combine(Application.streamingAssetsPath, name);
+                path = System.IO.Path.Combine(Application.streamingAssetsPath, name);
             }
             bundle = AssetBundle.LoadFromFile(path);
             if (bundle != null)

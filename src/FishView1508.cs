@@ -1,5 +1,4 @@
 using UnityEngine;
-using Math;
 
 namespace Fish
 {

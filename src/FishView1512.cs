@@ -1,8 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using Math;
 using System.Collections.Generic;
-using Config;
 
 namespace Fish
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Math;
 using System.Collections.Generic;
 
 namespace Fish

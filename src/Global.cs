@@ -44,7 +44,7 @@ namespace Fish
 
         static Global()
         {
-            JObject settings = JObject.Parse(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "settings.json")));
+            JObject settings = JObject.Parse(File.ReadAllText(System.IO.Path.Combine(Application.streamingAssetsPath, "settings.json")));
             srvUrl = System.Environment.GetEnvironmentVariable("FISH_SERVER_URL");
             if (string.IsNullOrEmpty(srvUrl))
             {

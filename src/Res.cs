@@ -37,13 +37,13 @@ namespace Fish
         {
             // Every downloaded file sits under a folder named by cdnVer, so a version change
             // starts from an empty folder and CleanOldResource can delete older ones whole.
-            return Path.Combine(Application.persistentDataPath, Global.cdnVer, fileName);
+            return System.IO.Path.Combine(Application.persistentDataPath, Global.cdnVer, fileName);
         }
 
         // 获取只读目录下文件路径
         public static string GetStreamingAssetsFilePath(string fileName)
         {
-            return Path.Combine(Application.streamingAssetsPath, fileName);
+            return System.IO.Path.Combine(Application.streamingAssetsPath, fileName);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace Fish
             string timeTag = DateTime.Now.ToString("yyyyMMddHHmmssffff");
             // The timestamp query string makes every request a distinct URL, so a cached copy of
             // status.txt is never served.
-            string svnPath = Path.Combine(Global.cdnUrl1, Global.cdnVer, Global.platform,
+            string svnPath = System.IO.Path.Combine(Global.cdnUrl1, Global.cdnVer, Global.platform,
                                       "status.txt?t=" + timeTag);
             Utils.HttpGet2(svnPath, 5000, (int code, string response) =>
             {
@@ -121,7 +121,7 @@ namespace Fish
 
         private static void LoadManifest()
         {
-            string path = Path.Combine(Application.persistentDataPath, Global.cdnVer, "manifest.txt");
+            string path = System.IO.Path.Combine(Application.persistentDataPath, Global.cdnVer, "manifest.txt");
             if(File.Exists(path))
             {
                 localManifest = ParseManifest(File.ReadAllText(path, Encoding.UTF8));
@@ -159,7 +159,7 @@ namespace Fish
             Dictionary<string, FileInfo> dict = new Dictionary<string, FileInfo>();
             if(content != null && content.Length > 0)
             {
-                string baseDir = Path.Combine(Application.persistentDataPath, Global.cdnVer);
+                string baseDir = System.IO.Path.Combine(Application.persistentDataPath, Global.cdnVer);
                 string curGroup = null;
                 string[] lines = content.Replace("\r", "").Split('\n');
                 foreach (string line in lines)
@@ -207,8 +207,8 @@ namespace Fish
         {
             try
             {
-                string root = Path.GetFullPath(baseDir).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
-                string full = Path.GetFullPath(Path.Combine(baseDir, fileName));
+                string root = System.IO.Path.GetFullPath(baseDir).TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+                string full = System.IO.Path.GetFullPath(System.IO.Path.Combine(baseDir, fileName));
                 return full.StartsWith(root, StringComparison.Ordinal);
             }
             catch (Exception)
@@ -440,7 +440,7 @@ namespace Fish
 
         static private void CleanResource(string ver)
         {
-            string cleanDir = Path.Combine(Application.persistentDataPath, ver);
+            string cleanDir = System.IO.Path.Combine(Application.persistentDataPath, ver);
             if (Directory.Exists(cleanDir))
             {
                 Directory.Delete(cleanDir, true);

@@ -267,7 +267,7 @@ namespace Fish
         /// <summary>A file packaged with the app (StreamingAssets), or null when there is none.</summary>
         public virtual byte[] readAssetFile(string path)
         {
-            string file = Path.Combine(Application.streamingAssetsPath, path);
+            string file = System.IO.Path.Combine(Application.streamingAssetsPath, path);
             return File.Exists(file) ? File.ReadAllBytes(file) : null;
         }
 

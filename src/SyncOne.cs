@@ -53,10 +53,10 @@ namespace Fish
             }
             else// 相对路径
             {
-                syncOne.fileUrl = Path.Combine(Global.cdnUrl1, Global.cdnVer, Global.platform, fileName);
+                syncOne.fileUrl = System.IO.Path.Combine(Global.cdnUrl1, Global.cdnVer, Global.platform, fileName);
             }
 
-            syncOne.filePath = Path.Combine(Application.persistentDataPath, Global.cdnVer, saveFileName);
+            syncOne.filePath = System.IO.Path.Combine(Application.persistentDataPath, Global.cdnVer, saveFileName);
 
             syncOne.StartCoroutine(syncOne.SyncCoroutine(timeout));
         }
@@ -117,7 +117,7 @@ namespace Fish
                 retryCount = RETRY_COUNT;
                 // The backup URL is always built from fileName, even when the first try used a
                 // full URL.
-                fileUrl = Path.Combine(Global.cdnUrl2, Global.cdnVer, Global.platform, fileName);
+                fileUrl = System.IO.Path.Combine(Global.cdnUrl2, Global.cdnVer, Global.platform, fileName);
                 StartCoroutine(SyncCoroutine(timeout));
             } 
             else

@@ -74,7 +74,7 @@ namespace Fish
             {
                 if (Result(uwr) == 0 && new Texture2D(2, 2).LoadImage(uwr.downloadHandler.data))
                 {
-                    File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "beauty_share.png"), uwr.downloadHandler.data);
+                    File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, "beauty_share.png"), uwr.downloadHandler.data);
                 }
                 else
                 {
@@ -312,13 +312,13 @@ namespace Fish
         /// </summary>
         public static Sprite GetHeadSprite(string headUrl)
         {
-            return Asset.LoadSprite("atlas_head", Path.GetFileNameWithoutExtension(headUrl ?? ""));
+            return Asset.LoadSprite("atlas_head", System.IO.Path.GetFileNameWithoutExtension(headUrl ?? ""));
         }
 
         /// <summary>This device's id: made once and kept in the data folder.</summary>
         public static string GetDeviceUUID()
         {
-            string path = Path.Combine(Application.persistentDataPath, "device_uuid");
+            string path = System.IO.Path.Combine(Application.persistentDataPath, "device_uuid");
             if (!File.Exists(path))
             {
                 File.WriteAllText(path, Guid.NewGuid().ToString("N"));

@@ -18,7 +18,7 @@ namespace Fish.Tests
         [ModuleInitializer]
         internal static void UseTemporaryDataFolder()
         {
-            Environment.SetEnvironmentVariable("FISH_DATA", Path.Combine(Path.GetTempPath(), "fish-tests-" + Environment.ProcessId));
+            Environment.SetEnvironmentVariable("FISH_DATA", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fish-tests-" + Environment.ProcessId));
         }
 
         /// <summary>Loads an empty scene, so nothing of an earlier test is left.</summary>

@@ -23,10 +23,10 @@ namespace Fish.Tests
             UI.popup = popup.transform;
             foreach (string name in new[] { "ui_common", "ui_lobby", "ui_shop" })
             {
-                string path = Path.Combine(Application.persistentDataPath, Global.cdnVer, name);
-                if (!File.Exists(path) && !File.Exists(Path.Combine(Application.streamingAssetsPath, name)))
+                string path = System.IO.Path.Combine(Application.persistentDataPath, Global.cdnVer, name);
+                if (!File.Exists(path) && !File.Exists(System.IO.Path.Combine(Application.streamingAssetsPath, name)))
                 {
-                    Directory.CreateDirectory(Path.GetDirectoryName(path));
+                    Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
                     File.WriteAllText(path, "");
                     madeBundles.Add(path);
                 }

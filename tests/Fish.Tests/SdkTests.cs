@@ -39,7 +39,7 @@ namespace Fish.Tests
         {
             SDKInterface sdk = Framework4Unity.Instance.sdkInterface;
 
-            Assert.Equal(File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "settings.json")), sdk.readAssetFile("settings.json"));
+            Assert.Equal(File.ReadAllBytes(System.IO.Path.Combine(Application.streamingAssetsPath, "settings.json")), sdk.readAssetFile("settings.json"));
             Assert.Null(sdk.readAssetFile("no_such_file"));
         }
     }

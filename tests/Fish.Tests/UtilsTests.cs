@@ -24,7 +24,7 @@ namespace Fish.Tests
                 string name = "utils_test_" + Guid.NewGuid().ToString("N") + ".txt";
                 string served = "/" + Global.cdnVer + "/" + Global.platform + "/" + name;
                 backup.files[served] = "bundle data";
-                string path = Path.Combine(Application.persistentDataPath, Global.cdnVer, name);
+                string path = System.IO.Path.Combine(Application.persistentDataPath, Global.cdnVer, name);
                 List<string> finished = new List<string>();
 
                 SyncOne.Sync(name, null, (file, success) => finished.Add(file + ":" + success));

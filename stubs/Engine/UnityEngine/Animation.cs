@@ -16,6 +16,12 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>Stops every clip: nothing plays or is queued.</summary>
+        public void Stop()
+        {
+            played.Clear();
+        }
+
         public void PlayQueued(string animation)
         {
             played.Add(animation);
@@ -34,5 +40,16 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
+        private readonly string state;
+
+        internal AnimatorStateInfo(string state)
+        {
+            this.state = state;
+        }
+
+        public bool IsName(string name)
+        {
+            return state == name;
+        }
     }
 }

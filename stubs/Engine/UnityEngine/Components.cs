@@ -64,9 +64,33 @@ namespace UnityEngine
         [System.NonSerialized]
         public readonly System.Collections.Generic.Dictionary<string, bool> bools = new System.Collections.Generic.Dictionary<string, bool>();
 
+        /// <summary>Where in the state the last Play started it (0 to 1 across the state).</summary>
+        public float normalizedTime;
+
+        private RuntimeAnimatorController controller;
+
+        /// <summary>The controller; a blank one with no clips unless one was set.</summary>
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get { return controller ?? (controller = new RuntimeAnimatorController()); }
+            set { controller = value; }
+        }
+
         public void Play(string stateName)
         {
             state = stateName;
+            normalizedTime = 0;
+        }
+
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            state = stateName;
+            this.normalizedTime = normalizedTime;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo(state);
         }
 
         public void CrossFade(string stateName, float normalizedTransitionDuration)
