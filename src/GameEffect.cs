@@ -640,7 +640,7 @@ namespace Fish
             Audio.PlayEffect("effect_firework_blue");
         }
 
-        public void Firework_Yellow(Vector2 fishPos, float size)
+        public void Firework_Yellow(Vector2 fishPos, float size = 1)
         {
             _InstanceParticleEffectPrefab("firework_yellow", fishPos, size);
             Audio.PlayEffect("effect_firework_yellow");

@@ -13,11 +13,11 @@ namespace Fish.Tests
             Fixture.Canvas(1136, 640);
             Position.Init();
             Game.seatId = 1;
-            string bundle = Path.Combine(Application.persistentDataPath, Global.cdnVer, "effect");
-            bool made = !File.Exists(bundle) && !File.Exists(Path.Combine(Application.streamingAssetsPath, "effect"));
+            string bundle = System.IO.Path.Combine(Application.persistentDataPath, Global.cdnVer, "effect");
+            bool made = !File.Exists(bundle) && !File.Exists(System.IO.Path.Combine(Application.streamingAssetsPath, "effect"));
             if (made)
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(bundle));
+                Directory.CreateDirectory(System.IO.Path.GetDirectoryName(bundle));
                 File.WriteAllText(bundle, "");
             }
 

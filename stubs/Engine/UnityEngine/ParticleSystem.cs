@@ -52,16 +52,4 @@ namespace UnityEngine
         Destroy,
         Callback,
     }
-
-    public static class LayerMask
-    {
-        private static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-
-        /// <summary>The index of a named layer; the project's own layers follow Unity's built-in ones.</summary>
-        public static int NameToLayer(string layerName)
-        {
-            int index = System.Array.IndexOf(layers, layerName);
-            return index >= 0 ? index : layerName == "Effect" ? 8 : -1;
-        }
-    }
 }
