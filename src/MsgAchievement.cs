@@ -29,9 +29,15 @@ namespace Fish
             public int sub_id;
             public string name;
 
-            /// <summary>One achievement of a sub-category; state 1 is claimable.</summary>
+            /// <summary>
+            /// One achievement of a sub-category, claimed by its id; state 0 is in progress, 1
+            /// claimable, 2 claimed.
+            /// </summary>
             public class AchieveDetail
             {
+                public int achievement_id;
+                public string title;
+                public int achievement_point;
                 public int state;
             }
         }

@@ -9,24 +9,65 @@ namespace Fish
         public List<JObject> rooms;
     }
 
-    /// <summary>match_info: the arena lobby info (kept whole for the lobby popup).</summary>
+    /// <summary>
+    /// match_info: the arena lobby info (kept whole for the lobby popup): today's match (its
+    /// ct_competition id) and the player's best score and rank in it today (0 for none).
+    /// </summary>
     public class MsgArenaInfo
     {
+        public int matchId;
+        public int topScore;
+        public int rank;
     }
 
-    /// <summary>match_famous: the arena hall of fame.</summary>
+    /// <summary>match_famous: the arena hall of fame, the champions of the past days.</summary>
     public class MsgArenaFamous
     {
+        public List<Champion> famous;
+
+        public class Champion
+        {
+            public string date;
+            public string name;
+            public int score;
+        }
     }
 
-    /// <summary>match_reward_list: the arena rewards to claim.</summary>
+    /// <summary>
+    /// match_reward_list: the player's arena rewards by day, each claimed by its id (match
+    /// reward); state 0 is to claim, 1 claimed.
+    /// </summary>
     public class MsgArenaRewardList
     {
+        public List<Reward> rewards;
+
+        public class Reward
+        {
+            public int id;
+            public string date;
+            public int rank;
+            public int itemId;
+            public int count;
+            public int state;
+        }
     }
 
-    /// <summary>match_info_ystd: yesterday's arena results.</summary>
+    /// <summary>
+    /// match_info_ystd: yesterday's arena results: the player's rank (0 for none) and score, and
+    /// the ranking.
+    /// </summary>
     public class MsgArenaYstd
     {
+        public int rank;
+        public int score;
+        public List<RankItem> ranks;
+
+        public class RankItem
+        {
+            public int rank;
+            public string name;
+            public int score;
+        }
     }
 
     /// <summary>match_reward: result of claiming an arena reward; reason 0 is success.</summary>

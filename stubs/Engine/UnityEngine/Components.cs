@@ -69,6 +69,11 @@ namespace UnityEngine
             state = stateName;
         }
 
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            state = stateName;
+        }
+
         public void CrossFade(string stateName, float normalizedTransitionDuration)
         {
             state = stateName;

@@ -48,6 +48,12 @@ namespace UnityEngine
             quitting?.Invoke();
         }
 
+        /// <summary>There is no browser: the address is printed.</summary>
+        public static void OpenURL(string url)
+        {
+            Console.WriteLine("OpenURL " + url);
+        }
+
         /// <summary>Frames a second the game asks for; -1 (Unity's default) is the platform's own rate.</summary>
         public static int targetFrameRate { get; set; } = -1;
 

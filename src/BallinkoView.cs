@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Fish
+{
+    /// <summary>
+    /// The ballinko (pinball) view of a game room: SceneGame adds it to the view root once the
+    /// table is known. Nothing of it is called.
+    /// </summary>
+    public class BallinkoView : MonoBehaviour
+    {
+    }
+}
