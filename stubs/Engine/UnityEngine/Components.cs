@@ -93,6 +93,11 @@ namespace UnityEngine
             return new AnimatorStateInfo(state);
         }
 
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            state = stateName;
+        }
+
         public void CrossFade(string stateName, float normalizedTransitionDuration)
         {
             state = stateName;

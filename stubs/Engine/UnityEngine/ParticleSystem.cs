@@ -40,8 +40,12 @@ namespace UnityEngine
             get { return new MainModule(this); }
         }
 
+        /// <summary>Set once Play is called; nothing is emitted.</summary>
+        public bool isPlaying { get; private set; }
+
         public void Play()
         {
+            isPlaying = true;
         }
     }
 
