@@ -93,11 +93,6 @@ namespace UnityEngine
             return new AnimatorStateInfo(state);
         }
 
-        public void Play(string stateName, int layer, float normalizedTime)
-        {
-            state = stateName;
-        }
-
         public void CrossFade(string stateName, float normalizedTransitionDuration)
         {
             state = stateName;
