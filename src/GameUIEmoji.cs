@@ -1,7 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Math;
-using UnityEngine.Animations;
 
 namespace Fish
 {

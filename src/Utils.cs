@@ -15,7 +15,7 @@ namespace Fish
     /// <summary>
     /// Helpers shared across the client.
     /// </summary>
-    public class Utils
+    public static class Utils
     {
         /// <summary>Server clock minus device clock, in milliseconds.</summary>
         private static long serverOffset;
@@ -280,7 +280,7 @@ namespace Fish
         }
 
         /// <summary>Tints an image or text grey, as a disabled control.</summary>
-        public static void SetGray(Graphic graphic)
+        public static void SetGray(this Graphic graphic)
         {
             if (!normalColors.ContainsKey(graphic))
             {
@@ -290,7 +290,7 @@ namespace Fish
         }
 
         /// <summary>Gives a graphic greyed by SetGray its colour back.</summary>
-        public static void SetNormal(Graphic graphic)
+        public static void SetNormal(this Graphic graphic)
         {
             Color color;
             if (normalColors.TryGetValue(graphic, out color))

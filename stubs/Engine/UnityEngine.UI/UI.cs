@@ -33,6 +33,12 @@ namespace UnityEngine.UI
             get { return textFont; }
             set { textFont = value; }
         }
+
+        /// <summary>The height its lines need: a line per line break, 1.2 times the font size each.</summary>
+        public float preferredHeight
+        {
+            get { return (text.Split('\n').Length) * fontSize * 1.2f; }
+        }
     }
 
     public class Image : Graphic
@@ -45,6 +51,15 @@ namespace UnityEngine.UI
         {
             get { return imageSprite; }
             set { imageSprite = value; }
+        }
+
+        /// <summary>Sizes the image to its sprite's pixels (a blank sprite is 100 pixels square).</summary>
+        public void SetNativeSize()
+        {
+            if (imageSprite != null)
+            {
+                rectTransform.sizeDelta = new Vector2(imageSprite.bounds.size.x * 100, imageSprite.bounds.size.y * 100);
+            }
         }
     }
 

@@ -119,11 +119,38 @@ namespace UnityEngine
             get { return new Rect(0, 0, width, height); }
         }
 
+        public static Resolution currentResolution
+        {
+            get { return new Resolution { width = width, height = height }; }
+        }
+
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
             Screen.height = height;
         }
+    }
+
+    public struct Resolution
+    {
+        public int width;
+        public int height;
+    }
+
+    /// <summary>The quality level the game chose; nothing is drawn, so it changes nothing else.</summary>
+    public static class QualitySettings
+    {
+        public static int level { get; private set; }
+
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges)
+        {
+            level = index;
+        }
+    }
+
+    public static class Shader
+    {
+        public static int globalMaximumLOD { get; set; } = int.MaxValue;
     }
 
     public enum ScreenOrientation

@@ -161,6 +161,19 @@ namespace UnityEngine
             SetSiblingIndex(int.MaxValue);
         }
 
+        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
+        {
+            Quaternion turn = Quaternion.Euler(xAngle, yAngle, zAngle);
+            if (relativeTo == Space.Self)
+            {
+                localRotation = localRotation * turn;
+            }
+            else
+            {
+                rotation = turn * rotation;
+            }
+        }
+
         public bool IsChildOf(Transform parent)
         {
             for (Transform t = this; t != null; t = t.parentTransform)
@@ -239,6 +252,12 @@ namespace UnityEngine
             }
             children.Clear();
         }
+    }
+
+    public enum Space
+    {
+        World,
+        Self,
     }
 
     public class RectTransform : Transform
