@@ -46,6 +46,17 @@ namespace UnityEngine.UI
             get { return imageSprite; }
             set { imageSprite = value; }
         }
+
+        /// <summary>Sizes the rect to the sprite at 100 pixels per unit (a blank sprite is 100 square).</summary>
+        public void SetNativeSize()
+        {
+            if (imageSprite != null)
+            {
+                RectTransform rect = rectTransform;
+                rect.anchorMax = rect.anchorMin;
+                rect.sizeDelta = new Vector2(imageSprite.bounds.size.x * 100, imageSprite.bounds.size.y * 100);
+            }
+        }
     }
 
     public class RawImage : Graphic
