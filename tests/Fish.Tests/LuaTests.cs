@@ -30,8 +30,8 @@ end
         public void ScriptOfALuaComponentRunsAwakeAndStartAndAnswersEvents()
         {
             Fixture.EmptyScene();
-            string path = Path.Combine(Application.persistentDataPath, Global.cdnVer, "lua_app");
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            string path = System.IO.Path.Combine(Application.persistentDataPath, Global.cdnVer, "lua_app");
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
             File.WriteAllText(path, Bundle);
             List<object[]> started = new List<object[]>();
             List<object[]> pongs = new List<object[]>();
