@@ -7,11 +7,11 @@ namespace Fish
     /// The app update window of the boot scene. Its update button opens the store page
     /// (updateUrl); unless the update is forced, that button and the later button then go on to
     /// login through the boot scene, and the later button shows only then. A forced update keeps
-    /// the window up. boot is the boot scene's script (SceneBoot), reached by its GotoLogin.
+    /// the window up. boot is the boot scene that opened it.
     /// </summary>
     public class UpdateView : MonoBehaviour
     {
-        public MonoBehaviour boot;
+        public SceneBoot boot;
         public bool isForce;
         public string updateUrl;
 
@@ -44,7 +44,7 @@ namespace Fish
         private void GoOn()
         {
             Destroy(gameObject);
-            boot.SendMessage("GotoLogin");
+            boot.GotoLogin();
         }
     }
 }
