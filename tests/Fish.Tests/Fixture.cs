@@ -28,6 +28,15 @@ namespace Fish.Tests
             SceneManager.LoadScene("empty");
             Screen.SetResolution(1136, 640, true);
             PlayerLoop.Frame(Step);
+            // What an earlier test kept across scenes (Global, NetMonitor, ...) goes too; the
+            // singletons make theirs again when next asked.
+            foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+            {
+                if (t && t.parent == null)
+                {
+                    UnityEngine.Object.DestroyImmediate(t.gameObject);
+                }
+            }
         }
 
         public static void Frames(int count)

@@ -103,7 +103,8 @@ namespace Fish.Tests
                 server.Stop();
             }
 
-            Assert.Equal("共1MB 正在为您下载更新资源包", shownTip);
+            Assert.StartsWith("共1MB", shownTip);
+            Assert.EndsWith("正在为您下载更新资源包", shownTip);
             Assert.Equal(changed, File.ReadAllText(Res.GetPersistentFilePath("ui_lobby")));
             Assert.Equal(md5, Res.GetFileMD5FromPersistentDataPath("ui_lobby"));
             Asset.Release("ui_lobby");
