@@ -175,7 +175,7 @@ namespace UnityEngine
                 bool engineType = type.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (typeof(Events.UnityEventBase).IsAssignableFrom(field.FieldType) || field.IsNotSerialized)
+                    if (typeof(Events.UnityEventBase).IsAssignableFrom(field.FieldType) || field.IsDefined(typeof(NonSerializedAttribute), false))
                     {
                         continue;
                     }
