@@ -116,7 +116,7 @@ namespace Fish
             {
                 explodeGo.transform.localPosition = pt;
             }
-            ShowGain(pt, gain);
+            SkillWinNumber.Show(transform, pt, gain, 1.5f);
             totalGain += gain;
             burstCount++;
             if (burstCount >= burstTimes)
@@ -137,29 +137,9 @@ namespace Fish
             int relativeSeat = Position.GetRelativeSeat(seatId);
             Vector2 seatPos = Position.GetFirePositionUI(relativeSeat);
             seatPos.y += relativeSeat > 2 ? -150 : 150;
-            ShowGain(seatPos, totalGain);
+            SkillWinNumber.Show(transform, seatPos, totalGain, 1.5f);
             gameObject.RunAction(GAction.Sequence(
                 GAction.DelayTime(ShowTime),
-                GAction.RemoveSelf()
-            ));
-        }
-
-        /// <summary>The chips pop up at pos and fade out.</summary>
-        private void ShowGain(Vector2 pos, long gain)
-        {
-            GameObject numGo = Asset.LoadPrefab(transform, "effect", "skill_win_num");
-            if (numGo == null)
-            {
-                return;
-            }
-            numGo.transform.localPosition = pos;
-            numGo.GetComponent<Text>().text = Utils.GetGainNumberString(gain);
-            numGo.transform.localScale = Vector3.zero;
-            numGo.RunAction(GAction.Sequence(
-                GAction.ScaleTo(0.2f, 1.2f, 1.2f, 1f),
-                GAction.ScaleTo(0.1f, 1f, 1f, 1f),
-                GAction.DelayTime(1.5f),
-                GAction.FadeTo(0.5f, 0f),
                 GAction.RemoveSelf()
             ));
         }

@@ -192,29 +192,10 @@ namespace Fish
                     {
                         explodeGo.transform.localPosition = explodePos;
                     }
-                    ShowGain(explodePos, gain);
+                    SkillWinNumber.Show(transform, explodePos, gain);
                 }),
                 GAction.DelayTime(ShowTime),
                 GAction.RemoveSelf()
-            ));
-        }
-
-        /// <summary>The chips pop up at pos and fade out.</summary>
-        private void ShowGain(Vector2 pos, int gain)
-        {
-            GameObject numGo = Asset.LoadPrefab(transform, "effect", "skill_win_num");
-            if (numGo == null)
-            {
-                return;
-            }
-            numGo.transform.localPosition = pos;
-            numGo.GetComponent<Text>().text = Utils.GetGainNumberString(gain);
-            numGo.transform.localScale = Vector3.zero;
-            numGo.RunAction(GAction.Sequence(
-                GAction.ScaleTo(0.2f, 1.2f, 1.2f, 1f),
-                GAction.ScaleTo(0.1f, 1f, 1f, 1f),
-                GAction.DelayTime(2f),
-                GAction.FadeTo(0.5f, 0f)
             ));
         }
     }

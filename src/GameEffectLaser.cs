@@ -192,7 +192,7 @@ namespace Fish
                 Game.play.isSkillLaser = false;
             }
             int win = (int)arr[1];
-            ShowWin(origin + (origin.y > 0 ? new Vector2(0, -150) : new Vector2(0, 150)), win);
+            SkillWinNumber.Show(transform, origin + (origin.y > 0 ? new Vector2(0, -150) : new Vector2(0, 150)), win);
             if (laserGo != null)
             {
                 laserGo.RunAction(GAction.FadeTo(0.5f, 0f));
@@ -200,25 +200,6 @@ namespace Fish
             gameObject.RunAction(GAction.Sequence(
                 GAction.DelayTime(ShowTime),
                 GAction.RemoveSelf()
-            ));
-        }
-
-        /// <summary>The won chips pop up at pos and fade out.</summary>
-        private void ShowWin(Vector2 pos, int win)
-        {
-            GameObject numGo = Asset.LoadPrefab(transform, "effect", "skill_win_num");
-            if (numGo == null)
-            {
-                return;
-            }
-            numGo.transform.localPosition = pos;
-            numGo.GetComponent<Text>().text = Utils.GetGainNumberString(win);
-            numGo.transform.localScale = Vector3.zero;
-            numGo.RunAction(GAction.Sequence(
-                GAction.ScaleTo(0.2f, 1.2f, 1.2f, 1f),
-                GAction.ScaleTo(0.1f, 1f, 1f, 1f),
-                GAction.DelayTime(2f),
-                GAction.FadeTo(0.5f, 0f)
             ));
         }
     }
