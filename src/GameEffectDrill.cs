@@ -24,7 +24,7 @@ namespace Fish
         private bool isLaunched;
         private bool isMoving;
         private bool isExploded;
-        private TouchListener listener;
+        private readonly SkillAim aiming = new SkillAim();
 
         private void OnEnable()
         {
@@ -38,7 +38,7 @@ namespace Fish
             EventCenter.Ignore("drill_fire", OnEventDrillFire);
             EventCenter.Ignore("drill_over", OnEventDrillOver);
             EventCenter.Ignore("drill_explode", OnEventDrillExplode);
-            RemoveTouch();
+            aiming.End();
         }
 
         public void Init(int seatId, Vector2 pos, int fishId, int fishResId)
@@ -55,30 +55,16 @@ namespace Fish
             }
             if (seatId == Game.seatId)
             {
-                listener = new TouchListener();
-                listener.swallow = true;
-                listener.onTouchBegin = OnTouchBegin;
-                TouchEngine.Add(listener);
+                aiming.Begin(OnAim);
             }
         }
 
         /// <summary>The local player's aim: the drill goes at once, the server tells the others.</summary>
-        private bool OnTouchBegin(Vector2 ptUI)
+        private void OnAim(Vector2 ptUI)
         {
-            RemoveTouch();
             Vector2 percent = Position.Value2PercentUI(ptUI);
             NetSender.SendTableMsg("drill", "fire", "x", percent.x, "y", percent.y, "drillFishId", drillFishId);
             Launch(ptUI);
-            return true;
-        }
-
-        private void RemoveTouch()
-        {
-            if (listener != null)
-            {
-                TouchEngine.Remove(listener);
-                listener = null;
-            }
         }
 
         /// <summary>Sets off from where the drill is now towards aim.</summary>
@@ -149,7 +135,7 @@ namespace Fish
             {
                 return;
             }
-            RemoveTouch();
+            aiming.End();
             Launch((Vector2)arr[1]);
         }
 
@@ -172,7 +158,7 @@ namespace Fish
             }
             isExploded = true;
             isMoving = false;
-            RemoveTouch();
+            aiming.End();
             Vector2 explodePos = (Vector2)arr[1];
             int gain = (int)arr[3];
             if (drillGo != null)

@@ -29,7 +29,7 @@ namespace Fish
         private bool isOver;
         private float beamTimer;
         private readonly HashSet<int> hitFishIds = new HashSet<int>();
-        private TouchListener listener;
+        private readonly SkillAim aiming = new SkillAim();
 
         private void OnEnable()
         {
@@ -41,7 +41,7 @@ namespace Fish
         {
             EventCenter.Ignore("laser_fire", OnEventLaserFire);
             EventCenter.Ignore("laser_end", OnEventLaserEnd);
-            RemoveTouch();
+            aiming.End();
         }
 
         public void Init(int seatId, int skillId)
@@ -62,31 +62,17 @@ namespace Fish
             }
             if (seatId == Game.seatId)
             {
-                listener = new TouchListener();
-                listener.swallow = true;
-                listener.onTouchBegin = OnTouchBegin;
-                TouchEngine.Add(listener);
+                aiming.Begin(OnAim);
             }
         }
 
         /// <summary>The local player's aim: one shot per laser; the touch fires no bullet under it.</summary>
-        private bool OnTouchBegin(Vector2 ptUI)
+        private void OnAim(Vector2 ptUI)
         {
-            RemoveTouch();
             Vector2 percent = Position.Value2PercentUI(ptUI);
             NetSender.SendTableMsg("table_call", "skill", "subAction", "shot", "skillId", skillId,
                 "loc", new List<float> { percent.x, percent.y });
             EventCenter.Trigger("laser_fire", seatId, ptUI, skillId);
-            return true;
-        }
-
-        private void RemoveTouch()
-        {
-            if (listener != null)
-            {
-                TouchEngine.Remove(listener);
-                listener = null;
-            }
         }
 
         /// <summary>arr: seat id, the UI point aimed at (and the skill id when the local seat fired).</summary>
@@ -97,7 +83,7 @@ namespace Fish
                 return;
             }
             isFired = true;
-            RemoveTouch();
+            aiming.End();
             Vector2 aim = (Vector2)arr[1];
             Vector2 d = aim - origin;
             float length = d.magnitude;
@@ -185,7 +171,7 @@ namespace Fish
                 return;
             }
             isOver = true;
-            RemoveTouch();
+            aiming.End();
             StopBeam();
             if (seatId == Game.seatId && Game.play != null)
             {

@@ -21,7 +21,7 @@ namespace Fish
         private Vector2 target;
         private bool isFired;
         private bool isExploded;
-        private TouchListener listener;
+        private readonly SkillAim aiming = new SkillAim();
 
         private void OnEnable()
         {
@@ -33,7 +33,7 @@ namespace Fish
         {
             EventCenter.Ignore("nbomb_fire", OnEventNbombFire);
             EventCenter.Ignore("nbomb_explode", OnEventNbombExplode);
-            RemoveTouch();
+            aiming.End();
         }
 
         public void Init(int seatId, int skillId)
@@ -50,30 +50,16 @@ namespace Fish
             }
             if (seatId == Game.seatId)
             {
-                listener = new TouchListener();
-                listener.swallow = true;
-                listener.onTouchBegin = OnTouchBegin;
-                TouchEngine.Add(listener);
+                aiming.Begin(OnAim);
             }
         }
 
         /// <summary>The local player's throw: one shot per bomb; the touch fires no bullet under it.</summary>
-        private bool OnTouchBegin(Vector2 ptUI)
+        private void OnAim(Vector2 ptUI)
         {
-            RemoveTouch();
             Vector2 percent = Position.Value2PercentUI(ptUI);
             NetSender.SendTableMsg("table_call", "skill", "subAction", "shot", "skillId", skillId,
                 "loc", new List<float> { percent.x, percent.y });
-            return true;
-        }
-
-        private void RemoveTouch()
-        {
-            if (listener != null)
-            {
-                TouchEngine.Remove(listener);
-                listener = null;
-            }
         }
 
         /// <summary>arr: seat id, the point thrown at in percent of the UI.</summary>
@@ -84,7 +70,7 @@ namespace Fish
                 return;
             }
             isFired = true;
-            RemoveTouch();
+            aiming.End();
             Vector2 percent = (Vector2)arr[1];
             target = Position.Percent2ValueUI(percent.x, percent.y);
             if (bombGo != null)
@@ -101,7 +87,7 @@ namespace Fish
                 return;
             }
             isExploded = true;
-            RemoveTouch();
+            aiming.End();
             int win = (int)arr[1];
             if (bombGo != null)
             {
