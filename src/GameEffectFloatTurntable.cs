@@ -42,7 +42,7 @@ namespace Fish
             }
             PlayerInfo player = Game.players != null ? Game.players.Get(seatId) : null;
             int multiple = player != null && player.curWeapon != null ? player.curWeapon.multiple : 0;
-            int stopIndex = ClosestIndex(scoresConfig, multiple > 0 ? gold / multiple : gold);
+            int stopIndex = GameEffectTurntable.ClosestIndex(scoresConfig, multiple > 0 ? gold / multiple : gold);
 
             gold_text.font = Asset.LoadFnt(seatId == Game.seatId ? "fnt_turntable" : "fnt_turntable_grey", "fnt");
             gold_text.text = Utils.GetGainNumberString(gold);
@@ -71,20 +71,6 @@ namespace Fish
             {
                 transform.localPosition = Position.View2UI(fishGo.transform.position);
             }
-        }
-
-        /// <summary>The index of the value closest to target; 0 for no values.</summary>
-        private static int ClosestIndex(int[] values, int target)
-        {
-            int best = 0;
-            for (int i = 1; values != null && i < values.Length; i++)
-            {
-                if (Mathf.Abs(values[i] - target) < Mathf.Abs(values[best] - target))
-                {
-                    best = i;
-                }
-            }
-            return best;
         }
     }
 }

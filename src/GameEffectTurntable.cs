@@ -92,7 +92,7 @@ namespace Fish
         }
 
         /// <summary>The index of the value closest to target; 0 for no values.</summary>
-        private static int ClosestIndex(int[] values, int target)
+        internal static int ClosestIndex(int[] values, int target)
         {
             int best = 0;
             for (int i = 1; values != null && i < values.Length; i++)
