@@ -8,7 +8,7 @@ using Newtonsoft.Json.Linq;
 namespace Fish
 {
     /// <summary>
-    /// Boot scene: loads the manifest, retries on failure, then moves to login.
+    /// Boot scene: loads the manifest, retries on failure, then checks for an app update and moves to login.
     /// </summary>
     public class SceneBoot : MonoBehaviour
     {
@@ -34,7 +34,7 @@ namespace Fish
         {
             if(success)
             {
-                Invoke("GotoLogin", 0.001f);
+                Invoke("GotoUpdate", 0.001f);
             }
             else
             {

@@ -112,11 +112,7 @@ namespace Fish.Tests
             Assert.Equal("updated\n", Asset.LoadText("lobby_marker"));
         }
 
-        /// <summary>
-        /// SceneBoot.GotoUpdate asked from a boot scene that stays (its own start disabled, the
-        /// manifest synced beforehand): the boot flow itself leaves for login as soon as the
-        /// manifest is in, before GotoUpdate's half-second delay ends.
-        /// </summary>
+        /// <summary>The boot scene, once its manifest is in, asks the app store whether an update is due.</summary>
         private static UpdateView AskForUpdate(string update)
         {
             HttpServer server = PointClientAtServer();
@@ -125,16 +121,10 @@ namespace Fish.Tests
             server.Start();
             try
             {
-                bool? synced = null;
-                Res.SyncManifest(ok => synced = ok);
-                Fixture.FramesUntil(() => synced != null);
-                GameObject canvas = new GameObject("Canvas", typeof(Canvas));
-                SceneBoot boot = new GameObject("boot").AddComponent<SceneBoot>();
-                boot.enabled = false;
-                boot.transform.SetParent(canvas.transform);
-                boot.GotoUpdate();
-                Fixture.FramesUntil(() => boot.GetComponentInChildren<UpdateView>() != null);
-                return boot.GetComponentInChildren<UpdateView>();
+                SceneManager.LoadScene("boot");
+                Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<UpdateView>() != null);
+                Assert.Equal("boot", ActiveScene());
+                return UnityEngine.Object.FindObjectOfType<UpdateView>();
             }
             finally
             {

@@ -513,6 +513,15 @@ namespace UnityEngine
             }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
+                // A script of an enclosing object is a reference back, not a part of this one.
+                for (Transform up = transform; up != null && typeof(MonoBehaviour).IsAssignableFrom(type); up = up.parentTransform)
+                {
+                    Component owner = up.gameObject.components.Find(type.IsInstanceOfType);
+                    if (owner != null)
+                    {
+                        return owner;
+                    }
+                }
                 GameObject child = transform.Find(partName).gameObject;
                 return type == typeof(GameObject) ? child : child.GetComponent(type);
             }
