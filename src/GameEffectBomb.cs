@@ -111,12 +111,7 @@ namespace Fish
                 bombs.Remove(nearest);
                 Destroy(nearest);
             }
-            GameObject explodeGo = Asset.LoadPrefab(transform, "effect", "sbomb_explode");
-            if (explodeGo != null)
-            {
-                explodeGo.transform.localPosition = pt;
-            }
-            SkillWinNumber.Show(transform, pt, gain, 1.5f);
+            SkillWinNumber.ShowExplosion(transform, "sbomb_explode", pt, gain, 1.5f);
             totalGain += gain;
             burstCount++;
             if (burstCount >= burstTimes)

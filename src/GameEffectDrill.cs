@@ -171,15 +171,7 @@ namespace Fish
             }
             gameObject.RunAction(GAction.Sequence(
                 GAction.DelayTime(0.2f),
-                GAction.CallFunc(() =>
-                {
-                    GameObject explodeGo = Asset.LoadPrefab(transform, "effect", "drill_explode");
-                    if (explodeGo != null)
-                    {
-                        explodeGo.transform.localPosition = explodePos;
-                    }
-                    SkillWinNumber.Show(transform, explodePos, gain);
-                }),
+                GAction.CallFunc(() => SkillWinNumber.ShowExplosion(transform, "drill_explode", explodePos, gain)),
                 GAction.DelayTime(ShowTime),
                 GAction.RemoveSelf()
             ));

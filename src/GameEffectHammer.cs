@@ -63,15 +63,7 @@ namespace Fish
             }
             gameObject.RunAction(GAction.Sequence(
                 GAction.DelayTime(0.25f),
-                GAction.CallFunc(() =>
-                {
-                    GameObject explodeGo = Asset.LoadPrefab(transform, "effect", "hammer_explode");
-                    if (explodeGo != null)
-                    {
-                        explodeGo.transform.localPosition = burstPos;
-                    }
-                    SkillWinNumber.Show(transform, burstPos, gain);
-                }),
+                GAction.CallFunc(() => SkillWinNumber.ShowExplosion(transform, "hammer_explode", burstPos, gain)),
                 GAction.DelayTime(ShowTime),
                 GAction.RemoveSelf()
             ));

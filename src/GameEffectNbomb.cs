@@ -93,12 +93,7 @@ namespace Fish
             {
                 Destroy(bombGo);
             }
-            GameObject explodeGo = Asset.LoadPrefab(transform, "effect", "nbomb_explode");
-            if (explodeGo != null)
-            {
-                explodeGo.transform.localPosition = target;
-            }
-            SkillWinNumber.Show(transform, target, win);
+            SkillWinNumber.ShowExplosion(transform, "nbomb_explode", target, win);
             gameObject.RunAction(GAction.Sequence(
                 GAction.DelayTime(ShowTime),
                 GAction.RemoveSelf()

@@ -9,6 +9,17 @@ namespace Fish
     /// </summary>
     public static class SkillWinNumber
     {
+        /// <summary>The effect's explosion (effect/&lt;explode&gt;) at a point, and the chips won there.</summary>
+        public static void ShowExplosion(Transform effect, string explode, Vector2 pos, long gain, float stay = 2f)
+        {
+            GameObject explodeGo = Asset.LoadPrefab(effect, "effect", explode);
+            if (explodeGo != null)
+            {
+                explodeGo.transform.localPosition = pos;
+            }
+            Show(effect, pos, gain, stay);
+        }
+
         public static void Show(Transform effect, Vector2 pos, long gain, float stay = 2f)
         {
             GameObject numGo = Asset.LoadPrefab(effect, "effect", "skill_win_num");
