@@ -1,5 +1,7 @@
-// Stand-in of the game's servers: starts the HTTP part (CDN and web API) and runs until killed.
+// Stand-in of the game's servers: starts the HTTP part (CDN and web API) and the game socket, and
+// sends each "push <json>" line of standard input to every client of the socket, until killed.
 using System;
+using System.Text.Json.Nodes;
 using System.Threading;
 
 namespace FishServer
@@ -11,11 +13,41 @@ namespace FishServer
             HttpServer http = new HttpServer(EnvInt("FISH_HTTP_PORT", 5080));
             http.Start();
             Console.WriteLine("http on 127.0.0.1:{0}, cdn {1}", http.Port, http.CdnDir);
+            GameServer game = new GameServer(http.GamePort);
+            game.Start();
+            Console.WriteLine("game socket on 127.0.0.1:{0}", game.Port);
             ManualResetEvent stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
             AppDomain.CurrentDomain.ProcessExit += (s, e) => stop.Set();
+            new Thread(() => ReadCommands(game)) { IsBackground = true }.Start();
             stop.WaitOne();
+            game.Stop();
             http.Stop();
+        }
+
+        /// <summary>"push <json>": that message to every client.</summary>
+        private static void ReadCommands(GameServer game)
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.StartsWith("push "))
+                {
+                    try
+                    {
+                        game.Push(JsonNode.Parse(line.Substring(5)).AsObject());
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine("push: " + e.Message);
+                    }
+                }
+                else if (line.Length > 0)
+                {
+                    Console.WriteLine("commands: push <json>");
+                }
+            }
         }
 
         public static int EnvInt(string name, int fallback)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using FishServer;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -29,6 +30,48 @@ namespace Fish.Tests
 
             Assert.Equal(new[] { 2, 31, 7 }, new[] { failed.reason, failed.fishId, failed.bulletId });
             Assert.Equal(0, (int)present["result"]["reason"]);
+        }
+
+        [Fact]
+        public void ServerStandInAnswersTheLoginWithTheUsersDataAndTheHeartbeat()
+        {
+            GameServer server = new GameServer(0);
+            server.Start();
+            Fixture.EmptyScene();
+            Me.userId = 4242;
+            MsgUserInfo user = null;
+            MsgGameData game = null;
+            MsgRoomList rooms = null;
+            bool beat = false;
+            System.Action<object> onUser = obj => user = (MsgUserInfo)obj;
+            System.Action<object> onGame = obj => game = (MsgGameData)obj;
+            System.Action<object> onRooms = obj => rooms = (MsgRoomList)obj;
+            System.Action<object[]> onBeat = args => beat = true;
+            NetCenter.Listen("user_info", onUser);
+            NetCenter.Listen("game_data", onGame);
+            NetCenter.Listen("room_list", onRooms);
+            EventCenter.Listen("socket_recv_heartbeat", onBeat);
+            try
+            {
+                NetCenter.Connect("127.0.0.1", server.Port);
+                Fixture.FramesUntil(() => rooms != null);
+                NetSender.SendFishMsg("heart_beat", null);
+                Fixture.FramesUntil(() => beat);
+            }
+            finally
+            {
+                NetCenter.Ignore("user_info", onUser);
+                NetCenter.Ignore("game_data", onGame);
+                NetCenter.Ignore("room_list", onRooms);
+                EventCenter.Ignore("socket_recv_heartbeat", onBeat);
+                NetCenter.Close();
+                server.Stop();
+            }
+
+            Assert.Equal("Guest4242", user.udata.name);
+            Assert.Equal(Global.fishGameId, game.gameId);
+            Assert.NotEmpty(rooms.rooms);
+            Assert.True(beat);
         }
 
         [Fact]

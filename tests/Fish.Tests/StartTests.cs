@@ -59,6 +59,19 @@ namespace Fish.Tests
         }
 
         [Fact]
+        public void LoginSceneOpensTheLoginScreenWithItsScriptAndParts()
+        {
+            PointClientAtServer();
+            SceneManager.LoadScene("login");
+            Fixture.Frames(3);
+
+            LoginUI login = GameObject.Find("Canvas/UIRoot/login").GetComponent<LoginUI>();
+            Assert.NotNull(login);
+            Assert.Equal(Global.displayVersion, login.externalVersionText.text);
+            Assert.Same(login.loginButtons, login.transform.Find("loginButtons").GetComponent<LoginButtons>());
+        }
+
+        [Fact]
         public void ChangedBundleOnTheCdnIsDownloadedWithItsGroupCheckedAndUsedFromTheDataFolder()
         {
             string cdn = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fish-cdn-" + Guid.NewGuid().ToString("N"));

@@ -1,0 +1,167 @@
+// Stand-in of the game's socket server: TCP on 127.0.0.1, one JSON object per line each way. A
+// request {"cmd", "action", ...} goes to the handler that a feature file registered for
+// "cmd_action" (or "cmd" alone); Push sends a line to every client.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+namespace FishServer
+{
+    public class GameServer
+    {
+        public int Port { get; private set; }
+
+        private readonly Dictionary<string, Action<Session, JsonObject>> handlers = new Dictionary<string, Action<Session, JsonObject>>();
+        private readonly List<Session> sessions = new List<Session>();
+        private TcpListener listener;
+
+        public GameServer(int port)
+        {
+            Port = port;
+            Login.Register(this);
+        }
+
+        /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>
+        public void On(string name, Action<Session, JsonObject> handler)
+        {
+            handlers[name] = handler;
+        }
+
+        public void Start()
+        {
+            listener = new TcpListener(IPAddress.Loopback, Port);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            new Thread(Accept) { IsBackground = true }.Start();
+        }
+
+        public void Stop()
+        {
+            listener?.Stop();
+            lock (sessions)
+            {
+                sessions.ForEach(s => s.Close());
+                sessions.Clear();
+            }
+        }
+
+        /// <summary>Sends that message to every connected client.</summary>
+        public void Push(JsonObject msg)
+        {
+            lock (sessions)
+            {
+                sessions.ForEach(s => s.Send(msg));
+            }
+        }
+
+        private void Accept()
+        {
+            while (true)
+            {
+                TcpClient client;
+                try
+                {
+                    client = listener.AcceptTcpClient();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                Session session = new Session(client);
+                lock (sessions)
+                {
+                    sessions.Add(session);
+                }
+                new Thread(() => Serve(session)) { IsBackground = true }.Start();
+            }
+        }
+
+        private void Serve(Session session)
+        {
+            try
+            {
+                string line;
+                while ((line = session.Reader.ReadLine()) != null)
+                {
+                    if (line.Trim().Length > 0)
+                    {
+                        Handle(session, JsonNode.Parse(line).AsObject());
+                    }
+                }
+            }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException)
+            {
+            }
+            lock (sessions)
+            {
+                sessions.Remove(session);
+            }
+            session.Close();
+            Console.WriteLine("game: user {0} left", session.User?.UserId);
+        }
+
+        private void Handle(Session session, JsonObject request)
+        {
+            string cmd = (string)request["cmd"];
+            string action = (string)request["action"];
+            string name = action == null ? cmd : cmd + "_" + action;
+            if (handlers.TryGetValue(name, out Action<Session, JsonObject> handler))
+            {
+                handler(session, request);
+            }
+            else
+            {
+                Console.WriteLine("game: no answer to {0}", name);
+            }
+        }
+    }
+
+    /// <summary>One client's connection and the user it logged in as.</summary>
+    public class Session
+    {
+        public readonly StreamReader Reader;
+        private readonly TcpClient client;
+        private readonly StreamWriter writer;
+
+        public UserState User { get; set; }
+
+        public Session(TcpClient client)
+        {
+            this.client = client;
+            Reader = new StreamReader(client.GetStream(), Encoding.UTF8);
+            writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };
+        }
+
+        /// <summary>Sends the message under that name: {"cmd": name, fields...}.</summary>
+        public void Send(string name, JsonObject fields)
+        {
+            fields["cmd"] = name;
+            Send(fields);
+        }
+
+        public void Send(JsonObject msg)
+        {
+            lock (writer)
+            {
+                try
+                {
+                    writer.WriteLine(msg.ToJsonString());
+                }
+                catch (Exception e) when (e is IOException || e is ObjectDisposedException)
+                {
+                    client.Close();
+                }
+            }
+        }
+
+        public void Close()
+        {
+            client.Close();
+        }
+    }
+}

@@ -1,0 +1,66 @@
+// Stand-in of the game server's login part: the client's login message (bind_user) is answered
+// with the user's data, the game data and the rooms; heart_beat with heart_beat.
+using System;
+using System.Text.Json.Nodes;
+
+namespace FishServer
+{
+    public static class Login
+    {
+        public const int FishGameId = 28;
+
+        public static void Register(GameServer server)
+        {
+            server.On("bind_user", BindUser);
+            server.On("heart_beat", (session, request) => session.Send("heart_beat", new JsonObject()));
+        }
+
+        private static void BindUser(Session session, JsonObject request)
+        {
+            UserState user = UserState.Get((int)request["userId"]);
+            session.User = user;
+            Console.WriteLine("game: user {0} logged in", user.UserId);
+            session.Send("user_info", new JsonObject { ["udata"] = UserData(user) });
+            session.Send("game_data", new JsonObject { ["gameId"] = FishGameId, ["gdata"] = GameData(user) });
+            session.Send("room_list", new JsonObject { ["rooms"] = Rooms() });
+        }
+
+        public static JsonObject UserData(UserState user)
+        {
+            return new JsonObject
+            {
+                ["name"] = user.Name,
+                ["sex"] = user.Sex,
+                ["level"] = user.Level,
+                ["exp"] = user.Exp,
+                ["vipLevel"] = user.VipLevel,
+                ["vipExp"] = user.VipExp,
+                ["chip"] = user.Gold,
+                ["diamond"] = user.Diamond,
+                ["conch"] = user.Conch,
+                ["wingsInfo"] = new JsonObject(),
+                ["items"] = user.ItemsJson(),
+            };
+        }
+
+        public static JsonObject GameData(UserState user)
+        {
+            return new JsonObject
+            {
+                ["gLv"] = user.Weapon,
+                ["items"] = user.ItemsJson(),
+            };
+        }
+
+        /// <summary>The rooms and their entry limits: the lowest weapon and the gold needed.</summary>
+        private static JsonArray Rooms()
+        {
+            return new JsonArray
+            {
+                new JsonObject { ["roomId"] = 28001, ["minWeapon"] = 2101, ["minGold"] = 0 },
+                new JsonObject { ["roomId"] = 28002, ["minWeapon"] = 2110, ["minGold"] = 10000 },
+                new JsonObject { ["roomId"] = 28003, ["minWeapon"] = 2120, ["minGold"] = 100000 },
+            };
+        }
+    }
+}

@@ -1,0 +1,51 @@
+// Stand-in of the game server's user store: one state per user id, kept while the server runs and
+// shared by every feature file, which answers its requests from it and changes it.
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace FishServer
+{
+    public class UserState
+    {
+        private static readonly Dictionary<int, UserState> users = new Dictionary<int, UserState>();
+
+        public int UserId;
+        public string Name;
+        public int Sex;
+        public int Level = 1;
+        public int Exp;
+        public int VipLevel;
+        public int VipExp;
+        public long Gold = 10000;
+        public long Diamond = 100;
+        public long Conch;
+        /// <summary>The weapon (cannon level) id.</summary>
+        public int Weapon = 2101;
+        /// <summary>Item counts by item id.</summary>
+        public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
+
+        /// <summary>The state of that user, made on first use.</summary>
+        public static UserState Get(int userId)
+        {
+            lock (users)
+            {
+                if (!users.TryGetValue(userId, out UserState user))
+                {
+                    user = new UserState { UserId = userId, Name = "Guest" + userId };
+                    users[userId] = user;
+                }
+                return user;
+            }
+        }
+
+        public JsonObject ItemsJson()
+        {
+            JsonObject items = new JsonObject();
+            foreach (KeyValuePair<int, int> item in Items)
+            {
+                items[item.Key.ToString()] = item.Value;
+            }
+            return items;
+        }
+    }
+}
