@@ -28,8 +28,12 @@ namespace Fish
         bool destroyed;
         string privacy_version;
 
+        /// <summary>The signed-in account, for LoadUserInfo's token login on a later start.</summary>
         void SaveUserInfo()
         {
+            PlayerPrefs.SetInt("login_userId", (int)Me.userId);
+            PlayerPrefs.SetString("login_token", Global.token);
+            PlayerPrefs.Save();
         }
 
         void LoadUserInfo() {
@@ -370,6 +374,7 @@ namespace Fish
             {
                 Global.userList = (JArray)userList;
             }
+            SaveUserInfo();
 
             BI.Inst.ReportBi(120021);
             SDK.GetConn(OnGetConnResponse);
@@ -721,9 +726,13 @@ namespace Fish
             Global.nextCheckTime = (int)Time.time + msg.nextCheckTime;
             Global.checkInterval = msg.nextCheckTime;
             Me.authenAge = msg.age;
-            Me.authenLimit = msg.charge_limited_code;
+            Me.authenLimit = msg.login_limited_code;
             
             Certificate.inst.SetLoginCertificationData(msg.remaining_time, msg.verified, msg.login_limited_code);
+            if (Me.authenLimit > 0)
+            {
+                ShowAuthenLimitView();
+            }
         }
 
         /// <summary>

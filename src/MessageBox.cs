@@ -5,13 +5,15 @@ using UnityEngine.UI;
 namespace Fish
 {
     /// <summary>
-    /// Modal dialog (prefab message_box of ui_common, on top of the canvas) with a text, an OK
+    /// Modal dialog (prefab message_box of ui_common, under a root of its own that is kept across
+    /// scenes, so a dialog opened as the scene changes stays until answered) with a text, an OK
     /// button (btn_ok), a cancel button (btn_cancel) when a cancel choice is given, and a check box
     /// (toggle) when asked. A button closes the dialog, then runs its callback.
     /// </summary>
     public class MessageBox
     {
         public static readonly MessageBox Inst = new MessageBox();
+        private static Transform root;
 
         public void Show(string msg)
         {
@@ -46,7 +48,13 @@ namespace Fish
 
         private static void Open(MessageCallback ok, MessageCallback cancel, bool withCancel, Action<bool> check, string msg, MessageCallback onDestroy)
         {
-            GameObject box = Asset.LoadPrefab(UI.canvas, "ui_common", "message_box");
+            if (root == null)
+            {
+                GameObject go = new GameObject("MessageBox");
+                UnityEngine.Object.DontDestroyOnLoad(go);
+                root = go.transform;
+            }
+            GameObject box = Asset.LoadPrefab(root, "ui_common", "message_box");
             if (box == null)
             {
                 return;

@@ -43,10 +43,15 @@ namespace FishServer
         public void Stop()
         {
             listener?.Stop();
+            DropAll();
+        }
+
+        /// <summary>Ends every client's connection.</summary>
+        public void DropAll()
+        {
             lock (sessions)
             {
                 sessions.ForEach(s => s.Close());
-                sessions.Clear();
             }
         }
 

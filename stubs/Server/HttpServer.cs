@@ -22,6 +22,8 @@ namespace FishServer
         public string UpdateUrl { get; set; }
         /// <summary>The game socket's port that getconn hands out (FISH_GAME_PORT).</summary>
         public int GamePort { get; set; }
+        /// <summary>While the servers are under maintenance, getconn answers 503.</summary>
+        public bool Maintenance { get; set; }
 
         private HttpListener listener;
 
@@ -74,7 +76,12 @@ namespace FishServer
             {
                 string path = ctx.Request.Url.AbsolutePath.Trim('/');
                 string json = Api(path, ctx.Request.QueryString, ctx.Request.Url.Query);
-                if (json != null)
+                if (Maintenance && path == "fish3d/getconn")
+                {
+                    status = 503;
+                    body = Encoding.UTF8.GetBytes("maintenance");
+                }
+                else if (json != null)
                 {
                     body = Encoding.UTF8.GetBytes(json);
                 }

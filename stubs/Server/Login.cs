@@ -1,5 +1,6 @@
 // Stand-in of the game server's login part: the client's login message (bind_user) is answered
-// with the user's data, the game data and the rooms; heart_beat with heart_beat.
+// with the user's data, the game data and the rooms; heart_beat with heart_beat; the lobby's menu
+// list that the client asks for on the way.
 using System;
 using System.Text.Json.Nodes;
 
@@ -13,6 +14,10 @@ namespace FishServer
         {
             server.On("bind_user", BindUser);
             server.On("heart_beat", (session, request) => session.Send("heart_beat", new JsonObject()));
+            server.On("menu_list", (session, request) => session.Send("menu_list", new JsonObject
+            {
+                ["menus"] = new JsonArray("btn_checkin", "btn_mail", "btn_notice", "btn_music", "btn_code", "btn_help"),
+            }));
         }
 
         private static void BindUser(Session session, JsonObject request)
@@ -60,6 +65,8 @@ namespace FishServer
                 new JsonObject { ["roomId"] = 28001, ["minWeapon"] = 2101, ["minGold"] = 0 },
                 new JsonObject { ["roomId"] = 28002, ["minWeapon"] = 2110, ["minGold"] = 10000 },
                 new JsonObject { ["roomId"] = 28003, ["minWeapon"] = 2120, ["minGold"] = 100000 },
+                new JsonObject { ["roomId"] = 28004, ["minWeapon"] = 2130, ["minGold"] = 500000 },
+                new JsonObject { ["roomId"] = 28005, ["minWeapon"] = 2140, ["minGold"] = 1000000 },
             };
         }
     }

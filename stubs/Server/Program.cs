@@ -1,5 +1,6 @@
 // Stand-in of the game's servers: starts the HTTP part (CDN and web API) and the game socket, and
-// sends each "push <json>" line of standard input to every client of the socket, until killed.
+// takes lines on standard input until killed: "push <json>" sends that message to every client of
+// the socket; "maintenance on" drops them and has getconn refuse, "maintenance off" ends it.
 using System;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -19,14 +20,13 @@ namespace FishServer
             ManualResetEvent stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
             AppDomain.CurrentDomain.ProcessExit += (s, e) => stop.Set();
-            new Thread(() => ReadCommands(game)) { IsBackground = true }.Start();
+            new Thread(() => ReadCommands(http, game)) { IsBackground = true }.Start();
             stop.WaitOne();
             game.Stop();
             http.Stop();
         }
 
-        /// <summary>"push <json>": that message to every client.</summary>
-        private static void ReadCommands(GameServer game)
+        private static void ReadCommands(HttpServer http, GameServer game)
         {
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -43,9 +43,18 @@ namespace FishServer
                         Console.WriteLine("push: " + e.Message);
                     }
                 }
+                else if (line == "maintenance on" || line == "maintenance off")
+                {
+                    http.Maintenance = line == "maintenance on";
+                    if (http.Maintenance)
+                    {
+                        game.DropAll();
+                    }
+                    Console.WriteLine(line);
+                }
                 else if (line.Length > 0)
                 {
-                    Console.WriteLine("commands: push <json>");
+                    Console.WriteLine("commands: push <json>, maintenance on|off");
                 }
             }
         }

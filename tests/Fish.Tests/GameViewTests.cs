@@ -22,6 +22,8 @@ namespace Fish.Tests
                 "### ct_fish_path", "path_id\tpoints\ttimes", "7\t-8,0;0,0;0,4\t0,8,12",
                 "### ct_fish_type", "fish_res_id\tbundle\tprefab\tview\tradius", "1001\t" + Bundle + "\tfish_1001\tFishView1503\t0.5",
                 "### ct_fish_track", "track\tfish_res_id\tpath_id\tdelay", "test_group\t1001\t7\t0"));
+            // The shipped config holds these tables too; the test's own are read.
+            Asset.Release("config");
             Asset.Preload(Bundle);
             FishType.Init();
             Path.Init();

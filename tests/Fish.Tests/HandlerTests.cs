@@ -10,7 +10,7 @@ namespace Fish.Tests
         private static bool bound;
 
         /// <summary>Handler's listeners, bound once as the boot scene does.</summary>
-        private static void Bind()
+        internal static void Bind()
         {
             if (!bound)
             {

@@ -43,21 +43,21 @@ namespace Fish.Tests
         {
             List<string> calls = new List<string>();
             MessageBox.Inst.Show(() => calls.Add("ok"), () => calls.Add("cancel"), "sure?");
-            Transform box = canvas.Find("message_box");
+            Transform box = GameObject.Find("MessageBox/message_box").transform;
             Assert.Equal("sure?", box.Find("text").GetComponent<Text>().text);
             box.Find("btn_cancel").GetComponent<Button>().onClick.Invoke();
             box.Find("btn_ok").GetComponent<Button>().onClick.Invoke();
             Fixture.Frames(1);
             Assert.Equal(new[] { "cancel" }, calls);
-            Assert.Null(canvas.Find("message_box"));
+            Assert.Null(GameObject.Find("MessageBox/message_box"));
 
             MessageBox.Inst.ShowWithDestroy(() => calls.Add("ok"), "bye", () => calls.Add("destroy"));
-            box = canvas.Find("message_box");
+            box = GameObject.Find("MessageBox/message_box").transform;
             Assert.False(box.Find("btn_cancel").gameObject.activeSelf);
             box.Find("btn_ok").GetComponent<Button>().onClick.Invoke();
             Fixture.Frames(1);
             Assert.Equal(new[] { "cancel", "ok", "destroy" }, calls);
-            Assert.Null(canvas.Find("message_box"));
+            Assert.Null(GameObject.Find("MessageBox/message_box"));
         }
 
         [Fact]

@@ -16,7 +16,7 @@ namespace Fish.Tests
     public class StartTests
     {
         /// <summary>A server stand-in on a free port that the client is pointed at, and a fresh version folder.</summary>
-        private static HttpServer PointClientAtServer()
+        internal static HttpServer PointClientAtServer()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -39,8 +39,8 @@ namespace Fish.Tests
         {
             HttpServer server = PointClientAtServer();
             SceneManager.LoadScene("boot");
-            Fixture.FramesUntil(() => GameObject.Find("Canvas/boot/message_box") != null);
-            Transform box = GameObject.Find("Canvas/boot/message_box").transform;
+            Fixture.FramesUntil(() => GameObject.Find("MessageBox/message_box") != null);
+            Transform box = GameObject.Find("MessageBox/message_box").transform;
             Assert.Equal("连接服务器失败，正在重试", box.Find("text").GetComponent<Text>().text);
 
             server.Start();

@@ -1,9 +1,11 @@
 // Stand-in for the Android native SDK's entry class (com.talnotia.plugin.framework.FrameworkHelper),
 // a plain sign-in, billing and real-name service. callSDKFunction takes a JSON command and answers
 // as the native SDK does, by UnitySendMessage to Framework4Unity.OnJavaMessage with a JSON whose
-// "cmd" names the event: guest, type and token login give a user id and token stable per device;
-// payment answers unpaid; the player is unverified until an identity is submitted, and the age comes
-// from the ID number; a phone verification code is always sent and binding succeeds. Commands it does
+// "cmd" names the event: guest, type and token login give a user id and token stable per device (an
+// account login, per phone number), with the accounts signed in on the device; payment answers
+// unpaid; the player is unverified until an identity is submitted, and the age comes from the ID
+// number: an unverified player or a minor may play an hour, then is limited (30003 unverified,
+// 30004 minor); a phone verification code is always sent and binding succeeds. Commands it does
 // not know get no answer. Client id and server URL come from the same settings as the client's;
 // files are read from StreamingAssets/.
 using System;
@@ -22,10 +24,14 @@ namespace com.talnotia.plugin.framework
     {
         /// <summary>Not the SDK's: set by a test to have payments succeed.</summary>
         public static bool pays;
+        /// <summary>Not the SDK's: the play time, in seconds, of an unverified player or a minor; a test may change it.</summary>
+        public static int playAllowance = 3600;
 
         private static bool initialized;
         private static long signedIn;
         private static readonly Dictionary<long, string> idCards = new Dictionary<long, string>();
+        /// <summary>The accounts signed in on this device, and when each first played.</summary>
+        private static readonly Dictionary<long, DateTime> accounts = new Dictionary<long, DateTime>();
 
         public static void callSDKFunction(string json)
         {
@@ -37,7 +43,8 @@ namespace com.talnotia.plugin.framework
                     break;
                 case "loginByType":
                     string type = (string)cmd["loginType"];
-                    Login(string.IsNullOrEmpty(type) ? 0 : UserId(type));
+                    string mobile = (string)cmd["mobile"];
+                    Login(string.IsNullOrEmpty(type) ? 0 : UserId(mobile != null ? "mobile:" + mobile : type));
                     break;
                 case "loginByToken":
                     Login(FromToken((string)cmd["token"]));
@@ -136,6 +143,15 @@ namespace com.talnotia.plugin.framework
             }
             signedIn = userId;
             string token = Token(userId);
+            if (!accounts.ContainsKey(userId))
+            {
+                accounts[userId] = DateTime.Now;
+            }
+            JsonArray userList = new JsonArray();
+            foreach (long account in accounts.Keys)
+            {
+                userList.Add(new JsonObject { ["userId"] = account, ["token"] = Token(account) });
+            }
             Answer(new JsonObject
             {
                 ["cmd"] = "login_success_ret",
@@ -145,12 +161,14 @@ namespace com.talnotia.plugin.framework
                 ["userPwd"] = "",
                 ["mobile"] = "",
                 ["authorCode"] = "",
+                ["userList"] = userList,
             });
         }
 
         /// <summary>
         /// The player's real-name state, to be checked again after interval seconds (five minutes
-        /// when none is asked): an unverified player or a minor has an hour of play left today.
+        /// when none is asked): an unverified player or a minor has what is left of the play
+        /// allowance, and once it is used up the login limit code.
         /// </summary>
         private static void CheckUserIdentify(int interval)
         {
@@ -164,14 +182,21 @@ namespace com.talnotia.plugin.framework
                     age--;
                 }
             }
+            bool limited = birth == null || age < 18;
+            int remaining = 86400;
+            if (limited)
+            {
+                DateTime start = accounts.TryGetValue(signedIn, out DateTime first) ? first : DateTime.Now;
+                remaining = Math.Max(0, playAllowance - (int)(DateTime.Now - start).TotalSeconds);
+            }
             Answer(new JsonObject
             {
                 ["cmd"] = "check_useridentify_success",
                 ["verified"] = birth != null,
                 ["age"] = age,
-                ["remaining_time"] = birth != null && age >= 18 ? 86400 : 3600,
+                ["remaining_time"] = remaining,
                 ["nextCheckTime"] = interval > 0 ? interval : 300,
-                ["login_limited_code"] = 0,
+                ["login_limited_code"] = remaining > 0 ? 0 : birth == null ? 30003 : 30004,
                 ["charge_limited_code"] = 0,
             });
         }
