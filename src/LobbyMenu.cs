@@ -19,6 +19,12 @@ namespace Fish
         public Animator ani;
         public UnityEngine.UI.Button[] menus;
         public int menuCount = 0;
+
+        void Start()
+        {
+            InitList();
+        }
+
         //菜单初始化
         public void InitList()
         {

@@ -76,8 +76,11 @@ namespace Fish
             {
                 SceneLoading.LoadScene("game", "game");
             }else{
-                // Only when staying in the lobby is the loading overlay removed.
+                // Only when staying in the lobby is the loading overlay removed, and the login
+                // pop-ups start.
                 Destroy(GameObject.Find("Canvas/loading"));
+                LobbyPopNotice.inst.Init();
+                LobbyPopNotice.inst.ShowNotice();
             }
         }
 

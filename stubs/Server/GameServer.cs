@@ -24,6 +24,8 @@ namespace FishServer
         {
             Port = port;
             Login.Register(this);
+            Lobby.Register(this);
+            Table.Register(this);
         }
 
         /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>

@@ -1,6 +1,5 @@
 // Stand-in of the game server's login part: the client's login message (bind_user) is answered
-// with the user's data, the game data and the rooms; heart_beat with heart_beat; the lobby's menu
-// list that the client asks for on the way.
+// with the user's data, the game data and the rooms; heart_beat with heart_beat.
 using System;
 using System.Text.Json.Nodes;
 
@@ -14,10 +13,6 @@ namespace FishServer
         {
             server.On("bind_user", BindUser);
             server.On("heart_beat", (session, request) => session.Send("heart_beat", new JsonObject()));
-            server.On("menu_list", (session, request) => session.Send("menu_list", new JsonObject
-            {
-                ["menus"] = new JsonArray("btn_checkin", "btn_mail", "btn_notice", "btn_music", "btn_code", "btn_help"),
-            }));
         }
 
         private static void BindUser(Session session, JsonObject request)

@@ -454,7 +454,7 @@ namespace UnityEngine
         /// Fills a placeholder's script fields that reference engine objects, as a prefab holds
         /// every part its scripts name; parts are placeholder children named after the field.
         /// </summary>
-        private void FillParts(Component component)
+        internal void FillParts(Component component)
         {
             if (fillDepth > 3)
             {
