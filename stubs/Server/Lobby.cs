@@ -1,6 +1,6 @@
 // Stand-in of the game server's lobby part: what the lobby asks for as it opens (the menu, the
 // bag, the lottery types, the store's products, the user's data, the hall notice, the game
-// configs, the pinball heat), answered from the user's state.
+// configs, the pinball heat, the flap-face notice once shown), answered from the user's state.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -34,12 +34,26 @@ namespace FishServer
                 ["couchShopLists"] = new JsonArray(),
             }));
             server.On("game_get_game_config", GameConfig);
+            server.On("game_flap_your_face", (session, request) => session.Send("game_flap_your_face", FlapFace(false)));
             server.On("game_get_pinball_info", (session, request) => session.Send("game_get_pinball_info", new JsonObject
             {
                 ["ballNum"] = 0,
                 ["chipNum"] = 0,
                 ["bucketPool"] = new JsonArray(),
             }));
+        }
+
+        /// <summary>The day's notice that the lobby flaps in the player's face until it was shown.</summary>
+        public static JsonObject FlapFace(bool state)
+        {
+            return new JsonObject
+            {
+                ["result"] = new JsonObject
+                {
+                    ["state"] = state,
+                    ["notice_list"] = new JsonArray(new JsonObject { ["title"] = "每日公告", ["content"] = "欢迎来到捕鱼大厅" }),
+                },
+            };
         }
 
         public static JsonArray Items(UserState user)

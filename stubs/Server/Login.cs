@@ -1,5 +1,6 @@
 // Stand-in of the game server's login part: the client's login message (bind_user) is answered
-// with the user's data, the game data and the rooms; heart_beat with heart_beat.
+// with the user's data, the game data, the rooms, the module tips and the day's flap-face notice;
+// heart_beat with heart_beat.
 using System;
 using System.Text.Json.Nodes;
 
@@ -23,6 +24,13 @@ namespace FishServer
             session.Send("user_info", new JsonObject { ["udata"] = UserData(user) });
             session.Send("game_data", new JsonObject { ["gameId"] = FishGameId, ["gdata"] = GameData(user) });
             session.Send("room_list", new JsonObject { ["rooms"] = Rooms() });
+            session.Send("module_tip_update", new JsonObject { ["modules"] = new JsonObject { ["checkin"] = SignedToday(user) ? 0 : 1 } });
+            session.Send("game_flap_your_face", Lobby.FlapFace(true));
+        }
+
+        public static bool SignedToday(UserState user)
+        {
+            return user.LastSigned.Date == DateTime.Today;
         }
 
         public static JsonObject UserData(UserState user)
@@ -48,6 +56,7 @@ namespace FishServer
             return new JsonObject
             {
                 ["gLv"] = user.Weapon,
+                ["checkIn"] = SignedToday(user) ? 1 : 0,
                 ["items"] = user.ItemsJson(),
             };
         }

@@ -1,5 +1,6 @@
 // Stand-in of the game server's user store: one state per user id, kept while the server runs and
 // shared by every feature file, which answers its requests from it and changes it.
+using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -21,6 +22,8 @@ namespace FishServer
         public long Conch;
         /// <summary>The weapon (cannon level) id.</summary>
         public int Weapon = 2101;
+        /// <summary>The day the player last signed in (the daily sign-in), or none.</summary>
+        public DateTime LastSigned;
         /// <summary>Item counts by item id.</summary>
         public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
 

@@ -24,12 +24,19 @@ namespace Fish.Tests
         /// <summary>Loads an empty scene, so nothing of an earlier test is left.</summary>
         public static void EmptyScene()
         {
+            // What an earlier test left goes first, so none of its scripts runs in this test's
+            // frames, and with it what it kept across scenes (Global, NetMonitor, ...); the
+            // singletons make theirs again when next asked.
+            DestroyAll();
             SceneManager.builders["empty"] = () => { };
             SceneManager.LoadScene("empty");
             Screen.SetResolution(1136, 640, true);
             PlayerLoop.Frame(Step);
-            // What an earlier test kept across scenes (Global, NetMonitor, ...) goes too; the
-            // singletons make theirs again when next asked.
+            DestroyAll();
+        }
+
+        private static void DestroyAll()
+        {
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
             {
                 if (t && t.parent == null)

@@ -15,7 +15,7 @@ namespace Fish.Tests
     public class LoginTests
     {
         /// <summary>The web API and the game socket, the client pointed at them.</summary>
-        private sealed class Servers : IDisposable
+        internal sealed class Servers : IDisposable
         {
             public readonly HttpServer Http = StartTests.PointClientAtServer();
             public readonly GameServer Game = new GameServer(0);
@@ -37,7 +37,7 @@ namespace Fish.Tests
         }
 
         /// <summary>The login scene; with no auto-login type it waits for the player's choice.</summary>
-        private static LoginUI OpenLogin(string autoLoginType = null)
+        internal static LoginUI OpenLogin(string autoLoginType = null)
         {
             Global.loginTypeAuto = autoLoginType ?? "";
             SceneManager.LoadScene("login");
@@ -46,13 +46,13 @@ namespace Fish.Tests
             return UnityEngine.Object.FindObjectOfType<LoginUI>();
         }
 
-        private static string BoxText()
+        internal static string BoxText()
         {
             GameObject text = GameObject.Find("MessageBox/message_box/text");
             return text != null ? text.GetComponent<Text>().text : null;
         }
 
-        private static void PressOk()
+        internal static void PressOk()
         {
             GameObject.Find("MessageBox/message_box/btn_ok").GetComponent<Button>().onClick.Invoke();
             Fixture.Frames(1);
@@ -296,12 +296,27 @@ namespace Fish.Tests
             Assert.Equal(before, checks);
         }
 
-        /// <summary>Logged in as the guest, by itself, in the lobby or, a new player's first time, a game.</summary>
-        private static void LogIn()
+        /// <summary>Logged in as the guest, by itself, and staying in the lobby.</summary>
+        internal static void LogIn()
         {
-            bool played = SceneLobby.autoPlayedState;
             OpenLogin("tyGuest");
-            Fixture.FramesUntil(() => Global.currentScene == (played ? "lobby" : "game"));
+            SettleInLobby();
+        }
+
+        /// <summary>
+        /// Until the lobby has stayed for a while: every boot of a test run binds Handler again,
+        /// so a login may be finished, and the lobby loaded, more than once.
+        /// </summary>
+        internal static void SettleInLobby()
+        {
+            int frames = 0;
+            Fixture.FramesUntil(() => (frames = InLobby() ? frames + 1 : 0) >= 10);
+        }
+
+        /// <summary>In the lobby, and staying there: its loading overlay is gone.</summary>
+        internal static bool InLobby()
+        {
+            return Global.currentScene == "lobby" && GameObject.Find("Canvas/loading") == null;
         }
 
         [Fact]

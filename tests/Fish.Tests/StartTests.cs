@@ -29,6 +29,23 @@ namespace Fish.Tests
             return new HttpServer(port);
         }
 
+        /// <summary>A copy of the packaged files to serve as the CDN, in which that bundle changed, its manifest line too.</summary>
+        internal static string CdnWith(string bundle, string content)
+        {
+            string cdn = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fish-cdn-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(cdn);
+            foreach (string file in Directory.GetFiles(Res.GetStreamingAssetsFilePath("")))
+            {
+                File.Copy(file, System.IO.Path.Combine(cdn, System.IO.Path.GetFileName(file)));
+            }
+            File.WriteAllText(System.IO.Path.Combine(cdn, bundle), content);
+            string md5 = Convert.ToHexString(MD5.HashData(File.ReadAllBytes(System.IO.Path.Combine(cdn, bundle))));
+            string manifest = string.Join("\n", File.ReadAllLines(System.IO.Path.Combine(cdn, "manifest.txt"))
+                .Select(line => line.StartsWith(bundle + " ") ? bundle + " " + new FileInfo(System.IO.Path.Combine(cdn, bundle)).Length + " " + md5 : line)) + "\n";
+            File.WriteAllText(System.IO.Path.Combine(cdn, "manifest.txt"), manifest);
+            return cdn;
+        }
+
         private static string ActiveScene()
         {
             return SceneManager.GetActiveScene().name;
@@ -74,18 +91,10 @@ namespace Fish.Tests
         [Fact]
         public void ChangedBundleOnTheCdnIsDownloadedWithItsGroupCheckedAndUsedFromTheDataFolder()
         {
-            string cdn = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fish-cdn-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(cdn);
-            foreach (string file in Directory.GetFiles(Res.GetStreamingAssetsFilePath("")))
-            {
-                File.Copy(file, System.IO.Path.Combine(cdn, System.IO.Path.GetFileName(file)));
-            }
             string changed = "### lobby_marker\nupdated\n";
-            File.WriteAllText(System.IO.Path.Combine(cdn, "ui_lobby"), changed);
+            string cdn = CdnWith("ui_lobby", changed);
+            string manifest = File.ReadAllText(System.IO.Path.Combine(cdn, "manifest.txt"));
             string md5 = Convert.ToHexString(MD5.HashData(File.ReadAllBytes(System.IO.Path.Combine(cdn, "ui_lobby"))));
-            string manifest = string.Join("\n", File.ReadAllLines(System.IO.Path.Combine(cdn, "manifest.txt"))
-                .Select(line => line.StartsWith("ui_lobby ") ? "ui_lobby " + new FileInfo(System.IO.Path.Combine(cdn, "ui_lobby")).Length + " " + md5 : line)) + "\n";
-            File.WriteAllText(System.IO.Path.Combine(cdn, "manifest.txt"), manifest);
 
             HttpServer server = PointClientAtServer();
             server.CdnDir = cdn;
@@ -123,6 +132,8 @@ namespace Fish.Tests
             Asset.Release("ui_lobby");
             Asset.LoadBundle("ui_lobby");
             Assert.Equal("updated\n", Asset.LoadText("lobby_marker"));
+            // Later tests load the shipped lobby again.
+            Asset.Release("ui_lobby");
         }
 
         /// <summary>The boot scene, once its manifest is in, asks the app store whether an update is due.</summary>

@@ -1,0 +1,225 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using FishServer;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Fish.Tests
+{
+    /// <summary>The lobby as a player reaches it: the login scene, the SDK and the server stand-ins.</summary>
+    public class LobbyTests
+    {
+        /// <summary>This device's guest as the SDK signs it in, and its state on the server.</summary>
+        private static UserState Guest()
+        {
+            long id = 0;
+            Action<object[]> onLogin = args => id = (long)((JObject)args[0])["userId"];
+            EventCenter.Listen("login_success_ret", onLogin);
+            Framework4Unity.Instance.sdkInterface.loginByType("tyGuest");
+            Fixture.Frames(1);
+            EventCenter.Ignore("login_success_ret", onLogin);
+            return UserState.Get((int)id);
+        }
+
+        /// <summary>A returning guest with that weapon and gold, logged in and in the lobby.</summary>
+        private static void Returning(int weapon, long gold, bool signedToday = false)
+        {
+            UserState user = Guest();
+            user.Exp = 10;
+            user.Weapon = weapon;
+            user.Gold = gold;
+            user.LastSigned = signedToday ? DateTime.Today : default(DateTime);
+            LoginTests.LogIn();
+        }
+
+        /// <summary>The newest tip shown.</summary>
+        private static string TipText()
+        {
+            Transform tip = Enumerable.Range(0, UI.canvas.childCount).Select(UI.canvas.GetChild).LastOrDefault(t => t.name == "message_tip");
+            return tip != null ? tip.Find("text").GetComponent<Text>().text : null;
+        }
+
+        [Fact]
+        public void LobbyShowsItsRoomsLockedBelowTheirWeaponAndTheMenuFromTheServersList()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Returning(2110, 10000);
+
+            LobbyMode mode = UnityEngine.Object.FindObjectOfType<LobbyMode>();
+            Assert.False(mode.room2.transform.Find("lock").gameObject.activeSelf);
+            Assert.True(mode.room3.transform.Find("lock").gameObject.activeSelf);
+            Assert.True(mode.room4.transform.Find("lock").gameObject.activeSelf);
+            LobbyMenu menu = UnityEngine.Object.FindObjectOfType<LobbyMenu>();
+            Assert.Equal(new[] { "btn_checkin", "btn_mail", "btn_notice", "btn_music", "btn_code", "btn_help" }, LobbyMenu.menuLists);
+            Assert.Equal("lobby_btn_checkin", menu.menus[0].image.sprite.name);
+            GameRedDot checkin = menu.menus[0].GetComponentInChildren<GameRedDot>();
+            Assert.Equal("checkin", checkin.dotName);
+            Assert.True(checkin.dot.activeSelf);
+            menu.OnClickButton(2);
+            menu.OnClickButton(3);
+            Assert.NotNull(UI.popup.Find("notice"));
+            Assert.NotNull(UI.popup.Find("setting"));
+        }
+
+        [Fact]
+        public void EnteringARoomChecksTheWeaponAndTheGoldThenLoadsTheGame()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Returning(2110, 5000);
+            LobbyMode mode = UnityEngine.Object.FindObjectOfType<LobbyMode>();
+
+            mode.OnBtnRoom3();
+            Assert.Equal("只有达到150倍炮以后，才能进入该房间。", TipText());
+            mode.OnBtnRoom2();
+            Assert.Equal("想进入此房间，所持金币必须大于10000", TipText());
+            UserState.Get((int)Me.userId).Gold = 20000;
+            HandlerPlayerProperty.inst.SyncUserData();
+            Fixture.FramesUntil(() => HandlerPlayerProperty.inst.gold == 20000);
+            mode.OnBtnRoom2();
+            Fixture.FramesUntil(() => Global.currentScene == "game");
+
+            Assert.Equal("game", Global.currentScene);
+        }
+
+        [Fact]
+        public void ChangedLobbyBundleIsDownloadedAtLoginWithTheLoadingProgressAndTheLobbyUsesIt()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            string changed = File.ReadAllText(Res.GetStreamingAssetsFilePath("ui_lobby")).Replace(". LobbyMode\n", ". LobbyMode\nnew_room DownloadView\n");
+            servers.Http.CdnDir = StartTests.CdnWith("ui_lobby", changed);
+            Guest().Exp = 10;
+            Asset.Release("ui_lobby");
+            string progress = "";
+            SceneManager.LoadScene("boot");
+            Fixture.FramesUntil(() => Global.currentScene == "login");
+            Fixture.FramesUntil(() =>
+            {
+                Loading loading = UnityEngine.Object.FindObjectOfType<Loading>();
+                if (loading != null && loading.percent.text.Length > 0)
+                {
+                    progress = loading.percent.text;
+                }
+                return LoginTests.InLobby();
+            });
+            LoginTests.SettleInLobby();
+
+            Assert.StartsWith("共1MB", progress);
+            Assert.Equal(changed, File.ReadAllText(Res.GetPersistentFilePath("ui_lobby")));
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<LobbyMode>().transform.Find("new_room").GetComponent<DownloadView>());
+            Asset.Release("ui_lobby");
+        }
+
+        [Fact]
+        public void RoomWhoseGroupIsNotDownloadedShowsItsBadgeAndDownloadsWithProgressBeforeEntering()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            servers.Http.CdnDir = StartTests.CdnWith("fish_game2", "### room2\nnew fish\n");
+            UserState user = Guest();
+            user.Exp = 0;
+            user.Weapon = 2110;
+            user.Gold = 20000;
+            // Seen the new player's first game already: this visit stays in the lobby.
+            typeof(SceneLobby).GetField("autoPlayed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+            SceneManager.LoadScene("boot");
+            Fixture.FramesUntil(() => Global.currentScene == "login");
+            // The dock fetches the rooms' groups in the background too; this test leaves that out.
+            int frames = 0;
+            Fixture.FramesUntil(() =>
+            {
+                foreach (ActivityDock dock in UnityEngine.Object.FindObjectsOfType<ActivityDock>())
+                {
+                    UnityEngine.Object.DestroyImmediate(dock);
+                }
+                return (frames = LoginTests.InLobby() ? frames + 1 : 0) >= 10;
+            });
+            LobbyMode mode = UnityEngine.Object.FindObjectOfType<LobbyMode>();
+            Assert.True(mode.room2.transform.Find("download_waiting").gameObject.activeSelf);
+            // A later room needs the earlier rooms' groups too.
+            Assert.True(mode.room3.transform.Find("download_waiting").gameObject.activeSelf);
+
+            mode.OnBtnRoom2();
+            Assert.True(mode.download2.progressGroup.activeSelf);
+            Assert.StartsWith("1MB ", mode.download2.percent.text);
+            Fixture.FramesUntil(() => Global.currentScene == "game");
+
+            Assert.Equal("### room2\nnew fish\n", File.ReadAllText(Res.GetPersistentFilePath("fish_game2")));
+            Assert.Equal("game", Global.currentScene);
+        }
+
+        [Fact]
+        public void NewPlayerGoesStraightIntoAGameOnceAndLaterVisitsStayInTheLobby()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Guest().Exp = 0;
+            typeof(SceneLobby).GetField("autoPlayed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            LoginTests.OpenLogin("tyGuest");
+            Fixture.FramesUntil(() => Global.currentScene == "game");
+            Assert.Equal("game", Global.currentScene);
+
+            // The game sends the player back (the server has no table yet); that visit stays.
+            LoginTests.SettleInLobby();
+            Assert.True(LoginTests.InLobby());
+            Assert.Equal(0, Me.exp);
+        }
+
+        [Fact]
+        public void PopUpsFollowOneAnotherAndTheFlapFaceNoticeOpensOnceShown()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            NoticeFlapData.inst.FlapUserId = 0;
+            Returning(2101, 10000, true);
+            Fixture.FramesUntil(() => UI.popup.Find("activity") != null && !NoticeFlapData.inst.needFlapFace);
+
+            Transform activity = UI.popup.Find("activity");
+            Assert.True(activity.Find("anchor_notice").gameObject.activeSelf);
+            Assert.False(activity.Find("anchor").gameObject.activeSelf);
+            Assert.Equal(Me.userId, NoticeFlapData.inst.FlapUserId);
+            Assert.Equal(1, NoticeFlapData.inst.noticeCount);
+            // The day is signed already: its dot and its pop-up stay away.
+            Assert.False(GameNotify.Inst.GetNotify("checkin"));
+        }
+
+        [Fact]
+        public void NoticePreviewsTheWingAndItsFiringCannonAndJumpsToItsActivity()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Returning(2101, 10000);
+            UnityEngine.Object.FindObjectOfType<LobbyMenu>().OnClickButton(2);
+            Fixture.Frames(60);
+            NoticeLoadWing preview = UI.popup.Find("notice").GetComponentInChildren<NoticeLoadWing>();
+            Assert.Equal("Show", preview.wingParent.transform.Find("13901").GetComponent<Animator>().state);
+            Assert.Equal("fire", preview.cannonParent.transform.Find("cannon_1").GetComponent<Animator>().state);
+            Assert.Contains(preview.cannonParent.GetComponentsInChildren<Transform>(), t => t.name == "net_1_ui");
+
+            UI.popup.Find("notice").GetComponentInChildren<NoticeItemClick>().JumpTo("toHongyun");
+            Fixture.FramesUntil(() => UI.popup.Find("notice") == null && UI.popup.childCount > 1);
+            Assert.Equal("鸿运当头", Activity.inst.showTab);
+            Assert.Equal("activity", UI.popup.GetChild(UI.popup.childCount - 1).name);
+        }
+
+        [Fact]
+        public void PushedLedShowsOnTheMarqueeOnlyForTheLobbysScopeAndTheLobbyPlaysItsMusic()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Returning(2101, 10000);
+            servers.Game.Push(System.Text.Json.Nodes.JsonNode.Parse("{\"cmd\":\"led\",\"action\":\"led\",\"scope\":\"hall99\",\"gameId\":28,\"text\":[{\"text\":\"elsewhere\"}]}").AsObject());
+            servers.Game.Push(System.Text.Json.Nodes.JsonNode.Parse("{\"cmd\":\"led\",\"action\":\"led\",\"scope\":\"hall28\",\"gameId\":28,\"text\":[{\"text\":\"here\"}]}").AsObject());
+            // (A placeholder's Find would make the part it looks for, so the texts are read.)
+            Func<string[]> shown = () => UnityEngine.Object.FindObjectOfType<LedView>().GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text).ToArray();
+            Fixture.FramesUntil(() => shown().Length > 0);
+            Assert.Equal(new[] { "here" }, shown());
+
+            Func<string> music = () => Global.inst.GetComponents<AudioSource>().Single(a => a.loop && a.isPlaying).clip.name;
+            Assert.Equal("bg_lobby", music());
+            EventCenter.Trigger("special_game_music_begin", "bg_boss");
+            Assert.Equal("bg_boss", music());
+            EventCenter.Trigger("special_game_music_end", "bg_boss");
+            Assert.Equal("bg_lobby", music());
+        }
+    }
+}
