@@ -33,6 +33,10 @@ namespace Fish.Tests
                 NetMonitor.Inst.Close();
                 Game.Stop();
                 Http.Stop();
+                if (Http.CdnDir.Contains("fish-cdn-"))
+                {
+                    System.IO.Directory.Delete(Http.CdnDir, true);
+                }
             }
         }
 
