@@ -18,6 +18,9 @@ namespace FishServer
 
         private readonly Dictionary<string, Action<Session, JsonObject>> handlers = new Dictionary<string, Action<Session, JsonObject>>();
         private readonly List<Session> sessions = new List<Session>();
+
+        /// <summary>Raised when a client's connection has ended.</summary>
+        public event Action<Session> Disconnected;
         private TcpListener listener;
 
         public GameServer(int port)
@@ -109,6 +112,7 @@ namespace FishServer
                 sessions.Remove(session);
             }
             session.Close();
+            Disconnected?.Invoke(session);
             Console.WriteLine("game: user {0} left", session.User?.UserId);
         }
 
@@ -119,7 +123,18 @@ namespace FishServer
             string name = action == null ? cmd : cmd + "_" + action;
             if (handlers.TryGetValue(name, out Action<Session, JsonObject> handler))
             {
-                handler(session, request);
+                if (name != "heart_beat")
+                {
+                    Console.WriteLine("game: user {0} {1}", session.User?.UserId, name);
+                }
+                try
+                {
+                    handler(session, request);
+                }
+                catch (Exception e) when (!(e is IOException))
+                {
+                    Console.WriteLine("game: {0} failed: {1}", name, e.Message);
+                }
             }
             else
             {

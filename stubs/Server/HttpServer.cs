@@ -161,7 +161,7 @@ namespace FishServer
         }
 
         /// <summary>StreamingAssets found walking up from the current directory, then from the program's.</summary>
-        private static string FindStreamingAssets()
+        internal static string FindStreamingAssets()
         {
             foreach (string start in new[] { Environment.CurrentDirectory, AppContext.BaseDirectory })
             {

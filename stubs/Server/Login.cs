@@ -62,7 +62,7 @@ namespace FishServer
         }
 
         /// <summary>The rooms and their entry limits: the lowest weapon and the gold needed.</summary>
-        private static JsonArray Rooms()
+        public static JsonArray Rooms()
         {
             return new JsonArray
             {

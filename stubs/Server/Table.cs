@@ -1,14 +1,278 @@
-// Stand-in of the game server's table part: quick start. It has no game rooms yet, so a quick
-// start is refused (reason 1) and the client stays in, or goes back to, the lobby.
+// Stand-in of the game server's tables. Quick start seats the player at a table of its own in the
+// room asked for (or the best its weapon and gold allow): the table's clock, then a fish group
+// every few seconds from the shipped tracks. A shot costs the weapon's cost in gold; a bullet's
+// hit catches the fish with the chance 1 / its multiple and wins the multiple times the weapon's
+// multiple, in gold. Leaving sends the player back to the lobby.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Text.Json.Nodes;
+using System.Threading;
 
 namespace FishServer
 {
     public static class Table
     {
+        /// <summary>Seconds between two fish groups.</summary>
+        public static double GroupEvery = 4;
+
+        private static readonly Random random = new Random();
+        private static Dictionary<string, List<string[]>> tables;
+
+        /// <summary>A player's table: its clock, its fish (id → kind, entry and leaving time) and the bullets in flight.</summary>
+        private class State
+        {
+            public int RoomId;
+            public int TableRoomId;
+            public double Start;
+            public int NextFishId = 1;
+            public int NextTrack;
+            public readonly Dictionary<int, double[]> Fishes = new Dictionary<int, double[]>();
+            public readonly Dictionary<int, int> Bullets = new Dictionary<int, int>();
+            public Timer Groups;
+        }
+
+        private static readonly Dictionary<Session, State> playing = new Dictionary<Session, State>();
+
         public static void Register(GameServer server)
         {
-            server.On("quick_start", (session, request) => session.Send("quick_start", new JsonObject { ["reason"] = 1 }));
+            server.On("quick_start", QuickStart);
+            server.On("table_call_fire", Fire);
+            server.On("table_call_catch", Catch);
+            server.On("table_call_leave", (session, request) => Leave(session, true));
+            server.Disconnected += session => Leave(session, false);
+        }
+
+        private static void QuickStart(Session session, JsonObject request)
+        {
+            UserState user = session.User;
+            int roomId = (int?)request["roomId"] ?? 0;
+            if (roomId <= 0)
+            {
+                // The best room the player may enter.
+                roomId = 28001;
+                foreach (JsonNode room in Login.Rooms())
+                {
+                    if (user.Weapon >= (int)room["minWeapon"] && user.Gold >= long.Parse(room["minGold"].ToString()))
+                    {
+                        roomId = (int)room["roomId"];
+                    }
+                }
+            }
+            Leave(session, false);
+            State table = new State { RoomId = roomId, TableRoomId = roomId * 10000 + 1, Start = Now() };
+            lock (playing)
+            {
+                playing[session] = table;
+            }
+            session.Send("quick_start", new JsonObject { ["reason"] = 0 });
+            session.Send("table_info", new JsonObject
+            {
+                ["nowServerTime"] = Now(),
+                ["tStartTime"] = table.Start,
+                ["roomId"] = table.TableRoomId,
+                ["tableId"] = 1,
+                ["seatId"] = 1,
+                ["players"] = new JsonArray(new JsonObject
+                {
+                    ["userId"] = user.UserId,
+                    ["seatId"] = 1,
+                    ["uLv"] = user.Level,
+                    ["gold"] = user.Gold,
+                    ["gLv"] = user.Weapon,
+                    ["maxGLv"] = user.Weapon,
+                    ["crgId"] = 1,
+                }),
+            });
+            table.Groups = new Timer(_ => AddGroup(session, table), null, TimeSpan.Zero, TimeSpan.FromSeconds(GroupEvery));
+        }
+
+        /// <summary>The next track's fish come in now, numbered on from the table's last fish.</summary>
+        private static void AddGroup(Session session, State table)
+        {
+            List<string[]> tracks = Rows("ct_fish_track");
+            List<string> names = new List<string>();
+            foreach (string[] row in tracks)
+            {
+                if (!names.Contains(row[0]))
+                {
+                    names.Add(row[0]);
+                }
+            }
+            JsonObject group;
+            lock (table)
+            {
+                string name = names[table.NextTrack++ % names.Count];
+                double enter = Now() - table.Start;
+                int first = table.NextFishId;
+                foreach (string[] row in tracks)
+                {
+                    if (row[0] == name)
+                    {
+                        double delay = double.Parse(row[3], CultureInfo.InvariantCulture);
+                        table.Fishes[table.NextFishId++] = new[] { int.Parse(row[1]), enter + delay, enter + delay + PathTime(row[2]) };
+                    }
+                }
+                group = new JsonObject { ["grpId"] = name, ["fStartId"] = first, ["enT"] = enter };
+            }
+            session.Send("add_group", new JsonObject { ["groups"] = new JsonArray(group) });
+        }
+
+        private static void Fire(Session session, JsonObject request)
+        {
+            State table = TableOf(session);
+            UserState user = session.User;
+            int weaponId = (int)request["wpId"];
+            int bulletId = (int)request["fireId"];
+            long cost = long.Parse(Column("ct_weapon", weaponId.ToString(), 1));
+            int reason = table == null ? 2 : weaponId > user.Weapon ? 3 : user.Gold < cost ? 1 : 0;
+            if (reason == 0)
+            {
+                lock (table)
+                {
+                    user.Gold -= cost;
+                    table.Bullets[bulletId] = weaponId;
+                }
+            }
+            session.Send("fire_response", new JsonObject
+            {
+                ["reason"] = reason,
+                ["bulletId"] = bulletId,
+                ["gold"] = reason == 0 ? cost : 0,
+                ["totalGold"] = user.Gold,
+                ["weaponId"] = weaponId,
+            });
+        }
+
+        private static void Catch(Session session, JsonObject request)
+        {
+            State table = TableOf(session);
+            int bulletId = (int)request["bulletId"];
+            int fishId = (int)request["fishId"];
+            int weaponId;
+            double[] fish;
+            if (table == null)
+            {
+                session.Send("catch_failed", new JsonObject { ["reason"] = 2, ["fishId"] = fishId, ["bulletId"] = bulletId });
+                return;
+            }
+            lock (table)
+            {
+                if (!table.Bullets.Remove(bulletId, out weaponId))
+                {
+                    session.Send("catch_failed", new JsonObject { ["reason"] = 2, ["fishId"] = fishId, ["bulletId"] = bulletId });
+                    return;
+                }
+                double time = Now() - table.Start;
+                if (!table.Fishes.TryGetValue(fishId, out fish) || time < fish[1] || time > fish[2])
+                {
+                    session.Send("catch_failed", new JsonObject { ["reason"] = 3, ["fishId"] = fishId, ["bulletId"] = bulletId });
+                    return;
+                }
+                int multiple = int.Parse(Column("ct_fish", ((int)fish[0]).ToString(), 2));
+                if (random.Next(Math.Max(1, multiple)) != 0)
+                {
+                    session.Send("catch_failed", new JsonObject { ["reason"] = 1, ["fishId"] = fishId, ["bulletId"] = bulletId });
+                    return;
+                }
+                table.Fishes.Remove(fishId);
+                long gold = multiple * long.Parse(Column("ct_weapon", weaponId.ToString(), 2));
+                session.User.Gold += gold;
+                session.Send("catch_success", new JsonObject
+                {
+                    ["seatId"] = 1,
+                    ["bulletId"] = bulletId,
+                    ["fishId"] = fishId,
+                    ["weaponId"] = weaponId,
+                    ["items"] = new JsonArray(new JsonObject { ["itemId"] = 1, ["itemCount"] = gold }),
+                    ["dirx"] = (double?)request["x"] ?? 0,
+                    ["diry"] = (double?)request["y"] ?? 0,
+                });
+            }
+        }
+
+        /// <summary>The player leaves its table; asked for, the client is told and goes back to the lobby.</summary>
+        private static void Leave(Session session, bool told)
+        {
+            State table;
+            lock (playing)
+            {
+                if (playing.Remove(session, out table))
+                {
+                    table.Groups.Dispose();
+                }
+            }
+            if (told && session.User != null)
+            {
+                session.Send("leave", new JsonObject { ["userId"] = session.User.UserId, ["seatId"] = 1, ["isForce"] = true });
+            }
+        }
+
+        private static State TableOf(Session session)
+        {
+            lock (playing)
+            {
+                playing.TryGetValue(session, out State table);
+                return table;
+            }
+        }
+
+        private static double Now()
+        {
+            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0;
+        }
+
+        /// <summary>How long a fish swims that path: the time of its last point.</summary>
+        private static double PathTime(string pathId)
+        {
+            string times = Column("ct_fish_path", pathId, 2);
+            return double.Parse(times.Substring(times.LastIndexOf(',') + 1), CultureInfo.InvariantCulture);
+        }
+
+        private static string Column(string table, string id, int column)
+        {
+            foreach (string[] row in Rows(table))
+            {
+                if (row[0] == id)
+                {
+                    return row[column];
+                }
+            }
+            throw new InvalidDataException(table + " has no row " + id);
+        }
+
+        /// <summary>
+        /// The rows of a table of the shipped config bundle, the same the client reads: sections
+        /// "### name", then a header line and tab-separated rows.
+        /// </summary>
+        private static List<string[]> Rows(string table)
+        {
+            if (tables == null)
+            {
+                Dictionary<string, List<string[]>> read = new Dictionary<string, List<string[]>>();
+                List<string[]> rows = null;
+                foreach (string line in File.ReadAllLines(Path.Combine(HttpServer.FindStreamingAssets(), "config")))
+                {
+                    if (line.StartsWith("### "))
+                    {
+                        read[line.Substring(4).Trim()] = rows = new List<string[]>();
+                    }
+                    else if (rows != null && line.Length > 0)
+                    {
+                        rows.Add(line.Split('\t'));
+                    }
+                }
+                foreach (List<string[]> t in read.Values)
+                {
+                    if (t.Count > 0)
+                    {
+                        t.RemoveAt(0);
+                    }
+                }
+                tables = read;
+            }
+            return tables[table];
         }
     }
 }
