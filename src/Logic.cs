@@ -90,7 +90,8 @@ namespace Fish {
             var maxWeapon = Game.players.me.maxWeapon.weaponId;
             // Steps down from the unlocked maximum until a weapon with a positive cost the gold
             // covers is found; with gold 500 and costs 1000, 800, 400 it settles on the third.
-            while (true) {
+            // Gold below every cost settles on the lowest weapon.
+            while (maxWeapon > PlayerInfo.WeaponInfo.minWeaponId) {
                 var cost = Config.GetWeaponCost(maxWeapon);
                 if (cost > 0 && cost <= HandlerPlayerProperty.inst.gold) {
                     break;

@@ -2,7 +2,8 @@
 // room asked for (or the best its weapon and gold allow): the table's clock, then a fish group
 // every few seconds from the shipped tracks. A shot costs the weapon's cost in gold; a bullet's
 // hit catches the fish with the chance 1 / its multiple and wins the multiple times the weapon's
-// multiple, in gold. Leaving sends the player back to the lobby.
+// multiple, in gold; a player left with less gold than the cheapest shot is bankrupt. Leaving
+// sends the player back to the lobby.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -143,6 +144,11 @@ namespace FishServer
                 ["totalGold"] = user.Gold,
                 ["weaponId"] = weaponId,
             });
+            // Gold below the lowest weapon's cost: bankrupt.
+            if (reason == 0 && user.Gold < long.Parse(Rows("ct_weapon")[0][1]))
+            {
+                session.Send("bkrpt", new JsonObject { ["seatId"] = 1 });
+            }
         }
 
         private static void Catch(Session session, JsonObject request)

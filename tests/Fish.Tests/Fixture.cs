@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -28,11 +30,41 @@ namespace Fish.Tests
             // frames, and with it what it kept across scenes (Global, NetMonitor, ...); the
             // singletons make theirs again when next asked.
             DestroyAll();
+            UnbindHandler();
             SceneManager.builders["empty"] = () => { };
             SceneManager.LoadScene("empty");
             Screen.SetResolution(1136, 640, true);
             PlayerLoop.Frame(Step);
             DestroyAll();
+        }
+
+        /// <summary>
+        /// Handler's bindings go too: the game binds them once, at its one boot, and each test
+        /// binds them again (HandlerTests.Bind, or the boot it runs).
+        /// </summary>
+        private static void UnbindHandler()
+        {
+            foreach (Type type in new[] { typeof(NetCenter), typeof(EventCenter) })
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+                {
+                    if (field.GetValue(null) is IDictionary table)
+                    {
+                        foreach (object list in table.Values)
+                        {
+                            IList delegates = list as IList;
+                            for (int i = delegates == null ? -1 : delegates.Count - 1; i >= 0; i--)
+                            {
+                                if (((Delegate)delegates[i]).Target == Handler.inst)
+                                {
+                                    delegates.RemoveAt(i);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            HandlerTests.bound = false;
         }
 
         private static void DestroyAll()

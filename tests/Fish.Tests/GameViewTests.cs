@@ -37,6 +37,11 @@ namespace Fish.Tests
             Game.Release();
             Asset.Release(Bundle);
             File.Delete(bundlePath);
+            // The shipped tables again, for the tests that play at a table.
+            Asset.Preload("config");
+            FishType.Init();
+            Path.Init();
+            Track.Init();
         }
 
         [Fact]

@@ -7,7 +7,7 @@ namespace Fish.Tests
 {
     public class HandlerTests
     {
-        private static bool bound;
+        internal static bool bound;
 
         /// <summary>Handler's listeners, bound once as the boot scene does.</summary>
         internal static void Bind()
@@ -26,8 +26,8 @@ namespace Fish.Tests
         public void LoginDataFromTheServerFillsThePlayerTheBagAndTheSignIn()
         {
             using ServerLine server = new ServerLine();
-            Bind();
             server.Connect();
+            Bind();
 
             server.Write("{\"cmd\":\"user_info\",\"udata\":{\"name\":\"Nemo\",\"level\":7,\"chip\":12345,\"diamond\":66,\"wingsInfo\":{},\"items\":{}}}");
             server.Write("{\"cmd\":\"item_list\",\"items\":[{\"itemId\":3106,\"count\":2},{\"itemId\":3102,\"count\":9}]}");
@@ -47,8 +47,8 @@ namespace Fish.Tests
         public void AchievementSnapshotIsKeptAndOnlyAGrantedClaimRaisesItsReward()
         {
             using ServerLine server = new ServerLine();
-            Bind();
             server.Connect();
+            Bind();
             int shown = 0;
             System.Collections.Generic.List<int> granted = new System.Collections.Generic.List<int>();
             System.Action<object[]> onShow = args => shown++;

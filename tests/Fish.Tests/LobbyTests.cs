@@ -27,7 +27,7 @@ namespace Fish.Tests
         }
 
         /// <summary>A returning guest with that weapon and gold, logged in and in the lobby.</summary>
-        private static void Returning(int weapon, long gold, bool signedToday = false)
+        internal static UserState Returning(int weapon, long gold, bool signedToday = false)
         {
             UserState user = Guest();
             user.Exp = 10;
@@ -35,6 +35,7 @@ namespace Fish.Tests
             user.Gold = gold;
             user.LastSigned = signedToday ? DateTime.Today : default(DateTime);
             LoginTests.LogIn();
+            return user;
         }
 
         /// <summary>The newest tip shown.</summary>
@@ -89,7 +90,7 @@ namespace Fish.Tests
         [Fact]
         public void ChangedLobbyBundleIsDownloadedAtLoginWithTheLoadingProgressAndTheLobbyUsesIt()
         {
-            using LoginTests.Servers servers = new LoginTests.Servers();
+            using LoginTests.Servers servers = new LoginTests.Servers(false);
             string changed = File.ReadAllText(Res.GetStreamingAssetsFilePath("ui_lobby")).Replace(". LobbyMode\n", ". LobbyMode\nnew_room DownloadView\n");
             servers.Http.CdnDir = StartTests.CdnWith("ui_lobby", changed);
             Guest().Exp = 10;
@@ -117,7 +118,7 @@ namespace Fish.Tests
         [Fact]
         public void RoomWhoseGroupIsNotDownloadedShowsItsBadgeAndDownloadsWithProgressBeforeEntering()
         {
-            using LoginTests.Servers servers = new LoginTests.Servers();
+            using LoginTests.Servers servers = new LoginTests.Servers(false);
             servers.Http.CdnDir = StartTests.CdnWith("fish_game2", "### room2\nnew fish\n");
             UserState user = Guest();
             user.Exp = 0;
@@ -161,7 +162,9 @@ namespace Fish.Tests
             Fixture.FramesUntil(() => Global.currentScene == "game");
             Assert.Equal("game", Global.currentScene);
 
-            // The game sends the player back (the server has no table yet); that visit stays.
+            // Leaving the table, the player comes back to the lobby, and stays.
+            Fixture.FramesUntil(() => Game.playing);
+            NetSender.LeaveGame();
             LoginTests.SettleInLobby();
             Assert.True(LoginTests.InLobby());
             Assert.Equal(0, Me.exp);
@@ -172,6 +175,8 @@ namespace Fish.Tests
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
             NoticeFlapData.inst.FlapUserId = 0;
+            // (A new player of an earlier test asked for the certification pop-up first.)
+            Certificate.inst.isShowLobbyFirst = false;
             Returning(2101, 10000, true);
             Fixture.FramesUntil(() => UI.popup.Find("activity") != null && !NoticeFlapData.inst.needFlapFace);
 

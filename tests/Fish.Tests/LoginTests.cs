@@ -20,9 +20,13 @@ namespace Fish.Tests
             public readonly HttpServer Http = StartTests.PointClientAtServer();
             public readonly GameServer Game = new GameServer(0);
 
-            public Servers()
+            /// <summary>With bind false, for a test whose boot binds Handler.</summary>
+            public Servers(bool bind = true)
             {
-                HandlerTests.Bind();
+                if (bind)
+                {
+                    HandlerTests.Bind();
+                }
                 Game.Start();
                 Http.GamePort = Game.Port;
                 Http.Start();
@@ -226,8 +230,11 @@ namespace Fish.Tests
             }
 
             Authentication window = UnityEngine.Object.FindObjectOfType<Authentication>();
+            int limit = Certificate.inst.loginLimitCode;
+            // The limit is not kept for the tests after this one.
+            Certificate.inst.loginLimitCode = Me.authenLimit = 0;
             // 30003 unverified, 30004 a minor (as an earlier test may have left this device's guest).
-            Assert.Contains(Certificate.inst.loginLimitCode, new[] { 30003, 30004 });
+            Assert.Contains(limit, new[] { 30003, 30004 });
             Assert.Contains("根据国家新闻出版署", window.tips_text.text);
             Assert.True(window.tips_panel.activeSelf);
         }

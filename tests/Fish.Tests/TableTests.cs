@@ -1,0 +1,111 @@
+using System.Linq;
+using FishServer;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Fish.Tests
+{
+    /// <summary>A table as a player reaches it from the lobby, with the server stand-in's room.</summary>
+    public class TableTests
+    {
+        /// <summary>In the lobby with that gold, then into the first room, seated once the fish come.</summary>
+        private static UserState Seated(LoginTests.Servers servers, long gold)
+        {
+            UserState user = LobbyTests.Returning(2101, gold);
+            Logic.EnterRoom(28001);
+            Fixture.FramesUntil(() => Game.playing && UnityEngine.Object.FindObjectsOfType<FishView>().Length > 0);
+            return user;
+        }
+
+        /// <summary>A finger on the middle of the screen.</summary>
+        private static void Press(bool down)
+        {
+            Input.SetMouse(down, new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+        }
+
+        [Fact]
+        public void SeatedPlayerFiresAtFishAndACatchFliesItsGoldIntoTheBalance()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = Seated(servers, 1000);
+            FishView fish = UnityEngine.Object.FindObjectOfType<FishView>();
+            Vector3 start = fish.transform.localPosition;
+            Fixture.FramesUntil(() => fish.transform.localPosition != start);
+            Assert.NotEqual(start, fish.transform.localPosition);
+
+            Press(true);
+            Fixture.FramesUntil(() => HandlerPlayerProperty.inst.gold < 1000);
+            Assert.True(HandlerPlayerProperty.inst.gold < 1000);
+            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<GameEffectGoldFly>() != null);
+            Press(false);
+            GameEffectGoldFly fly = UnityEngine.Object.FindObjectOfType<GameEffectGoldFly>();
+            Assert.NotNull(fly);
+            Assert.True(fly.gold >= 2);
+            // What the server counted is what the seat holds once every coin has landed.
+            Fixture.FramesUntil(() => Game.bulletManager.GetFireLength(1) == 0 && HandlerPlayerProperty.inst.gold == user.Gold);
+            Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+        }
+
+        [Fact]
+        public void LastGoldSpentIsBankruptAndTheNextTouchOpensTheOfferInsteadOfFiring()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Seated(servers, 1);
+            try
+            {
+                Press(true);
+                Fixture.FramesUntil(() => Benefit.isBankrupt);
+                Press(false);
+                Fixture.Frames(2);
+                Assert.Equal(0, HandlerPlayerProperty.inst.gold);
+
+                Press(true);
+                Fixture.Frames(2);
+                Press(false);
+                Fixture.Frames(2);
+                Assert.NotNull(UI.popup.Find("charge").GetComponent<FirstCharge>());
+            }
+            finally
+            {
+                Benefit.isBankrupt = false;
+            }
+        }
+
+        [Fact]
+        public void CanFireRefusesWithoutGoldOrAboveTheUnlockedWeaponWhoseDialogStepsDownToWhatTheGoldCovers()
+        {
+            using ServerLine server = new ServerLine();
+            server.Connect();
+            UI.canvas = Fixture.Canvas(1136, 640).transform;
+            Config.Init();
+            PlayerInfo.WeaponInfo.minWeaponId = 2101;
+            Game.Init(new MsgTableInfo { roomId = 280010001, tableId = 1, seatId = 1, players = new System.Collections.Generic.List<MsgSit>
+            {
+                new MsgSit { userId = Me.userId, seatId = 1, gLv = 2150, maxGLv = 2110, crgId = 1 },
+            } });
+            try
+            {
+                HandlerPlayerProperty.inst.gold = 5;
+                Assert.False(Logic.CanFire());
+                Assert.Null(LoginTests.BoxText());
+
+                HandlerPlayerProperty.inst.gold = 20000;
+                Assert.False(Logic.CanFire());
+                Assert.Equal("武器倍率未解锁", LoginTests.BoxText());
+                HandlerPlayerProperty.inst.gold = 5;
+                LoginTests.PressOk();
+                JObject change = server.Read();
+                Assert.Equal("gchg", (string)change["action"]);
+                Assert.Equal(2105, (int)change["gLv"]);
+
+                Game.players.me.curWeapon.Change(2105);
+                Assert.True(Logic.CanFire());
+            }
+            finally
+            {
+                Game.Release();
+            }
+        }
+    }
+}
