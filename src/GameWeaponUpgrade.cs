@@ -43,6 +43,7 @@ namespace Fish
 			if (Me.weaponId >= 2136)
 			{
 				Destroy(gameObject);
+				return;
 			}
 
 			config = Config.GetWeaponUnlock(Me.weaponId);

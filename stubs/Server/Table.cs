@@ -2,8 +2,9 @@
 // room asked for (or the best its weapon and gold allow): the table's clock, then a fish group
 // every few seconds from the shipped tracks. A shot costs the weapon's cost in gold; a bullet's
 // hit catches the fish with the chance 1 / its multiple and wins the multiple times the weapon's
-// multiple, in gold; a player left with less gold than the cheapest shot is bankrupt. Leaving
-// sends the player back to the lobby.
+// multiple, in gold; a player left with less gold than the cheapest shot is bankrupt. The weapon
+// played changes up to the one unlocked, and the next is unlocked for diamonds. Leaving sends the
+// player back to the lobby.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -42,6 +43,8 @@ namespace FishServer
             server.On("table_call_fire", Fire);
             server.On("table_call_catch", Catch);
             server.On("table_call_leave", (session, request) => Leave(session, true));
+            server.On("table_call_gchg", ChangeMultiple);
+            server.On("table_call_gup", Upgrade);
             server.Disconnected += session => Leave(session, false);
         }
 
@@ -196,6 +199,38 @@ namespace FishServer
                     ["diry"] = (double?)request["y"] ?? 0,
                 });
             }
+        }
+
+        /// <summary>The weapon played changes; one above the unlocked one is refused.</summary>
+        private static void ChangeMultiple(Session session, JsonObject request)
+        {
+            int weaponId = (int)request["gLv"];
+            session.Send("gchg", new JsonObject { ["reason"] = weaponId > session.User.Weapon ? 1 : 0, ["seatId"] = 1, ["gLv"] = weaponId });
+        }
+
+        /// <summary>The next weapon unlocked for its diamonds, with its gold award; refused without the diamonds.</summary>
+        private static void Upgrade(Session session, JsonObject request)
+        {
+            UserState user = session.User;
+            string[] unlock = Rows("ct_weapon_unlock").Find(row => row[0] == user.Weapon.ToString());
+            int cost = unlock == null ? 0 : int.Parse(unlock[2]);
+            if (unlock == null || user.Diamond < cost)
+            {
+                session.Send("gup", new JsonObject { ["reason"] = 1, ["seatId"] = 1, ["gLv"] = user.Weapon });
+                return;
+            }
+            int award = int.Parse(unlock[3]);
+            user.Diamond -= cost;
+            user.Gold += award;
+            user.Weapon = int.Parse(unlock[1]);
+            session.Send("gup", new JsonObject
+            {
+                ["reason"] = 0,
+                ["seatId"] = 1,
+                ["gLv"] = user.Weapon,
+                ["consume"] = new JsonObject { ["dmd"] = cost },
+                ["gain"] = new JsonObject { ["chip"] = award },
+            });
         }
 
         /// <summary>The player leaves its table; asked for, the client is told and goes back to the lobby.</summary>

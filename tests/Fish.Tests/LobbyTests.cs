@@ -27,12 +27,13 @@ namespace Fish.Tests
         }
 
         /// <summary>A returning guest with that weapon and gold, logged in and in the lobby.</summary>
-        internal static UserState Returning(int weapon, long gold, bool signedToday = false)
+        internal static UserState Returning(int weapon, long gold, bool signedToday = false, long diamond = 100)
         {
             UserState user = Guest();
             user.Exp = 10;
             user.Weapon = weapon;
             user.Gold = gold;
+            user.Diamond = diamond;
             user.LastSigned = signedToday ? DateTime.Today : default(DateTime);
             LoginTests.LogIn();
             return user;

@@ -10,9 +10,9 @@ namespace Fish.Tests
     public class TableTests
     {
         /// <summary>In the lobby with that gold, then into the first room, seated once the fish come.</summary>
-        private static UserState Seated(LoginTests.Servers servers, long gold)
+        private static UserState Seated(LoginTests.Servers servers, long gold, long diamond = 100)
         {
-            UserState user = LobbyTests.Returning(2101, gold);
+            UserState user = LobbyTests.Returning(2101, gold, false, diamond);
             Logic.EnterRoom(28001);
             Fixture.FramesUntil(() => Game.playing && UnityEngine.Object.FindObjectsOfType<FishView>().Length > 0);
             return user;
@@ -106,6 +106,54 @@ namespace Fish.Tests
             {
                 Game.Release();
             }
+        }
+
+        [Fact]
+        public void DiamondsUnlockTheNextWeaponWithItsGoldAwardAndTheMenuLeavesForTheLobby()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Seated(servers, 1000, 12);
+            GameWeaponUpgrade upgrade = UnityEngine.Object.FindObjectOfType<GameWeaponUpgrade>();
+
+            upgrade.OnClickPanel();
+            Fixture.FramesUntil(() => Me.weaponId == 2102);
+            Assert.Equal(2102, Game.players.me.maxWeapon.weaponId);
+            Assert.Equal(7, HandlerPlayerProperty.inst.diamond);
+            Assert.Equal("7/10", upgrade.textDiamond.text);
+            upgrade.OnClickPanel();
+            Fixture.Frames(10);
+            Assert.Equal(2102, Me.weaponId);
+
+            UnityEngine.Object.FindObjectOfType<GameUIMenu>().OnBtnLeave();
+            LoginTests.PressOk();
+            LoginTests.SettleInLobby();
+            Assert.False(Game.playing);
+        }
+
+        [Fact]
+        public void UpgradePanelOfAPlayerPastTheLastUnlockRemovesItself()
+        {
+            Fixture.EmptyScene();
+            Config.Init();
+            Me.weaponId = 2140;
+            GameObject panel = new GameObject("upgrade");
+            panel.SetActive(false);
+            panel.AddComponent<GameWeaponUpgrade>();
+            System.IO.StringWriter output = new System.IO.StringWriter();
+            System.IO.TextWriter console = System.Console.Out;
+            System.Console.SetOut(output);
+            try
+            {
+                panel.SetActive(true);
+                Fixture.Frames(1);
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+
+            Assert.False(panel);
+            Assert.DoesNotContain("Exception", output.ToString());
         }
     }
 }
