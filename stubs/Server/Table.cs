@@ -2,9 +2,10 @@
 // room asked for (or the best its weapon and gold allow): the table's clock, then a fish group
 // every few seconds from the shipped tracks. A shot costs the weapon's cost in gold; a bullet's
 // hit catches the fish with the chance 1 / its multiple and wins the multiple times the weapon's
-// multiple, in gold; a player left with less gold than the cheapest shot is bankrupt. The weapon
-// played changes up to the one unlocked, and the next is unlocked for diamonds. Leaving sends the
-// player back to the lobby.
+// multiple, in gold, and the multiple in experience (each level reached has its reward); a
+// player left with less gold than the cheapest shot is bankrupt. The weapon played changes up to
+// the one unlocked, and the next is unlocked for diamonds. Leaving sends the player back to the
+// lobby.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -188,6 +189,7 @@ namespace FishServer
                 table.Fishes.Remove(fishId);
                 long gold = multiple * long.Parse(Column("ct_weapon", weaponId.ToString(), 2));
                 session.User.Gold += gold;
+                GainExp(session, multiple);
                 session.Send("catch_success", new JsonObject
                 {
                     ["seatId"] = 1,
@@ -198,6 +200,36 @@ namespace FishServer
                     ["dirx"] = (double?)request["x"] ?? 0,
                     ["diry"] = (double?)request["y"] ?? 0,
                 });
+            }
+        }
+
+        /// <summary>What each level reached gives besides its diamonds: a lock and a freeze.</summary>
+        private static readonly int[] LevelItems = { 3101, 3102 };
+
+        /// <summary>A catch's experience; each level it reaches is told with its reward.</summary>
+        private static void GainExp(Session session, int exp)
+        {
+            UserState user = session.User;
+            user.Exp += exp;
+            foreach (string[] level in Rows("ct_user_level"))
+            {
+                int number = int.Parse(level[0]);
+                if (number > user.Level && user.Exp >= int.Parse(level[2]))
+                {
+                    int diamonds = int.Parse(level[3]);
+                    user.Level = number;
+                    user.Diamond += diamonds;
+                    foreach (int item in LevelItems)
+                    {
+                        user.Items[item] = user.Items.GetValueOrDefault(item) + 1;
+                    }
+                    session.Send("lvup", new JsonObject
+                    {
+                        ["userId"] = user.UserId,
+                        ["uLv"] = number,
+                        ["gain"] = new JsonObject { ["chip"] = 0, ["dmd"] = diamonds, ["items"] = new JsonObject { ["3101"] = 1, ["3102"] = 1 } },
+                    });
+                }
             }
         }
 

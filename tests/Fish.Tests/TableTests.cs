@@ -13,6 +13,8 @@ namespace Fish.Tests
         private static UserState Seated(LoginTests.Servers servers, long gold, long diamond = 100)
         {
             UserState user = LobbyTests.Returning(2101, gold, false, diamond);
+            // Far from a level: no level-up comes between the test's catches.
+            user.Level = 30;
             Logic.EnterRoom(28001);
             Fixture.FramesUntil(() => Game.playing && UnityEngine.Object.FindObjectsOfType<FishView>().Length > 0);
             return user;
@@ -154,6 +156,26 @@ namespace Fish.Tests
 
             Assert.False(panel);
             Assert.DoesNotContain("Exception", output.ToString());
+        }
+
+        [Fact]
+        public void CatchesBringALevelWhoseRewardIsClaimedFromItsWindow()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = Seated(servers, 1000);
+            user.Exp = 99;
+            user.Level = 1;
+            long diamond = HandlerPlayerProperty.inst.diamond;
+            Press(true);
+            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<LevelUp>() != null);
+            Press(false);
+
+            LevelUp window = UnityEngine.Object.FindObjectOfType<LevelUp>();
+            Assert.Equal("2", window.textLevel.text);
+            Assert.Equal(2, Me.level);
+            window.OnBtnGet();
+            Fixture.FramesUntil(() => HandlerPlayerProperty.inst.diamond > diamond);
+            Assert.Equal(diamond + 10, HandlerPlayerProperty.inst.diamond);
         }
     }
 }
