@@ -177,5 +177,28 @@ namespace Fish.Tests
             Fixture.FramesUntil(() => HandlerPlayerProperty.inst.diamond > diamond);
             Assert.Equal(diamond + 10, HandlerPlayerProperty.inst.diamond);
         }
+
+        [Fact]
+        public void TablePlaysItsMusicOpensTheFishBookAndWarnsAnIdlePlayerBeforeLeaving()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Seated(servers, 1000);
+            System.Func<string> music = () => Global.inst.GetComponents<AudioSource>().Single(a => a.loop && a.isPlaying).clip.name;
+            Assert.Equal("bg_game", music());
+
+            UnityEngine.Object.FindObjectOfType<GameUIMenu>().OnBtnFishBook();
+            GameFishBook book = UI.popup.GetComponentInChildren<GameFishBook>();
+            Fixture.Frames(1);
+            Assert.True(book.imgs[0].gameObject.activeSelf);
+
+            // Ten seconds of the idle time left: the warning counts down, then the player leaves.
+            GameAutoQuit quit = UnityEngine.Object.FindObjectOfType<GameAutoQuit>();
+            typeof(GameAutoQuit).GetField("seconds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(quit, 11);
+            Fixture.Frames(45);
+            Assert.True(quit.tipsNode.activeSelf);
+            Assert.InRange(int.Parse(quit.tipsSecond.text), 1, 10);
+            LoginTests.SettleInLobby();
+            Assert.False(Game.playing);
+        }
     }
 }
