@@ -4,8 +4,8 @@
 // hit catches the fish with the chance 1 / its multiple and wins the multiple times the weapon's
 // multiple, in gold, and the multiple in experience (each level reached has its reward); a
 // player left with less gold than the cheapest shot is bankrupt. The weapon played changes up to
-// the one unlocked, and the next is unlocked for diamonds. Leaving sends the player back to the
-// lobby.
+// the one unlocked, and the next is unlocked for diamonds. A chat emoji goes to the table. Leaving
+// sends the player back to the lobby.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -46,6 +46,7 @@ namespace FishServer
             server.On("table_call_leave", (session, request) => Leave(session, true));
             server.On("table_call_gchg", ChangeMultiple);
             server.On("table_call_gup", Upgrade);
+            server.On("table_chat", (session, request) => session.Send("table_chat", new JsonObject { ["seatId"] = 1, ["msg"] = (string)request["msg"] }));
             server.Disconnected += session => Leave(session, false);
         }
 

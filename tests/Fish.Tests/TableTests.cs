@@ -200,5 +200,19 @@ namespace Fish.Tests
             LoginTests.SettleInLobby();
             Assert.False(Game.playing);
         }
+
+        [Fact]
+        public void ChosenEmojiShowsAtTheSeatOnceTheTableHearsIt()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Seated(servers, 1000);
+            GameUIEmoji emoji = UnityEngine.Object.FindObjectOfType<GameUIEmoji>();
+            Fixture.Frames(100);
+
+            emoji.SelectEmoji(3);
+            GameObject effects = GameObject.FindGameObjectWithTag("EffectRoot");
+            Fixture.FramesUntil(() => effects.GetComponentInChildren<Animator>() != null);
+            Assert.Equal("chat_emoji_3", effects.GetComponentInChildren<Animator>().state);
+        }
     }
 }
