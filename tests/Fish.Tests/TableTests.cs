@@ -214,5 +214,27 @@ namespace Fish.Tests
             Fixture.FramesUntil(() => effects.GetComponentInChildren<Animator>() != null);
             Assert.Equal("chat_emoji_3", effects.GetComponentInChildren<Animator>().state);
         }
+
+        [Fact]
+        public void LowFrameRateLowersTheQualityOnceAndSaysSo()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Seated(servers, 1000);
+            PlayerPrefs.SetInt("quality_level", 1);
+            int lowered = -1;
+            System.Action<object[]> onQuality = args => lowered = (int)args[0];
+            EventCenter.Listen("set_graphic_quality", onQuality);
+            for (int i = 0; i < 190; i++)
+            {
+                // Ten frames a second.
+                PlayerLoop.Frame(0.1f);
+            }
+            EventCenter.Ignore("set_graphic_quality", onQuality);
+
+            Assert.Equal(0, lowered);
+            Assert.Equal(0, PlayerPrefs.GetInt("quality_level", 1));
+            Assert.Contains(GameObject.Find("MessageBox").GetComponentsInChildren<UnityEngine.UI.Text>(), text => text.text == "已自动降低游戏画质, 您可以在设置里更改");
+            PlayerPrefs.SetInt("quality_level", 1);
+        }
     }
 }
