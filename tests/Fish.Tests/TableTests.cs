@@ -218,15 +218,17 @@ namespace Fish.Tests
         [Fact]
         public void LowFrameRateLowersTheQualityOnceAndSaysSo()
         {
-            using LoginTests.Servers servers = new LoginTests.Servers();
-            Seated(servers, 1000);
+            Fixture.EmptyScene();
+            UI.canvas = Fixture.Canvas(1136, 640).transform;
+            new GameObject("player", typeof(GameQuality));
             PlayerPrefs.SetInt("quality_level", 1);
             int lowered = -1;
             System.Action<object[]> onQuality = args => lowered = (int)args[0];
             EventCenter.Listen("set_graphic_quality", onQuality);
-            for (int i = 0; i < 190; i++)
+            // Ten frames a second, for two of its checks (the first may still count faster frames
+            // before these).
+            for (int i = 0; i < 370; i++)
             {
-                // Ten frames a second.
                 PlayerLoop.Frame(0.1f);
             }
             EventCenter.Ignore("set_graphic_quality", onQuality);
