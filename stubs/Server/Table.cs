@@ -2,10 +2,10 @@
 // room asked for (or the best its weapon and gold allow): the table's clock, then a fish group
 // every few seconds from the shipped tracks. A shot costs the weapon's cost in gold; a bullet's
 // hit catches the fish with the chance 1 / its multiple and wins the multiple times the weapon's
-// multiple, in gold, and the multiple in experience (each level reached has its reward); a
-// player left with less gold than the cheapest shot is bankrupt. The weapon played changes up to
-// the one unlocked, and the next is unlocked for diamonds. A chat emoji goes to the table. Leaving
-// sends the player back to the lobby.
+// multiple, in gold (a boss's over its rounds of explosions), and the multiple in experience
+// (each level reached has its reward); a player left with less gold than the cheapest shot is
+// bankrupt. The weapon played changes up to the one unlocked, and the next is unlocked for
+// diamonds. A chat emoji goes to the table. Leaving sends the player back to the lobby.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,6 +21,12 @@ namespace FishServer
         public static double GroupEvery = 4;
 
         private static readonly Random random = new Random();
+
+        /// <summary>Whether a hit catches a fish of that multiple: with the chance 1 / multiple (a test may decide).</summary>
+        public static Func<int, bool> Catches = multiple => random.Next(Math.Max(1, multiple)) == 0;
+
+        /// <summary>The rounds of a boss's explosions after its catch.</summary>
+        private const int BossRounds = 3;
         private static Dictionary<string, List<string[]>> tables;
 
         /// <summary>A player's table: its clock, its fish (id → kind, entry and leaving time) and the bullets in flight.</summary>
@@ -33,6 +39,8 @@ namespace FishServer
             public int NextTrack;
             public readonly Dictionary<int, double[]> Fishes = new Dictionary<int, double[]>();
             public readonly Dictionary<int, int> Bullets = new Dictionary<int, int>();
+            /// <summary>A caught boss's gold, what its rounds paid so far, and its rounds played.</summary>
+            public readonly Dictionary<int, long[]> Bosses = new Dictionary<int, long[]>();
             public Timer Groups;
         }
 
@@ -45,6 +53,7 @@ namespace FishServer
             server.On("table_call_catch", Catch);
             server.On("table_call_leave", (session, request) => Leave(session, true));
             server.On("table_call_gchg", ChangeMultiple);
+            server.On("table_call_bossExplode", BossExplode);
             server.On("table_call_gup", Upgrade);
             server.On("table_chat", (session, request) => session.Send("table_chat", new JsonObject { ["seatId"] = 1, ["msg"] = (string)request["msg"] }));
             server.Disconnected += session => Leave(session, false);
@@ -182,7 +191,7 @@ namespace FishServer
                     return;
                 }
                 int multiple = int.Parse(Column("ct_fish", ((int)fish[0]).ToString(), 2));
-                if (random.Next(Math.Max(1, multiple)) != 0)
+                if (!Catches(multiple))
                 {
                     session.Send("catch_failed", new JsonObject { ["reason"] = 1, ["fishId"] = fishId, ["bulletId"] = bulletId });
                     return;
@@ -191,6 +200,23 @@ namespace FishServer
                 long gold = multiple * long.Parse(Column("ct_weapon", weaponId.ToString(), 2));
                 session.User.Gold += gold;
                 GainExp(session, multiple);
+                if (Column("ct_fish", ((int)fish[0]).ToString(), 1) == "3")
+                {
+                    // A boss: its gold is paid over its rounds of explosions.
+                    table.Bosses[fishId] = new long[] { gold, 0, 0 };
+                    session.Send("catch_boss", new JsonObject
+                    {
+                        ["seatId"] = 1,
+                        ["fId"] = fishId,
+                        ["weaponId"] = weaponId,
+                        ["items"] = new JsonArray(new JsonObject { ["itemId"] = 1, ["itemCount"] = gold }),
+                        ["rounds"] = BossRounds - 1,
+                        ["gain"] = gold,
+                        ["isCarrierBall"] = false,
+                        ["awake_round"] = BossRounds + 1,
+                    });
+                    return;
+                }
                 session.Send("catch_success", new JsonObject
                 {
                     ["seatId"] = 1,
@@ -202,6 +228,41 @@ namespace FishServer
                     ["diry"] = (double?)request["y"] ?? 0,
                 });
             }
+        }
+
+        /// <summary>
+        /// A caught boss's round: the fish its explosion reaches die, and the round pays its share
+        /// of the boss's gold, the last round the rest.
+        /// </summary>
+        private static void BossExplode(Session session, JsonObject request)
+        {
+            State table = TableOf(session);
+            int bossId = (int)request["fId"];
+            JsonObject caught = new JsonObject();
+            long chip;
+            int round;
+            lock (table)
+            {
+                if (!table.Bosses.TryGetValue(bossId, out long[] boss))
+                {
+                    return;
+                }
+                round = (int)++boss[2];
+                chip = round < BossRounds ? boss[0] / BossRounds : boss[0] - boss[1];
+                boss[1] += chip;
+                if (round >= BossRounds)
+                {
+                    table.Bosses.Remove(bossId);
+                }
+                foreach (JsonNode id in request["fishes"].AsArray())
+                {
+                    if (table.Fishes.Remove((int)id))
+                    {
+                        caught[((int)id).ToString()] = new JsonArray(new JsonObject { ["itemId"] = 1, ["itemCount"] = 0 });
+                    }
+                }
+            }
+            session.Send("round_catch_gain", new JsonObject { ["seatId"] = 1, ["fId"] = bossId, ["round"] = round, ["chip"] = chip, ["catchFishes"] = caught });
         }
 
         /// <summary>What each level reached gives besides its diamonds: a lock and a freeze.</summary>

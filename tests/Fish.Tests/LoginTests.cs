@@ -17,17 +17,19 @@ namespace Fish.Tests
         /// <summary>The web API and the game socket, the client pointed at them.</summary>
         internal sealed class Servers : IDisposable
         {
-            public readonly HttpServer Http = StartTests.PointClientAtServer();
+            public readonly HttpServer Http;
             public readonly GameServer Game = new GameServer(0);
 
             /// <summary>With bind false, for a test whose boot binds Handler.</summary>
             public Servers(bool bind = true)
             {
+                // The game socket first, so the port probed for the web API is not given to it.
+                Game.Start();
+                Http = StartTests.PointClientAtServer();
                 if (bind)
                 {
                     HandlerTests.Bind();
                 }
-                Game.Start();
                 Http.GamePort = Game.Port;
                 Http.Start();
             }

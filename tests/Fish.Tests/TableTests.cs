@@ -238,5 +238,45 @@ namespace Fish.Tests
             Assert.Contains(GameObject.Find("MessageBox").GetComponentsInChildren<UnityEngine.UI.Text>(), text => text.text == "已自动降低游戏画质, 您可以在设置里更改");
             PlayerPrefs.SetInt("quality_level", 1);
         }
+
+        [Fact]
+        public void CaughtBossPlaysItsRoundsAndTheirGoldTotalsIntoTheBalance()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            double every = Table.GroupEvery;
+            System.Func<int, bool> catches = Table.Catches;
+            Table.GroupEvery = 0.5;
+            // Only the boss is caught, at its first hit.
+            Table.Catches = multiple => multiple >= 100;
+            try
+            {
+                UserState user = Seated(servers, 100000);
+                Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<FishView1502>() != null);
+                FishView boss = UnityEngine.Object.FindObjectOfType<FishView1502>();
+                int rounds = 0;
+                System.Action<object[]> onRound = args => rounds++;
+                EventCenter.Listen("boss_catch_round", onRound);
+                Fixture.FramesUntil(() =>
+                {
+                    if (boss)
+                    {
+                        Vector2 at = Position.UI2Screen(GameView.inst.GetFishPosUI(boss.fishId));
+                        Input.SetMouse(true, new Vector3(at.x, at.y, 0));
+                    }
+                    return !boss;
+                });
+                Press(false);
+                Fixture.FramesUntil(() => rounds == 3 && HandlerPlayerProperty.inst.gold == user.Gold);
+                EventCenter.Ignore("boss_catch_round", onRound);
+
+                Assert.Equal(3, rounds);
+                Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+            }
+            finally
+            {
+                Table.GroupEvery = every;
+                Table.Catches = catches;
+            }
+        }
     }
 }
