@@ -56,6 +56,7 @@ namespace FishServer
             return new JsonObject
             {
                 ["gLv"] = user.Weapon,
+                ["gunCrgId"] = user.Cannon,
                 ["checkIn"] = SignedToday(user) ? 1 : 0,
                 ["items"] = user.ItemsJson(),
             };

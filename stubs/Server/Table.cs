@@ -5,7 +5,8 @@
 // multiple, in gold (a boss's over its rounds of explosions), and the multiple in experience
 // (each level reached has its reward); a player left with less gold than the cheapest shot is
 // bankrupt. The weapon played changes up to the one unlocked, and the next is unlocked for
-// diamonds. A chat emoji goes to the table. Leaving sends the player back to the lobby.
+// diamonds; the cannon changes among those of the cannon table. A chat emoji goes to the table.
+// Leaving sends the player back to the lobby.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -54,6 +55,7 @@ namespace FishServer
             server.On("table_call_leave", (session, request) => Leave(session, true));
             server.On("table_call_gchg", ChangeMultiple);
             server.On("table_call_bossExplode", BossExplode);
+            server.On("game_chgGunCrg", ChangeGun);
             server.On("table_call_gup", Upgrade);
             server.On("table_chat", (session, request) => session.Send("table_chat", new JsonObject { ["seatId"] = 1, ["msg"] = (string)request["msg"] }));
             server.Disconnected += session => Leave(session, false);
@@ -97,7 +99,7 @@ namespace FishServer
                     ["gold"] = user.Gold,
                     ["gLv"] = user.Weapon,
                     ["maxGLv"] = user.Weapon,
-                    ["crgId"] = 1,
+                    ["crgId"] = user.Cannon,
                 }),
             });
             table.Groups = new Timer(_ => AddGroup(session, table), null, TimeSpan.Zero, TimeSpan.FromSeconds(GroupEvery));
@@ -292,6 +294,24 @@ namespace FishServer
                         ["gain"] = new JsonObject { ["chip"] = 0, ["dmd"] = diamonds, ["items"] = new JsonObject { ["3101"] = 1, ["3102"] = 1 } },
                     });
                 }
+            }
+        }
+
+        /// <summary>The cannon changes to one of the cannon table; at a table, the table sees it.</summary>
+        private static void ChangeGun(Session session, JsonObject request)
+        {
+            UserState user = session.User;
+            int cannon = (int)request["crgId"];
+            int reason = Rows("ct_paotai").Exists(row => row[0] == cannon.ToString()) ? 0 : 1;
+            if (reason == 0)
+            {
+                user.Cannon = cannon;
+            }
+            JsonObject answer = new JsonObject { ["reason"] = reason, ["userId"] = user.UserId, ["seatId"] = 1, ["crgId"] = cannon };
+            session.Send("game_chgGunCrg", answer);
+            if (TableOf(session) != null)
+            {
+                session.Send("chgGunCrg", answer.DeepClone().AsObject());
             }
         }
 

@@ -22,6 +22,8 @@ namespace FishServer
         public long Conch;
         /// <summary>The weapon (cannon level) id.</summary>
         public int Weapon = 2101;
+        /// <summary>The cannon (its look).</summary>
+        public int Cannon = 1;
         /// <summary>The day the player last signed in (the daily sign-in), or none.</summary>
         public DateTime LastSigned;
         /// <summary>Item counts by item id.</summary>

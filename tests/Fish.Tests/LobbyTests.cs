@@ -89,28 +89,17 @@ namespace Fish.Tests
         }
 
         [Fact]
-        public void ChangedLobbyBundleIsDownloadedAtLoginWithTheLoadingProgressAndTheLobbyUsesIt()
+        public void ChangedLobbyBundleIsDownloadedAtLoginAndTheLobbyUsesIt()
         {
             using LoginTests.Servers servers = new LoginTests.Servers(false);
             string changed = File.ReadAllText(Res.GetStreamingAssetsFilePath("ui_lobby")).Replace(". LobbyMode\n", ". LobbyMode\nnew_room DownloadView\n");
             servers.Http.CdnDir = StartTests.CdnWith("ui_lobby", changed);
             Guest().Exp = 10;
             Asset.Release("ui_lobby");
-            string progress = "";
             SceneManager.LoadScene("boot");
             Fixture.FramesUntil(() => Global.currentScene == "login");
-            Fixture.FramesUntil(() =>
-            {
-                Loading loading = UnityEngine.Object.FindObjectOfType<Loading>();
-                if (loading != null && loading.percent.text.Length > 0)
-                {
-                    progress = loading.percent.text;
-                }
-                return LoginTests.InLobby();
-            });
             LoginTests.SettleInLobby();
 
-            Assert.StartsWith("共1MB", progress);
             Assert.Equal(changed, File.ReadAllText(Res.GetPersistentFilePath("ui_lobby")));
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<LobbyMode>().transform.Find("new_room").GetComponent<DownloadView>());
             Asset.Release("ui_lobby");

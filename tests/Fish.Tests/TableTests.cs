@@ -271,12 +271,34 @@ namespace Fish.Tests
 
                 Assert.Equal(3, rounds);
                 Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+                // The boss counts for the jackpot, whose panel shows it.
+                GameUILottery jackpot = UnityEngine.Object.FindObjectOfType<GameUILottery>();
+                Assert.Equal(Lottery.inst.lotteryFishNum + "/" + Lottery.lotteryNeedFish, jackpot.fishNum.text);
+                Assert.True(Lottery.inst.lotteryFishNum >= 1);
             }
             finally
             {
                 Table.GroupEvery = every;
                 Table.Catches = catches;
             }
+        }
+
+        [Fact]
+        public void ReachingTheTwentyFoldWeaponChangesToItsCannonAndOffersTheNextRoom()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Returning(2113, 100000, false, 1000);
+            user.Level = 30;
+            user.Cannon = 1;
+            Logic.EnterRoom(28001);
+            Fixture.FramesUntil(() => Game.playing && UnityEngine.Object.FindObjectOfType<GameWeaponUpgrade>() != null);
+
+            UnityEngine.Object.FindObjectOfType<GameWeaponUpgrade>().OnClickPanel();
+            Fixture.FramesUntil(() => Weapon.inst.gunCrgId == 2 && Game.players.me.cannonId == 2);
+
+            Assert.Equal(2, user.Cannon);
+            Assert.Equal(2114, Me.weaponId);
+            Assert.NotNull(UI.popup.GetComponentInChildren<UnlockFishRoomBox>());
         }
     }
 }
