@@ -300,5 +300,46 @@ namespace Fish.Tests
             Assert.Equal(2114, Me.weaponId);
             Assert.NotNull(UI.popup.GetComponentInChildren<UnlockFishRoomBox>());
         }
+
+        [Fact]
+        public void GuideShowsWhereToFireUntilTouchedAndAgainAfterHalfAMinuteIdle()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Seated(servers, 1000);
+            Transform guide = null;
+            Fixture.FramesUntil(() => (guide = UnityEngine.Object.FindObjectOfType<PlayerGuide>().transform.Find("player_guide_root")) != null);
+            System.Func<string[]> shown = () => Enumerable.Range(0, guide.childCount).Select(i => guide.GetChild(i)).Where(t => t).Select(t => t.name).ToArray();
+            Assert.Equal(new[] { "ui_yindao_position", "ui_yindao_kaipao_tishi", "ui_yindao_click" }, shown());
+
+            Press(true);
+            Fixture.Frames(2);
+            Press(false);
+            Fixture.Frames(2);
+            Assert.Empty(shown());
+            Fixture.FramesUntil(() => shown().Length > 0);
+            Assert.Equal(new[] { "ui_yindao_kaipao_tishi", "ui_yindao_click" }, shown());
+        }
+
+        [Fact]
+        public void MultipleAboveTheUnlockedWeaponIsRefusedAndWithinItChanges()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            LobbyTests.Returning(2110, 100000).Level = 30;
+            Logic.EnterRoom(28001);
+            Fixture.FramesUntil(() => Game.playing);
+            int changes = 0;
+            System.Action<object[]> onChange = args => changes++;
+            EventCenter.Listen("multiple_changed", onChange);
+
+            NetSender.ChangeMultiple(2120);
+            NetSender.ChangeMultiple(2105);
+            Fixture.FramesUntil(() => changes > 0);
+            Fixture.Frames(5);
+            EventCenter.Ignore("multiple_changed", onChange);
+
+            Assert.Equal(1, changes);
+            Assert.Equal(2105, Game.players.me.curWeapon.weaponId);
+            Assert.Equal(2110, Game.players.me.maxWeapon.weaponId);
+        }
     }
 }
