@@ -57,6 +57,8 @@ namespace FishServer
             {
                 ["gLv"] = user.Weapon,
                 ["gunCrgId"] = user.Cannon,
+                ["lotteryFishNum"] = user.LotteryFish,
+                ["lotteryPool"] = user.LotteryPool,
                 ["checkIn"] = SignedToday(user) ? 1 : 0,
                 ["items"] = user.ItemsJson(),
             };

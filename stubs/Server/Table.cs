@@ -5,8 +5,9 @@
 // multiple, in gold (a boss's over its rounds of explosions), and the multiple in experience
 // (each level reached has its reward); a player left with less gold than the cheapest shot is
 // bankrupt. The weapon played changes up to the one unlocked, and the next is unlocked for
-// diamonds; the cannon changes among those of the cannon table. A chat emoji goes to the table.
-// Leaving sends the player back to the lobby.
+// diamonds; the cannon changes among those of the cannon table. Caught bosses fill a jackpot,
+// drawn for one of its prizes. A chat emoji goes to the table. Leaving sends the player back to
+// the lobby.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,6 +26,9 @@ namespace FishServer
 
         /// <summary>Whether a hit catches a fish of that multiple: with the chance 1 / multiple (a test may decide).</summary>
         public static Func<int, bool> Catches = multiple => random.Next(Math.Max(1, multiple)) == 0;
+
+        /// <summary>The item id of gold among prizes and rewards.</summary>
+        private const int GoldItem = 101;
 
         /// <summary>The rounds of a boss's explosions after its catch.</summary>
         private const int BossRounds = 3;
@@ -56,6 +60,7 @@ namespace FishServer
             server.On("table_call_gchg", ChangeMultiple);
             server.On("table_call_bossExplode", BossExplode);
             server.On("game_chgGunCrg", ChangeGun);
+            server.On("lottery_task", Draw);
             server.On("table_call_gup", Upgrade);
             server.On("table_chat", (session, request) => session.Send("table_chat", new JsonObject { ["seatId"] = 1, ["msg"] = (string)request["msg"] }));
             server.Disconnected += session => Leave(session, false);
@@ -204,8 +209,11 @@ namespace FishServer
                 GainExp(session, multiple);
                 if (Column("ct_fish", ((int)fish[0]).ToString(), 1) == "3")
                 {
-                    // A boss: its gold is paid over its rounds of explosions.
+                    // A boss: its gold is paid over its rounds of explosions, and a ninth of it
+                    // goes to the jackpot it counts towards.
                     table.Bosses[fishId] = new long[] { gold, 0, 0 };
+                    session.User.LotteryFish++;
+                    session.User.LotteryPool += gold / 9;
                     session.Send("catch_boss", new JsonObject
                     {
                         ["seatId"] = 1,
@@ -295,6 +303,41 @@ namespace FishServer
                     });
                 }
             }
+        }
+
+        /// <summary>
+        /// The jackpot's draw at that grade, once enough bosses were caught and the pool reaches the
+        /// grade's threshold: one of its six prizes, at random; the jackpot starts again.
+        /// </summary>
+        private static void Draw(Session session, JsonObject request)
+        {
+            UserState user = session.User;
+            int grade = (int?)request["level"] ?? 0;
+            string[] row = Rows("ct_lottery").Find(r => r[0] == grade.ToString());
+            bool due = row != null && user.LotteryFish >= 5 && user.LotteryPool >= long.Parse(row[19]);
+            int prize = random.Next(1, 7);
+            if (due)
+            {
+                int item = int.Parse(row[prize]);
+                int count = int.Parse(row[12 + prize]);
+                if (item == GoldItem)
+                {
+                    user.Gold += count;
+                }
+                else
+                {
+                    user.Items[item] = user.Items.GetValueOrDefault(item) + count;
+                }
+                user.LotteryFish = 0;
+                user.LotteryPool = 0;
+            }
+            session.Send("lottery_task", new JsonObject
+            {
+                ["reason"] = due ? 0 : 1,
+                ["userId"] = user.UserId,
+                ["seatId"] = 1,
+                ["reward"] = new JsonObject { ["level"] = grade, ["prize"] = prize },
+            });
         }
 
         /// <summary>The cannon changes to one of the cannon table; at a table, the table sees it.</summary>

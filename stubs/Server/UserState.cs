@@ -24,6 +24,9 @@ namespace FishServer
         public int Weapon = 2101;
         /// <summary>The cannon (its look).</summary>
         public int Cannon = 1;
+        /// <summary>The jackpot: the bosses caught towards a draw, and its pool.</summary>
+        public int LotteryFish;
+        public long LotteryPool;
         /// <summary>The day the player last signed in (the daily sign-in), or none.</summary>
         public DateTime LastSigned;
         /// <summary>Item counts by item id.</summary>

@@ -15,7 +15,7 @@ namespace Fish.Tests
     public class LobbyTests
     {
         /// <summary>This device's guest as the SDK signs it in, and its state on the server.</summary>
-        private static UserState Guest()
+        internal static UserState Guest()
         {
             long id = 0;
             Action<object[]> onLogin = args => id = (long)((JObject)args[0])["userId"];

@@ -341,5 +341,28 @@ namespace Fish.Tests
             Assert.Equal(2105, Game.players.me.curWeapon.weaponId);
             Assert.Equal(2110, Game.players.me.maxWeapon.weaponId);
         }
+
+        [Fact]
+        public void JackpotOfFiveBossesIsDrawnOnAPickedCardWhosePrizeLandsInTheBalance()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Guest();
+            user.LotteryFish = 5;
+            user.LotteryPool = 50;
+            user = Seated(servers, 1000);
+            GameUILottery jackpot = UnityEngine.Object.FindObjectOfType<GameUILottery>();
+            Assert.True(jackpot.textLottery.gameObject.activeSelf);
+
+            jackpot.OnBtnLottery();
+            Fixture.Frames(2);
+            LotteryWindow window = UnityEngine.Object.FindObjectOfType<LotteryWindow>();
+            Assert.Equal("50", window.poolChip.text);
+            window.transform.Find("card2").GetComponent<LotteryCard>().OnBtnCard();
+            Fixture.FramesUntil(() => Lottery.inst.lotteryPool == 0 && HandlerPlayerProperty.inst.gold == user.Gold);
+
+            Assert.Equal(0, user.LotteryFish);
+            Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+            Assert.True(user.Gold > 1000);
+        }
     }
 }
