@@ -364,5 +364,23 @@ namespace Fish.Tests
             Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
             Assert.True(user.Gold > 1000);
         }
+
+        [Fact]
+        public void WeaponPanelAtTheSeatFoldsAtATouchAndOpensAgainOnItsButton()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Seated(servers, 1000);
+            UI_WeaponPanel panel = UnityEngine.Object.FindObjectOfType<UI_WeaponPanel>();
+            Fixture.Frames(1);
+            Assert.Equal((Vector3)Position.GetSeatPositionUI(Position.GetRelativeSeat(Game.seatId)), panel.transform.localPosition);
+
+            Press(true);
+            Fixture.Frames(10);
+            Press(false);
+            Assert.Equal(new Vector3(0, 0, 1), panel.root.transform.localScale);
+            panel.OnClick();
+            Fixture.Frames(10);
+            Assert.Equal(Vector3.one, panel.root.transform.localScale);
+        }
     }
 }
