@@ -29,6 +29,7 @@ namespace FishServer
             Login.Register(this);
             Lobby.Register(this);
             Table.Register(this);
+            Skills.Register(this);
         }
 
         /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>

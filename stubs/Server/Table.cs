@@ -407,6 +407,26 @@ namespace FishServer
             }
         }
 
+        /// <summary>Whether the player sits at a table.</summary>
+        public static bool Playing(Session session)
+        {
+            return TableOf(session) != null;
+        }
+
+        /// <summary>The fish stop for that long from now: they leave that much later. Gives now.</summary>
+        public static double Freeze(Session session, double seconds)
+        {
+            State table = TableOf(session);
+            lock (table)
+            {
+                foreach (double[] fish in table.Fishes.Values)
+                {
+                    fish[2] += seconds;
+                }
+            }
+            return Now();
+        }
+
         private static State TableOf(Session session)
         {
             lock (playing)
@@ -416,7 +436,7 @@ namespace FishServer
             }
         }
 
-        private static double Now()
+        public static double Now()
         {
             return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0;
         }
@@ -428,7 +448,7 @@ namespace FishServer
             return double.Parse(times.Substring(times.LastIndexOf(',') + 1), CultureInfo.InvariantCulture);
         }
 
-        private static string Column(string table, string id, int column)
+        public static string Column(string table, string id, int column)
         {
             foreach (string[] row in Rows(table))
             {

@@ -382,5 +382,47 @@ namespace Fish.Tests
             Fixture.Frames(10);
             Assert.Equal(Vector3.one, panel.root.transform.localScale);
         }
+
+        [Fact]
+        public void LockFromAnItemAimsEveryShotAtTheTappedFish()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            LobbyTests.Guest().Items[3101] = 2;
+            UserState user = Seated(servers, 100000);
+            UnityEngine.Object.FindObjectOfType<UI_Lock>().OnClick();
+            Fixture.FramesUntil(() => Game.play.isSkillLock);
+            Assert.Equal(1, user.Items[3101]);
+            Assert.Equal(1, HandlerPlayerProperty.inst.GetItemCount(3101));
+
+            Fixture.FramesUntil(() => GameView.inst.GetFishesInScreen().Count > 0);
+            FishView fish = GameView.inst.GetFishesInScreen()[0];
+            Vector2 at = Position.UI2Screen(GameView.inst.GetFishPosUI(fish.fishId));
+            Input.SetMouse(true, new Vector3(at.x, at.y, 0));
+            Fixture.Frames(1);
+            Input.SetMouse(false, new Vector3(at.x, at.y, 0));
+            Fixture.FramesUntil(() => Game.players.me.lockFishId == fish.fishId);
+            Assert.Equal(fish.fishId, Game.players.me.lockFishId);
+            Fixture.FramesUntil(() => Game.bulletManager.GetFireLength(1) > 0);
+            Assert.True(Game.bulletManager.GetFireLength(1) > 0);
+        }
+
+        [Fact]
+        public void FreezeWithoutItemsIsBoughtWithDiamondsAfterItsConfirmationAndStopsTheFish()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            LobbyTests.Guest().Items.Remove(3102);
+            UserState user = Seated(servers, 100000, 50);
+            Me.isShowSkillUseDiamond = true;
+            UnityEngine.Object.FindObjectOfType<UI_Freeze>().OnClick();
+            Assert.Equal("道具已用完，是否花费钻石使用？", LoginTests.BoxText());
+            LoginTests.PressOk();
+            Fixture.FramesUntil(() => Game.play.isSkillFrozen);
+
+            Assert.Equal(40, user.Diamond);
+            FishView fish = UnityEngine.Object.FindObjectOfType<FishView>();
+            Vector3 at = fish.transform.localPosition;
+            Fixture.Frames(30);
+            Assert.Equal(at, fish.transform.localPosition);
+        }
     }
 }

@@ -28,9 +28,10 @@ namespace UnityEngine.UI
         public string text = "";
         public int fontSize = 14;
 
+        /// <summary>As in Unity, a text has the default font until one is set (a blank one here).</summary>
         public Font font
         {
-            get { return textFont; }
+            get { return textFont ?? (textFont = new Font { name = "Arial" }); }
             set { textFont = value; }
         }
 

@@ -1,0 +1,75 @@
+// Stand-in of the game server's skills at a table: a skill is paid with one of its items, or with
+// its item's price in diamonds when the player asks so; without either it is refused. Lock (5101)
+// then aims the seat's bullets at the fish it picks until the skill's time is over; freeze (5102)
+// stops the fish for the skill's time.
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+
+namespace FishServer
+{
+    public static class Skills
+    {
+        public const int Lock = 5101;
+        public const int Freeze = 5102;
+
+        /// <summary>Each skill's item.</summary>
+        private static readonly Dictionary<int, int> items = new Dictionary<int, int> { { Lock, 3101 }, { Freeze, 3102 } };
+
+        public static void Register(GameServer server)
+        {
+            server.On("table_call_skill", (session, request) =>
+            {
+                switch ((string)request["subAction"])
+                {
+                    case "use":
+                        Use(session, (int)request["skillId"], (int?)request["useDiamond"] == 1);
+                        break;
+                    case "fish":
+                        session.Send("focus_fish", new JsonObject { ["seatId"] = 1, ["fId"] = (int)request["fId"] });
+                        break;
+                }
+            });
+        }
+
+        private static void Use(Session session, int skillId, bool useDiamond)
+        {
+            UserState user = session.User;
+            if (!items.TryGetValue(skillId, out int item) || !Table.Playing(session))
+            {
+                return;
+            }
+            int price = int.Parse(Table.Column("ct_item", item.ToString(), 4));
+            int reason = 0;
+            lock (user)
+            {
+                if (!useDiamond && user.Items.GetValueOrDefault(item) > 0)
+                {
+                    user.Items[item]--;
+                }
+                else if (useDiamond && user.Diamond >= price)
+                {
+                    user.Diamond -= price;
+                }
+                else
+                {
+                    reason = 1;
+                }
+            }
+            string reply = skillId == Lock ? "focus_use" : "skill_freeze";
+            JsonObject answer = new JsonObject { ["reason"] = reason, ["seatId"] = 1, ["isUseDiamond"] = useDiamond, ["str"] = "string_skill_unpaid" };
+            double seconds = double.Parse(Table.Column("ct_skill", skillId.ToString(), 1));
+            if (reason == 0 && skillId == Freeze)
+            {
+                answer["frozenTime"] = Table.Freeze(session, seconds);
+            }
+            session.Send(reply, answer);
+            if (reason == 0)
+            {
+                Task.Delay((int)(seconds * 1000)).ContinueWith(_ => session.Send(skillId == Lock ? "focus_release" : "freeze_release", skillId == Lock
+                    ? new JsonObject { ["seatId"] = 1 }
+                    : new JsonObject { ["releaseTime"] = Table.Now() }));
+            }
+        }
+    }
+}
