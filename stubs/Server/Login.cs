@@ -59,6 +59,7 @@ namespace FishServer
                 ["gunCrgId"] = user.Cannon,
                 ["lotteryFishNum"] = user.LotteryFish,
                 ["lotteryPool"] = user.LotteryPool,
+                ["isMonthMember"] = user.MonthMember,
                 ["checkIn"] = SignedToday(user) ? 1 : 0,
                 ["items"] = user.ItemsJson(),
             };

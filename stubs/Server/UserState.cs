@@ -24,6 +24,8 @@ namespace FishServer
         public int Weapon = 2101;
         /// <summary>The cannon (its look).</summary>
         public int Cannon = 1;
+        /// <summary>Whether the player holds the monthly membership.</summary>
+        public bool MonthMember;
         /// <summary>The jackpot: the bosses caught towards a draw, and its pool.</summary>
         public int LotteryFish;
         public long LotteryPool;
