@@ -1,7 +1,7 @@
 // Stand-in of the game server's skills at a table: a skill is paid with one of its items, or with
-// its item's price in diamonds when the player asks so; without either it is refused. Lock (5101)
-// then aims the seat's bullets at the fish it picks until the skill's time is over; freeze (5102)
-// stops the fish for the skill's time.
+// its item's price in diamonds when the player asks so (fury's diamonds from VIP 3 on); without
+// either it is refused. Lock (5101) and fury (5104) then aim the seat's bullets at the fish it
+// picks until the skill's time is over; freeze (5102) stops the fish for the skill's time.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
@@ -12,9 +12,13 @@ namespace FishServer
     {
         public const int Lock = 5101;
         public const int Freeze = 5102;
+        public const int Fury = 5104;
 
         /// <summary>Each skill's item.</summary>
-        private static readonly Dictionary<int, int> items = new Dictionary<int, int> { { Lock, 3101 }, { Freeze, 3102 } };
+        private static readonly Dictionary<int, int> items = new Dictionary<int, int> { { Lock, 3101 }, { Freeze, 3102 }, { Fury, 3104 } };
+
+        /// <summary>The players whose fury runs: the fish they pick is fury's.</summary>
+        private static readonly HashSet<Session> furious = new HashSet<Session>();
 
         public static void Register(GameServer server)
         {
@@ -26,7 +30,12 @@ namespace FishServer
                         Use(session, (int)request["skillId"], (int?)request["useDiamond"] == 1);
                         break;
                     case "fish":
-                        session.Send("focus_fish", new JsonObject { ["seatId"] = 1, ["fId"] = (int)request["fId"] });
+                        bool fury;
+                        lock (furious)
+                        {
+                            fury = furious.Contains(session);
+                        }
+                        session.Send(fury ? "storm_fish" : "focus_fish", new JsonObject { ["seatId"] = 1, ["fId"] = (int)request["fId"] });
                         break;
                 }
             });
@@ -47,7 +56,7 @@ namespace FishServer
                 {
                     user.Items[item]--;
                 }
-                else if (useDiamond && user.Diamond >= price)
+                else if (useDiamond && user.Diamond >= price && (skillId != Fury || user.VipLevel >= 3))
                 {
                     user.Diamond -= price;
                 }
@@ -56,7 +65,8 @@ namespace FishServer
                     reason = 1;
                 }
             }
-            string reply = skillId == Lock ? "focus_use" : "skill_freeze";
+            string reply = skillId == Lock ? "focus_use" : skillId == Fury ? "storm_use" : "skill_freeze";
+            string release = skillId == Lock ? "focus_release" : skillId == Fury ? "storm_release" : "freeze_release";
             JsonObject answer = new JsonObject { ["reason"] = reason, ["seatId"] = 1, ["isUseDiamond"] = useDiamond, ["str"] = "string_skill_unpaid" };
             double seconds = double.Parse(Table.Column("ct_skill", skillId.ToString(), 1));
             if (reason == 0 && skillId == Freeze)
@@ -66,9 +76,21 @@ namespace FishServer
             session.Send(reply, answer);
             if (reason == 0)
             {
-                Task.Delay((int)(seconds * 1000)).ContinueWith(_ => session.Send(skillId == Lock ? "focus_release" : "freeze_release", skillId == Lock
-                    ? new JsonObject { ["seatId"] = 1 }
-                    : new JsonObject { ["releaseTime"] = Table.Now() }));
+                if (skillId == Fury)
+                {
+                    lock (furious)
+                    {
+                        furious.Add(session);
+                    }
+                }
+                Task.Delay((int)(seconds * 1000)).ContinueWith(_ =>
+                {
+                    lock (furious)
+                    {
+                        furious.Remove(session);
+                    }
+                    session.Send(release, skillId == Freeze ? new JsonObject { ["releaseTime"] = Table.Now() } : new JsonObject { ["seatId"] = 1 });
+                });
             }
         }
     }

@@ -447,5 +447,29 @@ namespace Fish.Tests
             Fixture.FramesUntil(() => user.Gold < 1000);
             Assert.True(user.Gold < 1000);
         }
+
+        [Fact]
+        public void FuryForDiamondsNeedsVipThreeWhileItsItemStartsItForAnyone()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Guest();
+            user.Items.Remove(3104);
+            user.VipLevel = 0;
+            Seated(servers, 100000, 100);
+            UI_Fury fury = UnityEngine.Object.FindObjectOfType<UI_Fury>();
+            fury.OnClick();
+            Assert.Equal("需要VIP3才能购买狂暴技能", LoginTests.BoxText());
+            LoginTests.PressOk();
+            Assert.False(Game.play.isSkillFury);
+
+            user.Items[3104] = 1;
+            HandlerPlayerProperty.inst.SyncUserData();
+            Fixture.FramesUntil(() => HandlerPlayerProperty.inst.GetItemCount(3104) == 1);
+            fury.OnEventCountChange();
+            fury.OnClick();
+            Fixture.FramesUntil(() => Game.play.isSkillFury);
+            Assert.True(Game.players.me.isFury);
+            Assert.Equal(0, user.Items[3104]);
+        }
     }
 }
