@@ -1,7 +1,8 @@
 // Stand-in of the game server's skills at a table: a skill is paid with one of its items, or with
 // its item's price in diamonds when the player asks so (fury's diamonds from VIP 3 on); without
 // either it is refused. Lock (5101) and fury (5104) then aim the seat's bullets at the fish it
-// picks until the skill's time is over; freeze (5102) stops the fish for the skill's time.
+// picks until the skill's time is over; freeze (5102) stops the fish for the skill's time; summon
+// (5103) brings a group of big fish at once.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
@@ -12,10 +13,14 @@ namespace FishServer
     {
         public const int Lock = 5101;
         public const int Freeze = 5102;
+        public const int Summon = 5103;
         public const int Fury = 5104;
 
+        /// <summary>The group a summon brings.</summary>
+        private const string SummonTrack = "big_1";
+
         /// <summary>Each skill's item.</summary>
-        private static readonly Dictionary<int, int> items = new Dictionary<int, int> { { Lock, 3101 }, { Freeze, 3102 }, { Fury, 3104 } };
+        private static readonly Dictionary<int, int> items = new Dictionary<int, int> { { Lock, 3101 }, { Freeze, 3102 }, { Summon, 3103 }, { Fury, 3104 } };
 
         /// <summary>The players whose fury runs: the fish they pick is fury's.</summary>
         private static readonly HashSet<Session> furious = new HashSet<Session>();
@@ -64,6 +69,15 @@ namespace FishServer
                 {
                     reason = 1;
                 }
+            }
+            if (skillId == Summon)
+            {
+                session.Send("magicLamp", new JsonObject { ["reason"] = reason, ["seatId"] = 1, ["groupId"] = SummonTrack, ["isUseDiamond"] = useDiamond, ["str"] = "string_skill_unpaid" });
+                if (reason == 0)
+                {
+                    Table.Summon(session, SummonTrack);
+                }
+                return;
             }
             string reply = skillId == Lock ? "focus_use" : skillId == Fury ? "storm_use" : "skill_freeze";
             string release = skillId == Lock ? "focus_release" : skillId == Fury ? "storm_release" : "freeze_release";

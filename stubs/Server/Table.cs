@@ -110,8 +110,18 @@ namespace FishServer
             table.Groups = new Timer(_ => AddGroup(session, table), null, TimeSpan.Zero, TimeSpan.FromSeconds(GroupEvery));
         }
 
-        /// <summary>The next track's fish come in now, numbered on from the table's last fish.</summary>
-        private static void AddGroup(Session session, State table)
+        /// <summary>The fish of that track come in now at the player's table (a summon).</summary>
+        public static void Summon(Session session, string track)
+        {
+            State table = TableOf(session);
+            if (table != null)
+            {
+                AddGroup(session, table, track);
+            }
+        }
+
+        /// <summary>The next track's fish come in now (or that track's), numbered on from the table's last fish.</summary>
+        private static void AddGroup(Session session, State table, string track = null)
         {
             List<string[]> tracks = Rows("ct_fish_track");
             List<string> names = new List<string>();
@@ -125,7 +135,7 @@ namespace FishServer
             JsonObject group;
             lock (table)
             {
-                string name = names[table.NextTrack++ % names.Count];
+                string name = track ?? names[table.NextTrack++ % names.Count];
                 double enter = Now() - table.Start;
                 int first = table.NextFishId;
                 foreach (string[] row in tracks)

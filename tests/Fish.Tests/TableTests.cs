@@ -471,5 +471,34 @@ namespace Fish.Tests
             Assert.True(Game.players.me.isFury);
             Assert.Equal(0, user.Items[3104]);
         }
+
+        [Fact]
+        public void SummonFromItsItemBringsItsGroupAtOnce()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            double every = Table.GroupEvery;
+            // No group comes by itself meanwhile.
+            Table.GroupEvery = 600;
+            try
+            {
+                UserState user = LobbyTests.Guest();
+                user.Items[3103] = 1;
+                Seated(servers, 1000);
+                string summoned = null;
+                System.Action<object[]> onSummon = args => summoned = (string)args[1];
+                EventCenter.Listen("skill_summon", onSummon);
+                UnityEngine.Object.FindObjectOfType<UI_Summon>().OnClick();
+                Fixture.FramesUntil(() => UnityEngine.Object.FindObjectsOfType<FishView>().Any(f => f.fishResId == 104));
+                EventCenter.Ignore("skill_summon", onSummon);
+
+                Assert.Equal("big_1", summoned);
+                Assert.Contains(UnityEngine.Object.FindObjectsOfType<FishView>(), f => f.fishResId == 104);
+                Assert.Equal(0, user.Items[3103]);
+            }
+            finally
+            {
+                Table.GroupEvery = every;
+            }
+        }
     }
 }
