@@ -500,5 +500,22 @@ namespace Fish.Tests
                 Table.GroupEvery = every;
             }
         }
+
+        [Fact]
+        public void SkillWithoutItemsAndTooFewDiamondsOpensTheDiamondShopInstead()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            LobbyTests.Guest().Items.Remove(3102);
+            UserState user = Seated(servers, 1000, 5);
+            Me.isShowSkillUseDiamond = true;
+            UnityEngine.Object.FindObjectOfType<UI_Freeze>().OnClick();
+            LoginTests.PressOk();
+            Fixture.Frames(10);
+
+            Assert.False(Game.play.isSkillFrozen);
+            Assert.Equal(5, user.Diamond);
+            // A player who never paid gets the first-charge offer before the shop.
+            Assert.NotNull(UI.popup.Find("charge").GetComponent<FirstCharge>());
+        }
     }
 }
