@@ -187,37 +187,39 @@ namespace FishServer
             State table = TableOf(session);
             int bulletId = (int)request["bulletId"];
             int fishId = (int)request["fishId"];
+            Action<int> failed = reason => session.Send("catch_failed", new JsonObject { ["reason"] = reason, ["fishId"] = fishId, ["bulletId"] = bulletId });
             int weaponId;
             double[] fish;
             if (table == null)
             {
-                session.Send("catch_failed", new JsonObject { ["reason"] = 2, ["fishId"] = fishId, ["bulletId"] = bulletId });
+                failed(2);
                 return;
             }
             lock (table)
             {
                 if (!table.Bullets.Remove(bulletId, out weaponId))
                 {
-                    session.Send("catch_failed", new JsonObject { ["reason"] = 2, ["fishId"] = fishId, ["bulletId"] = bulletId });
+                    failed(2);
                     return;
                 }
                 double time = Now() - table.Start;
                 if (!table.Fishes.TryGetValue(fishId, out fish) || time < fish[1] || time > fish[2])
                 {
-                    session.Send("catch_failed", new JsonObject { ["reason"] = 3, ["fishId"] = fishId, ["bulletId"] = bulletId });
+                    failed(3);
                     return;
                 }
-                int multiple = int.Parse(Column("ct_fish", ((int)fish[0]).ToString(), 2));
+                string kind = ((int)fish[0]).ToString();
+                int multiple = int.Parse(Column("ct_fish", kind, 2));
                 if (!Catches(multiple))
                 {
-                    session.Send("catch_failed", new JsonObject { ["reason"] = 1, ["fishId"] = fishId, ["bulletId"] = bulletId });
+                    failed(1);
                     return;
                 }
                 table.Fishes.Remove(fishId);
                 long gold = multiple * long.Parse(Column("ct_weapon", weaponId.ToString(), 2));
                 session.User.Gold += gold;
                 GainExp(session, multiple);
-                if (Column("ct_fish", ((int)fish[0]).ToString(), 1) == "3")
+                if (Column("ct_fish", kind, 1) == "3")
                 {
                     // A boss: its gold is paid over its rounds of explosions, and a ninth of it
                     // goes to the jackpot it counts towards.
@@ -323,7 +325,7 @@ namespace FishServer
         {
             UserState user = session.User;
             int grade = (int?)request["level"] ?? 0;
-            string[] row = Rows("ct_lottery").Find(r => r[0] == grade.ToString());
+            string[] row = Row("ct_lottery", grade.ToString());
             bool due = row != null && user.LotteryFish >= 5 && user.LotteryPool >= long.Parse(row[19]);
             int prize = random.Next(1, 7);
             if (due)
@@ -355,7 +357,7 @@ namespace FishServer
         {
             UserState user = session.User;
             int cannon = (int)request["crgId"];
-            int reason = Rows("ct_paotai").Exists(row => row[0] == cannon.ToString()) ? 0 : 1;
+            int reason = Row("ct_paotai", cannon.ToString()) != null ? 0 : 1;
             if (reason == 0)
             {
                 user.Cannon = cannon;
@@ -379,7 +381,7 @@ namespace FishServer
         private static void Upgrade(Session session, JsonObject request)
         {
             UserState user = session.User;
-            string[] unlock = Rows("ct_weapon_unlock").Find(row => row[0] == user.Weapon.ToString());
+            string[] unlock = Row("ct_weapon_unlock", user.Weapon.ToString());
             int cost = unlock == null ? 0 : int.Parse(unlock[2]);
             if (unlock == null || user.Diamond < cost)
             {
@@ -460,14 +462,14 @@ namespace FishServer
 
         public static string Column(string table, string id, int column)
         {
-            foreach (string[] row in Rows(table))
-            {
-                if (row[0] == id)
-                {
-                    return row[column];
-                }
-            }
-            throw new InvalidDataException(table + " has no row " + id);
+            string[] row = Row(table, id);
+            return row != null ? row[column] : throw new InvalidDataException(table + " has no row " + id);
+        }
+
+        /// <summary>The row of that id (first column) of a shipped table, or null.</summary>
+        private static string[] Row(string table, string id)
+        {
+            return Rows(table).Find(row => row[0] == id);
         }
 
         /// <summary>
