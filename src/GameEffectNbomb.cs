@@ -8,7 +8,8 @@ namespace Fish
     /// One seat's bomb skill (5110 the bomb, 5111 the super bomb). The bomb waits at the seat's
     /// cannon; on the local seat the next touch throws it, as a skill shot at that point in
     /// percent of the UI, which the server answers with nbomb_fire to the table. It flies to that
-    /// point, bursts there on nbomb_explode showing the seat's win, then removes itself.
+    /// point, bursts there on nbomb_explode showing the seat's win (the local seat's balance gets
+    /// it as the catches' gold lands), then removes itself.
     /// </summary>
     public class GameEffectNbomb : MonoBehaviour
     {
@@ -89,6 +90,10 @@ namespace Fish
             isExploded = true;
             aiming.End();
             int win = (int)arr[1];
+            if (seatId == Game.seatId && win > 0)
+            {
+                HandlerPlayerProperty.inst.RegisterPropertyEvent(2.5f, win, 101);
+            }
             if (bombGo != null)
             {
                 Destroy(bombGo);

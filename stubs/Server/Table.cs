@@ -34,7 +34,7 @@ namespace FishServer
         private const int BossRounds = 3;
         private static Dictionary<string, List<string[]>> tables;
 
-        /// <summary>A player's table: its clock, its fish (id → kind, entry and leaving time) and the bullets in flight.</summary>
+        /// <summary>A player's table: its clock, its fish (id → kind, entry and leaving time, path, seconds frozen) and the bullets in flight.</summary>
         private class State
         {
             public int RoomId;
@@ -143,7 +143,7 @@ namespace FishServer
                     if (row[0] == name)
                     {
                         double delay = double.Parse(row[3], CultureInfo.InvariantCulture);
-                        table.Fishes[table.NextFishId++] = new[] { int.Parse(row[1]), enter + delay, enter + delay + PathTime(row[2]) };
+                        table.Fishes[table.NextFishId++] = new[] { int.Parse(row[1]), enter + delay, enter + delay + PathTime(row[2]), int.Parse(row[2]), 0 };
                     }
                 }
                 group = new JsonObject { ["grpId"] = name, ["fStartId"] = first, ["enT"] = enter };
@@ -434,9 +434,94 @@ namespace FishServer
                 foreach (double[] fish in table.Fishes.Values)
                 {
                     fish[2] += seconds;
+                    fish[4] += seconds;
                 }
             }
             return Now();
+        }
+
+        /// <summary>
+        /// A skill's hit on a fish of the player's table, caught by the same rule as a shot, at the
+        /// multiple of the player's weapon: the gold it brings (added to the balance), or 0.
+        /// </summary>
+        public static long Hit(Session session, int fishId)
+        {
+            State table = TableOf(session);
+            UserState user = session.User;
+            if (table == null)
+            {
+                return 0;
+            }
+            lock (table)
+            {
+                double time = Now() - table.Start;
+                if (!table.Fishes.TryGetValue(fishId, out double[] fish) || time < fish[1] || time > fish[2])
+                {
+                    return 0;
+                }
+                int multiple = int.Parse(Column("ct_fish", ((int)fish[0]).ToString(), 2));
+                if (!Catches(multiple))
+                {
+                    return 0;
+                }
+                table.Fishes.Remove(fishId);
+                long gold = multiple * long.Parse(Column("ct_weapon", user.Weapon.ToString(), 2));
+                user.Gold += gold;
+                GainExp(session, multiple);
+                return gold;
+            }
+        }
+
+        /// <summary>
+        /// The fish of the player's table now within that radius (in the view's units, 11.36 by 6.4
+        /// on the design screen) of a point given in fractions of the screen, as the client sends it.
+        /// </summary>
+        public static List<int> FishNear(Session session, double x, double y, double radius)
+        {
+            List<int> near = new List<int>();
+            State table = TableOf(session);
+            if (table == null)
+            {
+                return near;
+            }
+            double px = (x - 0.5) * 11.36, py = (y - 0.5) * 6.4;
+            lock (table)
+            {
+                double time = Now() - table.Start;
+                foreach (KeyValuePair<int, double[]> fish in table.Fishes)
+                {
+                    double[] f = fish.Value;
+                    if (time < f[1] || time > f[2])
+                    {
+                        continue;
+                    }
+                    // Along the path's lines, at even speed between two points.
+                    double swum = Math.Max(0, time - f[1] - f[4]);
+                    string pathId = ((int)f[3]).ToString();
+                    string[] points = Column("ct_fish_path", pathId, 1).Split(';');
+                    string[] times = Column("ct_fish_path", pathId, 2).Split(',');
+                    int i = 1;
+                    while (i < times.Length - 1 && double.Parse(times[i], CultureInfo.InvariantCulture) < swum)
+                    {
+                        i++;
+                    }
+                    double t0 = double.Parse(times[i - 1], CultureInfo.InvariantCulture), t1 = double.Parse(times[i], CultureInfo.InvariantCulture);
+                    double k = Math.Clamp((swum - t0) / Math.Max(0.001, t1 - t0), 0, 1);
+                    string[] a = points[i - 1].Split(','), b = points[i].Split(',');
+                    double fx = Lerp(a[0], b[0], k), fy = Lerp(a[1], b[1], k);
+                    if ((fx - px) * (fx - px) + (fy - py) * (fy - py) <= radius * radius)
+                    {
+                        near.Add(fish.Key);
+                    }
+                }
+            }
+            return near;
+        }
+
+        private static double Lerp(string from, string to, double k)
+        {
+            double a = double.Parse(from, CultureInfo.InvariantCulture);
+            return a + (double.Parse(to, CultureInfo.InvariantCulture) - a) * k;
         }
 
         private static State TableOf(Session session)

@@ -34,7 +34,7 @@ namespace FishServer
         /// <summary>Item counts by item id.</summary>
         public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
 
-        /// <summary>The state of that user, made on first use.</summary>
+        /// <summary>The state of that user, made on first use: a new player has a laser and a nuke.</summary>
         public static UserState Get(int userId)
         {
             lock (users)
@@ -42,6 +42,8 @@ namespace FishServer
                 if (!users.TryGetValue(userId, out UserState user))
                 {
                     user = new UserState { UserId = userId, Name = "Guest" + userId };
+                    user.Items[3106] = 1;
+                    user.Items[3110] = 1;
                     users[userId] = user;
                 }
                 return user;

@@ -517,5 +517,111 @@ namespace Fish.Tests
             // A player who never paid gets the first-charge offer before the shop.
             Assert.NotNull(UI.popup.Find("charge").GetComponent<FirstCharge>());
         }
+
+        /// <summary>A finger down and up on a fish at the table.</summary>
+        private static FishView TapAFish()
+        {
+            Fixture.FramesUntil(() => GameView.inst.GetFishesInScreen().Count > 0);
+            FishView fish = GameView.inst.GetFishesInScreen()[0];
+            Vector2 at = Position.UI2Screen(GameView.inst.GetFishPosUI(fish.fishId));
+            Input.SetMouse(true, new Vector3(at.x, at.y, 0));
+            Fixture.Frames(1);
+            Input.SetMouse(false, new Vector3(at.x, at.y, 0));
+            return fish;
+        }
+
+        [Fact]
+        public void LaserFromItsItemCatchesTheFishItsBeamCrossesAndTheirGoldLandsInTheBalance()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            System.Func<int, bool> catches = Table.Catches;
+            Table.Catches = multiple => true;
+            try
+            {
+                LobbyTests.Guest().Items[3106] = 1;
+                UserState user = Seated(servers, 1000);
+                UnityEngine.Object.FindObjectOfType<UI_Laser>().OnClick();
+                Fixture.FramesUntil(() => Game.play.isSkillLaser);
+                Assert.Equal(0, user.Items[3106]);
+                Assert.Equal(0, HandlerPlayerProperty.inst.GetItemCount(3106));
+
+                FishView fish = TapAFish();
+                Fixture.FramesUntil(() => !Game.play.isSkillLaser);
+                Assert.False(Game.play.isSkillLaser);
+                Assert.True(user.Gold > 1000);
+                Assert.Null(GameView.inst.GetFishByFishId(fish.fishId));
+                Fixture.FramesUntil(() => HandlerPlayerProperty.inst.gold == user.Gold);
+                Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+            }
+            finally
+            {
+                Table.Catches = catches;
+            }
+        }
+
+        [Fact]
+        public void NukeForDiamondsNeedsVipTwoWhileItsItemBurstsWhereThrownAndItsWinLandsInTheBalance()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            System.Func<int, bool> catches = Table.Catches;
+            Table.Catches = multiple => true;
+            try
+            {
+                UserState user = LobbyTests.Guest();
+                user.Items.Remove(3110);
+                user.VipLevel = 0;
+                Seated(servers, 1000, 1000);
+                UI_Nbomb nbomb = UnityEngine.Object.FindObjectOfType<UI_Nbomb>();
+                nbomb.OnClick();
+                Assert.Equal("需要VIP2才能购买核弹技能", LoginTests.BoxText());
+                LoginTests.PressOk();
+                Assert.Null(UnityEngine.Object.FindObjectOfType<GameEffectNbomb>());
+
+                user.Items[3110] = 1;
+                HandlerPlayerProperty.inst.SyncUserData();
+                Fixture.FramesUntil(() => HandlerPlayerProperty.inst.GetItemCount(3110) == 1);
+                nbomb.OnEventCountChange();
+                nbomb.OnClick();
+                Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<GameEffectNbomb>() != null);
+                Assert.Equal(0, user.Items[3110]);
+
+                FishView fish = TapAFish();
+                Fixture.FramesUntil(() => GameView.inst.GetFishByFishId(fish.fishId) == null);
+                Assert.Null(GameView.inst.GetFishByFishId(fish.fishId));
+                Assert.True(user.Gold > 1000);
+                Assert.Equal(1000, user.Diamond);
+                Fixture.FramesUntil(() => HandlerPlayerProperty.inst.gold == user.Gold);
+                Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+            }
+            finally
+            {
+                Table.Catches = catches;
+            }
+        }
+
+        [Fact]
+        public void LaserNotAimedInTimeEndsAndGivesItsItemBack()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            double aim = Skills.AimSeconds;
+            Skills.AimSeconds = 0.5;
+            try
+            {
+                LobbyTests.Guest().Items[3106] = 1;
+                UserState user = Seated(servers, 1000);
+                UnityEngine.Object.FindObjectOfType<UI_Laser>().OnClick();
+                Fixture.FramesUntil(() => Game.play.isSkillLaser);
+                Fixture.FramesUntil(() => !Game.play.isSkillLaser);
+                Fixture.FramesUntil(() => HandlerPlayerProperty.inst.GetItemCount(3106) == 1);
+
+                Assert.False(Game.play.isSkillLaser);
+                Assert.Equal(1, user.Items[3106]);
+                Assert.Equal(1, HandlerPlayerProperty.inst.GetItemCount(3106));
+            }
+            finally
+            {
+                Skills.AimSeconds = aim;
+            }
+        }
     }
 }
