@@ -2,6 +2,7 @@ using System.Linq;
 using FishServer;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Fish.Tests
@@ -415,8 +416,11 @@ namespace Fish.Tests
             Me.isShowSkillUseDiamond = true;
             UnityEngine.Object.FindObjectOfType<UI_Freeze>().OnClick();
             Assert.Equal("道具已用完，是否花费钻石使用？", LoginTests.BoxText());
+            // "Don't ask again".
+            GameObject.Find("MessageBox/message_box/toggle").GetComponent<Toggle>().isOn = true;
             LoginTests.PressOk();
             Fixture.FramesUntil(() => Game.play.isSkillFrozen);
+            Assert.False(Me.isShowSkillUseDiamond);
 
             Assert.Equal(40, user.Diamond);
             FishView fish = UnityEngine.Object.FindObjectOfType<FishView>();
