@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Fish
@@ -53,7 +56,28 @@ namespace Fish
             public int levelId;
             public int multiple;
             public int stat;
+            /// <summary>Shown, not given: read without the balance change MsgGiftItem's constructor registers.</summary>
+            [JsonProperty(ItemConverterType = typeof(ShownGiftItemConverter))]
             public List<MsgGiftItem> items;
+        }
+    }
+
+    /// <summary>Reads a reward that a window only shows ({"id", "count"}) into a MsgGiftItem.</summary>
+    public class ShownGiftItemConverter : JsonConverter<MsgGiftItem>
+    {
+        public override MsgGiftItem ReadJson(JsonReader reader, Type objectType, MsgGiftItem existingValue, bool hasExistingValue, JsonSerializer serializer)
+        {
+            JObject item = JObject.Load(reader);
+            MsgGiftItem shown = (MsgGiftItem)FormatterServices.GetUninitializedObject(typeof(MsgGiftItem));
+            shown._id = (int)item["id"];
+            shown._count = (int)item["count"];
+            shown._evtId = -1;
+            return shown;
+        }
+
+        public override void WriteJson(JsonWriter writer, MsgGiftItem value, JsonSerializer serializer)
+        {
+            throw new NotSupportedException();
         }
     }
 

@@ -30,6 +30,7 @@ namespace FishServer
             Lobby.Register(this);
             Table.Register(this);
             Skills.Register(this);
+            Store.Register(this);
         }
 
         /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>

@@ -130,6 +130,14 @@ namespace FishServer
                     string name = "Guest" + query["userId"];
                     string created = DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd HH:mm:ss");
                     return JsonSerializer.Serialize(new { code = 0, result = new { code = 0, name, level = 1, createTime = created, vipLevel = 0 } });
+                case "fish3d/api/pay/notify":
+                    // The billing backend: an order was paid.
+                    Store.Paid(query["orderId"]);
+                    return "{\"code\":0}";
+                case "fish3d/api/identity/notify":
+                    // The real-name service: a player's identity was accepted, with the age it gives.
+                    UserState.Get(int.Parse(query["userId"])).Age = int.Parse(query["age"]);
+                    return "{\"code\":0}";
                 case "fish3d/api/bi/report":
                     Console.WriteLine("bi report {0}", Uri.UnescapeDataString(rawQuery.TrimStart('?')));
                     return "{\"code\":0}";

@@ -1,5 +1,5 @@
 // Stand-in of the game server's lobby part: what the lobby asks for as it opens (the menu, the
-// bag, the lottery types, the store's products, the user's data, the hall notice, the game
+// bag, the lottery types, the user's data, the hall notice, the game
 // configs, the pinball heat, the flap-face notice once shown), answered from the user's state.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -26,13 +26,6 @@ namespace FishServer
             server.On("user_info", (session, request) => session.Send("user_info", new JsonObject { ["udata"] = Login.UserData(session.User) }));
             server.On("user_hallNotice", (session, request) => session.Send("user_hallNotice", new JsonObject { ["notice"] = "" }));
             server.On("game_update_lottery_types", (session, request) => session.Send("game_update_lottery_types", new JsonObject { ["lotteryType"] = "" }));
-            server.On("game_prod_list", (session, request) => session.Send("game_prod_list", new JsonObject
-            {
-                ["medalShopList"] = new JsonArray(),
-                ["chipShopLists"] = new JsonArray(),
-                ["diamondShopLists"] = new JsonArray(),
-                ["couchShopLists"] = new JsonArray(),
-            }));
             server.On("game_get_game_config", GameConfig);
             server.On("game_flap_your_face", (session, request) => session.Send("game_flap_your_face", FlapFace(false)));
             server.On("game_get_pinball_info", (session, request) => session.Send("game_get_pinball_info", new JsonObject

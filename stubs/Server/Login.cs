@@ -9,10 +9,17 @@ namespace FishServer
     public static class Login
     {
         public const int FishGameId = 28;
+        /// <summary>The hall's own game data: the first charge, the real-name state and the day signed.</summary>
+        public const int HallGameId = 9999;
 
         public static void Register(GameServer server)
         {
             server.On("bind_user", BindUser);
+            server.On("game_data", (session, request) =>
+            {
+                session.Send("game_data", new JsonObject { ["gameId"] = HallGameId, ["gdata"] = HallData(session.User) });
+                session.Send("game_data", new JsonObject { ["gameId"] = FishGameId, ["gdata"] = GameData(session.User) });
+            });
             server.On("heart_beat", (session, request) => session.Send("heart_beat", new JsonObject()));
         }
 
@@ -22,6 +29,7 @@ namespace FishServer
             session.User = user;
             Console.WriteLine("game: user {0} logged in", user.UserId);
             session.Send("user_info", new JsonObject { ["udata"] = UserData(user) });
+            session.Send("game_data", new JsonObject { ["gameId"] = HallGameId, ["gdata"] = HallData(user) });
             session.Send("game_data", new JsonObject { ["gameId"] = FishGameId, ["gdata"] = GameData(user) });
             session.Send("room_list", new JsonObject { ["rooms"] = Rooms() });
             session.Send("module_tip_update", new JsonObject { ["modules"] = new JsonObject { ["checkin"] = SignedToday(user) ? 0 : 1 } });
@@ -60,9 +68,16 @@ namespace FishServer
                 ["lotteryFishNum"] = user.LotteryFish,
                 ["lotteryPool"] = user.LotteryPool,
                 ["isMonthMember"] = user.MonthMember,
+                ["monthMemRemainDays"] = Math.Max(0, (user.MemberUntil - DateTime.Today).Days),
+                ["monthMemCanCheckin"] = user.MonthMember && user.MemberClaimed.Date != DateTime.Today,
                 ["checkIn"] = SignedToday(user) ? 1 : 0,
                 ["items"] = user.ItemsJson(),
             };
+        }
+
+        public static JsonObject HallData(UserState user)
+        {
+            return new JsonObject { ["penny"] = user.Penny ? 1 : 0, ["isCertification"] = user.Age > 0, ["checkIn"] = SignedToday(user) ? 1 : 0 };
         }
 
         /// <summary>The rooms and their entry limits: the lowest weapon and the gold needed.</summary>

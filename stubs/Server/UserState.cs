@@ -31,6 +31,19 @@ namespace FishServer
         public long LotteryPool;
         /// <summary>The day the player last signed in (the daily sign-in), or none.</summary>
         public DateTime LastSigned;
+        /// <summary>The age the real-name check gave, 0 while unverified.</summary>
+        public int Age;
+        /// <summary>What the player paid in money, when and how many yuan.</summary>
+        public readonly List<(DateTime When, int Yuan)> Paid = new List<(DateTime, int)>();
+        /// <summary>Whether the first charge was bought.</summary>
+        public bool Penny;
+        /// <summary>The monthly card's last day, and when its daily reward was last taken.</summary>
+        public DateTime MemberUntil;
+        public DateTime MemberClaimed;
+        /// <summary>The gift store's packs bought, and when each was last.</summary>
+        public readonly Dictionary<string, DateTime> PacksBought = new Dictionary<string, DateTime>();
+        /// <summary>The growth gift's levels: level 0 present once bought, 2 for a level claimed.</summary>
+        public readonly Dictionary<int, int> GrowthLevels = new Dictionary<int, int>();
         /// <summary>Item counts by item id.</summary>
         public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
 
@@ -48,6 +61,20 @@ namespace FishServer
                 }
                 return user;
             }
+        }
+
+        /// <summary>The yuan paid this month.</summary>
+        public int PaidThisMonth()
+        {
+            int yuan = 0;
+            foreach (var paid in Paid)
+            {
+                if (paid.When.Year == DateTime.Now.Year && paid.When.Month == DateTime.Now.Month)
+                {
+                    yuan += paid.Yuan;
+                }
+            }
+            return yuan;
         }
 
         public JsonObject ItemsJson()

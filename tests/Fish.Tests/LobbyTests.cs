@@ -167,6 +167,8 @@ namespace Fish.Tests
             NoticeFlapData.inst.FlapUserId = 0;
             // (A new player of an earlier test asked for the certification pop-up first.)
             Certificate.inst.isShowLobbyFirst = false;
+            // (Nor a member's daily reward.)
+            Guest().MonthMember = false;
             Returning(2101, 10000, true);
             Fixture.FramesUntil(() => UI.popup.Find("activity") != null && !NoticeFlapData.inst.needFlapFace);
 

@@ -23,6 +23,8 @@ namespace Fish.Tests
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             Global.srvUrl = Global.cdnUrl1 = Global.cdnUrl2 = "http://127.0.0.1:" + port + "/";
+            // The SDK's backends (payment, real name) tell the same server.
+            Environment.SetEnvironmentVariable("FISH_SERVER_URL", Global.srvUrl);
             Global.cdnVer = "start-" + Guid.NewGuid().ToString("N");
             Fish.Host.Program.RegisterScenes();
             Fixture.EmptyScene();

@@ -3,8 +3,10 @@
 // as the native SDK does, by UnitySendMessage to Framework4Unity.OnJavaMessage with a JSON whose
 // "cmd" names the event: guest, type and token login give a user id and token stable per device (an
 // account login, per phone number), with the accounts signed in on the device; payment answers
-// unpaid; the player is unverified until an identity is submitted, and the age comes from the ID
-// number: an unverified player or a minor may play an hour, then is limited (30003 unverified,
+// unpaid (a payment made tells the game server, as the billing backend does: fish3d/api/pay/notify);
+// the player is unverified until an identity is submitted, and the age comes from the ID
+// number, which the real-name service tells the game server (fish3d/api/identity/notify): an
+// unverified player or a minor may play an hour, then is limited (30003 unverified,
 // 30004 minor); a phone verification code is always sent and binding succeeds. Commands it does
 // not know get no answer. Client id and server URL come from the same settings as the client's;
 // files are read from StreamingAssets/.
@@ -54,6 +56,10 @@ namespace com.talnotia.plugin.framework
                     break;
                 case "payDiamond":
                 case "buyCoinDirect":
+                    if (pays)
+                    {
+                        Notify("fish3d/api/pay/notify?orderId=" + Uri.EscapeDataString((string)cmd["prodOrderId"] ?? ""));
+                    }
                     Answer(new JsonObject { ["cmd"] = pays ? "pay_success_ret" : "pay_failed_ret", ["prodOrderId"] = (string)cmd["prodOrderId"] });
                     break;
                 case "CheckUserIdentify":
@@ -65,6 +71,7 @@ namespace com.talnotia.plugin.framework
                     if (valid)
                     {
                         idCards[signedIn] = idCard;
+                        Notify("fish3d/api/identity/notify?userId=" + signedIn + "&age=" + Age(BirthDate(idCard).Value));
                     }
                     Answer(new JsonObject { ["cmd"] = valid ? "do_useridentify_success" : "do_useridentify_failed" });
                     break;
@@ -104,6 +111,25 @@ namespace com.talnotia.plugin.framework
         public static void writeTextToClipboard(string text)
         {
             GUIUtility.systemCopyBuffer = text;
+        }
+
+        private static int Age(DateTime birth)
+        {
+            int age = DateTime.Today.Year - birth.Year;
+            return birth.AddYears(age) > DateTime.Today ? age - 1 : age;
+        }
+
+        /// <summary>Tells the game server's web API what a backend of the platform would (nothing when no server runs).</summary>
+        private static void Notify(string path)
+        {
+            using System.Net.Http.HttpClient http = new System.Net.Http.HttpClient();
+            try
+            {
+                http.GetStringAsync(getServerUrl() + path).Wait();
+            }
+            catch (AggregateException)
+            {
+            }
         }
 
         private static void Answer(JsonObject message)
@@ -173,15 +199,7 @@ namespace com.talnotia.plugin.framework
         private static void CheckUserIdentify(int interval)
         {
             DateTime? birth = idCards.TryGetValue(signedIn, out string idCard) ? BirthDate(idCard) : null;
-            int age = 0;
-            if (birth != null)
-            {
-                age = DateTime.Today.Year - birth.Value.Year;
-                if (birth.Value.AddYears(age) > DateTime.Today)
-                {
-                    age--;
-                }
-            }
+            int age = birth != null ? Age(birth.Value) : 0;
             bool limited = birth == null || age < 18;
             int remaining = 86400;
             if (limited)

@@ -1,0 +1,285 @@
+using System.Linq;
+using System.Reflection;
+using com.talnotia.plugin.framework;
+using Fish;
+using FishServer;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Fish.Tests
+{
+    public class ShopTests : System.IDisposable
+    {
+        /// <summary>The guest forgets what a test bought and the identity it gave.</summary>
+        public void Dispose()
+        {
+            UserState user = LobbyTests.Guest();
+            user.Penny = false;
+            user.Age = 0;
+            user.MonthMember = false;
+            FieldInfo idCards = typeof(FrameworkHelper).GetField("idCards", BindingFlags.NonPublic | BindingFlags.Static);
+            ((System.Collections.IDictionary)idCards.GetValue(null)).Clear();
+        }
+
+        /// <summary>A returning player in the lobby with that conch and VIP level, who bought nothing yet.</summary>
+        private static UserState Shopper(long conch, int vip = 0, bool penny = true, string idCard = null)
+        {
+            UserState user = LobbyTests.Guest();
+            if (idCard != null)
+            {
+                Framework4Unity.Instance.sdkInterface.DoUserIdentify("张三", idCard);
+            }
+            user.Age = idCard != null ? user.Age : 0;
+            user.Conch = conch;
+            user.VipLevel = vip;
+            user.Penny = penny;
+            user.MonthMember = false;
+            user.MemberUntil = default;
+            user.MemberClaimed = default;
+            user.PacksBought.Clear();
+            user.GrowthLevels.Clear();
+            user.Paid.Clear();
+            Store.inst.chipShopLists.Clear();
+            LobbyTests.Returning(2101, 1000);
+            Fixture.FramesUntil(() => Store.inst.chipShopLists.Count > 0);
+            return user;
+        }
+
+        /// <summary>The shop on that tab, and its products.</summary>
+        private static ShopItem[] Tab(string type)
+        {
+            Fish.Shop.ShowWindow(type);
+            Fixture.Frames(2);
+            return UnityEngine.Object.FindObjectsOfType<ShopItem>();
+        }
+
+        private static void CloseReward()
+        {
+            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<GameRewardView>() != null);
+            UnityEngine.Object.FindObjectOfType<GameRewardView>().transform.Find("btn_ok").GetComponent<Button>().onClick.Invoke();
+            Fixture.Frames(2);
+        }
+
+        [Fact]
+        public void ShopTabsListTheirProductsWithTheVipBar()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Shopper(0);
+            ShopItem[] chips = Tab("chip");
+            Assert.Equal(new[] { "60点券", "300点券" }, chips.Select(item => item.textPrice.text));
+            Fish.Shop shop = UnityEngine.Object.FindObjectOfType<Fish.Shop>();
+            Assert.Equal("VIP0", shop.textCurVip.text);
+            Assert.Equal("VIP1", shop.textNextVip.text);
+
+            shop.OnBtnDiamond();
+            Fixture.Frames(2);
+            Assert.All(UnityEngine.Object.FindObjectsOfType<ShopItem>(), item => Assert.Equal("diamond", item.productType));
+            shop.OnBtnConch();
+            Fixture.Frames(2);
+            Assert.Equal(new[] { "￥6", "￥30", "￥98" }, UnityEngine.Object.FindObjectsOfType<ShopItem>().Select(item => item.textPrice.text));
+            shop.OnBtnGift();
+            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectsOfType<ShopGiftItem>().Length == 3);
+            Assert.Equal(new[] { "0点券", "300点券", "￥1" }, UnityEngine.Object.FindObjectsOfType<ShopGiftItem>().Select(item => item.price.text));
+        }
+
+        [Fact]
+        public void GoldForConchIsConfirmedPaysTheVipBonusShownOnItsBadgeAndLandsInTheBalance()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = Shopper(100, 2);
+            ShopItem item = Tab("chip")[0];
+            Fixture.FramesUntil(() => item.artifactAddition.transform.Find("value").GetComponent<Text>().text != "");
+            Assert.Equal(Utils.AbbrWan(3000), item.artifactAddition.transform.Find("value").GetComponent<Text>().text);
+
+            item.OnBtnItem();
+            Assert.Equal("您确定消耗60点券兑换60000金币吗", LoginTests.BoxText());
+            LoginTests.PressOk();
+            Fixture.FramesUntil(() => user.Conch == 40 && HandlerPlayerProperty.inst.conch == 40);
+            Assert.Equal("充值成功,获得63000金币，您的豪气照亮了整个游戏!", LoginTests.BoxText());
+            Assert.Equal(64000, user.Gold);
+            Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+        }
+
+        [Fact]
+        public void TooLittleConchLeadsToTheConchTab()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Shopper(10);
+            Certificate.inst.isCertification = false;
+            Tab("diamond")[0].OnBtnItem();
+            Assert.Equal("点券不足，请充值", LoginTests.BoxText());
+            LoginTests.PressOk();
+            Fixture.Frames(2);
+            Assert.All(UnityEngine.Object.FindObjectsOfType<ShopItem>(), item => Assert.Equal("conch", item.productType));
+        }
+
+        [Fact]
+        public void ConchForMoneyKeepsTheRealNameAndAgeLimitsAndUnpaidDeliversNothing()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = Shopper(0);
+            bool askedForIdentity = false;
+            System.Action<object[]> onTip = args => askedForIdentity = (int)args[0] == 2;
+            EventCenter.Listen("certification_tip", onTip);
+            Tab("conch")[0].OnBtnItem();
+            Fixture.FramesUntil(() => askedForIdentity);
+            EventCenter.Ignore("certification_tip", onTip);
+            Assert.True(askedForIdentity);
+
+            Framework4Unity.Instance.sdkInterface.DoUserIdentify("张三", "110101202001011231");
+            UnityEngine.Object.FindObjectsOfType<ShopItem>()[0].OnBtnItem();
+            Fixture.FramesUntil(() => LoginTests.BoxText() != null);
+            Assert.Contains("您未满8周岁，无法进行充值", LoginTests.BoxText());
+            LoginTests.PressOk();
+
+            Framework4Unity.Instance.sdkInterface.DoUserIdentify("张三", "110101201401011236");
+            UnityEngine.Object.FindObjectsOfType<ShopItem>()[2].OnBtnItem();
+            Fixture.FramesUntil(() => LoginTests.BoxText() != null);
+            Assert.Contains("您的充值金额已达上限", LoginTests.BoxText());
+            LoginTests.PressOk();
+
+            // Allowed, paid with money: the billing stand-in answers unpaid, nothing comes.
+            UnityEngine.Object.FindObjectsOfType<ShopItem>()[0].OnBtnItem();
+            Fixture.Frames(20);
+            Assert.Equal(0, user.Conch);
+            Assert.Equal(0, HandlerPlayerProperty.inst.conch);
+        }
+
+        [Fact]
+        public void FirstChargeComesBeforeTheShopUntilItIsPaidThenTheShopOpensOnItsTab()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = Shopper(0, 0, false, "110101200906011237");
+            Fish.Shop.ShowWindow("diamond");
+            FirstCharge charge = UI.popup.Find("charge").GetComponent<FirstCharge>();
+            bool unpaid = false;
+            System.Action<object[]> onUnpaid = args => unpaid = true;
+            EventCenter.Listen("pay_failed_ret", onUnpaid);
+            charge.OnBtnBuy();
+            Fixture.FramesUntil(() => unpaid);
+            EventCenter.Ignore("pay_failed_ret", onUnpaid);
+            Assert.False(user.Penny);
+
+            FrameworkHelper.pays = true;
+            try
+            {
+                charge.OnBtnBuy();
+                Fixture.FramesUntil(() => Store.inst.isPenny == 1);
+            }
+            finally
+            {
+                FrameworkHelper.pays = false;
+            }
+            Assert.True(user.Penny);
+            CloseReward();
+            Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+            charge.OnBtnClose();
+            Fixture.Frames(2);
+            Assert.All(UnityEngine.Object.FindObjectsOfType<ShopItem>(), item => Assert.Equal("diamond", item.productType));
+            UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<Fish.Shop>().gameObject);
+            Fixture.Frames(1);
+            Fish.Shop.ShowWindow("chip");
+            Assert.Null(UI.popup.Find("charge"));
+        }
+
+        [Fact]
+        public void GoldWithTooLittleConchTopsUpAndBuysOnceTheTopUpIsDelivered()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = Shopper(0, 0, true, "110101200906011237");
+            Fixture.FramesUntil(() => Certificate.inst.isCertification);
+            Tab("chip")[0].OnBtnItem();
+            Assert.StartsWith("点券不足,是否充值60点券", LoginTests.BoxText());
+            FrameworkHelper.pays = true;
+            try
+            {
+                LoginTests.PressOk();
+                Fixture.FramesUntil(() => user.Gold == 61000);
+            }
+            finally
+            {
+                FrameworkHelper.pays = false;
+            }
+            Assert.Equal(61000, user.Gold);
+            Assert.Equal(0, user.Conch);
+            Assert.Equal(6, user.PaidThisMonth());
+        }
+
+        [Fact]
+        public void GiftPacksFreeClaimedConchBoughtThenSoldOut()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = Shopper(300);
+            Fish.Shop.ShowWindow("gift");
+            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectsOfType<ShopGiftItem>().Length == 3);
+            ShopGiftItem[] packs = UnityEngine.Object.FindObjectsOfType<ShopGiftItem>();
+            packs[0].OnBtn();
+            CloseReward();
+            Assert.Equal(6000, user.Gold);
+            Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+
+            packs[1].OnBtn();
+            Assert.Equal("您确定消耗300点券兑换礼包吗", LoginTests.BoxText());
+            LoginTests.PressOk();
+            CloseReward();
+            Assert.Equal(0, user.Conch);
+            Assert.Equal(306000, HandlerPlayerProperty.inst.gold);
+            packs = UnityEngine.Object.FindObjectsOfType<ShopGiftItem>();
+            Fixture.FramesUntil(() => packs[1].soldOut.activeSelf);
+            Assert.True(packs[0].soldOut.activeSelf);
+            packs[1].OnSoldOut();
+            Assert.Equal("非常抱歉，该礼包已售罄，请选择其它商品", LoginTests.BoxText());
+        }
+
+        [Fact]
+        public void MonthlyCardBoughtWithConchThenItsDailyRewardIsClaimedOnce()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = Shopper(300);
+            Popup.Show("ui_shop", "member");
+            Fixture.Frames(1);
+            UnityEngine.Object.FindObjectOfType<MemberMonth>().OnBtnBuy();
+            LoginTests.PressOk();
+            Fixture.FramesUntil(() => Me.monthMemCanCheckin);
+            Assert.StartsWith("恭喜您成为贵族月卡用户，您获得了300000金币", LoginTests.BoxText());
+            Assert.Equal(30, Me.monthMemRemainDays);
+            LoginTests.PressOk();
+
+            UnityEngine.Object.FindObjectOfType<MemberMonthReward>().OnBtnReceive();
+            CloseReward();
+            Assert.Equal(321000, user.Gold);
+            Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+            NetSender.GetMemberReward();
+            Fixture.FramesUntil(() => UI.canvas.Find("message_tip") != null);
+            Assert.Equal("奖励不能重复领取！", UI.canvas.Find("message_tip/text").GetComponent<Text>().text);
+        }
+
+        [Fact]
+        public void GrowthGiftBoughtWithConchGivesEachLevelReachedOnce()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = Shopper(980, 0, false);
+            user.Weapon = 2110;
+            NetSender.SendFishMsg("growth_gift", "info");
+            Popup.Show("ui_growth_gift", "growth_gift");
+            GrowthGift gift = UnityEngine.Object.FindObjectOfType<GrowthGift>();
+            Fixture.FramesUntil(() => gift.titlePrice.text == "980");
+            gift.OnBtnBuy();
+            Fixture.FramesUntil(() => gift.txtGet.text == "领取" && !gift.btnBuy.activeSelf);
+            Assert.Equal(0, user.Conch);
+            gift.OnBtnGet();
+            CloseReward();
+            GrowthGiftLevel[] levels = UnityEngine.Object.FindObjectsOfType<GrowthGiftLevel>();
+            Fixture.FramesUntil(() => levels[0].txtGet.text == "领取");
+            Assert.Equal("未达成", levels[1].txtGet.text);
+            levels[0].OnBtnGet();
+            CloseReward();
+            Fixture.FramesUntil(() => levels[0].txtGet.text == "已领取");
+            Assert.Equal(1000 + 98000 + 50000, user.Gold);
+            // What the window shows is not given: a minute on, the balance is the server's.
+            Fixture.Frames(2000);
+            Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+        }
+    }
+}
