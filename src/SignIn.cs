@@ -81,8 +81,8 @@ namespace Fish
                 float scale = Sign.data[i].scale;
                 img.transform.localScale = new Vector3(scale, scale, 1);
 
-                // Items with ids from 3091 to 3099 show their count as a number of days.
-                if (data.itemId > 3090 && data.itemId < 3100)
+                // Wing items (ids 3901 to 3999) show their count as a number of days.
+                if (data.itemId > 3900 && data.itemId < 4000)
                 {
                     txt.text = "x" + Sign.data[i].count.ToString() + "天";
                 }

@@ -30,6 +30,8 @@ namespace FishServer
             Lobby.Register(this);
             Table.Register(this);
             Skills.Register(this);
+            Sign.Register(this);
+            Achievements.Register(this);
         }
 
         /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>

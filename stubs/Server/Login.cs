@@ -61,6 +61,7 @@ namespace FishServer
                 ["lotteryPool"] = user.LotteryPool,
                 ["isMonthMember"] = user.MonthMember,
                 ["checkIn"] = SignedToday(user) ? 1 : 0,
+                ["achievement_open"] = user.AchievementOpen,
                 ["items"] = user.ItemsJson(),
             };
         }

@@ -290,7 +290,7 @@ namespace FishServer
         /// <summary>What each level reached gives besides its diamonds: a lock and a freeze.</summary>
         private static readonly int[] LevelItems = { 3101, 3102 };
 
-        /// <summary>A catch's experience; each level it reaches is told with its reward.</summary>
+        /// <summary>A catch's experience; each level it reaches is told with its reward, then the achievements reached.</summary>
         private static void GainExp(Session session, int exp)
         {
             UserState user = session.User;
@@ -315,6 +315,7 @@ namespace FishServer
                     });
                 }
             }
+            Achievements.Reach(session);
         }
 
         /// <summary>

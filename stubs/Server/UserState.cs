@@ -31,6 +31,13 @@ namespace FishServer
         public long LotteryPool;
         /// <summary>The day the player last signed in (the daily sign-in), or none.</summary>
         public DateTime LastSigned;
+        /// <summary>The days signed in all (the sign-in window is the last thirty of them).</summary>
+        public int SignDays;
+        /// <summary>Whether the achievements are open to the player, those reached (told once) and those claimed, and the points won.</summary>
+        public bool AchievementOpen;
+        public readonly HashSet<int> AchievementsReached = new HashSet<int>();
+        public readonly HashSet<int> AchievementsClaimed = new HashSet<int>();
+        public int AchievementPoints;
         /// <summary>Item counts by item id.</summary>
         public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
 
