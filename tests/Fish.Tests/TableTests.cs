@@ -11,7 +11,7 @@ namespace Fish.Tests
     public class TableTests
     {
         /// <summary>In the lobby with that gold, then into the first room, seated once the fish come.</summary>
-        private static UserState Seated(LoginTests.Servers servers, long gold, long diamond = 100)
+        internal static UserState Seated(LoginTests.Servers servers, long gold, long diamond = 100)
         {
             UserState user = LobbyTests.Returning(2101, gold, false, diamond);
             // Far from a level: no level-up comes between the test's catches.
