@@ -39,57 +39,63 @@ namespace Fish.Tests
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
             (UserState user, SignIn window) = Opened(2, 1);
+            try
+            {
+                Assert.Equal("2", window.signDay.text);
+                Assert.True(Taken(window, 0) && Taken(window, 1));
+                Assert.False(Taken(window, 2));
+                Assert.True(Glows(window, 2));
+                Assert.Equal("VIP1", window.buttons[2].transform.Find("ribbon/vip").GetComponent<Text>().text);
+                Assert.False(window.buttons[1].transform.Find("ribbon").gameObject.activeSelf);
+                // The seventh day's wing, given in hours, shows its days on the special card.
+                Assert.Equal("x3天", window.buttons[6].transform.Find("count").GetComponent<Text>().text);
+                Assert.Equal("sign_card_purple", window.buttons[6].GetComponent<Image>().sprite.name);
+                Assert.True(window.btnSign.activeSelf);
 
-            Assert.Equal("2", window.signDay.text);
-            Assert.True(Taken(window, 0) && Taken(window, 1));
-            Assert.False(Taken(window, 2));
-            Assert.True(Glows(window, 2));
-            Assert.Equal("VIP1", window.buttons[2].transform.Find("ribbon/vip").GetComponent<Text>().text);
-            Assert.False(window.buttons[1].transform.Find("ribbon").gameObject.activeSelf);
-            // The seventh day's wing, given in hours, shows its days on the special card.
-            Assert.Equal("x3天", window.buttons[6].transform.Find("count").GetComponent<Text>().text);
-            Assert.Equal("sign_card_purple", window.buttons[6].GetComponent<Image>().sprite.name);
-            Assert.True(window.btnSign.activeSelf);
+                window.OnBtnSign();
+                Fixture.FramesUntil(() => Sign.days == 3);
+                Assert.True(Taken(window, 2));
+                Assert.False(window.btnSign.activeSelf);
+                // The third day's 2000 gold, doubled from VIP 1.
+                Assert.Equal(14000, user.Gold);
+                Assert.Equal(DateTime.Today, user.LastSigned);
+                Fixture.FramesUntil(() => UI.popup.Find("reward_1") != null);
+                Assert.Equal("4000", UI.popup.Find("reward_1/item0/count").GetComponent<Text>().text);
+                // The menu's dot goes.
+                GameRedDot dot = UnityEngine.Object.FindObjectOfType<LobbyMenu>().menus[0].GetComponentInChildren<GameRedDot>();
+                Fixture.FramesUntil(() => !dot.dot.activeSelf);
+                Assert.False(dot.dot.activeSelf);
 
-            window.OnBtnSign();
-            Fixture.FramesUntil(() => Sign.days == 3);
-            Assert.True(Taken(window, 2));
-            Assert.False(window.btnSign.activeSelf);
-            // The third day's 2000 gold, doubled from VIP 1.
-            Assert.Equal(14000, user.Gold);
-            Assert.Equal(DateTime.Today, user.LastSigned);
-            Fixture.FramesUntil(() => UI.popup.Find("reward_1") != null);
-            Assert.Equal("4000", UI.popup.Find("reward_1/item0/count").GetComponent<Text>().text);
-            // The menu's dot goes.
-            GameRedDot dot = UnityEngine.Object.FindObjectOfType<LobbyMenu>().menus[0].GetComponentInChildren<GameRedDot>();
-            Fixture.FramesUntil(() => !dot.dot.activeSelf);
-            Assert.False(dot.dot.activeSelf);
-
-            // A second sign the same day is refused: the window asked again shows the day taken.
-            NetSender.Sign();
-            NetSender.SignInInfo();
-            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectsOfType<SignIn>().Length == 2);
-            Assert.Equal(3, user.SignDays);
-            Assert.Equal(14000, user.Gold);
-            Assert.Equal(3, Sign.days);
-            Assert.False(Sign.canSign);
+                // A second sign the same day is refused: the window asked again shows the day taken.
+                NetSender.Sign();
+                NetSender.SignInInfo();
+                Fixture.FramesUntil(() => UnityEngine.Object.FindObjectsOfType<SignIn>().Length == 2);
+                Assert.Equal(3, user.SignDays);
+                Assert.Equal(14000, user.Gold);
+                Assert.Equal(3, Sign.days);
+                Assert.False(Sign.canSign);
+            }
+            finally
+            {
+                user.VipLevel = 0;
+            }
         }
 
         [Fact]
         public void OnlyTheNextDayOfTheWindowCanBeSigned()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
-            (UserState user, SignIn window) = Opened(5);
+            (UserState user, SignIn window) = Opened(4);
 
-            window.OnBtnDay(7);
-            window.OnBtnDay(3);
+            window.OnBtnDay(6);
+            window.OnBtnDay(2);
             NetSender.SignInInfo();
             Fixture.FramesUntil(() => UnityEngine.Object.FindObjectsOfType<SignIn>().Length == 2);
-            Assert.Equal(5, user.SignDays);
+            Assert.Equal(4, user.SignDays);
 
-            window.OnBtnDay(5);
-            Fixture.FramesUntil(() => Sign.days == 6);
-            Assert.Equal(6, user.SignDays);
+            window.OnBtnDay(4);
+            Fixture.FramesUntil(() => Sign.days == 5);
+            Assert.Equal(5, user.SignDays);
         }
 
         [Fact]
