@@ -28,6 +28,7 @@ namespace Fish.Tests
             user.AchievementsReached.Clear();
             user.AchievementsClaimed.Clear();
             user.AchievementPoints = 0;
+            user.SignDays = 0;
             Achievement.inst.isShowAchievement = false;
             Func<int, bool> catches = Table.Catches;
             Table.Catches = multiple => user.Exp < 100;
