@@ -2,6 +2,7 @@
 // with its reward, some special, some doubled from a VIP level on. The player signs once a day, for
 // the next day of the window, and gets that day's reward; after the thirtieth the window starts
 // again. A second sign the same day is refused.
+using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -94,7 +95,7 @@ namespace FishServer
                 user.Items[itemId] = user.Items.GetValueOrDefault(itemId) + count;
             }
             user.SignDays++;
-            user.LastSigned = System.DateTime.Today;
+            user.LastSigned = DateTime.Today;
             session.Send("month_checkin_fish_checkin_new", new JsonObject
             {
                 ["code"] = 0,
