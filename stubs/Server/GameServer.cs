@@ -31,6 +31,8 @@ namespace FishServer
             Table.Register(this);
             Skills.Register(this);
             Store.Register(this);
+            Sign.Register(this);
+            Achievements.Register(this);
         }
 
         /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>

@@ -71,6 +71,7 @@ namespace FishServer
                 ["monthMemRemainDays"] = Math.Max(0, (user.MemberUntil - DateTime.Today).Days),
                 ["monthMemCanCheckin"] = user.MonthMember && user.MemberClaimed.Date != DateTime.Today,
                 ["checkIn"] = SignedToday(user) ? 1 : 0,
+                ["achievement_open"] = user.AchievementOpen,
                 ["items"] = user.ItemsJson(),
             };
         }
