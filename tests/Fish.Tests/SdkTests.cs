@@ -42,5 +42,27 @@ namespace Fish.Tests
             Assert.Equal(File.ReadAllBytes(System.IO.Path.Combine(Application.streamingAssetsPath, "settings.json")), sdk.readAssetFile("settings.json"));
             Assert.Null(sdk.readAssetFile("no_such_file"));
         }
+
+        [Fact]
+        public void EscapeInTheLobbyAsksTheSdkToExitAndItsAnswerQuits()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            LobbyTests.Returning(2101, 1000);
+            bool quit = false;
+            Action onQuit = () => quit = true;
+            Application.quitting += onQuit;
+            try
+            {
+                Fixture.Frames(1);
+                Assert.False(quit);
+                Input.PressKey(KeyCode.Escape);
+                Fixture.Frames(2);
+            }
+            finally
+            {
+                Application.quitting -= onQuit;
+            }
+            Assert.True(quit);
+        }
     }
 }

@@ -7,7 +7,8 @@
 // the player is unverified until an identity is submitted, and the age comes from the ID
 // number, which the real-name service tells the game server (fish3d/api/identity/notify): an
 // unverified player or a minor may play an hour, then is limited (30003 unverified,
-// 30004 minor); a phone verification code is always sent and binding succeeds. Commands it does
+// 30004 minor); a phone verification code is always sent and binding succeeds; its exit dialog is
+// confirmed at once. Commands it does
 // not know get no answer. Client id and server URL come from the same settings as the client's;
 // files are read from StreamingAssets/.
 using System;
@@ -50,6 +51,10 @@ namespace com.talnotia.plugin.framework
                     break;
                 case "loginByToken":
                     Login(FromToken((string)cmd["token"]));
+                    break;
+                case "ask_sdk_exit_ornot":
+                    // The SDK's exit dialog, confirmed.
+                    Answer(new JsonObject { ["cmd"] = "user_click_exit_in_sdk" });
                     break;
                 case "shanyanLogin":
                     Answer(new JsonObject { ["cmd"] = "shanyan_login_failed" });
