@@ -1,6 +1,7 @@
 // Stand-in of the game's HTTP servers: the CDN (status.txt, manifest.txt and the bundles under
 // /<cdnVer>/<platform>/) and the web API the client calls (getconn, the app-store check, user info,
-// BI reports). Binds 127.0.0.1 only.
+// BI reports), with the notices of the platform's billing and real-name backends. Binds 127.0.0.1
+// only.
 using System;
 using System.Collections.Specialized;
 using System.IO;
