@@ -192,7 +192,7 @@ namespace Fish
 
         string GetOverDueTime(int expires)
         {
-            int overdue = (int) (expires - Utils.GetServerNowTime());
+            int overdue = (int) (expires - Utils.GetServerNowTime() / 1000);
             if (overdue <= 0)
             {
                 return "";
@@ -479,7 +479,7 @@ namespace Fish
                     }
                     else
                     {
-                        MessageBox.Inst.Show("string_haidaoxiazaitishi");
+                        MessageBox.Inst.Show(Config.Str("string_haidaoxiazaitishi"));
                     }
 
                     break;

@@ -30,6 +30,9 @@ namespace FishServer
             Lobby.Register(this);
             Table.Register(this);
             Skills.Register(this);
+            Bag.Register(this);
+            Profile.Register(this);
+            Wings.Register(this);
         }
 
         /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>

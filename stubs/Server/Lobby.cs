@@ -14,7 +14,16 @@ namespace FishServer
             "每日赠送金币补足",
             "每日赠送金币补足，解锁锁定技能",
             "每日赠送金币补足，解锁锁定技能，商城购买加赠5%",
+            "每日赠送金币补足|解锁狂暴技能|商城购买加赠5%",
+            "每日赠送金币补足|可购买公会号角|商城购买加赠8%",
+            "每日赠送金币补足|解锁超级核弹技能|商城购买加赠10%",
+            "每日赠送金币补足|专属炮台幽冥火种|商城购买加赠12%",
+            "每日赠送金币补足|专属炮台末日回响|商城购买加赠15%|专属客服",
+            "每日赠送金币补足|专属炮台炽天使|商城购买加赠20%|专属客服|尊贵标识",
         };
+
+        /// <summary>The VIP experience (charged diamonds times ten) each tier starts at, VIP0 to VIP9.</summary>
+        public static readonly int[] VipExp = { 0, 60, 300, 1000, 3000, 6000, 10000, 30000, 60000, 100000 };
 
         public static void Register(GameServer server)
         {
@@ -61,7 +70,7 @@ namespace FishServer
             JsonArray items = new JsonArray();
             foreach (KeyValuePair<int, int> item in user.Items)
             {
-                items.Add(new JsonObject { ["itemId"] = item.Key, ["count"] = item.Value });
+                items.Add(Bag.Entry(user, item.Key, item.Value));
             }
             return items;
         }
@@ -84,7 +93,7 @@ namespace FishServer
                     answer["guns"] = new JsonArray();
                     break;
                 case "display_wing":
-                    answer["wings"] = new JsonArray();
+                    answer["wings"] = Wings.Shown();
                     break;
                 case "big_nian":
                     answer["nianRewards"] = new JsonArray();

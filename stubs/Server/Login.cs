@@ -2,6 +2,8 @@
 // with the user's data, the game data, the rooms, the module tips and the day's flap-face notice;
 // heart_beat with heart_beat.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace FishServer
@@ -43,10 +45,12 @@ namespace FishServer
                 ["exp"] = user.Exp,
                 ["vipLevel"] = user.VipLevel,
                 ["vipExp"] = user.VipExp,
+                ["vipExpNext"] = Lobby.VipExp[Math.Min(user.VipLevel + 1, Lobby.VipExp.Length - 1)],
+                ["purl"] = user.Purl,
                 ["chip"] = user.Gold,
                 ["diamond"] = user.Diamond,
                 ["conch"] = user.Conch,
-                ["wingsInfo"] = new JsonObject(),
+                ["wingsInfo"] = Wings.Owned(user),
                 ["items"] = user.ItemsJson(),
             };
         }
@@ -61,6 +65,9 @@ namespace FishServer
                 ["lotteryPool"] = user.LotteryPool,
                 ["isMonthMember"] = user.MonthMember,
                 ["checkIn"] = SignedToday(user) ? 1 : 0,
+                ["dressWing"] = user.DressWing,
+                ["rareGunLists"] = new JsonArray(user.RareGuns.Keys.Select(gun => (JsonNode)gun).ToArray()),
+                ["rareGunDict"] = new JsonObject(user.RareGuns.Select(gun => KeyValuePair.Create(gun.Key.ToString(), (JsonNode)gun.Value))),
                 ["items"] = user.ItemsJson(),
             };
         }

@@ -551,6 +551,18 @@ namespace FishServer
             return row != null ? row[column] : throw new InvalidDataException(table + " has no row " + id);
         }
 
+        /// <summary>The ids (first column) of a shipped table's rows.</summary>
+        public static List<string> Ids(string table)
+        {
+            return Rows(table).ConvertAll(row => row[0]);
+        }
+
+        /// <summary>The id of the first row of a shipped table whose column holds that value, or null.</summary>
+        public static string IdWhere(string table, int column, string value)
+        {
+            return Rows(table).Find(row => row[column] == value)?[0];
+        }
+
         /// <summary>The row of that id (first column) of a shipped table, or null.</summary>
         private static string[] Row(string table, string id)
         {

@@ -31,6 +31,17 @@ namespace FishServer
         public long LotteryPool;
         /// <summary>The day the player last signed in (the daily sign-in), or none.</summary>
         public DateTime LastSigned;
+        /// <summary>The head picture's address.</summary>
+        public string Purl = "";
+        /// <summary>Whether the free rename is used.</summary>
+        public bool Renamed;
+        /// <summary>Item expiries (seconds) by item id; an item not listed never expires.</summary>
+        public readonly Dictionary<int, long> ItemExpires = new Dictionary<int, long>();
+        /// <summary>The rare guns unlocked from the bag, with their tier (0, or 1 once raised).</summary>
+        public readonly Dictionary<int, int> RareGuns = new Dictionary<int, int>();
+        /// <summary>The wings owned with their expiry (seconds), and the wing worn (0: none).</summary>
+        public readonly Dictionary<int, long> Wings = new Dictionary<int, long>();
+        public int DressWing;
         /// <summary>Item counts by item id.</summary>
         public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
 

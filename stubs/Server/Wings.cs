@@ -1,0 +1,71 @@
+// Stand-in of the game server's wing part: the wings shown (every row of the shipped wing table),
+// the wings a user owns with their expiry, dressing one that is in effect (or taking it off), and
+// the equipment hall that shows them with the user's cannon.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace FishServer
+{
+    public static class Wings
+    {
+        /// <summary>The expiry of a wing kept for good.</summary>
+        public const long Forever = 4102444800;
+
+        public static void Register(GameServer server)
+        {
+            server.On("game_dressWing", (session, request) =>
+            {
+                UserState user = session.User;
+                int wing = (int)request["wingId"] % 10000;
+                int code = 0;
+                lock (user)
+                {
+                    if (wing != 0 && user.Wings.GetValueOrDefault(wing) <= DateTimeOffset.UtcNow.ToUnixTimeSeconds())
+                    {
+                        code = 1;
+                    }
+                    user.DressWing = code == 0 ? wing : user.DressWing;
+                }
+                session.Send("game_dressWing", new JsonObject { ["code"] = code, ["userId"] = user.UserId, ["wingId"] = code == 0 && wing != 0 ? wing + 10000 : 0 });
+            });
+            server.On("game_activeGunCrg", (session, request) => session.Send("game_activeGunCrg", new JsonObject
+            {
+                ["gameId"] = Login.FishGameId,
+                ["userId"] = session.User.UserId,
+                ["crgId"] = session.User.Cannon,
+                ["activeGuns"] = new JsonArray(session.User.Cannon),
+            }));
+        }
+
+        /// <summary>The wings shown, in the wing table's order (game config display_wing).</summary>
+        public static JsonArray Shown()
+        {
+            JsonArray wings = new JsonArray();
+            foreach (string id in Table.Ids("ct_wing"))
+            {
+                wings.Add(int.Parse(id));
+            }
+            return wings;
+        }
+
+        /// <summary>The wings the user owns: wing id, expiry in seconds.</summary>
+        public static JsonObject Owned(UserState user)
+        {
+            JsonObject wings = new JsonObject();
+            lock (user)
+            {
+                foreach (KeyValuePair<int, long> wing in user.Wings)
+                {
+                    wings[wing.Key.ToString()] = wing.Value;
+                }
+            }
+            return wings;
+        }
+
+        public static JsonObject Info(UserState user)
+        {
+            return new JsonObject { ["code"] = 0, ["wingsInfo"] = Owned(user) };
+        }
+    }
+}
