@@ -29,9 +29,16 @@ namespace Fish
             EventCenter.Ignore("user_chg_name", OnUserChgName);
         }
 
+        /// <summary>A name wider than the profile shows (14: a Chinese character counts 2) is refused here.</summary>
         public void OnBtnOK()
         {
-            NetSender.SendHallMsg("user", "setName", "name", inputName.text.Trim());
+            string name = inputName.text.Trim();
+            if (Utils.CheckUserNameLengthLimit(name, 14) != name)
+            {
+                MessageTip.Inst.Show("名字最多7个汉字或14个字母", 2f);
+                return;
+            }
+            NetSender.SendHallMsg("user", "setName", "name", name);
         }
 
         public void OnBtnClose()

@@ -2303,9 +2303,6 @@ namespace Fish
             NetCenter.Listen("game_update_wing_info", OnMsgGameWingData);
             NetCenter.Listen("game_dressWing", OnMsgWingDress);
             NetCenter.Listen("game_verifyUserId", OnMsgVerifyId);
-            // game_dressWing is registered twice, to two handlers that do the same thing, so each
-            // dress message is applied twice.
-            NetCenter.Listen("game_dressWing", OnMsgGameDress);
             NetCenter.Listen("month_checkin_fish_update_new", OnMsgSigninUpdate);
             NetCenter.Listen("month_checkin_fish_checkin_new", OnMsgSigninCheckIn);
 

@@ -9,8 +9,8 @@ namespace FishServer
 {
     public static class Wings
     {
-        /// <summary>The expiry of a wing kept for good.</summary>
-        public const long Forever = 4102444800;
+        /// <summary>The expiry of a wing kept for good (its time left still fits the client's int seconds).</summary>
+        public const long Forever = 3000000000;
 
         public static void Register(GameServer server)
         {

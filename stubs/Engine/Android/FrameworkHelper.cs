@@ -5,7 +5,8 @@
 // account login, per phone number), with the accounts signed in on the device; payment answers
 // unpaid; the player is unverified until an identity is submitted, and the age comes from the ID
 // number: an unverified player or a minor may play an hour, then is limited (30003 unverified,
-// 30004 minor); a phone verification code is always sent and binding succeeds. Commands it does
+// 30004 minor); a phone verification code is always sent and binding succeeds; deleting the account
+// forgets it on the device and signs out. Commands it does
 // not know get no answer. Client id and server URL come from the same settings as the client's;
 // files are read from StreamingAssets/.
 using System;
@@ -73,6 +74,11 @@ namespace com.talnotia.plugin.framework
                     break;
                 case "binbSnid":
                     Answer(new JsonObject { ["cmd"] = "bind_sns_id_succ" });
+                    break;
+                case "DeleteAccount":
+                    accounts.Remove((long)cmd["userId"]);
+                    signedIn = 0;
+                    Answer(new JsonObject { ["cmd"] = "login_out_ret" });
                     break;
             }
         }
