@@ -61,6 +61,8 @@ namespace Fish.Tests
             Dictionary<int, int> kept = new Dictionary<int, int>(user.Items);
             try
             {
+                // The server's clock, as a table sets it.
+                Utils.SetServerTime(DateTimeOffset.UtcNow.ToUnixTimeSeconds());
                 user.ItemExpires[3101] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 2 * 86400 + 600;
                 UserBag bag = OpenBag(user, 100, 3101, 5, 3111, 12);
 

@@ -19,12 +19,13 @@ namespace Fish.Tests
             try
             {
                 user.Sex = 0;
+                user.Level = 2;
                 LobbyTests.Returning(2101, 10000, true, 50);
                 UserInfo info = Popup.Show<UserInfo>("ui_lobby", "user_info");
                 Fixture.Frames(2);
                 Assert.Equal(Utils.CheckUserNameLengthLimit(name, 14), info.textName.text);
                 Assert.Equal("普通用户", info.textVip.text);
-                Assert.Equal("Lv1", info.textLevel.text);
+                Assert.Equal("Lv2", info.textLevel.text);
 
                 info.boyTog.isOn = true;
                 Fixture.FramesUntil(() => Me.sex == 1);
@@ -61,6 +62,7 @@ namespace Fish.Tests
             finally
             {
                 user.Name = name;
+                user.Level = 1;
                 user.Renamed = false;
                 user.Purl = "";
             }
