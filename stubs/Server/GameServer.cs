@@ -33,6 +33,9 @@ namespace FishServer
             Store.Register(this);
             Sign.Register(this);
             Achievements.Register(this);
+            Bag.Register(this);
+            Profile.Register(this);
+            Wings.Register(this);
         }
 
         /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>

@@ -7,8 +7,8 @@
 // the player is unverified until an identity is submitted, and the age comes from the ID
 // number, which the real-name service tells the game server (fish3d/api/identity/notify): an
 // unverified player or a minor may play an hour, then is limited (30003 unverified,
-// 30004 minor); a phone verification code is always sent and binding succeeds; its exit dialog is
-// confirmed at once. Commands it does
+// 30004 minor); a phone verification code is always sent and binding succeeds; deleting the account
+// forgets it on the device and signs out; its exit dialog is confirmed at once. Commands it does
 // not know get no answer. Client id and server URL come from the same settings as the client's;
 // files are read from StreamingAssets/.
 using System;
@@ -85,6 +85,11 @@ namespace com.talnotia.plugin.framework
                     break;
                 case "binbSnid":
                     Answer(new JsonObject { ["cmd"] = "bind_sns_id_succ" });
+                    break;
+                case "DeleteAccount":
+                    accounts.Remove((long)cmd["userId"]);
+                    signedIn = 0;
+                    Answer(new JsonObject { ["cmd"] = "login_out_ret" });
                     break;
             }
         }
