@@ -58,6 +58,12 @@ namespace Fish.Tests
                 rename.OnBtnOK();
                 Fixture.FramesUntil(() => LoginTests.BoxText() == "钻石不足");
                 Assert.Equal("大白鲨", user.Name);
+                LoginTests.PressOk();
+
+                // The account upgrade leads to the certification.
+                info.OnBtnAccountUpgrade();
+                Assert.False(info.gameObject.activeSelf);
+                Assert.NotNull(UnityEngine.Object.FindObjectOfType<Authentication>());
             }
             finally
             {

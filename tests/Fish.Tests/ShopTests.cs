@@ -119,15 +119,15 @@ namespace Fish.Tests
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
             UserState user = Shopper(0);
-            bool askedForIdentity = false;
-            System.Action<object[]> onTip = args => askedForIdentity = (int)args[0] == 2;
-            EventCenter.Listen("certification_tip", onTip);
             Tab("conch")[0].OnBtnItem();
-            Fixture.FramesUntil(() => askedForIdentity);
-            EventCenter.Ignore("certification_tip", onTip);
-            Assert.True(askedForIdentity);
+            // Unverified: the player is asked for their identity, here a child's.
+            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Authentication>() != null);
+            Authentication window = UnityEngine.Object.FindObjectOfType<Authentication>();
+            window.icard.text = "110101202001011231";
+            window.OnUserIdentify();
+            Fixture.FramesUntil(() => LoginTests.BoxText() != null);
+            LoginTests.PressOk();
 
-            Framework4Unity.Instance.sdkInterface.DoUserIdentify("张三", "110101202001011231");
             UnityEngine.Object.FindObjectsOfType<ShopItem>()[0].OnBtnItem();
             Fixture.FramesUntil(() => LoginTests.BoxText() != null);
             Assert.Contains("您未满8周岁，无法进行充值", LoginTests.BoxText());
