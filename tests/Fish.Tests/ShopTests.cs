@@ -17,6 +17,7 @@ namespace Fish.Tests
             UserState user = LobbyTests.Guest();
             user.Penny = false;
             user.Age = 0;
+            user.VipLevel = 0;
             user.MonthMember = false;
             FieldInfo idCards = typeof(FrameworkHelper).GetField("idCards", BindingFlags.NonPublic | BindingFlags.Static);
             ((System.Collections.IDictionary)idCards.GetValue(null)).Clear();
