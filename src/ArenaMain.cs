@@ -7,7 +7,8 @@ namespace Fish
     /// The arena lobby window, opened with the match info (Arena.arenaInfo): today's match from
     /// the competition table (its hours, sign-up deadline, ticket and bullets) and the player's
     /// best score and rank today. Its buttons ask for the rewards, the hall of fame and
-    /// yesterday's results, whose answers open their own windows; the close button closes it.
+    /// yesterday's results, whose answers open their own windows; the enter button goes to the
+    /// arena room; the close button closes it.
     /// MatchEnter asks the server to seat the player in the arena match, as the game scene does
     /// on entering an arena room; a refusal comes back as match_enter.
     /// </summary>
@@ -53,6 +54,11 @@ namespace Fish
         public void OnBtnYesterday()
         {
             NetSender.SendHallMsg("match", "info_ystd");
+        }
+
+        public void OnBtnEnter()
+        {
+            Logic.EnterRoom(28010);
         }
 
         public void OnBtnClose()

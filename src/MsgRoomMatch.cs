@@ -62,6 +62,7 @@ namespace Fish
     /// <summary>A player's match score and rank (cmTbMatch_score).</summary>
     public class MsgRoomTournamentScore
     {
+        /// <summary>The player's seat (RoomMatchScore finds the player by it).</summary>
         public int userId;
         public int rank;
         public int score;

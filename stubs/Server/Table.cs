@@ -66,7 +66,7 @@ namespace FishServer
             server.Disconnected += session => Leave(session, false);
         }
 
-        private static void QuickStart(Session session, JsonObject request)
+        internal static void QuickStart(Session session, JsonObject request)
         {
             UserState user = session.User;
             int roomId = (int?)request["roomId"] ?? 0;
@@ -166,6 +166,7 @@ namespace FishServer
                     user.Gold -= cost;
                     table.Bullets[bulletId] = weaponId;
                 }
+                Matches.Fired(session);
             }
             session.Send("fire_response", new JsonObject
             {
@@ -245,7 +246,7 @@ namespace FishServer
                     ["bulletId"] = bulletId,
                     ["fishId"] = fishId,
                     ["weaponId"] = weaponId,
-                    ["items"] = new JsonArray(new JsonObject { ["itemId"] = 1, ["itemCount"] = gold }),
+                    ["items"] = Matches.Items(session, multiple, new JsonObject { ["itemId"] = 1, ["itemCount"] = gold }),
                     ["dirx"] = (double?)request["x"] ?? 0,
                     ["diry"] = (double?)request["y"] ?? 0,
                 });

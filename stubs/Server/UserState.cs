@@ -51,6 +51,9 @@ namespace FishServer
         public readonly HashSet<int> AchievementsReached = new HashSet<int>();
         public readonly HashSet<int> AchievementsClaimed = new HashSet<int>();
         public int AchievementPoints;
+        /// <summary>The best arena score, and the arena rewards won (rank, gold, whether claimed).</summary>
+        public int ArenaTopScore;
+        public readonly List<(int Rank, long Gold, bool Claimed)> ArenaRewards = new List<(int, long, bool)>();
         /// <summary>Item counts by item id.</summary>
         public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
 

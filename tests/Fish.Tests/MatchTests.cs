@@ -1,0 +1,97 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using FishServer;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Fish.Tests
+{
+    /// <summary>The timed events of a table: the room match, the arena, the golden pig and the treasure map.</summary>
+    public class MatchTests
+    {
+        internal static void Push(LoginTests.Servers servers, string json)
+        {
+            servers.Game.Push(JsonNode.Parse(json).AsObject());
+        }
+
+        /// <summary>What the client and the server print while it lives; none of it may be an error.</summary>
+        internal sealed class Log : System.IDisposable
+        {
+            private readonly System.IO.TextWriter console = System.Console.Out;
+            private readonly System.IO.StringWriter output = new System.IO.StringWriter();
+
+            public Log()
+            {
+                System.Console.SetOut(System.IO.TextWriter.Synchronized(output));
+            }
+
+            public string Errors()
+            {
+                return string.Join("\n", output.ToString().Split('\n').Where(line => line.StartsWith("Exception") || line.StartsWith("Error") || line.Contains(" failed: ")));
+            }
+
+            public void Dispose()
+            {
+                System.Console.SetOut(console);
+            }
+        }
+
+        private static T Find<T>() where T : Object
+        {
+            return Object.FindObjectOfType<T>();
+        }
+
+        [Fact]
+        public void RoomMatchCountsDownRunsWithItsTargetsScoresAndRanksAndEndsWithTheTablesRankingAndItsRewardOnce()
+        {
+            using Log log = new Log();
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = TableTests.Seated(servers, 1000);
+
+            Push(servers, "{\"cmd\":\"cmtbMatch_info\",\"matchConfigId\":1,\"level\":1,\"matchState\":0,\"timerLeft\":90}");
+            Push(servers, "{\"cmd\":\"cmTbMatch_countDownStart\",\"timerLeft\":60}");
+            Fixture.FramesUntil(() => Find<RoomMatchBeforeStart>() != null && Find<RoomMatchBeforeStart>().gameObject.activeSelf);
+            RoomMatchMain main = Find<RoomMatchMain>();
+            Assert.Contains("01:00", main.enter.textTime.text);
+            Assert.Contains("激光I", main.enter.textReward.text);
+            Assert.True(main.banner.gameObject.activeSelf);
+
+            Push(servers, "{\"cmd\":\"cmTbMatch_start\",\"timeLong\":300}");
+            Fixture.FramesUntil(() => main.title.gameObject.activeSelf);
+            Assert.Equal(new[] { "103", "104", "105" }, new[] { main.title.fish1, main.title.fish2, main.title.fish3 }.Select(f => f.sprite.name));
+            Assert.Equal("5分", main.title.score1.text);
+            Assert.Equal("05:00", main.title.textTime.text);
+
+            Push(servers, "{\"cmd\":\"cmTbMatch_score\",\"userId\":1,\"rank\":2,\"score\":40}");
+            Push(servers, "{\"cmd\":\"cmTbMatch_rank\",\"rankList\":[{\"index\":1,\"rank\":2,\"score\":40},{\"index\":2,\"rank\":1,\"score\":90}],\"loc\":1,\"len\":2}");
+            RoomMatchRank rank = main.rank.GetComponent<RoomMatchRank>();
+            Fixture.FramesUntil(() => rank._lastLoc == 1);
+            Assert.Equal("40", main.score.textScores[0].text);
+            Assert.True(main.score.scores[0].gameObject.activeSelf);
+            Assert.Equal(new[] { "2", "1" }, rank.rankList.Take(2).Select(c => c.textRank.text));
+            Assert.False(rank.rankList[2].gameObject.activeSelf);
+
+            Push(servers, "{\"cmd\":\"cmTbMatch_end\",\"rank\":2,\"score\":60,\"tableRank\":1,\"nextTime\":\"20:00\",\"rankList\":[{\"id\":\"Nemo\",\"rank\":1,\"score\":90},{\"id\":\"Me\",\"rank\":2,\"score\":60}]}");
+            Fixture.FramesUntil(() => Find<RoomMatchEnd>() != null);
+            RoomMatchEnd end = Find<RoomMatchEnd>();
+            Assert.Equal("第2名", end._fntRankAll.text);
+            Assert.Equal("金币*80000", end._myRewardFnt.text);
+            Assert.Equal("金币*20000", end._rankTableReward.text);
+            Assert.Equal(new[] { "Nemo", "Me" }, end._endList.content.GetComponentsInChildren<RoomMatchEndCell>().Select(c => c.textName.text));
+            Assert.False(main.score.gameObject.activeSelf);
+
+            long before = user.Gold;
+            end.OnBtnReward();
+            Fixture.FramesUntil(() => UI.popup.GetComponentInChildren<GameRewardView>() != null);
+            Assert.NotNull(UI.popup.GetComponentInChildren<GameRewardView>());
+            Assert.Equal(before + 20000, user.Gold);
+            NetSender.RoomMatchReward();
+            Fixture.FramesUntil(() => LoginTests.BoxText() != null);
+            Assert.Equal("奖励已领取", LoginTests.BoxText());
+            Assert.Equal(before + 20000, user.Gold);
+            Assert.Equal("", log.Errors());
+        }
+    }
+}
