@@ -56,9 +56,11 @@ namespace Fish
             NetSender.SendHallMsg("match", "info_ystd");
         }
 
+        /// <summary>The arena room is no room of the lobby's list: the game scene enters it as a match.</summary>
         public void OnBtnEnter()
         {
-            Logic.EnterRoom(28010);
+            Logic.enterRoomId = 28010;
+            SceneLoading.LoadScene("game", "game");
         }
 
         public void OnBtnClose()

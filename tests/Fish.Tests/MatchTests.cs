@@ -93,5 +93,75 @@ namespace Fish.Tests
             Assert.Equal(before + 20000, user.Gold);
             Assert.Equal("", log.Errors());
         }
+            [Fact]
+        public void ArenaLobbyListsEnterTheMatchWhoseBulletsRunOutWarnsAndEndsWithTheRewardOfItsTierClaimedFromTheList()
+        {
+            using Log log = new Log();
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Returning(2101, 1000);
+            user.ArenaRewards.Clear();
+            user.ArenaTopScore = 0;
+            int bullets = Matches.ArenaBullets;
+            System.Func<int, bool> catches = Table.Catches;
+            Matches.ArenaBullets = 3;
+            Table.Catches = multiple => true;
+            try
+            {
+                Push(servers, "{\"cmd\":\"match_info\",\"matchId\":1,\"topScore\":0,\"rank\":0}");
+                Fixture.FramesUntil(() => Find<ArenaMain>() != null);
+                ArenaMain main = Find<ArenaMain>();
+                Fixture.Frames(1);
+                Assert.Equal(new[] { "09:00--24:00", "30", "未上榜" }, new[] { main.matchTime.text, main.bullets.text, main.rank.text });
+                main.OnBtnKing();
+                Fixture.FramesUntil(() => Find<ArenaKing>() != null);
+                Assert.Equal(1, Find<ArenaKing>().list.childCount);
+                main.OnBtnYesterday();
+                Fixture.FramesUntil(() => Find<ArenaYest>() != null);
+                Assert.Equal("未上榜", Find<ArenaYest>().myRank.text);
+
+                main.OnBtnEnter();
+                Fixture.FramesUntil(() => Game.playing && Find<ArenaGame>() != null && Object.FindObjectsOfType<FishView>().Length > 0);
+                Assert.True(Arena.inArena);
+                Text left = Find<ArenaGame>().transform.Find("bullets").GetComponent<Text>();
+                Assert.Equal("30", left.text);
+                Input.SetMouse(true, new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+                Fixture.FramesUntil(() => Arena.leftBullet == 0);
+                Input.SetMouse(false, new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+                Assert.Equal("0", left.text);
+                Assert.NotNull(Find<ArenaBulletUseUp>());
+
+                Push(servers, "{\"cmd\":\"match_end_notify\",\"result\":{\"minutesLeft\":5}}");
+                Fixture.FramesUntil(() => Find<ArenaNearlyEnd>() != null);
+                Assert.Equal("5", Find<ArenaNearlyEnd>().textMinute.text);
+
+                Fixture.FramesUntil(() => Find<ArenaEnd>() != null);
+                ArenaEnd end = Find<ArenaEnd>();
+                int rank = int.Parse(end.rank.text);
+                Assert.Equal(user.ArenaTopScore.ToString(), end.score.text);
+                Assert.Equal("x" + Config.GetArenaReward(rank == 1 ? 1 : rank == 4 ? 4 : 5).reward_number, end.rewardNum.text);
+
+                end.OnBtnClose();
+                Fixture.FramesUntil(() => Find<LobbyMode>() != null);
+                Push(servers, "{\"cmd\":\"match_info\",\"matchId\":1,\"topScore\":0,\"rank\":0}");
+                Fixture.FramesUntil(() => Find<ArenaMain>() != null);
+                Find<ArenaMain>().OnBtnReward();
+                Fixture.FramesUntil(() => Find<ArenaReward>() != null);
+                long before = user.Gold;
+                Transform item = Find<ArenaReward>().list.GetChild(0);
+                item.Find("btn_claim").GetComponent<Button>().onClick.Invoke();
+                Fixture.FramesUntil(() => !item.Find("btn_claim").gameObject.activeSelf || !item);
+                Assert.Equal(before + user.ArenaRewards[0].Gold, user.Gold);
+                Assert.True(Find<ArenaReward>().list.GetChild(0).Find("claimed").gameObject.activeSelf);
+                Assert.NotNull(UI.popup.GetComponentInChildren<GameRewardView>());
+            }
+            finally
+            {
+                Matches.ArenaBullets = bullets;
+                Table.Catches = catches;
+                Arena.inArena = false;
+                Arena.leftBullet = 0;
+            }
+            Assert.Equal("", log.Errors());
+        }
     }
 }
