@@ -163,5 +163,62 @@ namespace Fish.Tests
             }
             Assert.Equal("", log.Errors());
         }
+            [Fact]
+        public void GoldenPigComesWithItsTitleAndItsKillSpinsTheSlotThatLandsTheChipsThenTheLuckyPanelAndTheEndTakesTheTitle()
+        {
+            using Log log = new Log();
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            TableTests.Seated(servers, 1000);
+            // The view has shown the stage it found on entering.
+            Fixture.Frames(70);
+            Push(servers, "{\"cmd\":\"goldenPigInfo\",\"state\":0,\"pool\":0}");
+            Push(servers, "{\"cmd\":\"game_gold_pig_start\"}");
+            Fixture.FramesUntil(() => Find<GoldenPigComing>() != null);
+            Assert.True(GoldenPig.inst.inGoldenPig);
+            Assert.NotNull(UI.view.Find("pig_title"));
+
+            long gold = HandlerPlayerProperty.inst.gold;
+            int fishId = Find<FishView>().fishId;
+            Push(servers, "{\"cmd\":\"game_golden_pig_kill_reward\",\"code\":0,\"seatId\":1,\"fishId\":" + fishId + ",\"rewardChip\":5000}");
+            Fixture.FramesUntil(() => Find<GoldenPigSlot>() != null);
+            GoldenPigSlot slot = Find<GoldenPigSlot>();
+            Fixture.FramesUntil(() => !slot || slot.rewardNum.text != "");
+            Assert.Equal(Utils.GetGainNumberString(5000), slot.rewardNum.text);
+            Assert.Equal(gold + 5000, HandlerPlayerProperty.inst.gold);
+            Assert.Null(UI.view.Find("pig_title"));
+            Fixture.FramesUntil(() => Find<GoldenPigLucky>() != null);
+            Fixture.Frames(1);
+            Assert.Equal(Utils.GetGainNumberString(5000), Find<GoldenPigLucky>().rewardNum.text);
+
+            Push(servers, "{\"cmd\":\"game_gold_pig_end\"}");
+            Fixture.FramesUntil(() => !GoldenPig.inst.inGoldenPig);
+            Assert.Equal(0, GoldenPig.inst.goldPigState);
+            Assert.Equal("", log.Errors());
+        }
+
+        [Fact]
+        public void TreasureMapShowsEachSeatsRankAndItsFinishFliesTheRewardsToTheSeats()
+        {
+            using Log log = new Log();
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            TableTests.Seated(servers, 1000);
+            Push(servers, "{\"cmd\":\"cmptt_task_ready\"}");
+            Push(servers, "{\"cmd\":\"cmptt_task_rank\",\"ranks\":[{\"seatId\":1,\"rank\":2}]}");
+            Fixture.FramesUntil(() => Find<TreasureRank>() != null && Find<TreasureRank>().textRanks[0].text == "2");
+            TreasureRank rank = Find<TreasureRank>();
+            Assert.True(TreasureTask.inTreasureTask);
+            Assert.True(rank.images[0].gameObject.activeSelf);
+            Assert.False(rank.images[1].gameObject.activeSelf);
+
+            Push(servers, "{\"cmd\":\"cmptt_task_finish\",\"rewards\":[{\"seatId\":1,\"gold\":3000,\"diamond\":2}]}");
+            Fixture.FramesUntil(() => Find<TreasureGoldFly>() != null);
+            Assert.False(TreasureTask.inTreasureTask);
+            Assert.False(rank.images[0].gameObject.activeSelf);
+            Assert.Equal(3000, Find<TreasureGoldFly>().gold);
+            Assert.Equal(Position.GetPropertyPositionUI(Position.GetRelativeSeat(1)), Find<TreasureGoldFly>().ptTo);
+            Assert.Equal(2, Find<TreasureDiamondFly>().count);
+            Fixture.Frames(30);
+            Assert.Equal("", log.Errors());
+        }
     }
 }
