@@ -220,5 +220,65 @@ namespace Fish.Tests
             Fixture.Frames(30);
             Assert.Equal("", log.Errors());
         }
+            [Fact]
+        public void EachOtherEventOfTheServerAtATableUpdatesItsModelAndRaisesItsEventWithoutError()
+        {
+            using Log log = new Log();
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            TableTests.Seated(servers, 1000);
+            (string json, string evt, System.Func<bool> done)[] events =
+            {
+                ("{'cmd':'fish_benefits_countdown','seconds':30,'chip':1000}", "benefit_countdown", () => true),
+                ("{'cmd':'miniGame_info'}", null, () => MiniGame.Inst.info != null),
+                ("{'cmd':'game_discount_gift_bkrpt','needLottery':false,'showType':0}", null, () => DoleData.inst.info != null),
+                ("{'cmd':'game_pop_tu_cao','source':1}", null, () => (int)Rating.source == 1),
+                ("{'cmd':'game_get_artifact_upgrade_conf','dict':{'a':1},'desc':'d'}", null, () => (int?)ArtifactData.config?["a"] == 1),
+                ("{'cmd':'game_notify_monopoly_info','spinBarValue':1,'spinBarTotal':5,'spinLeft':2}", "evt_monopoly_info", () => MonopolyData.spinLeft == 2),
+                ("{'cmd':'game_notify_pirate_info','itemCount':3,'itemTotalCount':10,'fishId':5}", null, () => GameCorsairData.inst.itemCount == 3),
+                ("{'cmd':'new_user_envelopes_info','isOpen':1,'needCostChip':500}", null, () => NewbieReward.isShowNewbieTask),
+                ("{'cmd':'message_receive','msgGiftItems':[{'id':101,'count':100}]}", null, () => UI.popup.GetComponentInChildren<GameRewardView>() != null),
+                ("{'cmd':'game_get_free_coin_info','freeCoinCounter':60,'rouletteCounter':1,'diceCounter':1,'freeCoinGain':10}", "free_coin_info", () => ActivityFreeCoin.inst.coinSeconds == 60),
+                ("{'cmd':'daily_quest_update','totalValue':40,'list':[],'gotReward':[1]}", null, () => ActivityDailyTask.inst.activeValue == 40),
+                ("{'cmd':'game_grow_up_fund_list','code':0,'isUnlock':1,'gunUpReward':[],'growUpFundReward':[]}", "evt_grow_up_update", () => ActivityGrowthBigGift.inst.isUnlock),
+                ("{'cmd':'fortune_boss_update','level':2,'type':1,'value':50,'maxValue':100}", "god_of_wealth_up", () => Handler.inst.goldOfWealthLevel == 2),
+                ("{'cmd':'game_big_nian_ready','bigNianVersion':1,'leftTs':60}", "big_monster_ready", () => NianMonster.inst.bigNianStat == 1),
+                ("{'cmd':'boss_warning'}", null, () => true),
+                ("{'cmd':'tide_warning'}", null, () => true),
+                ("{'cmd':'dragonKing_ballSkillEffect','level':2}", null, () => true),
+                ("{'cmd':'game_get_pinball_info','ballNum':2,'chipNum':100,'bucketPool':[1,2]}", "evt_ballinko_show", () => Ballinko.inst.ballNum == 2),
+                ("{'cmd':'game_weapon_privilege'}", "weapon_privilege", () => true),
+            };
+            try
+            {
+                foreach ((string json, string evt, System.Func<bool> done) in events)
+                {
+                    bool raised = evt == null;
+                    System.Action<object[]> heard = args => raised = true;
+                    if (evt != null)
+                    {
+                        EventCenter.Listen(evt, heard);
+                    }
+                    Push(servers, json.Replace('\'', '"'));
+                    Fixture.FramesUntil(() => raised && done());
+                    if (evt != null)
+                    {
+                        EventCenter.Ignore(evt, heard);
+                    }
+                    Assert.True(raised && done(), json);
+                }
+                Fixture.Frames(10);
+            }
+            finally
+            {
+                Rating.source = 0;
+                ArtifactData.config = null;
+                ArtifactData.desc = null;
+                MonopolyData.spinLeft = 0;
+                NewbieReward.isShowNewbieTask = false;
+                Handler.inst.goldOfWealthLevel = 1;
+                Ballinko.inst.ballNum = 0;
+            }
+            Assert.Equal("", log.Errors());
+        }
     }
 }
