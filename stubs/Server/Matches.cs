@@ -3,8 +3,8 @@
 // first place reward of the low match. The arena: its lobby's lists (the champions, yesterday's
 // ranking, the player's rewards, each claimed once for its gold), and the match itself, a table of
 // the arena room where each shot spends one of the match's bullets and each catch scores its
-// multiple; a catch tells the score and the bullets left, and the last bullet ends the match a
-// moment later with the player's result and a reward of its tier.
+// multiple; a catch tells the score and the bullets left, and the last bullet ends the match and
+// its table a moment later with the player's result and a reward of its tier.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -169,6 +169,8 @@ namespace FishServer
                 }
                 score = match[1];
             }
+            // The match over, its table goes: the player leaves it from the end window.
+            Table.Leave(session, false);
             UserState user = session.User;
             int rank = score >= 100 ? 1 : score >= 50 ? 4 : score > 0 ? 11 : 0;
             if (rank > 0)

@@ -405,7 +405,7 @@ namespace FishServer
         }
 
         /// <summary>The player leaves its table; asked for, the client is told and goes back to the lobby.</summary>
-        private static void Leave(Session session, bool told)
+        internal static void Leave(Session session, bool told)
         {
             State table;
             lock (playing)
