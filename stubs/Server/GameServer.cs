@@ -36,6 +36,7 @@ namespace FishServer
             Bag.Register(this);
             Profile.Register(this);
             Wings.Register(this);
+            Matches.Register(this);
         }
 
         /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>

@@ -62,6 +62,9 @@ namespace FishServer
         /// <summary>The wings owned with their expiry (seconds), and the wing worn (0: none).</summary>
         public readonly Dictionary<int, long> Wings = new Dictionary<int, long>();
         public int DressWing;
+        /// <summary>The best arena score, and the arena rewards won (rank, gold, whether claimed).</summary>
+        public int ArenaTopScore;
+        public readonly List<(int Rank, long Gold, bool Claimed)> ArenaRewards = new List<(int, long, bool)>();
         /// <summary>Item counts by item id.</summary>
         public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
 
