@@ -577,11 +577,14 @@ namespace Fish
         }
 
         /// <summary>
-        /// No listeners are registered in this method, so the lucky strike handlers below are never
-        /// bound here.
+        /// The replies to the lucky strike's requests that LuaUtils sends: a draw and a box give a
+        /// reward, eggs are bought.
         /// </summary>
         public void InitActivityLuckyStrike()
         {
+            NetCenter.Listen("game_lucky_strike_draw", OnMsgLuckyStrikeReward);
+            NetCenter.Listen("game_second_anniversary_lottery_lock_box_reward", OnMsgLuckyStrikeReward);
+            NetCenter.Listen("game_second_anniversary_buy_egg", OnMsgBuyFishCoin);
         }
         /// <summary>
         /// Builds the lottery prize list. A free draw is available when free_lottery_states is 0.

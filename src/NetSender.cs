@@ -283,7 +283,7 @@ namespace Fish
             SendFishMsg("game", "hitNian", "hitCount", hitCount);
         }
 
-        /// <summary>Answered by the Lua side's game_lucky_strike_draw.</summary>
+        /// <summary>Answered by game_lucky_strike_draw.</summary>
         public static void LuckyStrikeDraw(int type)
         {
             SendFishMsg("game", "lucky_strike_draw", "type", type);

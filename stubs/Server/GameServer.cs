@@ -33,6 +33,7 @@ namespace FishServer
             Store.Register(this);
             Sign.Register(this);
             Achievements.Register(this);
+            Activities.Register(this);
         }
 
         /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>

@@ -103,6 +103,10 @@ namespace FishServer
             {
                 return MemberConch;
             }
+            if (product == Activities.BankruptPack)
+            {
+                return Activities.BankruptPrice(user);
+            }
             foreach (var pack in packs)
             {
                 if (pack.Id == product && pack.Price > 0)
@@ -190,6 +194,10 @@ namespace FishServer
             }
             JsonObject content = Deliver(user, product);
             session.Send("store_fish_buy", new JsonObject { ["code"] = 0, ["prodId"] = product, ["chip"] = (long?)content["chip"] ?? 0, ["content2"] = content });
+            if (product == Activities.BankruptPack)
+            {
+                Activities.Bankrupt(session);
+            }
             if (product == Member)
             {
                 // The card's state and the conch it took: the client asks for its data again.
@@ -223,6 +231,10 @@ namespace FishServer
         private static JsonObject Deliver(UserState user, string product)
         {
             long gold = 0, diamond = 0, conch = 0;
+            if (product == Activities.BankruptPack)
+            {
+                return Activities.BankruptDeliver(user);
+            }
             if (chips.TryGetValue(product, out int inner))
             {
                 gold = Shop(inner, 5) + Shop(inner, 5) / 100 * Bonus(user);

@@ -107,6 +107,7 @@ namespace FishServer
                     ["crgId"] = user.Cannon,
                 }),
             });
+            Activities.Seated(session);
             table.Groups = new Timer(_ => AddGroup(session, table), null, TimeSpan.Zero, TimeSpan.FromSeconds(GroupEvery));
         }
 
@@ -179,6 +180,7 @@ namespace FishServer
             if (reason == 0 && user.Gold < long.Parse(Rows("ct_weapon")[0][1]))
             {
                 session.Send("bkrpt", new JsonObject { ["seatId"] = 1 });
+                Activities.Bankrupt(session);
             }
         }
 
@@ -239,6 +241,7 @@ namespace FishServer
                     });
                     return;
                 }
+                Activities.Caught(session, fishId);
                 session.Send("catch_success", new JsonObject
                 {
                     ["seatId"] = 1,

@@ -51,6 +51,8 @@ namespace FishServer
         public readonly HashSet<int> AchievementsReached = new HashSet<int>();
         public readonly HashSet<int> AchievementsClaimed = new HashSet<int>();
         public int AchievementPoints;
+        /// <summary>The player's torpedoes, magic box draws, pearls, bankrupt gift and shares.</summary>
+        public readonly Activities.Progress Activity = new Activities.Progress();
         /// <summary>Item counts by item id.</summary>
         public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
 
