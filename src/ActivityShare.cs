@@ -10,6 +10,7 @@ namespace Fish
     {
         public void OnBtnShare()
         {
+            ShareMgr.inst.currentShareType = ShareMgr.shareEventType["hyyq"];
             NetSender.SendShareInfo("wx_share_3d_activity", ShareMgr.inst.shareFrom[0]);
             NetSender.ReportNotify("wx_share_3d_activity");
         }

@@ -7,7 +7,8 @@ namespace Fish
     /// <summary>
     /// The reward window: each reward's icon and count in the slots item0, item1, ..., the shop
     /// bonus in addition; its OK button (btn_ok) closes it, and closing makes the rewards'
-    /// registered property changes land, so the balances update.
+    /// registered property changes land, so the balances update, and ends the reward's animation
+    /// (lottery_reward_ani_finish).
     /// </summary>
     public class GameRewardView : WindowBase
     {
@@ -38,6 +39,7 @@ namespace Fish
             {
                 EventCenter.Trigger(PropertyEvents.event_add_property, item._evtId);
             }
+            EventCenter.Trigger("lottery_reward_ani_finish");
         }
     }
 }

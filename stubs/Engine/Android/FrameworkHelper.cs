@@ -7,7 +7,8 @@
 // the player is unverified until an identity is submitted, and the age comes from the ID
 // number, which the real-name service tells the game server (fish3d/api/identity/notify): an
 // unverified player or a minor may play an hour, then is limited (30003 unverified,
-// 30004 minor); a phone verification code is always sent and binding succeeds. Commands it does
+// 30004 minor); a phone verification code is always sent and binding succeeds; a share is done
+// (only a test's own call may make it fail). Commands it does
 // not know get no answer. Client id and server URL come from the same settings as the client's;
 // files are read from StreamingAssets/.
 using System;
@@ -26,6 +27,8 @@ namespace com.talnotia.plugin.framework
     {
         /// <summary>Not the SDK's: set by a test to have payments succeed.</summary>
         public static bool pays;
+        /// <summary>Not the SDK's: cleared by a test to have shares fail.</summary>
+        public static bool shares = true;
         /// <summary>Not the SDK's: the play time, in seconds, of an unverified player or a minor; a test may change it.</summary>
         public static int playAllowance = 3600;
 
@@ -77,6 +80,9 @@ namespace com.talnotia.plugin.framework
                     break;
                 case "getV5LoginVerifyCode":
                     Answer(new JsonObject { ["cmd"] = "get_v5_login_verify_code_ret", ["code"] = 0 });
+                    break;
+                case "share":
+                    Answer(new JsonObject { ["cmd"] = shares ? "weixin_share_success_ret" : "weixin_share_failed_ret" });
                     break;
                 case "binbSnid":
                     Answer(new JsonObject { ["cmd"] = "bind_sns_id_succ" });

@@ -1,0 +1,378 @@
+using System;
+using System.Linq;
+using com.talnotia.plugin.framework;
+using FishServer;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Fish.Tests
+{
+    /// <summary>The activities as a player reaches them, with the server stand-in's answers.</summary>
+    public class ActivitiesTests : IDisposable
+    {
+        /// <summary>The activities the client knows, as the Lua side's config gives them.</summary>
+        public ActivitiesTests()
+        {
+            foreach (string id in new[] { "theme_task", "hunt_shark", "share" })
+            {
+                Activity.inst.config[id] = new Activity.ActivityInfo { id = id, name = id, bundle = "ui_activity", prefab = id };
+            }
+        }
+
+        public void Dispose()
+        {
+            Activity.inst.config.Clear();
+            Activity.inst.infos.Clear();
+            Activity.inst.showTab = "";
+            Table.Catches = multiple => new System.Random().Next(Math.Max(1, multiple)) == 0;
+            FrameworkHelper.shares = true;
+        }
+
+        private static T Find<T>() where T : UnityEngine.Object
+        {
+            return UnityEngine.Object.FindObjectOfType<T>();
+        }
+
+        /// <summary>The window of that script once it is open.</summary>
+        private static T Await<T>() where T : Component
+        {
+            Fixture.FramesUntil(() => UI.popup.GetComponentInChildren<T>() != null);
+            return UI.popup.GetComponentInChildren<T>();
+        }
+
+        /// <summary>Closes the reward window shown, which ends its animation.</summary>
+        private static void CloseReward()
+        {
+            Await<GameRewardView>().transform.Find("btn_ok").GetComponent<Button>().onClick.Invoke();
+            Fixture.Frames(2);
+        }
+
+        /// <summary>The activity centre from the lobby's dock: the server's running list, known ones only.</summary>
+        private static void OpenCentre()
+        {
+            Find<ActivityDock>().OnBtnClick();
+            Fixture.FramesUntil(() => ActivityView.visible && Activity.inst.infos.Count > 0);
+        }
+
+        [Fact]
+        public void DockOpensTheCentreWithTheServersListOnTheChosenTab()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            LobbyTests.Returning(2101, 1000);
+            OpenCentre();
+            Assert.Equal(new[] { "theme_task", "hunt_shark", "share" }, Activity.inst.infos.Select(info => info.id));
+            Assert.Equal("狩猎大白鲨", Activity.inst.GetInfo("hunt_shark").name);
+            Assert.True(Activity.inst.GetInfo("theme_task").isNew);
+            Assert.Equal("", Activity.inst.showTab);
+
+            Find<ThemeBtn>().OnBtn();
+            Assert.Equal("theme_task", Activity.inst.showTab);
+            Find<FestivalCheckInBtn>().OnBtnFestivalCheckIn();
+            Assert.NotNull(UI.popup.Find("festival_main"));
+
+            Logic.EnterRoom(28001);
+            Fixture.FramesUntil(() => Game.playing && Find<ActivityDock>() != null);
+            Fixture.Frames(2);
+            Find<ActivityDock>().OnBtnClick();
+            Assert.Equal("每日任务", Activity.inst.showTab);
+        }
+
+        [Fact]
+        public void ThemeButtonTakesItsIconFromTheThemesName()
+        {
+            Activity.inst.config["theme_task"].name = "小寒主题";
+            GameObject go = new GameObject("btn_theme");
+            go.AddComponent<Image>();
+            go.AddComponent<ThemeBtn>();
+            Fixture.Frames(1);
+            Assert.Equal("lobby_icon_xiaohan", go.GetComponent<Image>().sprite.name);
+            UnityEngine.Object.Destroy(go);
+        }
+
+        [Fact]
+        public void TipsShowWhileHeldAndAMagicTipClosesOnItsSecondPress()
+        {
+            Fixture.EmptyScene();
+            GameObject tips = new GameObject("tips");
+            ActivityTips bubble = tips.AddComponent<ActivityTips>();
+            GameObject bg = new GameObject("bg");
+            bg.AddComponent<RectTransform>();
+            bubble.bg = bg.AddComponent<Image>();
+            bubble.title = new GameObject("title").AddComponent<Text>();
+            bubble.desc = new GameObject("desc").AddComponent<Text>();
+            ActivityClickTips click = tips.AddComponent<ActivityClickTips>();
+            click.view = new GameObject("view");
+            click.title = new GameObject("title").AddComponent<Text>();
+            click.desc = new GameObject("desc").AddComponent<Text>();
+            ActivityTipsPointer pointer = new GameObject("pointer").AddComponent<ActivityTipsPointer>();
+            pointer.title = "金币";
+            pointer.desc = "捕鱼的金币";
+
+            pointer.OnPointerDown(null);
+            Fixture.Frames(1);
+            Assert.True(bubble.bg.gameObject.activeSelf);
+            Assert.Equal("金币", bubble.title.text);
+            Assert.Equal("金币", click.title.text);
+            pointer.OnPointerUp(null);
+            Assert.False(bubble.bg.gameObject.activeSelf);
+
+            GameObject slot = new GameObject("slot3");
+            slot.AddComponent<Image>();
+            GameObject item = new GameObject("item");
+            item.transform.SetParent(slot.transform);
+            item.AddComponent<Image>();
+            ActivityMagicTipsPointer magic = item.AddComponent<ActivityMagicTipsPointer>();
+            magic.title = "锁定";
+            magic.desc = "锁定一条鱼";
+            magic.OnPointerDown(null);
+            magic.OnPointerUp(null);
+            Fixture.Frames(1);
+            Assert.True(click.view.activeSelf);
+            Assert.Equal("锁定", click.title.text);
+            magic.OnPointerDown(null);
+            Fixture.Frames(1);
+            Assert.False(click.view.activeSelf);
+        }
+
+        [Fact]
+        public void MagicBoxDrawsOnceForTheDaysPaymentAndShowsItsPrize()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Guest();
+            user.Activity.MagicDrawn.Clear();
+            user.Activity.MagicDraws = 0;
+            user.Paid.Clear();
+            user.Paid.Add((DateTime.Now, 30));
+            LobbyTests.Returning(2101, 1000);
+            Find<MagicBoxButton>().OnBtnClick();
+            ActivityMagicBox box = Await<ActivityMagicBox>();
+            Fixture.Frames(2);
+            Text slot = box.slotBtn.transform.GetChild(0).GetComponent<Text>();
+            Assert.Equal("抽 奖", slot.text);
+            Assert.Equal("1次", box.img_time.transform.GetChild(0).GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("锁定", box.items[1]._pointer.title);
+
+            long gold = user.Gold;
+            box.OnBtnSlot();
+            CloseReward();
+            int pos = user.Activity.MagicDrawn.Single();
+            Assert.True(box.items[pos - 1].mask.gameObject.activeSelf);
+            Assert.True(user.Gold >= gold);
+            Fixture.FramesUntil(() => AllMagicData.inst.msgMagicBoxInfo.slotTimes == 0 && !box.img_time.activeSelf);
+            Assert.False(box.img_time.activeSelf);
+            Assert.Equal(1, user.Activity.MagicDraws);
+
+            box.OnBtnRuleOpen();
+            Assert.NotNull(UI.popup.Find("magicbox_rule"));
+            UI.popup.Find("magicbox_rule").GetComponentInChildren<Button>().onClick.Invoke();
+            Fixture.Frames(2);
+            Assert.Null(UI.popup.Find("magicbox_rule"));
+        }
+
+        [Fact]
+        public void MagicBoxWithoutAPaymentTodaySendsToTheGiftShop()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Guest();
+            user.Paid.Clear();
+            user.Penny = true;
+            LobbyTests.Returning(2101, 1000);
+            Find<MagicBoxButton>().OnBtnClick();
+            ActivityMagicBox box = Await<ActivityMagicBox>();
+            Fixture.Frames(2);
+            Assert.Equal("去充值", box.slotBtn.transform.GetChild(0).GetComponent<Text>().text);
+            box.OnBtnSlot();
+            Fixture.FramesUntil(() => Find<Fish.Shop>() != null);
+            user.Penny = false;
+            Assert.NotNull(Find<Fish.Shop>());
+        }
+
+        [Fact]
+        public void CaughtFishDropPearlsThatFlyToTheBarAndAFullTaskIsClaimed()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Guest();
+            user.Activity.PearlTask = 0;
+            user.Activity.Pearls = 4;
+            Table.Catches = multiple => true;
+            TableTests.Seated(servers, 100000);
+            Fixture.FramesUntil(() => Find<PearlGiftBtn>() != null);
+            PearlGiftBtn bar = Find<PearlGiftBtn>();
+            Fixture.FramesUntil(() => PearlGiftData.inst.msgPearlGiftTaskInfo != null);
+            Assert.Equal(0.8f, bar._slider.value, 3);
+
+            Input.SetMouse(true, new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+            Fixture.FramesUntil(() => Find<PearlFlyEffect>() != null);
+            Input.SetMouse(false, Input.mousePosition);
+            Fixture.FramesUntil(() => bar._slider.value >= 1f);
+            Assert.Equal("100%", bar.showPrecent.text);
+
+            long gold = user.Gold;
+            bar.OnBtnGetCurrentReward();
+            CloseReward();
+            Assert.Equal(1, user.Activity.PearlTask);
+            Assert.True(user.Gold >= gold + 5000);
+            Assert.Equal(2, PearlGiftData.inst.msgPearlGiftTaskInfo.taskInfo.task_id);
+        }
+
+        [Fact]
+        public void BankruptPlayerBuysThePearlPackForConchThenTakesTheFreeOne()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Guest();
+            user.Activity.BankruptBought = 0;
+            user.Activity.BankruptFree = false;
+            user.Conch = 100;
+            TableTests.Seated(servers, 1);
+            Input.SetMouse(true, new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+            Fixture.FramesUntil(() => PearlGiftData.inst.msgPearBankruptGift != null);
+            Input.SetMouse(false, Input.mousePosition);
+            // The dock shows its button once the offer came.
+            PearlBankruptBtn button = Find<PearlGiftBtn>().transform.parent.Find("btn_pearl_bankrupt").GetComponent<PearlBankruptBtn>();
+            button.gameObject.SetActive(true);
+            button.OnBtnPearlGift();
+            ActivityPearlBankruptGift gift = Await<ActivityPearlBankruptGift>();
+            Fixture.Frames(2);
+            Assert.Equal("1/1", gift.gift1.transform.Find("txt_timeUse").GetComponent<Text>().text);
+
+            gift.OnFreeBuyFunc();
+            Fixture.Frames(5);
+            Assert.False(user.Activity.BankruptFree);
+            gift.OnBuyFunc();
+            LoginTests.PressOk();
+            Fixture.FramesUntil(() => PearlGiftData.inst.msgPearBankruptGift.giftList[0].buy_count == 1);
+            CloseReward();
+            Assert.Equal(40, user.Conch);
+            Assert.Equal("0/1", gift.gift1.transform.Find("txt_timeUse").GetComponent<Text>().text);
+            Assert.False(gift.img_lock.activeSelf);
+
+            gift.OnFreeBuyFunc();
+            CloseReward();
+            Assert.True(user.Activity.BankruptFree);
+            Assert.Null(UI.popup.GetComponentInChildren<ActivityPearlBankruptGift>());
+        }
+
+        /// <summary>The shark hunt's tab as the centre loads it for its running activity.</summary>
+        private static HuntSharkMain SharkTab()
+        {
+            OpenCentre();
+            HuntSharkMain tab = Asset.LoadPrefab<HuntSharkMain>(UI.popup, "ui_activity_hunt_shark", "hunt_shark");
+            tab.Init(Activity.inst.GetInfo("hunt_shark").data);
+            NetSender.SendFishMsg("game", "enterCNYDefend");
+            Fixture.FramesUntil(() => ActivityHuntShark.inst.fullHp > 0);
+            return tab;
+        }
+
+        [Fact]
+        public void TorpedoesClaimedAndBoughtHitTheSharkForItsHpAndGold()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Guest();
+            user.Activity.Torpedoes = 0;
+            user.Activity.TorpedoesClaimed = default;
+            user.Conch = 600;
+            user.VipLevel = 0;
+            LobbyTests.Returning(2101, 1000);
+            HuntSharkMain tab = SharkTab();
+            Assert.Equal("金币", tab.pointers[0].title);
+
+            tab.OnBtnHit1();
+            HuntSharkGetTorpedo window = Await<HuntSharkGetTorpedo>();
+            window.OnBtnGet();
+            Fixture.FramesUntil(() => ActivityHuntShark.inst.torpedo == 1);
+            int hp = Activities.sharkHp;
+            tab.OnBtnHit1();
+            Fixture.FramesUntil(() => tab.shark.txtDamage.text == "2000");
+            CloseReward();
+            Fixture.FramesUntil(() => tab.progress.text == (hp - 2000) + "/" + Activities.SharkHp);
+            Assert.Equal(0, ActivityHuntShark.inst.torpedo);
+            Assert.Equal(1000 + 10000, user.Gold);
+
+            window.OnBtnBuy();
+            LoginTests.PressOk();
+            Fixture.FramesUntil(() => LoginTests.BoxText() == "飞弹购买成功！");
+            Fixture.FramesUntil(() => ActivityHuntShark.inst.torpedo == 10);
+            Assert.Equal(0, user.Conch);
+            tab.OnBtnHit10();
+            Fixture.FramesUntil(() => tab.shark.txtDamage.text == "20000");
+            Assert.Equal(0, user.Activity.Torpedoes);
+        }
+
+        [Fact]
+        public void SharkRankingsShowTheHeroesTheDaysBestHitsAndYesterdays()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Guest();
+            user.Activity.Damage = 30000;
+            user.Activity.BestHit = 20000;
+            LobbyTests.Returning(2101, 1000);
+            HuntSharkMain tab = SharkTab();
+            HuntSharkRankHero hero = tab.GetComponentInChildren<HuntSharkRankHero>();
+            HuntSharkRankHurt hurt = tab.GetComponentInChildren<HuntSharkRankHurt>();
+            Fixture.FramesUntil(() => hero.myScore.text == "30000" && hurt.maxHurt.text == "20000");
+            Assert.Equal("30000", hero.myScore.text);
+            Assert.Equal("狂暴", hero.pointers[0].title);
+            Assert.Equal(3, hero.scrooView.GetComponentsInChildren<HuntSharkRankHeroItem>().Length);
+            Assert.Equal("2", hurt.rank.text);
+            Assert.Equal(DateTime.Now.Day.ToString(), hurt.day.text);
+
+            hurt.OnBtnYesterday();
+            HuntSharkYesterday yesterday = Await<HuntSharkYesterday>();
+            Fixture.Frames(2);
+            Assert.Equal(2, yesterday.scrooView.GetComponentsInChildren<HuntSharkYesterdayItem>().Length);
+        }
+
+        [Fact]
+        public void ShareWindowShowsItsQrCodeAndADoneShareClaimsTheRewardOnce()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Guest();
+            user.Activity.Shared = default;
+            LobbyTests.Returning(2101, 1000);
+            NetSender.SendShareInfo("wx_share_3d_activity", ShareMgr.inst.shareFrom[2], 7);
+            ShareMainView view = Await<ShareMainView>();
+            Fixture.FramesUntil(() => view.GetComponent<ShareQRCode>().QrCodeStr != null);
+            Assert.Equal("https://fish.example/share?from=kill_boss", view.GetComponent<ShareQRCode>().QrCodeStr);
+            Assert.NotNull(view.GetComponent<ShareQRCode>().image.texture);
+            view.OnBtnClose();
+
+            ActivityShare page = new GameObject("share").AddComponent<ActivityShare>();
+            page.OnBtnShare();
+            CloseReward();
+            Assert.Equal(1000 + 2000, user.Gold);
+            UnityEngine.Object.Destroy(page.gameObject);
+        }
+
+        [Fact]
+        public void FailedShareSaysSo()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            LobbyTests.Returning(2101, 1000);
+            FrameworkHelper.shares = false;
+            ActivityShare page = new GameObject("share").AddComponent<ActivityShare>();
+            page.OnBtnShare();
+            Fixture.FramesUntil(() => LoginTests.BoxText() == "分享失败,请重试~");
+            Assert.Equal("分享失败,请重试~", LoginTests.BoxText());
+            UnityEngine.Object.Destroy(page.gameObject);
+        }
+
+        [Fact]
+        public void LuckyStrikeDrawAndBoxReachTheirHandlers()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            LobbyTests.Returning(2101, 1000);
+            int results = 0;
+            Action<object[]> onResult = args => results++;
+            EventCenter.Listen("refresh_lottery_resutl", onResult);
+            LuaUtils.LuckyStrikeDraw(1);
+            Fixture.FramesUntil(() => results == 1);
+            LuaUtils.LuckyStrikeBox(2);
+            Fixture.FramesUntil(() => results == 2);
+            EventCenter.Ignore("refresh_lottery_resutl", onResult);
+            LuaUtils.isLuckyStrikeDraw = false;
+            Assert.Equal(2, results);
+        }
+    }
+}
