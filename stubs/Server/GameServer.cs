@@ -37,6 +37,7 @@ namespace FishServer
             Profile.Register(this);
             Wings.Register(this);
             Matches.Register(this);
+            Activities.Register(this);
         }
 
         /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>

@@ -65,6 +65,8 @@ namespace FishServer
         /// <summary>The best arena score, and the arena rewards won (rank, gold, whether claimed).</summary>
         public int ArenaTopScore;
         public readonly List<(int Rank, long Gold, bool Claimed)> ArenaRewards = new List<(int, long, bool)>();
+        /// <summary>The player's torpedoes, magic box draws, pearls, bankrupt gift and shares.</summary>
+        public readonly Activities.Progress Activity = new Activities.Progress();
         /// <summary>Item counts by item id.</summary>
         public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
 
