@@ -158,6 +158,7 @@ namespace Fish.Tests
             box.OnBtnSlot();
             CloseReward();
             int pos = user.Activity.MagicDrawn.Single();
+            Fixture.FramesUntil(() => box.items[pos - 1].mask.gameObject.activeSelf);
             Assert.True(box.items[pos - 1].mask.gameObject.activeSelf);
             Assert.True(user.Gold >= gold);
             Fixture.FramesUntil(() => AllMagicData.inst.msgMagicBoxInfo.slotTimes == 0 && !box.img_time.activeSelf);

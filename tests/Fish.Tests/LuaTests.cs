@@ -67,5 +67,53 @@ end
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void ExamplePageOfTheActivityWindowReadsItsActivityAndAnswersItsButtonAnEventAndAMessage()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            List<object[]> back = new List<object[]>();
+            System.Action<object[]> onBack = args => back.Add(args);
+            EventCenter.Listen("lua_example", onBack);
+            Activity.inst.config["theme_task"] = new Activity.ActivityInfo { id = "theme_task", name = "theme_task", bundle = "ui_activity", prefab = "theme_task" };
+            try
+            {
+                LobbyTests.Guest().Conch = 0;
+                LobbyTests.Returning(2101, 1000);
+                // The Lua state and bundles as the lobby makes them (once a process, so again here).
+                LuaUtils.InitBundle();
+                if (UnityEngine.Object.FindObjectOfType<LuaUtils>() == null)
+                {
+                    Global.inst.gameObject.AddComponent<LuaUtils>();
+                }
+                // The running list, then the theme button opens the window on its tab.
+                NetSender.UpdateNotify();
+                Fixture.FramesUntil(() => Activity.inst.infos.Count > 0);
+                UnityEngine.Object.FindObjectOfType<ThemeBtn>().OnBtn();
+                System.Predicate<object[]> read = args => (string)args[0] == "activity" && (string)args[1] == "双旦主题任务";
+                Fixture.FramesUntil(() => back.Exists(read));
+                Assert.Contains(back, read);
+                Transform window = UI.popup.GetChild(UI.popup.childCount - 1);
+                Assert.Equal("activity", window.name);
+                back.Clear();
+
+                window.Find("btn_coin").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                HandlerPlayerProperty.inst.AddGold(5);
+                servers.Game.Push(new System.Text.Json.Nodes.JsonObject { ["cmd"] = "led", ["scope"] = 1, ["msg"] = "hello" });
+                Fixture.FramesUntil(() => back.Exists(args => (string)args[0] == "led"));
+
+                Assert.Contains(back, args => (string)args[0] == "button" && (double)args[1] == 10);
+                Assert.Equal("您的点券不足，是否前往充值？", LoginTests.BoxText());
+                Assert.Contains(back, args => (string)args[0] == "gold" && System.Convert.ToInt64(args[1]) == HandlerPlayerProperty.inst.gold);
+                Assert.IsType<MsgLedData>(back.Find(args => (string)args[0] == "led")[1]);
+            }
+            finally
+            {
+                EventCenter.Ignore("lua_example", onBack);
+                Activity.inst.config.Clear();
+                Activity.inst.infos.Clear();
+                Activity.inst.showTab = "";
+            }
+        }
     }
 }
