@@ -7,7 +7,7 @@
 // its table a moment later with the player's result and a reward of its tier.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
-using System.Threading;
+using System.Threading.Tasks;
 
 namespace FishServer
 {
@@ -138,7 +138,7 @@ namespace FishServer
                     return;
                 }
             }
-            new Timer(_ => ArenaEnd(session), null, (int)(EndAfter * 1000), Timeout.Infinite);
+            Task.Delay((int)(EndAfter * 1000)).ContinueWith(_ => ArenaEnd(session));
         }
 
         /// <summary>A catch's items: its gold, and at an arena table the match's score and bullets left.</summary>
