@@ -148,6 +148,8 @@ namespace Fish.Tests
             LobbyTests.Returning(2101, 1000);
             Find<MagicBoxButton>().OnBtnClick();
             ActivityMagicBox box = Await<ActivityMagicBox>();
+            // This player's box, not what an earlier one left.
+            Fixture.FramesUntil(() => AllMagicData.inst.msgMagicBoxInfo != null && AllMagicData.inst.msgMagicBoxInfo.slotTimes == 1);
             Fixture.Frames(2);
             Text slot = box.slotBtn.transform.GetChild(0).GetComponent<Text>();
             Assert.Equal("抽 奖", slot.text);
