@@ -17,11 +17,7 @@ namespace FishServer
         public static void Register(GameServer server)
         {
             server.On("bind_user", BindUser);
-            server.On("game_data", (session, request) =>
-            {
-                session.Send("game_data", new JsonObject { ["gameId"] = HallGameId, ["gdata"] = HallData(session.User) });
-                session.Send("game_data", new JsonObject { ["gameId"] = FishGameId, ["gdata"] = GameData(session.User) });
-            });
+            server.On("game_data", (session, request) => SendGameData(session));
             server.On("heart_beat", (session, request) => session.Send("heart_beat", new JsonObject()));
         }
 
@@ -31,11 +27,17 @@ namespace FishServer
             session.User = user;
             Console.WriteLine("game: user {0} logged in", user.UserId);
             session.Send("user_info", new JsonObject { ["udata"] = UserData(user) });
-            session.Send("game_data", new JsonObject { ["gameId"] = HallGameId, ["gdata"] = HallData(user) });
-            session.Send("game_data", new JsonObject { ["gameId"] = FishGameId, ["gdata"] = GameData(user) });
+            SendGameData(session);
             session.Send("room_list", new JsonObject { ["rooms"] = Rooms() });
             session.Send("module_tip_update", new JsonObject { ["modules"] = new JsonObject { ["checkin"] = SignedToday(user) ? 0 : 1 } });
             session.Send("game_flap_your_face", Lobby.FlapFace(true));
+        }
+
+        /// <summary>The hall's game data, then the fish game's.</summary>
+        private static void SendGameData(Session session)
+        {
+            session.Send("game_data", new JsonObject { ["gameId"] = HallGameId, ["gdata"] = HallData(session.User) });
+            session.Send("game_data", new JsonObject { ["gameId"] = FishGameId, ["gdata"] = GameData(session.User) });
         }
 
         public static bool SignedToday(UserState user)

@@ -117,6 +117,12 @@ namespace FishServer
             return conchs.ContainsKey(product) || product == Penny ? 0 : -1;
         }
 
+        /// <summary>What a product paid with money costs in yuan: conch by its ct_shop row, the first charge 6.</summary>
+        private static int Yuan(string product)
+        {
+            return conchs.TryGetValue(product, out int inner) ? Shop(inner, 3) : 6;
+        }
+
         /// <summary>The real-name and age limit on paying that many yuan: 0 when the player may pay.</summary>
         public static int PayLimit(UserState user, int yuan)
         {
@@ -150,7 +156,7 @@ namespace FishServer
             lock (user)
             {
                 code = price < 0 ? 1
-                    : price == 0 ? PayLimit(user, conchs.TryGetValue(product, out int inner) ? Shop(inner, 3) : 6)
+                    : price == 0 ? PayLimit(user, Yuan(product))
                     : SoldOut(user, product) ? 3
                     : user.Conch < price ? 2 : 0;
             }
@@ -217,7 +223,7 @@ namespace FishServer
                 }
             }
             UserState user = order.Session.User;
-            int yuan = conchs.TryGetValue(order.Product, out int inner) ? Shop(inner, 3) : 6;
+            int yuan = Yuan(order.Product);
             JsonObject content;
             lock (user)
             {

@@ -192,7 +192,6 @@ namespace FishServer
             int fishId = (int)request["fishId"];
             Action<int> failed = reason => session.Send("catch_failed", new JsonObject { ["reason"] = reason, ["fishId"] = fishId, ["bulletId"] = bulletId });
             int weaponId;
-            double[] fish;
             if (table == null)
             {
                 failed(2);
@@ -205,23 +204,12 @@ namespace FishServer
                     failed(2);
                     return;
                 }
-                double time = Now() - table.Start;
-                if (!table.Fishes.TryGetValue(fishId, out fish) || time < fish[1] || time > fish[2])
+                int reason = TryCatch(session, table, fishId, weaponId, out string kind, out int multiple, out long gold);
+                if (reason != 0)
                 {
-                    failed(3);
+                    failed(reason);
                     return;
                 }
-                string kind = ((int)fish[0]).ToString();
-                int multiple = int.Parse(Column("ct_fish", kind, 2));
-                if (!Catches(multiple))
-                {
-                    failed(1);
-                    return;
-                }
-                table.Fishes.Remove(fishId);
-                long gold = multiple * long.Parse(Column("ct_weapon", weaponId.ToString(), 2));
-                session.User.Gold += gold;
-                GainExp(session, multiple);
                 if (Column("ct_fish", kind, 1) == "3")
                 {
                     // A boss: its gold is paid over its rounds of explosions, and a ninth of it
@@ -459,22 +447,36 @@ namespace FishServer
             }
             lock (table)
             {
-                double time = Now() - table.Start;
-                if (!table.Fishes.TryGetValue(fishId, out double[] fish) || time < fish[1] || time > fish[2])
-                {
-                    return 0;
-                }
-                int multiple = int.Parse(Column("ct_fish", ((int)fish[0]).ToString(), 2));
-                if (!Catches(multiple))
-                {
-                    return 0;
-                }
-                table.Fishes.Remove(fishId);
-                long gold = multiple * long.Parse(Column("ct_weapon", user.Weapon.ToString(), 2));
-                user.Gold += gold;
-                GainExp(session, multiple);
-                return gold;
+                return TryCatch(session, table, fishId, user.Weapon, out _, out _, out long gold) == 0 ? gold : 0;
             }
+        }
+
+        /// <summary>
+        /// A hit at that weapon on a fish of the table (locked by the caller): caught with the chance
+        /// of its multiple, it goes, its gold is added and its experience gained. The reason: 0
+        /// caught, 1 missed, 3 no such fish swimming.
+        /// </summary>
+        private static int TryCatch(Session session, State table, int fishId, int weaponId, out string kind, out int multiple, out long gold)
+        {
+            kind = null;
+            multiple = 0;
+            gold = 0;
+            double time = Now() - table.Start;
+            if (!table.Fishes.TryGetValue(fishId, out double[] fish) || time < fish[1] || time > fish[2])
+            {
+                return 3;
+            }
+            kind = ((int)fish[0]).ToString();
+            multiple = int.Parse(Column("ct_fish", kind, 2));
+            if (!Catches(multiple))
+            {
+                return 1;
+            }
+            table.Fishes.Remove(fishId);
+            gold = multiple * long.Parse(Column("ct_weapon", weaponId.ToString(), 2));
+            session.User.Gold += gold;
+            GainExp(session, multiple);
+            return 0;
         }
 
         /// <summary>
