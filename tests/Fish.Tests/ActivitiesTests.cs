@@ -43,7 +43,7 @@ namespace Fish.Tests
         }
 
         /// <summary>Closes the reward window shown, which ends its animation.</summary>
-        private static void CloseReward()
+        internal static void CloseReward()
         {
             Await<GameRewardView>().transform.Find("btn_ok").GetComponent<Button>().onClick.Invoke();
             Fixture.Frames(2);

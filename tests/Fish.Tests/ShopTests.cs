@@ -55,13 +55,6 @@ namespace Fish.Tests
             return UnityEngine.Object.FindObjectsOfType<ShopItem>();
         }
 
-        private static void CloseReward()
-        {
-            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<GameRewardView>() != null);
-            UnityEngine.Object.FindObjectOfType<GameRewardView>().transform.Find("btn_ok").GetComponent<Button>().onClick.Invoke();
-            Fixture.Frames(2);
-        }
-
         [Fact]
         public void ShopTabsListTheirProductsWithTheVipBar()
         {
@@ -173,7 +166,7 @@ namespace Fish.Tests
                 FrameworkHelper.pays = false;
             }
             Assert.True(user.Penny);
-            CloseReward();
+            ActivitiesTests.CloseReward();
             Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
             charge.OnBtnClose();
             Fixture.Frames(2);
@@ -216,14 +209,14 @@ namespace Fish.Tests
             Fixture.FramesUntil(() => UnityEngine.Object.FindObjectsOfType<ShopGiftItem>().Length == 3);
             ShopGiftItem[] packs = UnityEngine.Object.FindObjectsOfType<ShopGiftItem>();
             packs[0].OnBtn();
-            CloseReward();
+            ActivitiesTests.CloseReward();
             Assert.Equal(6000, user.Gold);
             Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
 
             packs[1].OnBtn();
             Assert.Equal("您确定消耗300点券兑换礼包吗", LoginTests.BoxText());
             LoginTests.PressOk();
-            CloseReward();
+            ActivitiesTests.CloseReward();
             Assert.Equal(0, user.Conch);
             Assert.Equal(306000, HandlerPlayerProperty.inst.gold);
             packs = UnityEngine.Object.FindObjectsOfType<ShopGiftItem>();
@@ -248,7 +241,7 @@ namespace Fish.Tests
             LoginTests.PressOk();
 
             UnityEngine.Object.FindObjectOfType<MemberMonthReward>().OnBtnReceive();
-            CloseReward();
+            ActivitiesTests.CloseReward();
             Assert.Equal(321000, user.Gold);
             Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
             NetSender.GetMemberReward();
@@ -270,12 +263,12 @@ namespace Fish.Tests
             Fixture.FramesUntil(() => gift.txtGet.text == "领取" && !gift.btnBuy.activeSelf);
             Assert.Equal(0, user.Conch);
             gift.OnBtnGet();
-            CloseReward();
+            ActivitiesTests.CloseReward();
             GrowthGiftLevel[] levels = UnityEngine.Object.FindObjectsOfType<GrowthGiftLevel>();
             Fixture.FramesUntil(() => levels[0].txtGet.text == "领取");
             Assert.Equal("未达成", levels[1].txtGet.text);
             levels[0].OnBtnGet();
-            CloseReward();
+            ActivitiesTests.CloseReward();
             Fixture.FramesUntil(() => levels[0].txtGet.text == "已领取");
             Assert.Equal(1000 + 98000 + 50000, user.Gold);
             // What the window shows is not given: a minute on, the balance is the server's.
