@@ -433,23 +433,32 @@ namespace Fish.Tests
         public void AutoFireIsForMonthlyMembersAndFiresByItself()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
-            LobbyTests.Guest().MonthMember = false;
+            UserState guest = LobbyTests.Guest();
+            guest.MonthMember = false;
             Seated(servers, 1000);
             UI_AutoFire auto = UnityEngine.Object.FindObjectOfType<UI_AutoFire>();
             auto.OnClick();
             Assert.False(Game.play.isSkillAuto);
             Assert.NotNull(UI.popup.Find("member"));
 
-            LobbyTests.Guest().MonthMember = true;
-            NetMonitor.Inst.Close();
-            Me.ForceLogout();
-            UserState user = Seated(servers, 1000);
-            auto = UnityEngine.Object.FindObjectOfType<UI_AutoFire>();
-            auto.OnClick();
-            Assert.True(Game.play.isSkillAuto);
-            Assert.True(auto.effect.activeSelf);
-            Fixture.FramesUntil(() => user.Gold < 1000);
-            Assert.True(user.Gold < 1000);
+            guest.MonthMember = true;
+            try
+            {
+                NetMonitor.Inst.Close();
+                Me.ForceLogout();
+                UserState user = Seated(servers, 1000);
+                auto = UnityEngine.Object.FindObjectOfType<UI_AutoFire>();
+                auto.OnClick();
+                Assert.True(Game.play.isSkillAuto);
+                Assert.True(auto.effect.activeSelf);
+                Fixture.FramesUntil(() => user.Gold < 1000);
+                Assert.True(user.Gold < 1000);
+            }
+            finally
+            {
+                // A member's daily reward would pop up in later tests' lobbies.
+                guest.MonthMember = false;
+            }
         }
 
         [Fact]
