@@ -363,7 +363,11 @@ namespace Fish
             }
             catch (Exception e)
             {
-                Debug.LogWarning("NetCenter read failed: " + e.Message);
+                // A connection closed on purpose (Close, or a newer Connect) did not fail.
+                if (connection == generation)
+                {
+                    Debug.LogWarning("NetCenter read failed: " + e.Message);
+                }
                 Drop(connection, "socket_connect_error");
             }
         }

@@ -80,38 +80,49 @@ namespace Fish.Tests
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
             UserState user = LevelReached(servers);
-            long gold = user.Gold;
-            user.Exp = 100;
-            user.Level = 2;
+            // The shots still flying land, catching nothing, before the balance is read.
+            Func<int, bool> catches = Table.Catches;
+            Table.Catches = multiple => false;
+            try
+            {
+                Fixture.FramesUntil(() => Game.bulletManager.GetFireLength(1) == 0 && HandlerPlayerProperty.inst.gold == user.Gold);
+                long gold = user.Gold;
+                user.Exp = 100;
+                user.Level = 2;
 
-            // The unlock's link opens the list at its category.
-            UnityEngine.Object.FindObjectOfType<AchievementUnlock>().unlock1.OnBtnLink();
-            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<AchievementMain>() != null);
-            Fixture.Frames(2);
-            AchievementMain window = UnityEngine.Object.FindObjectOfType<AchievementMain>();
-            Assert.Equal(new[] { "捕鱼成长", "每日签到" }, Rows(window.mainScrollView.transform).Select(r => r.GetComponent<AchievementMainItem>().textName.text));
-            Assert.Equal(new[] { "等级", "财富" }, Rows(window.subView.transform).Select(r => r.GetComponent<AchievementSubItem>().textName.text));
-            Transform[] details = Rows(window.detailList);
-            Assert.Equal(new[] { "达到2级（2/2）", "达到5级（2/5）" }, details.Select(r => r.Find("title").GetComponent<Text>().text));
-            Assert.True(details[0].Find("btn_get").gameObject.activeSelf);
-            Assert.True(details[1].Find("doing").gameObject.activeSelf);
-            Assert.False(details[1].Find("btn_get").gameObject.activeSelf);
+                // The unlock's link opens the list at its category.
+                UnityEngine.Object.FindObjectOfType<AchievementUnlock>().unlock1.OnBtnLink();
+                Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<AchievementMain>() != null);
+                Fixture.Frames(2);
+                AchievementMain window = UnityEngine.Object.FindObjectOfType<AchievementMain>();
+                Assert.Equal(new[] { "捕鱼成长", "每日签到" }, Rows(window.mainScrollView.transform).Select(r => r.GetComponent<AchievementMainItem>().textName.text));
+                Assert.Equal(new[] { "等级", "财富" }, Rows(window.subView.transform).Select(r => r.GetComponent<AchievementSubItem>().textName.text));
+                Transform[] details = Rows(window.detailList);
+                Assert.Equal(new[] { "达到2级（2/2）", "达到5级（2/5）" }, details.Select(r => r.Find("title").GetComponent<Text>().text));
+                Assert.True(details[0].Find("btn_get").gameObject.activeSelf);
+                Assert.True(details[1].Find("doing").gameObject.activeSelf);
+                Assert.False(details[1].Find("btn_get").gameObject.activeSelf);
 
-            details[0].Find("btn_get").GetComponent<Button>().onClick.Invoke();
-            Fixture.FramesUntil(() => Rows(window.detailList).Length == 2 && Rows(window.detailList)[0].Find("done").gameObject.activeSelf);
-            Assert.False(Rows(window.detailList)[0].Find("btn_get").gameObject.activeSelf);
-            Assert.Equal(gold + 1000, user.Gold);
-            Assert.Equal(10, user.AchievementPoints);
-            Assert.Equal("1000", UI.popup.Find("reward_1/item0/count").GetComponent<Text>().text);
+                details[0].Find("btn_get").GetComponent<Button>().onClick.Invoke();
+                Fixture.FramesUntil(() => Rows(window.detailList).Length == 2 && Rows(window.detailList)[0].Find("done").gameObject.activeSelf);
+                Assert.False(Rows(window.detailList)[0].Find("btn_get").gameObject.activeSelf);
+                Assert.Equal(gold + 1000, user.Gold);
+                Assert.Equal(10, user.AchievementPoints);
+                Assert.Equal("1000", UI.popup.Find("reward_1/item0/count").GetComponent<Text>().text);
 
-            // Another category brings its own sub-list; the rules open from the window.
-            Rows(window.mainScrollView.transform)[1].GetComponent<AchievementMainItem>().OnClickItem();
-            Fixture.FramesUntil(() => Achievement.inst.main_id == 2);
-            Fixture.Frames(2);
-            Assert.Equal(new[] { "累计签到" }, Rows(window.subView.transform).Select(r => r.GetComponent<AchievementSubItem>().textName.text));
-            Assert.Equal("签到1天（0/1）", Rows(window.detailList)[0].Find("title").GetComponent<Text>().text);
-            window.OnBtnRules();
-            Assert.NotNull(UI.popup.Find("achievement_rules").GetComponent<AchievementRules>());
+                // Another category brings its own sub-list; the rules open from the window.
+                Rows(window.mainScrollView.transform)[1].GetComponent<AchievementMainItem>().OnClickItem();
+                Fixture.FramesUntil(() => Achievement.inst.main_id == 2);
+                Fixture.Frames(2);
+                Assert.Equal(new[] { "累计签到" }, Rows(window.subView.transform).Select(r => r.GetComponent<AchievementSubItem>().textName.text));
+                Assert.Equal("签到1天（0/1）", Rows(window.detailList)[0].Find("title").GetComponent<Text>().text);
+                window.OnBtnRules();
+                Assert.NotNull(UI.popup.Find("achievement_rules").GetComponent<AchievementRules>());
+            }
+            finally
+            {
+                Table.Catches = catches;
+            }
         }
 
         [Fact]
