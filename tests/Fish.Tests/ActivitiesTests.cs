@@ -12,6 +12,9 @@ namespace Fish.Tests
     /// <summary>The activities as a player reaches them, with the server stand-in's answers.</summary>
     public class ActivitiesTests : IDisposable
     {
+        /// <summary>The server's catch rule, which a test may change.</summary>
+        private readonly Func<int, bool> catches = Table.Catches;
+
         /// <summary>The activities the client knows, as the Lua side's config gives them.</summary>
         public ActivitiesTests()
         {
@@ -26,7 +29,7 @@ namespace Fish.Tests
             Activity.inst.config.Clear();
             Activity.inst.infos.Clear();
             Activity.inst.showTab = "";
-            Table.Catches = multiple => new System.Random().Next(Math.Max(1, multiple)) == 0;
+            Table.Catches = catches;
             FrameworkHelper.shares = true;
         }
 
