@@ -56,6 +56,25 @@ namespace Fish
             Invoke("CheckAutoQuickStart", 0.04f);
         }
 
+        private void OnEnable()
+        {
+            EventCenter.Listen("login_out_ret", OnSDKLogout);
+        }
+
+        private void OnDisable()
+        {
+            EventCenter.Ignore("login_out_ret", OnSDKLogout);
+        }
+
+        /// <summary>Signed out by the SDK (the settings' delete account): back to login, as from a table.</summary>
+        private void OnSDKLogout(params object[] a)
+        {
+            Game.Release();
+            NetMonitor.Inst.Close();
+            Me.ForceLogout();
+            SceneLoading.LoadScene("login");
+        }
+
         void CheckAutoQuickStart()
         {
             // A player with zero exp is sent straight into a game once per process; autoPlayed

@@ -266,6 +266,10 @@ namespace Fish.Tests
             window.OnSendVcodeBtn();
             Assert.Equal("手机号验证码错误", GameObject.Find("Canvas/message_tip/text").GetComponent<Text>().text);
             sdk.CheckUserIdentify(Global.token, false, 60);
+            // The SDK's own real-name view (realNameSdk is not "tuyoo") is not done before an identity is accepted.
+            window.OnGoBtn();
+            Fixture.Frames(1);
+            Assert.Null(BoxText());
             window.icard.text = "110101201401011236";
             window.OnUserIdentify();
             Fixture.Frames(1);
@@ -278,6 +282,10 @@ namespace Fish.Tests
             Assert.Equal(new[] { false, true }, checks.Select(check => check.verified));
             Assert.Equal(DateTime.Today.Year - 2014, checks[1].age);
             Assert.InRange(checks[1].remaining_time, 1, 3600);
+            PressOk();
+            window.OnGoBtn();
+            Fixture.Frames(1);
+            Assert.Equal("恭喜您完成了实名认证", BoxText());
         }
 
         [Fact]

@@ -250,6 +250,8 @@ namespace Fish.Tests
                 Assert.Equal(3, QualitySettings.level);
                 Assert.Equal(30, Application.targetFrameRate);
 
+                // Deleted from the lobby: the login scene's own sign-in is a new guest.
+                long deleted = LobbyTests.Returning(2101, 10000, true).UserId;
                 bool signedOut = false;
                 Action<object[]> onOut = args => signedOut = true;
                 EventCenter.Listen("login_out_ret", onOut);
@@ -257,7 +259,8 @@ namespace Fish.Tests
                 Fixture.FramesUntil(() => Global.currentScene == "login");
                 EventCenter.Ignore("login_out_ret", onOut);
                 Assert.True(signedOut);
-                Assert.Equal(0, Me.userId);
+                Fixture.FramesUntil(() => Me.userId > 0);
+                Assert.NotEqual(deleted, Me.userId);
             }
             finally
             {

@@ -7,8 +7,10 @@
 // the player is unverified until an identity is submitted, and the age comes from the ID
 // number, which the real-name service tells the game server (fish3d/api/identity/notify): an
 // unverified player or a minor may play an hour, then is limited (30003 unverified,
-// 30004 minor); a phone verification code is always sent and binding succeeds; deleting the account
-// forgets it on the device and signs out; a share is done (only a test's own call may make it
+// 30004 minor); its own real-name view (thirdExtend) is done once an identity is accepted; the
+// accounts, their identities and when each first played are kept in the data folder; a phone
+// verification code is always sent and binding succeeds; deleting the account forgets it on the
+// device and signs out, so that login type's next sign-in is a new account; a share is done (only a test's own call may make it
 // fail); its exit dialog is confirmed at once. Commands it does
 // not know get no answer. Client id and server URL come from the same settings as the client's;
 // files are read from StreamingAssets/.
@@ -18,6 +20,7 @@ using System.Globalization;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using com.unity3d.player;
 using UnityEngine;
@@ -33,11 +36,25 @@ namespace com.talnotia.plugin.framework
         /// <summary>Not the SDK's: the play time, in seconds, of an unverified player or a minor; a test may change it.</summary>
         public static int playAllowance = 3600;
 
+        /// <summary>What the device keeps of its accounts, in the data folder.</summary>
+        private class Device
+        {
+            public Dictionary<long, string> idCards { get; set; } = new Dictionary<long, string>();
+            public Dictionary<long, DateTime> accounts { get; set; } = new Dictionary<long, DateTime>();
+            public List<long> deleted { get; set; } = new List<long>();
+        }
+
         private static bool initialized;
         private static long signedIn;
-        private static readonly Dictionary<long, string> idCards = new Dictionary<long, string>();
+        private static readonly Device device = File.Exists(DeviceFile) ? JsonSerializer.Deserialize<Device>(File.ReadAllText(DeviceFile)) : new Device();
+        private static readonly Dictionary<long, string> idCards = device.idCards;
         /// <summary>The accounts signed in on this device, and when each first played.</summary>
-        private static readonly Dictionary<long, DateTime> accounts = new Dictionary<long, DateTime>();
+        private static readonly Dictionary<long, DateTime> accounts = device.accounts;
+
+        private static string DeviceFile
+        {
+            get { return Path.Combine(Application.persistentDataPath, "sdk_accounts.json"); }
+        }
 
         public static void callSDKFunction(string json)
         {
@@ -79,6 +96,7 @@ namespace com.talnotia.plugin.framework
                     if (valid)
                     {
                         idCards[signedIn] = idCard;
+                        Save();
                         Notify("fish3d/api/identity/notify?userId=" + signedIn + "&age=" + Age(BirthDate(idCard).Value));
                     }
                     Answer(new JsonObject { ["cmd"] = valid ? "do_useridentify_success" : "do_useridentify_failed" });
@@ -89,11 +107,19 @@ namespace com.talnotia.plugin.framework
                 case "share":
                     Answer(new JsonObject { ["cmd"] = shares ? "weixin_share_success_ret" : "weixin_share_failed_ret" });
                     break;
+                case "thirdExtend":
+                    // The real-name service's own view: done once an identity is accepted.
+                    bool done = idCards.ContainsKey(signedIn);
+                    Answer(new JsonObject { ["cmd"] = done ? "third_extend_success_ret" : "third_extend_failed_ret", ["action"] = (string)cmd["param"]?["action"] });
+                    break;
                 case "binbSnid":
                     Answer(new JsonObject { ["cmd"] = "bind_sns_id_succ" });
                     break;
                 case "DeleteAccount":
                     accounts.Remove((long)cmd["userId"]);
+                    idCards.Remove((long)cmd["userId"]);
+                    device.deleted.Add((long)cmd["userId"]);
+                    Save();
                     signedIn = 0;
                     Answer(new JsonObject { ["cmd"] = "login_out_ret" });
                     break;
@@ -153,10 +179,17 @@ namespace com.talnotia.plugin.framework
             UnityPlayer.UnitySendMessage("Framework4Unity", "OnJavaMessage", message.ToJsonString());
         }
 
-        /// <summary>The account of this device for a login type: an 8-digit id.</summary>
+        /// <summary>The account of this device for a login type: an 8-digit id, a new one once the last was deleted.</summary>
         private static long UserId(string loginType)
         {
-            return 10000000 + BitConverter.ToUInt32(Hash(loginType), 0) % 90000000;
+            long userId = 10000000 + BitConverter.ToUInt32(Hash(loginType), 0) % 90000000;
+            return device.deleted.Contains(userId) ? UserId(loginType + "/") : userId;
+        }
+
+        private static void Save()
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(DeviceFile, JsonSerializer.Serialize(device));
         }
 
         /// <summary>"id.signature", the signature binding the id to this device.</summary>
@@ -178,7 +211,7 @@ namespace com.talnotia.plugin.framework
 
         private static void Login(long userId)
         {
-            if (!initialized || userId == 0)
+            if (!initialized || userId == 0 || device.deleted.Contains(userId))
             {
                 Answer(new JsonObject { ["cmd"] = "login_failed_ret" });
                 return;
@@ -188,6 +221,7 @@ namespace com.talnotia.plugin.framework
             if (!accounts.ContainsKey(userId))
             {
                 accounts[userId] = DateTime.Now;
+                Save();
             }
             JsonArray userList = new JsonArray();
             foreach (long account in accounts.Keys)
