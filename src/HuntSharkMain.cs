@@ -19,6 +19,14 @@ namespace Fish
         public Button btnAttack1;
         public Button btnAttack10;
         
+        /// <summary>
+        /// Asks the hunt's state (torpedoes, HP) as the panel opens.
+        /// </summary>
+        private void Start()
+        {
+            OnHitFinish();
+        }
+
         private void OnEnable()
         {
             EventCenter.Listen("update_new_year_data", OnEvtHuntShark);

@@ -17,6 +17,13 @@ public static class LuaBinder
         Fish_Activity_ActivityInfoWrap.Register(L);
         L.EndModule();
         L.EndModule();
+        L.BeginModule("System");
+        L.BeginModule("Collections");
+        L.BeginModule("Generic");
+        System_Collections_Generic_Dictionary_string_Fish_Activity_ActivityInfoWrap.Register(L);
+        L.EndModule();
+        L.EndModule();
+        L.EndModule();
         L.EndModule();
     }
 }

@@ -103,7 +103,7 @@ namespace FishServer
                 new JsonObject { ["Id"] = "theme_task", ["isNew"] = 1, ["name"] = "双旦主题任务", ["info"] = new JsonObject() },
                 new JsonObject
                 {
-                    ["Id"] = "hunt_shark",
+                    ["Id"] = "狩猎大白鲨",
                     ["isNew"] = 0,
                     ["name"] = "狩猎大白鲨",
                     ["info"] = new JsonObject
@@ -115,7 +115,7 @@ namespace FishServer
                             new JsonObject { ["icon_cdn"] = "icon_diamond", ["tips_name"] = "钻石", ["tips_detail"] = "伤害排行奖励", ["subscript"] = "x100", ["show_effects"] = false }),
                     },
                 },
-                new JsonObject { ["Id"] = "daily_task", ["isNew"] = 0, ["name"] = "每日任务", ["info"] = new JsonObject() },
+                new JsonObject { ["Id"] = "每日任务", ["isNew"] = 0, ["name"] = "每日任务", ["info"] = new JsonObject() },
                 new JsonObject { ["Id"] = "share", ["isNew"] = 0, ["name"] = "分享有礼", ["info"] = new JsonObject() });
         }
 

@@ -30,12 +30,15 @@ namespace Fish.Tests
             user.AchievementPoints = 0;
             user.SignDays = 0;
             Achievement.inst.isShowAchievement = false;
+            // Its banner waits hidden.
+            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<AchievementUnlock>() != null);
+            Assert.False(UnityEngine.Object.FindObjectOfType<AchievementUnlock>().unlock1.gameObject.activeSelf);
             Func<int, bool> catches = Table.Catches;
             Table.Catches = multiple => user.Exp < 100;
             try
             {
                 Input.SetMouse(true, new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
-                Fixture.FramesUntil(() => user.AchievementsReached.Count > 0 && UnityEngine.Object.FindObjectOfType<AchievementUnlock>().unlock1.desc.text != "");
+                Fixture.FramesUntil(() => user.AchievementsReached.Count > 0 && UnityEngine.Object.FindObjectOfType<AchievementUnlock>().unlock1.gameObject.activeSelf);
                 Input.SetMouse(false, new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
             }
             finally

@@ -15,18 +15,8 @@ namespace Fish.Tests
         /// <summary>The server's catch rule, which a test may change.</summary>
         private readonly Func<int, bool> catches = Table.Catches;
 
-        /// <summary>The activities the client knows, as the Lua side's config gives them.</summary>
-        public ActivitiesTests()
-        {
-            foreach (string id in new[] { "theme_task", "hunt_shark", "share" })
-            {
-                Activity.inst.config[id] = new Activity.ActivityInfo { id = id, name = id, bundle = "ui_activity", prefab = id };
-            }
-        }
-
         public void Dispose()
         {
-            Activity.inst.config.Clear();
             Activity.inst.infos.Clear();
             Activity.inst.showTab = "";
             Table.Catches = catches;
@@ -52,44 +42,75 @@ namespace Fish.Tests
             Fixture.Frames(2);
         }
 
-        /// <summary>The activity centre from the lobby's dock: the server's running list, known ones only.</summary>
-        private static void OpenCentre()
+        /// <summary>The page the activity window shows, once there is one window.</summary>
+        internal static Transform Page()
+        {
+            if (UI.popup.GetComponentsInChildren<ActivityView>().Length != 1)
+            {
+                return null;
+            }
+            Transform page = UI.popup.GetComponentInChildren<ActivityView>().transform.Find("anchor/page");
+            return page.childCount > 0 ? page.GetChild(page.childCount - 1) : null;
+        }
+
+        /// <summary>The activity centre from the lobby's dock, on the page of its tab.</summary>
+        private static Transform OpenCentre()
         {
             Find<ActivityDock>().OnBtnClick();
-            Fixture.FramesUntil(() => ActivityView.visible && Activity.inst.infos.Count > 0);
+            Fixture.FramesUntil(() => Page() != null);
+            return Page();
+        }
+
+        /// <summary>Presses the window's n-th tab (from 0), then shows its page.</summary>
+        private static Transform Tab(int n)
+        {
+            UI.popup.Find("activity/anchor/tabs").GetChild(n).GetComponent<Button>().onClick.Invoke();
+            Fixture.Frames(1);
+            return Page();
         }
 
         [Fact]
-        public void DockOpensTheCentreWithTheServersListOnTheChosenTab()
+        public void CentreOpensOnItsFirstRunningActivityEachTabOnItsPageOnceAndCloses()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
             LobbyTests.Returning(2101, 1000);
-            OpenCentre();
-            Assert.Equal(new[] { "theme_task", "hunt_shark", "share" }, Activity.inst.infos.Select(info => info.id));
-            Assert.Equal("狩猎大白鲨", Activity.inst.GetInfo("hunt_shark").name);
-            Assert.True(Activity.inst.GetInfo("theme_task").isNew);
-            Assert.Equal("", Activity.inst.showTab);
+            Assert.Equal("theme_task", OpenCentre().name);
+            Assert.Equal(new[] { "theme_task", "狩猎大白鲨", "每日任务", "share" }, Activity.inst.infos.Select(info => info.id));
+            Assert.Equal("双旦主题任务", UI.popup.Find("activity/anchor/tabs").GetChild(0).Find("name").GetComponent<Text>().text);
+            Assert.Equal("theme_task", Activity.inst.showTab);
+            Assert.StartsWith("活动时间:", Tab(1).GetComponent<HuntSharkMain>().date.text);
+            Assert.NotNull(Tab(3).GetComponent<ActivityShare>());
 
             Find<ThemeBtn>().OnBtn();
-            Assert.Equal("theme_task", Activity.inst.showTab);
+            Fixture.FramesUntil(() => Page() != null && Page().name == "theme_task");
+            Assert.Single(UI.popup.GetComponentsInChildren<ActivityView>());
+            UI.popup.GetComponentInChildren<ActivityView>().CloseWindow();
+            Fixture.Frames(1);
+            Assert.Null(UI.popup.Find("activity"));
+            Assert.False(ActivityView.visible);
             Find<FestivalCheckInBtn>().OnBtnFestivalCheckIn();
             Assert.NotNull(UI.popup.Find("festival_main"));
 
             Logic.EnterRoom(28001);
             Fixture.FramesUntil(() => Game.playing && Find<ActivityDock>() != null);
             Fixture.Frames(2);
-            Find<ActivityDock>().OnBtnClick();
-            Assert.Equal("每日任务", Activity.inst.showTab);
+            Assert.Equal("daily_task", OpenCentre().name);
         }
 
         [Fact]
         public void ThemeButtonTakesItsIconFromTheThemesName()
         {
-            Activity.inst.config["theme_task"].name = "小寒主题";
+            Activity.inst.config.TryGetValue("theme_task", out Activity.ActivityInfo kept);
+            Activity.inst.config["theme_task"] = new Activity.ActivityInfo { id = "theme_task", name = "小寒主题" };
             GameObject go = new GameObject("btn_theme");
             go.AddComponent<Image>();
             go.AddComponent<ThemeBtn>();
             Fixture.Frames(1);
+            Activity.inst.config.Remove("theme_task");
+            if (kept != null)
+            {
+                Activity.inst.config["theme_task"] = kept;
+            }
             Assert.Equal("lobby_icon_xiaohan", go.GetComponent<Image>().sprite.name);
             UnityEngine.Object.Destroy(go);
         }
@@ -260,13 +281,12 @@ namespace Fish.Tests
             Assert.Null(UI.popup.GetComponentInChildren<ActivityPearlBankruptGift>());
         }
 
-        /// <summary>The shark hunt's tab as the centre loads it for its running activity.</summary>
+        /// <summary>The shark hunt's tab of the centre, once the server told its state.</summary>
         private static HuntSharkMain SharkTab()
         {
+            ActivityHuntShark.inst.fullHp = 0;
             OpenCentre();
-            HuntSharkMain tab = Asset.LoadPrefab<HuntSharkMain>(UI.popup, "ui_activity_hunt_shark", "hunt_shark");
-            tab.Init(Activity.inst.GetInfo("hunt_shark").data);
-            NetSender.SendFishMsg("game", "enterCNYDefend");
+            HuntSharkMain tab = Tab(1).GetComponent<HuntSharkMain>();
             Fixture.FramesUntil(() => ActivityHuntShark.inst.fullHp > 0);
             return tab;
         }

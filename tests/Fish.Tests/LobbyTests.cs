@@ -193,10 +193,12 @@ namespace Fish.Tests
             Assert.Equal("fire", preview.cannonParent.transform.Find("cannon_1").GetComponent<Animator>().state);
             Assert.Contains(preview.cannonParent.GetComponentsInChildren<Transform>(), t => t.name == "net_1_ui");
 
-            UI.popup.Find("notice").GetComponentInChildren<NoticeItemClick>().JumpTo("toHongyun");
-            Fixture.FramesUntil(() => UI.popup.Find("notice") == null && UI.popup.childCount > 1);
-            Assert.Equal("鸿运当头", Activity.inst.showTab);
-            Assert.Equal("activity", UI.popup.GetChild(UI.popup.childCount - 1).name);
+            UI.popup.Find("notice").GetComponentInChildren<NoticeItemClick>().JumpTo("toBaisha");
+            Fixture.FramesUntil(() => UI.popup.Find("notice") == null && ActivitiesTests.Page() != null);
+            Assert.Equal("狩猎大白鲨", Activity.inst.showTab);
+            Assert.NotNull(ActivitiesTests.Page().GetComponent<HuntSharkMain>());
+            Activity.inst.showTab = "";
+            Activity.inst.infos.Clear();
         }
 
         [Fact]

@@ -75,7 +75,6 @@ end
             List<object[]> back = new List<object[]>();
             System.Action<object[]> onBack = args => back.Add(args);
             EventCenter.Listen("lua_example", onBack);
-            Activity.inst.config["theme_task"] = new Activity.ActivityInfo { id = "theme_task", name = "theme_task", bundle = "ui_activity", prefab = "theme_task" };
             try
             {
                 LobbyTests.Guest().Conch = 0;
@@ -86,18 +85,19 @@ end
                 {
                     Global.inst.gameObject.AddComponent<LuaUtils>();
                 }
-                // The running list, then the theme button opens the window on its tab.
-                NetSender.UpdateNotify();
-                Fixture.FramesUntil(() => Activity.inst.infos.Count > 0);
-                UnityEngine.Object.FindObjectOfType<ThemeBtn>().OnBtn();
+                // The dock opens the window on its first tab, the theme task's example page; the
+                // theme button opens it again, which replaces the first.
                 System.Predicate<object[]> read = args => (string)args[0] == "activity" && (string)args[1] == "双旦主题任务";
+                UnityEngine.Object.FindObjectOfType<ActivityDock>().OnBtnClick();
                 Fixture.FramesUntil(() => back.Exists(read));
-                Assert.Contains(back, read);
-                Transform window = UI.popup.GetChild(UI.popup.childCount - 1);
-                Assert.Equal("activity", window.name);
+                back.Clear();
+                UnityEngine.Object.FindObjectOfType<ThemeBtn>().OnBtn();
+                Fixture.FramesUntil(() => back.Exists(read));
+                Transform page = ActivitiesTests.Page();
+                Assert.Equal("theme_task", page.name);
                 back.Clear();
 
-                window.Find("btn_coin").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                page.Find("btn_coin").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 HandlerPlayerProperty.inst.AddGold(5);
                 servers.Game.Push(new System.Text.Json.Nodes.JsonObject { ["cmd"] = "led", ["scope"] = 1, ["msg"] = "hello" });
                 Fixture.FramesUntil(() => back.Exists(args => (string)args[0] == "led"));
@@ -105,12 +105,11 @@ end
                 Assert.Contains(back, args => (string)args[0] == "button" && (double)args[1] == 10);
                 Assert.Equal("您的点券不足，是否前往充值？", LoginTests.BoxText());
                 Assert.Contains(back, args => (string)args[0] == "gold" && System.Convert.ToInt64(args[1]) == HandlerPlayerProperty.inst.gold);
-                Assert.IsType<MsgLedData>(back.Find(args => (string)args[0] == "led")[1]);
+                Assert.IsType<MsgLedData>(Assert.Single(back, args => (string)args[0] == "led")[1]);
             }
             finally
             {
                 EventCenter.Ignore("lua_example", onBack);
-                Activity.inst.config.Clear();
                 Activity.inst.infos.Clear();
                 Activity.inst.showTab = "";
             }
