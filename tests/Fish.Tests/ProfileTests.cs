@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using FishServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -222,15 +223,16 @@ namespace Fish.Tests
                 UnityEngine.Object.FindObjectOfType<LobbyMenu>().OnClickButton(3);
                 Setting setting = UI.popup.Find("setting").GetComponent<Setting>();
                 Fixture.Frames(2);
-                Toggle high = setting.groupQuality.transform.GetChild(2).GetComponent<Toggle>();
-                // Click it off, then on.
-                high.isOn = false;
-                high.isOn = true;
+                // One toggle of a group on at a time: the saved level's, then the one clicked.
+                Func<UIToggleGroup, bool[]> ons = group => group.GetComponentsInChildren<Toggle>().Select(toggle => toggle.isOn).ToArray();
+                Assert.Equal(new[] { false, true, false }, ons(setting.groupQuality));
+                Assert.Equal(new[] { false, true, false }, ons(setting.groupFPS));
+                setting.groupQuality.transform.GetChild(2).GetComponent<Toggle>().isOn = true;
                 Assert.Equal("上调画质可能会造成手机发热、卡顿、掉帧的情况，确认调整吗？", LoginTests.BoxText());
                 LoginTests.PressOk();
-                Toggle fps30 = setting.groupFPS.transform.GetChild(0).GetComponent<Toggle>();
-                fps30.isOn = false;
-                fps30.isOn = true;
+                setting.groupFPS.transform.GetChild(0).GetComponent<Toggle>().isOn = true;
+                Assert.Equal(new[] { false, false, true }, ons(setting.groupQuality));
+                Assert.Equal(new[] { true, false, false }, ons(setting.groupFPS));
                 setting.sliderMusic.value = 0.3f;
                 setting.sliderEffect.value = 0.6f;
                 Assert.Equal(2, PlayerPrefs.GetInt("quality_level", 1));
