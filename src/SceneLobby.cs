@@ -14,6 +14,9 @@ namespace Fish
         /// times; Reset() forces it to run again.
         /// </summary>
         private static bool configLoaded = false;
+        /// <summary>Whether the lobby stays (no game to load), and whether the player's data has come since it opened.</summary>
+        private bool popsDue;
+        private bool userInfoCame;
 
         public static bool autoPlayedState
         {
@@ -59,11 +62,30 @@ namespace Fish
         private void OnEnable()
         {
             EventCenter.Listen("login_out_ret", OnSDKLogout);
+            EventCenter.Listen("user_info", OnUserInfo);
         }
 
         private void OnDisable()
         {
             EventCenter.Ignore("login_out_ret", OnSDKLogout);
+            EventCenter.Ignore("user_info", OnUserInfo);
+        }
+
+        private void OnUserInfo(params object[] a)
+        {
+            userInfoCame = true;
+            StartPopNotice();
+        }
+
+        /// <summary>The login pop-ups start once the lobby stays and the player's data (the experience they look at) has come.</summary>
+        private void StartPopNotice()
+        {
+            if (popsDue && userInfoCame)
+            {
+                popsDue = false;
+                LobbyPopNotice.inst.Init();
+                LobbyPopNotice.inst.ShowNotice();
+            }
         }
 
         /// <summary>Signed out by the SDK (the settings' delete account): back to login, as from a table.</summary>
@@ -98,8 +120,8 @@ namespace Fish
                 // Only when staying in the lobby is the loading overlay removed, and the login
                 // pop-ups start.
                 Destroy(GameObject.Find("Canvas/loading"));
-                LobbyPopNotice.inst.Init();
-                LobbyPopNotice.inst.ShowNotice();
+                popsDue = true;
+                StartPopNotice();
             }
         }
 

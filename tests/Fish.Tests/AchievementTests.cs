@@ -126,6 +126,21 @@ namespace Fish.Tests
         }
 
         [Fact]
+        public void NoticesJumpOpensTheListFromTheLobby()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            LobbyTests.Returning(2101, 10000, true);
+            UnityEngine.Object.FindObjectOfType<LobbyMenu>().OnClickButton(2);
+            UI.popup.Find("notice").GetComponentInChildren<NoticeItemClick>().JumpTo("toChengjiu");
+            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<AchievementMain>() != null);
+            Fixture.Frames(2);
+
+            Assert.Null(UI.popup.Find("notice"));
+            AchievementMain window = UnityEngine.Object.FindObjectOfType<AchievementMain>();
+            Assert.Equal(new[] { "捕鱼成长", "每日签到" }, Rows(window.mainScrollView.transform).Select(r => r.GetComponent<AchievementMainItem>().textName.text));
+        }
+
+        [Fact]
         public void AnAchievementIsToldOnceAndClaimedOnceWhenReached()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
