@@ -123,6 +123,7 @@ namespace Fish
             switch (menuName)
             {
                 case "btn_mail":
+                    Popup.Show("ui_lobby", "mail");
                     NetSender.RequestMailInfo();
                     break;
                 case "btn_checkin":

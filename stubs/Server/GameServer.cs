@@ -38,6 +38,9 @@ namespace FishServer
             Wings.Register(this);
             Matches.Register(this);
             Activities.Register(this);
+            ThreeDayGift.Register(this);
+            Mail.Register(this);
+            GiftCode.Register(this);
         }
 
         /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>

@@ -29,7 +29,7 @@ namespace FishServer
         {
             server.On("menu_list", (session, request) => session.Send("menu_list", new JsonObject
             {
-                ["menus"] = new JsonArray("btn_checkin", "btn_mail", "btn_notice", "btn_music", "btn_code", "btn_help"),
+                ["menus"] = new JsonArray("btn_checkin", "btn_mail", "btn_notice", "btn_music", "btn_code", "btn_help", "btn_huanqu"),
             }));
             server.On("item_list", (session, request) => session.Send("item_list", new JsonObject { ["items"] = Items(session.User) }));
             server.On("user_info", (session, request) => session.Send("user_info", new JsonObject { ["udata"] = Login.UserData(session.User) }));

@@ -83,7 +83,7 @@ namespace FishServer
             {
                 conchList.Add(new JsonObject { ["id"] = conch.Key, ["innerId"] = conch.Value });
             }
-            return new JsonObject { ["medalShopList"] = new JsonArray(), ["chipShopLists"] = chipList, ["diamondShopLists"] = diamondList, ["couchShopLists"] = conchList };
+            return new JsonObject { ["medalShopList"] = MedalShop.List(), ["chipShopLists"] = chipList, ["diamondShopLists"] = diamondList, ["couchShopLists"] = conchList };
         }
 
         /// <summary>A ct_shop row's column: 3 price, 5 number.</summary>
@@ -151,6 +151,10 @@ namespace FishServer
         {
             UserState user = session.User;
             string product = (string)request["prodId"];
+            if (MedalShop.Order(session, product))
+            {
+                return;
+            }
             int price = ConchPrice(user, product);
             int code;
             lock (user)
@@ -183,6 +187,10 @@ namespace FishServer
         {
             UserState user = session.User;
             string product = (string)request["prodId"];
+            if (MedalShop.Buy(session, product, (string)request["orderId"]))
+            {
+                return;
+            }
             int price = ConchPrice(user, product);
             bool open;
             lock (orders)

@@ -67,6 +67,15 @@ namespace FishServer
         public readonly List<(int Rank, long Gold, bool Claimed)> ArenaRewards = new List<(int, long, bool)>();
         /// <summary>The player's torpedoes, magic box draws, pearls, bankrupt gift and shares.</summary>
         public readonly Activities.Progress Activity = new Activities.Progress();
+        /// <summary>The day the player signed up, and the days of the three-day gift claimed (0 the first).</summary>
+        public readonly DateTime SignedUp = DateTime.Today;
+        public readonly HashSet<int> GiftDaysClaimed = new HashSet<int>();
+        /// <summary>The player's mails, the sign-up welcome first.</summary>
+        public readonly List<Mail.Letter> Mails = Mail.Welcome();
+        /// <summary>The gift codes redeemed.</summary>
+        public readonly HashSet<string> CodesUsed = new HashSet<string>();
+        /// <summary>The medals, which the exchange shop takes.</summary>
+        public long Medal;
         /// <summary>Item counts by item id.</summary>
         public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
 

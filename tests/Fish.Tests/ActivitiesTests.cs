@@ -39,7 +39,7 @@ namespace Fish.Tests
         }
 
         /// <summary>The window of that script once it is open.</summary>
-        private static T Await<T>() where T : Component
+        internal static T Await<T>() where T : Component
         {
             Fixture.FramesUntil(() => UI.popup.GetComponentInChildren<T>() != null);
             return UI.popup.GetComponentInChildren<T>();

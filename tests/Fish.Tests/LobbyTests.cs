@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -57,7 +58,7 @@ namespace Fish.Tests
             Assert.True(mode.room3.transform.Find("lock").gameObject.activeSelf);
             Assert.True(mode.room4.transform.Find("lock").gameObject.activeSelf);
             LobbyMenu menu = UnityEngine.Object.FindObjectOfType<LobbyMenu>();
-            Assert.Equal(new[] { "btn_checkin", "btn_mail", "btn_notice", "btn_music", "btn_code", "btn_help" }, LobbyMenu.menuLists);
+            Assert.Equal(new[] { "btn_checkin", "btn_mail", "btn_notice", "btn_music", "btn_code", "btn_help", "btn_huanqu" }, LobbyMenu.menuLists);
             Assert.Equal("lobby_btn_checkin", menu.menus[0].image.sprite.name);
             GameRedDot checkin = menu.menus[0].GetComponentInChildren<GameRedDot>();
             Assert.Equal("checkin", checkin.dotName);
@@ -170,6 +171,8 @@ namespace Fish.Tests
             // (Nor a member's daily reward.)
             Guest().MonthMember = false;
             Returning(2101, 10000, true);
+            // The three-day gift comes first; closed, the next follows.
+            ActivitiesTests.Await<ThreeDayGift>().OnBtnClose();
             Fixture.FramesUntil(() => UI.popup.Find("activity") != null && !NoticeFlapData.inst.needFlapFace);
 
             Transform activity = UI.popup.Find("activity");
@@ -217,6 +220,163 @@ namespace Fish.Tests
             Assert.Equal("bg_boss", music());
             EventCenter.Trigger("special_game_music_end", "bg_boss");
             Assert.Equal("bg_lobby", music());
+        }
+
+        [Fact]
+        public void BackFromTheFirstTableThePopUpsSeeTheExperienceItGave()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Certificate.inst.isShowLobbyFirst = false;
+            UserState user = Guest();
+            user.Exp = 0;
+            typeof(SceneLobby).GetField("autoPlayed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            LoginTests.OpenLogin("tyGuest");
+            Fixture.FramesUntil(() => Game.playing);
+            // What the catches gave, which only the lobby's user data tells.
+            user.Exp = 10;
+            NetSender.LeaveGame();
+            LoginTests.SettleInLobby();
+
+            Assert.Equal(10, Me.exp);
+            Assert.NotNull(ActivitiesTests.Await<ThreeDayGift>());
+        }
+
+        [Fact]
+        public void ThreeDayGiftShowsTheDayAndIsClaimedOnce()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = Returning(2101, 10000, true);
+            try
+            {
+                ThreeDayGift gift = ActivitiesTests.Await<ThreeDayGift>();
+                Fixture.Frames(1);
+                Assert.Equal("第1天", gift.textDay.text);
+                Assert.Equal("今日可领取", gift.textState.text);
+
+                gift.OnBtnGet();
+                ActivitiesTests.CloseReward();
+                Fixture.FramesUntil(() => gift.textLed.text != "");
+                Assert.Equal("今日已领取", gift.textState.text);
+                Assert.Contains("5000金币", gift.textLed.text);
+                Assert.Equal(15000, user.Gold);
+                Assert.Equal(15000, HandlerPlayerProperty.inst.gold);
+                gift.OnBtnGet();
+                Assert.Equal("今日奖励已领取，明天再来吧", TipText());
+                // Asked again all the same, the server refuses (its answer comes before the info's).
+                int refreshed = 0;
+                Action<object[]> onRefresh = args => refreshed++;
+                EventCenter.Listen(ThreeDayGiftConst.EVT_REFRESH_THREE_DAY_UI, onRefresh);
+                ThreeDayGiftModel.inst.ReqGetReward();
+                ThreeDayGiftModel.inst.ReqActInfo();
+                Fixture.FramesUntil(() => refreshed > 0);
+                EventCenter.Ignore(ThreeDayGiftConst.EVT_REFRESH_THREE_DAY_UI, onRefresh);
+                Assert.Null(UI.popup.GetComponentInChildren<GameRewardView>());
+                Assert.Equal(15000, user.Gold);
+            }
+            finally
+            {
+                user.GiftDaysClaimed.Clear();
+            }
+        }
+
+        [Fact]
+        public void MailReadsTheWelcomeAndTakesItsAttachmentsOnce()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = Returning(2101, 10000, true);
+            try
+            {
+                UnityEngine.Object.FindObjectOfType<LobbyMenu>().OnClickButton(1);
+                MailView mail = ActivitiesTests.Await<MailView>();
+                Fixture.FramesUntil(() => mail.list.childCount == 1);
+                Assert.Equal("未读", mail.list.Find("mail_item/state").GetComponent<Text>().text);
+
+                mail.list.Find("mail_item").GetComponent<Button>().onClick.Invoke();
+                Fixture.FramesUntil(() => mail.textRewards.text != "");
+                Assert.Equal("欢迎来到捕鱼大厅", mail.textTitle.text);
+                Assert.Equal("金币x5000 奖章x30", mail.textRewards.text);
+                Fixture.Frames(1);
+                Assert.Equal("已读", mail.list.Find("mail_item/state").GetComponent<Text>().text);
+
+                mail.OnBtnReceive();
+                ActivitiesTests.CloseReward();
+                Fixture.FramesUntil(() => !mail.btnReceive.activeSelf);
+                Assert.Equal(15000, HandlerPlayerProperty.inst.gold);
+                Assert.Equal(15000, user.Gold);
+                Assert.Equal(30, user.Medal);
+                mail.OnBtnReceive();
+                Fixture.Frames(10);
+                Assert.Null(UI.popup.GetComponentInChildren<GameRewardView>());
+            }
+            finally
+            {
+                user.Mails.Clear();
+                user.Mails.AddRange(FishServer.Mail.Welcome());
+                user.Medal = 0;
+            }
+        }
+
+        [Fact]
+        public void RedeemCodeGivesItsRewardOnceAndRefusesAUsedOrAWrongCode()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = Returning(2101, 10000, true);
+            try
+            {
+                UnityEngine.Object.FindObjectOfType<LobbyMenu>().OnClickButton(4);
+                CodeView code = ActivitiesTests.Await<CodeView>();
+                code.inputCode.text = " FISH2026 ";
+                code.OnBtnOK();
+                Assert.Equal("2万", ActivitiesTests.Await<GameRewardView>().transform.Find("item0/count").GetComponent<Text>().text);
+                Assert.Equal(30000, user.Gold);
+
+                code.OnBtnOK();
+                Fixture.FramesUntil(() => TipText() == "对不起,您已经用过这个兑换码了！");
+                Assert.Equal("对不起,您已经用过这个兑换码了！", TipText());
+                code.inputCode.text = "FISH2025";
+                code.OnBtnOK();
+                Fixture.FramesUntil(() => TipText() == "对不起,您输入的兑换码有误,请重新输入！");
+                Assert.Equal("对不起,您输入的兑换码有误,请重新输入！", TipText());
+                Assert.Equal(30000, user.Gold);
+            }
+            finally
+            {
+                user.CodesUsed.Clear();
+            }
+        }
+
+        [Fact]
+        public void ExchangeShopListsTheMedalProductsAndExchangesOneForMedals()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = Returning(2101, 10000, true);
+            Dictionary<int, int> kept = new Dictionary<int, int>(user.Items);
+            try
+            {
+                user.Medal = 25;
+                UnityEngine.Object.FindObjectOfType<LobbyMenu>().OnClickButton(6);
+                HuanquShop shop = ActivitiesTests.Await<HuanquShop>();
+                Fixture.Frames(1);
+                Transform[] rows = Enumerable.Range(0, shop.list.childCount).Select(shop.list.GetChild).ToArray();
+                Assert.Equal(new[] { "锁定x5", "冰冻x5" }, rows.Select(r => r.Find("name").GetComponent<Text>().text));
+                Assert.Equal(new[] { "10奖章", "20奖章" }, rows.Select(r => r.Find("price").GetComponent<Text>().text));
+
+                rows[1].Find("btn_exchange").GetComponent<Button>().onClick.Invoke();
+                Fixture.FramesUntil(() => LoginTests.BoxText() == "兑换成功!");
+                Assert.Equal(5, user.Medal);
+                Assert.Equal(kept.GetValueOrDefault(3102) + 5, user.Items[3102]);
+                Fixture.FramesUntil(() => Bag.inst.GetItemInfoById(3102)?.count == user.Items[3102]);
+                LoginTests.PressOk();
+                rows[0].Find("btn_exchange").GetComponent<Button>().onClick.Invoke();
+                Fixture.FramesUntil(() => LoginTests.BoxText() == "奖章不足");
+                Assert.Equal(5, user.Medal);
+                Assert.Equal(kept.GetValueOrDefault(3101), user.Items.GetValueOrDefault(3101));
+            }
+            finally
+            {
+                user.Medal = 0;
+                BagWindowTests.Restore(user, kept);
+            }
         }
     }
 }
