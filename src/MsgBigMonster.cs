@@ -27,7 +27,12 @@ namespace Fish
     public class MsgBigMonsterRankInfo
     {
         public Dictionary<string, JToken> bigMonsterRanks;
-        public List<string> _bigMonsterRanksKey;
+
+        /// <summary>The dates of bigMonsterRanks.</summary>
+        public List<string> _bigMonsterRanksKey
+        {
+            get { return new List<string>(bigMonsterRanks.Keys); }
+        }
     }
 
     /// <summary>game_big_nian_co_hp: the big monster's current HP.</summary>

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Fish
 {
     /// <summary>game_discount_gift_bkrpt / table_call2_discount_gift_bkrpt: the relief gift offer.</summary>
@@ -15,8 +17,10 @@ namespace Fish
         }
     }
 
-    /// <summary>game_discount_gift_lottery / table_call2_discount_gift_lottery: the relief gift draw (no field is read).</summary>
+    /// <summary>game_discount_gift_lottery / table_call2_discount_gift_lottery: the relief gift draw; code 0 with what it won.</summary>
     public class MsgDoleLottery
     {
+        public int code;
+        public List<MsgGiftItem> rewards;
     }
 }

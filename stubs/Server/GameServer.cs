@@ -21,6 +21,8 @@ namespace FishServer
 
         /// <summary>Raised when a client's connection has ended.</summary>
         public event Action<Session> Disconnected;
+        /// <summary>Raised for each client a pushed message goes to, before it is sent, so a feature keeps what it started.</summary>
+        public event Action<Session, JsonObject> Pushed;
         private TcpListener listener;
 
         public GameServer(int port)
@@ -38,6 +40,13 @@ namespace FishServer
             Wings.Register(this);
             Matches.Register(this);
             Activities.Register(this);
+            Benefit.Register(this);
+            MiniGame.Register(this);
+            Forge.Register(this);
+            Newbie.Register(this);
+            BigMonster.Register(this);
+            Ballinko.Register(this);
+            Dole.Register(this);
         }
 
         /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>
@@ -74,7 +83,11 @@ namespace FishServer
         {
             lock (sessions)
             {
-                sessions.ForEach(s => s.Send(msg));
+                sessions.ForEach(s =>
+                {
+                    Pushed?.Invoke(s, msg);
+                    s.Send(msg);
+                });
             }
         }
 

@@ -1,6 +1,6 @@
 // Stand-in of the game server's lobby part: what the lobby asks for as it opens (the menu, the
 // bag, the lottery types, the user's data, the hall notice, the game
-// configs, the pinball heat, the flap-face notice once shown), answered from the user's state.
+// configs, the flap-face notice once shown), answered from the user's state.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -37,12 +37,6 @@ namespace FishServer
             server.On("game_update_lottery_types", (session, request) => session.Send("game_update_lottery_types", new JsonObject { ["lotteryType"] = "" }));
             server.On("game_get_game_config", GameConfig);
             server.On("game_flap_your_face", (session, request) => session.Send("game_flap_your_face", FlapFace(false)));
-            server.On("game_get_pinball_info", (session, request) => session.Send("game_get_pinball_info", new JsonObject
-            {
-                ["ballNum"] = 0,
-                ["chipNum"] = 0,
-                ["bucketPool"] = new JsonArray(),
-            }));
         }
 
         /// <summary>The day's notice that the lobby flaps in the player's face until it was shown.</summary>

@@ -168,6 +168,7 @@ namespace FishServer
                     table.Bullets[bulletId] = weaponId;
                 }
                 Matches.Fired(session);
+                Newbie.Fired(session, cost);
             }
             session.Send("fire_response", new JsonObject
             {
@@ -182,6 +183,7 @@ namespace FishServer
             {
                 session.Send("bkrpt", new JsonObject { ["seatId"] = 1 });
                 Activities.Bankrupt(session);
+                Benefit.Bankrupt(session);
             }
         }
 
