@@ -7,7 +7,7 @@ namespace Fish
     /// <summary>
     /// One seat's bomb skill (5110 the bomb, 5111 the super bomb). The bomb waits at the seat's
     /// cannon; on the local seat the next touch throws it, as a skill shot at that point in
-    /// percent of the UI, which the server answers with nbomb_fire to the table. It flies to that
+    /// percent of the UI, which the server answers with nbomb_shot to the table. It flies to that
     /// point, bursts there on nbomb_explode showing the seat's win (the local seat's balance gets
     /// it as the catches' gold lands), then removes itself.
     /// </summary>

@@ -198,7 +198,7 @@ namespace FishServer
                 }
                 skill.Shot = true;
             }
-            session.Send(Name(skillId, skillId < Nbomb ? "shot" : "fire"), new JsonObject { ["seatId"] = 1, ["x"] = x, ["y"] = y });
+            session.Send(Name(skillId, "shot"), new JsonObject { ["seatId"] = 1, ["x"] = x, ["y"] = y });
             if (skillId < Nbomb)
             {
                 Task.Delay(BeamMilliseconds).ContinueWith(_ =>

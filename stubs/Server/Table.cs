@@ -222,7 +222,7 @@ namespace FishServer
                         ["seatId"] = 1,
                         ["fId"] = fishId,
                         ["weaponId"] = weaponId,
-                        ["items"] = new JsonArray(new JsonObject { ["itemId"] = 1, ["itemCount"] = gold }),
+                        ["items"] = new JsonArray(),
                         ["rounds"] = BossRounds - 1,
                         ["gain"] = gold,
                         ["isCarrierBall"] = false,

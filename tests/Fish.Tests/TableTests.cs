@@ -267,7 +267,11 @@ namespace Fish.Tests
                     return !boss;
                 });
                 Press(false);
-                Fixture.FramesUntil(() => rounds == 3 && HandlerPlayerProperty.inst.gold == user.Gold);
+                // Once the big win has counted up the boss's gain, the balance holds it once.
+                GameEffectBigwin win = null;
+                Fixture.FramesUntil(() => (win = UnityEngine.Object.FindObjectOfType<GameEffectBigwin>()) != null);
+                Fixture.FramesUntil(() => win.gain_text.text == Utils.GetGainNumberString(win.gain));
+                Fixture.Frames(1);
                 EventCenter.Ignore("boss_catch_round", onRound);
 
                 Assert.Equal(3, rounds);
@@ -531,12 +535,16 @@ namespace Fish.Tests
             Assert.NotNull(UI.popup.Find("charge").GetComponent<FirstCharge>());
         }
 
+        /// <summary>Where the last tap was, on the UI.</summary>
+        private static Vector2 tapped;
+
         /// <summary>A finger down and up on a fish at the table.</summary>
         private static FishView TapAFish()
         {
             Fixture.FramesUntil(() => GameView.inst.GetFishesInScreen().Count > 0);
             FishView fish = GameView.inst.GetFishesInScreen()[0];
-            Vector2 at = Position.UI2Screen(GameView.inst.GetFishPosUI(fish.fishId));
+            tapped = GameView.inst.GetFishPosUI(fish.fishId);
+            Vector2 at = Position.UI2Screen(tapped);
             Input.SetMouse(true, new Vector3(at.x, at.y, 0));
             Fixture.Frames(1);
             Input.SetMouse(false, new Vector3(at.x, at.y, 0));
@@ -596,11 +604,14 @@ namespace Fish.Tests
                 nbomb.OnEventCountChange();
                 nbomb.OnClick();
                 Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<GameEffectNbomb>() != null);
+                GameEffectNbomb bomb = UnityEngine.Object.FindObjectOfType<GameEffectNbomb>();
                 Assert.Equal(0, user.Items[3110]);
 
                 FishView fish = TapAFish();
                 Fixture.FramesUntil(() => GameView.inst.GetFishByFishId(fish.fishId) == null);
                 Assert.Null(GameView.inst.GetFishByFishId(fish.fishId));
+                // It flew to where it was thrown and burst there.
+                Assert.True(Vector2.Distance(bomb.transform.Find("nbomb_explode").localPosition, tapped) < 1);
                 Assert.True(user.Gold > 1000);
                 Assert.Equal(1000, user.Diamond);
                 Fixture.FramesUntil(() => HandlerPlayerProperty.inst.gold == user.Gold);
