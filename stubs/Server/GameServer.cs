@@ -21,6 +21,9 @@ namespace FishServer
 
         /// <summary>Raised when a client's connection has ended.</summary>
         public event Action<Session> Disconnected;
+
+        /// <summary>Raised for each client a pushed message goes to, before it is sent.</summary>
+        public event Action<Session, JsonObject> Pushed;
         private TcpListener listener;
 
         public GameServer(int port)
@@ -74,7 +77,11 @@ namespace FishServer
         {
             lock (sessions)
             {
-                sessions.ForEach(s => s.Send(msg));
+                sessions.ForEach(s =>
+                {
+                    Pushed?.Invoke(s, msg);
+                    s.Send(msg);
+                });
             }
         }
 

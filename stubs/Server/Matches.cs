@@ -1,10 +1,14 @@
 // Stand-in of the game server's matches. The room match runs by what the server pushes (its
-// countdown, start, scores, ranks and end); its reward is claimed once per connection, the table's
-// first place reward of the low match. The arena: its lobby's lists (the champions, yesterday's
-// ranking, the player's rewards, each claimed once for its gold), and the match itself, a table of
-// the arena room where each shot spends one of the match's bullets and each catch scores its
-// multiple; a catch tells the score and the bullets left, and the last bullet ends the match and
-// its table a moment later with the player's result and a reward of its tier.
+// countdown, start, scores, ranks and end); the reward of the match that ended is claimed once:
+// that of the player's rank in the match's level (ct_timematch_reward) and the table's first
+// place reward. The arena: its lobby's lists (the champions, yesterday's ranking, the player's
+// rewards, each claimed once for its gold), and the match itself, entered within the
+// competition's hours and sign-up time with the 1000-fold weapon and 100000 gold (a second entry
+// the same day costs the ticket in diamonds): a table of the arena room where each shot spends one
+// of the match's bullets and each catch scores its multiple; a catch tells the score and the
+// bullets left, and the last bullet ends the match and its table a moment later with the player's
+// result and a reward of its tier.
+using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
@@ -22,9 +26,18 @@ namespace FishServer
         /// <summary>Seconds between the last bullet and the match's result.</summary>
         public static double EndAfter = 3;
 
+        /// <summary>The gold an arena entry needs, and the weapon multiple.</summary>
+        private const long ArenaGold = 100000;
+        private const string ArenaMultiple = "1000";
+
+        /// <summary>The clock the arena's hours are read on (a test may set it).</summary>
+        public static Func<DateTime> Clock = () => DateTime.Now;
+
         /// <summary>An arena player's bullets left and score.</summary>
         private static readonly Dictionary<Session, int[]> arena = new Dictionary<Session, int[]>();
-        private static readonly HashSet<Session> roomMatchClaimed = new HashSet<Session>();
+
+        /// <summary>A player's room match as pushed: its level, then at its end the rank, the table rank and whether claimed (0, 1).</summary>
+        private static readonly Dictionary<Session, int[]> roomMatch = new Dictionary<Session, int[]>();
 
         public static void Register(GameServer server)
         {
@@ -47,35 +60,92 @@ namespace FishServer
             server.On("match_reward_list", (session, request) => session.Send("match_reward_list", RewardList(session.User)));
             server.On("match_reward", ArenaReward);
             server.On("match_enter", ArenaEnter);
+            server.Pushed += RoomMatchPushed;
             server.Disconnected += session =>
             {
                 lock (arena)
                 {
                     arena.Remove(session);
-                    roomMatchClaimed.Remove(session);
+                    roomMatch.Remove(session);
                 }
             };
         }
 
+        /// <summary>The room match's info gives its level; its end the player's ranks, to claim.</summary>
+        private static void RoomMatchPushed(Session session, JsonObject msg)
+        {
+            string cmd = (string)msg["cmd"];
+            lock (arena)
+            {
+                int[] match = roomMatch.GetValueOrDefault(session) ?? new[] { 1, 0, 0, 1 };
+                if (cmd == "cmtbMatch_info")
+                {
+                    match = new[] { (int?)msg["level"] ?? 1, 0, 0, 1 };
+                }
+                else if (cmd == "cmTbMatch_end")
+                {
+                    match = new[] { match[0], (int?)msg["rank"] ?? 0, (int?)msg["tableRank"] ?? 0, 0 };
+                }
+                roomMatch[session] = match;
+            }
+        }
+
+        /// <summary>
+        /// The reward of the room match that ended, once: the rank's of its level (the first six of
+        /// the low match, ten of the high) and the table's first place's. Code 2 once claimed, 1
+        /// when there is none.
+        /// </summary>
         private static void RoomMatchReward(Session session, JsonObject request)
         {
             UserState user = session.User;
-            bool first;
+            int[] match;
             lock (arena)
             {
-                first = roomMatchClaimed.Add(session);
+                match = roomMatch.GetValueOrDefault(session);
+                if (match != null && match[3] == 0)
+                {
+                    match[3] = 1;
+                }
+                else
+                {
+                    match = null;
+                }
             }
-            long gold = long.Parse(Table.Column("ct_timematch_reward", "1", 2));
-            if (first)
+            JsonArray gifts = new JsonArray();
+            if (match != null)
             {
-                user.Gold += gold;
+                string level = match[0].ToString();
+                if (match[1] > 0 && match[1] <= (match[0] == 1 ? 6 : 10))
+                {
+                    gifts.Add(Give(user, Table.Column("ct_timematch_reward", level, 1 + 2 * match[1]), Table.Column("ct_timematch_reward", level, 2 + 2 * match[1])));
+                }
+                if (match[2] == 1)
+                {
+                    gifts.Add(Give(user, Table.Column("ct_timematch_reward", level, 1), Table.Column("ct_timematch_reward", level, 2)));
+                }
             }
             session.Send("cmTbMatch_reward", new JsonObject
             {
                 ["userId"] = user.UserId,
-                ["code"] = first ? 0 : 2,
-                ["msgGiftItems"] = new JsonArray(new JsonObject { ["id"] = 101, ["count"] = gold }),
+                ["code"] = match == null ? 2 : gifts.Count > 0 ? 0 : 1,
+                ["msgGiftItems"] = gifts,
             });
+        }
+
+        /// <summary>A reward of that item (101 gold) and count, given; as a gift item.</summary>
+        private static JsonObject Give(UserState user, string item, string count)
+        {
+            int id = int.Parse(item);
+            int number = int.Parse(count);
+            if (id == 101)
+            {
+                user.Gold += number;
+            }
+            else
+            {
+                user.Items[id] = user.Items.GetValueOrDefault(id) + number;
+            }
+            return new JsonObject { ["id"] = id, ["count"] = number };
         }
 
         private static JsonObject Info(UserState user)
@@ -118,9 +188,37 @@ namespace FishServer
             });
         }
 
-        /// <summary>Seats the player at an arena table with the match's bullets.</summary>
+        /// <summary>
+        /// Seats the player at an arena table with the match's bullets, or refuses: 1 outside the
+        /// match's hours, 2 after its sign-up time, 7 below the 1000-fold weapon, 8 with less gold
+        /// than the entry needs, 4 a second entry of the day without the ticket's diamonds.
+        /// </summary>
         private static void ArenaEnter(Session session, JsonObject request)
         {
+            UserState user = session.User;
+            DateTime now = Clock();
+            string time = now.ToString("HH:mm");
+            int reason;
+            lock (user)
+            {
+                bool again = user.ArenaEntered == now.Date;
+                int ticket = int.Parse(Table.Column("ct_competition", "1", 5));
+                reason = string.CompareOrdinal(time, Table.Column("ct_competition", "1", 2)) < 0 || string.CompareOrdinal(time, Table.Column("ct_competition", "1", 3)) >= 0 ? 1
+                    : string.CompareOrdinal(time, Table.Column("ct_competition", "1", 4)) >= 0 ? 2
+                    : user.Weapon < int.Parse(Table.IdWhere("ct_weapon", 2, ArenaMultiple)) ? 7
+                    : user.Gold < ArenaGold ? 8
+                    : again && user.Diamond < ticket ? 4 : 0;
+                if (reason == 0)
+                {
+                    user.Diamond -= again ? ticket : 0;
+                    user.ArenaEntered = now.Date;
+                }
+            }
+            if (reason != 0)
+            {
+                session.Send("match_enter", new JsonObject { ["result"] = new JsonObject { ["reason"] = reason } });
+                return;
+            }
             Table.QuickStart(session, new JsonObject { ["roomId"] = ArenaRoom });
             lock (arena)
             {

@@ -64,6 +64,8 @@ namespace FishServer
         public int DressWing;
         /// <summary>The best arena score, and the arena rewards won (rank, gold, whether claimed).</summary>
         public int ArenaTopScore;
+        /// <summary>The day the player last entered the arena.</summary>
+        public DateTime ArenaEntered;
         public readonly List<(int Rank, long Gold, bool Claimed)> ArenaRewards = new List<(int, long, bool)>();
         /// <summary>The player's torpedoes, magic box draws, pearls, bankrupt gift and shares.</summary>
         public readonly Activities.Progress Activity = new Activities.Progress();

@@ -82,15 +82,43 @@ namespace Fish.Tests
             Assert.Equal(new[] { "Nemo", "Me" }, end._endList.content.GetComponentsInChildren<RoomMatchEndCell>().Select(c => c.textName.text));
             Assert.False(main.score.gameObject.activeSelf);
 
+            // What the window shows is paid: the rank's 80000 and the table's 20000.
             long before = user.Gold;
             end.OnBtnReward();
             Fixture.FramesUntil(() => UI.popup.GetComponentInChildren<GameRewardView>() != null);
             Assert.NotNull(UI.popup.GetComponentInChildren<GameRewardView>());
-            Assert.Equal(before + 20000, user.Gold);
+            Assert.Equal(before + 80000 + 20000, user.Gold);
             NetSender.RoomMatchReward();
             Fixture.FramesUntil(() => LoginTests.BoxText() != null);
             Assert.Equal("奖励已领取", LoginTests.BoxText());
-            Assert.Equal(before + 20000, user.Gold);
+            Assert.Equal(before + 80000 + 20000, user.Gold);
+            Assert.Equal("", log.Errors());
+        }
+
+        [Fact]
+        public void HighRoomMatchRunsWithItsOwnTargetsAndPaysTheRewardItsEndWindowShowsForTheRank()
+        {
+            using Log log = new Log();
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = TableTests.Seated(servers, 1000);
+
+            Push(servers, "{\"cmd\":\"cmtbMatch_info\",\"matchConfigId\":2,\"level\":2,\"matchState\":0,\"timerLeft\":90}");
+            Push(servers, "{\"cmd\":\"cmTbMatch_countDownStart\",\"timerLeft\":60}");
+            Push(servers, "{\"cmd\":\"cmTbMatch_start\",\"timeLong\":300}");
+            Fixture.FramesUntil(() => Find<RoomMatchMain>() != null && Find<RoomMatchMain>().title.gameObject.activeSelf);
+            RoomMatchMain main = Find<RoomMatchMain>();
+            Assert.Equal(new[] { "104", "105", "1502" }, new[] { main.title.fish1, main.title.fish2, main.title.fish3 }.Select(f => f.sprite.name));
+
+            Push(servers, "{\"cmd\":\"cmTbMatch_end\",\"rank\":3,\"score\":60,\"tableRank\":2,\"nextTime\":\"20:00\",\"rankList\":[{\"id\":\"Nemo\",\"rank\":1,\"score\":90}]}");
+            Fixture.FramesUntil(() => Find<RoomMatchEnd>() != null);
+            RoomMatchEnd end = Find<RoomMatchEnd>();
+            Assert.Equal("金币*500000", end._myRewardFnt.text);
+            Assert.Equal("激光III*1", end._endList.content.GetComponentInChildren<RoomMatchEndCell>().textReward.text);
+
+            long before = user.Gold;
+            end.OnBtnReward();
+            Fixture.FramesUntil(() => UI.popup.GetComponentInChildren<GameRewardView>() != null);
+            Assert.Equal(before + 500000, user.Gold);
             Assert.Equal("", log.Errors());
         }
             [Fact]
@@ -98,13 +126,17 @@ namespace Fish.Tests
         {
             using Log log = new Log();
             using LoginTests.Servers servers = new LoginTests.Servers();
-            UserState user = LobbyTests.Returning(2101, 1000);
+            // The day's second entry: the 1000-fold weapon, the gold and the ticket's diamonds.
+            UserState user = LobbyTests.Returning(2132, 100000, false, 20);
             user.ArenaRewards.Clear();
             user.ArenaTopScore = 0;
+            user.ArenaEntered = System.DateTime.Today;
             int bullets = Matches.ArenaBullets;
             System.Func<int, bool> catches = Table.Catches;
+            System.Func<System.DateTime> clock = Matches.Clock;
             Matches.ArenaBullets = 3;
             Table.Catches = multiple => true;
+            Matches.Clock = () => System.DateTime.Today.AddHours(12);
             try
             {
                 Push(servers, "{\"cmd\":\"match_info\",\"matchId\":1,\"topScore\":0,\"rank\":0}");
@@ -122,6 +154,7 @@ namespace Fish.Tests
                 main.OnBtnEnter();
                 Fixture.FramesUntil(() => Game.playing && Find<ArenaGame>() != null && Object.FindObjectsOfType<FishView>().Length > 0);
                 Assert.True(Arena.inArena);
+                Assert.Equal(0, user.Diamond);
                 Text left = Find<ArenaGame>().transform.Find("bullets").GetComponent<Text>();
                 Assert.Equal("30", left.text);
                 Input.SetMouse(true, new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
@@ -158,10 +191,48 @@ namespace Fish.Tests
             {
                 Matches.ArenaBullets = bullets;
                 Table.Catches = catches;
+                Matches.Clock = clock;
+                user.ArenaEntered = default;
                 Arena.inArena = false;
                 Arena.leftBullet = 0;
             }
             Assert.Equal("", log.Errors());
+        }
+
+        [Fact]
+        public void ArenaEntryIsRefusedOutsideItsHoursBelowItsWeaponOrGoldOrASecondTimeWithoutTheTicket()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Returning(2131, 100000, false, 19);
+            System.Func<System.DateTime> clock = Matches.Clock;
+            // The box that tells why, then closed.
+            string Refusal(double hour)
+            {
+                Matches.Clock = () => System.DateTime.Today.AddHours(hour);
+                ArenaMain.MatchEnter();
+                Fixture.FramesUntil(() => LoginTests.BoxText() != null);
+                string text = LoginTests.BoxText();
+                Object.DestroyImmediate(GameObject.Find("MessageBox/message_box"));
+                return text;
+            }
+            try
+            {
+                Assert.Equal("报名参加大奖赛，您需要先解锁1000倍炮台哦~", Refusal(12));
+                user.Weapon = 2132;
+                user.Gold = 99999;
+                Assert.Equal("非常抱歉，您需要持有至少100000金币才能报名参加大奖赛哦~", Refusal(12));
+                user.Gold = 100000;
+                Assert.Equal("比赛时间为每日 09:00--24:00，报名截止时间23：30，请您准时参赛赢大奖！", Refusal(8));
+                Assert.Equal("抱歉，比赛报名截止时间为23:30，请您准时参赛赢大奖哦！", Refusal(23.75));
+                user.ArenaEntered = System.DateTime.Today;
+                Assert.Equal("非常抱歉，您再次报名需要的钻石不足，无法参赛。", Refusal(12));
+                Assert.Equal(19, user.Diamond);
+            }
+            finally
+            {
+                Matches.Clock = clock;
+                user.ArenaEntered = default;
+            }
         }
             [Fact]
         public void GoldenPigComesWithItsTitleAndItsKillSpinsTheSlotThatLandsTheChipsThenTheLuckyPanelAndTheEndTakesTheTitle()
