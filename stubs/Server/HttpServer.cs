@@ -128,9 +128,9 @@ namespace FishServer
                     bool due = Update == "optional" || Update == "forced";
                     return JsonSerializer.Serialize(new { code = 0, isGotoAppStore = due, isForce = Update == "forced", appStoreUrl = UpdateUrl });
                 case "fish3d/sales/getUserInfo":
-                    string name = "Guest" + query["userId"];
-                    string created = DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd HH:mm:ss");
-                    return JsonSerializer.Serialize(new { code = 0, result = new { code = 0, name, level = 1, createTime = created, vipLevel = 0 } });
+                    UserState user = UserState.Get(int.Parse(query["userId"]));
+                    string created = user.Created.ToString("yyyy-MM-dd HH:mm:ss");
+                    return JsonSerializer.Serialize(new { code = 0, result = new { code = 0, name = user.Name, level = user.Level, createTime = created, vipLevel = user.VipLevel } });
                 case "fish3d/api/pay/notify":
                     // The billing backend: an order was paid.
                     Store.Paid(query["orderId"]);

@@ -11,6 +11,8 @@ namespace FishServer
         private static readonly Dictionary<int, UserState> users = new Dictionary<int, UserState>();
 
         public int UserId;
+        /// <summary>When the player's account was made.</summary>
+        public DateTime Created = DateTime.Now;
         public string Name;
         public int Sex;
         public int Level = 1;

@@ -177,10 +177,15 @@ namespace Fish.Tests
                 long guest = Me.userId;
                 login = Reopened(login);
 
+                // The start view names the player as the server keeps it.
+                UserState user = UserState.Get((int)guest);
+                int level = user.Level;
+                user.Level = 7;
                 login.OnAgreeBtnClick();
-                Fixture.FramesUntil(() => login.userText.text.Contains("Guest"));
+                Fixture.FramesUntil(() => login.userText.text.EndsWith("Lv7"));
+                user.Level = level;
                 Assert.True(login.startView.activeSelf);
-                Assert.Equal(guest + " (Guest" + guest + ") Lv1", login.userText.text);
+                Assert.Equal(guest + " (" + user.Name + ") Lv7", login.userText.text);
                 Assert.True(login.startView.GetComponent<StartView>().otherBtn.activeSelf);
 
                 servers.Http.Maintenance = false;
