@@ -2,9 +2,10 @@
 // when the client asks what changed), the magic box (one draw for each day with 30 yuan paid), the
 // pearl gift (caught fish drop pearls towards a task whose reward is claimed once it is full; a
 // bankrupt player is offered a gift pack for conch, and a free one once that is bought), the shark
-// hunt (torpedoes claimed once a day by VIP level or bought for conch, fired at one shark whose HP
-// all players wear down, with its hero and damage rankings), sharing (what to share and its daily
-// reward) and the lucky strike (a draw, a box, eggs bought for conch).
+// hunt (torpedoes claimed once a day by VIP level, bought for conch or dropped by caught fish: a
+// boss its five, a small fish one, one catch in a hundred; fired at one shark whose HP all players
+// wear down, ranked by the damage each player did and by each day's best single hits), sharing
+// (what to share and its daily reward) and the lucky strike (a draw, a box, eggs bought for conch).
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -16,11 +17,11 @@ namespace FishServer
         /// <summary>A player's part in the activities.</summary>
         public class Progress
         {
-            /// <summary>Torpedoes held, the day they were last claimed, the damage done and the best hit.</summary>
+            /// <summary>Torpedoes held, the day they were last claimed, the damage done and each day's best hit.</summary>
             public int Torpedoes;
             public DateTime TorpedoesClaimed;
             public int Damage;
-            public int BestHit;
+            public readonly Dictionary<DateTime, int> BestHits = new Dictionary<DateTime, int>();
             /// <summary>The magic box's positions drawn, and the day of its last draw and the draws of that day.</summary>
             public readonly List<int> MagicDrawn = new List<int>();
             public DateTime MagicDay;
@@ -43,6 +44,11 @@ namespace FishServer
         private const int TorpedoConch = 60;
         /// <summary>Torpedoes claimed each day by VIP level (0, 1, 2, ...), and dropped by fish of each kind.</summary>
         private static readonly int[] DailyTorpedoes = { 1, 2, 3, 5 };
+        private static readonly Dictionary<string, int> FishDrops = new Dictionary<string, int> { { "boss", 5 }, { "small", 1 } };
+
+        /// <summary>Whether a small fish's catch drops its torpedo: one in a hundred (a test may decide).</summary>
+        public static Func<bool> SmallDrops = () => random.Next(100) == 0;
+        private static readonly Random random = new Random();
 
         /// <summary>The magic box's prizes by position (1-16): "user:chip", "user:diamond" or "item:1" + the item id.</summary>
         private static readonly (string Name, int Count)[] MagicPrizes =
@@ -326,8 +332,10 @@ namespace FishServer
             {
                 vip["vip" + i] = DailyTorpedoes[i];
             }
-            drop["boss"] = 5;
-            drop["small"] = 1;
+            foreach (KeyValuePair<string, int> kind in FishDrops)
+            {
+                drop[kind.Key] = kind.Value;
+            }
             return new JsonObject
             {
                 ["can_get_bfirecracker"] = DailyTorpedoesOf(user),
@@ -353,7 +361,7 @@ namespace FishServer
             int damage = count * TorpedoDamage;
             user.Activity.Torpedoes -= count;
             user.Activity.Damage += damage;
-            user.Activity.BestHit = Math.Max(user.Activity.BestHit, damage);
+            user.Activity.BestHits[DateTime.Today] = Math.Max(user.Activity.BestHits.GetValueOrDefault(DateTime.Today), damage);
             sharkHp = sharkHp > damage ? sharkHp - damage : SharkHp;
             user.Gold += count * TorpedoGold;
             session.Send("game_hitNian", new JsonObject
@@ -392,50 +400,79 @@ namespace FishServer
             session.Send("game_buyFirecrackerByConch", new JsonObject { ["result"] = new JsonObject { ["code"] = code } });
         }
 
+        /// <summary>The torpedoes a caught fish of that type (ct_fish) drops, added to the player's and to the catch's items.</summary>
+        public static JsonArray Dropped(Session session, string fishType, JsonArray items)
+        {
+            UserState user = session.User;
+            int count = fishType == "3" ? FishDrops["boss"] : fishType == "1" && SmallDrops() ? FishDrops["small"] : 0;
+            if (count > 0)
+            {
+                user.Activity.Torpedoes += count;
+                items.Add(new JsonObject { ["itemId"] = 3127, ["itemCount"] = count });
+                session.Send("chg", new JsonObject { ["userId"] = user.UserId, ["ud"] = new JsonObject { ["big_firecrackers"] = user.Activity.Torpedoes } });
+            }
+            return items;
+        }
+
+        /// <summary>The players by a score, highest first, those above 0 only.</summary>
+        private static List<UserState> Ranked(Func<UserState, int> score)
+        {
+            List<UserState> ranked = UserState.All().FindAll(u => score(u) > 0);
+            ranked.Sort((a, b) => score(b).CompareTo(score(a)));
+            return ranked;
+        }
+
         /// <summary>The players of the hunt by damage, the rewards of the places, and the player's own.</summary>
         private static void HeroRank(Session session, JsonObject request)
         {
             UserState user = session.User;
+            List<UserState> ranked = Ranked(u => u.Activity.Damage);
+            JsonArray rows = new JsonArray();
+            for (int i = 0; i < ranked.Count; i++)
+            {
+                rows.Add(new JsonObject { ["rank"] = i + 1, ["detail"] = new JsonObject { ["rankValue"] = ranked[i].Activity.Damage, ["headUrl"] = ranked[i].Purl, ["name"] = ranked[i].Name, ["vip"] = ranked[i].VipLevel } });
+            }
             session.Send("game_getCNYRank", new JsonObject
             {
-                ["myself"] = new JsonObject { ["rank"] = user.Activity.Damage > 50000 ? 1 : user.Activity.Damage > 0 ? 3 : -1, ["score"] = user.Activity.Damage },
-                ["rankDatas"] = new JsonArray(
-                    HeroRow(1, 50000, "海王"),
-                    HeroRow(2, Math.Max(user.Activity.Damage, 20000), user.Name),
-                    HeroRow(3, 10000, "渔夫")),
+                ["myself"] = new JsonObject { ["rank"] = ranked.Contains(user) ? ranked.IndexOf(user) + 1 : -1, ["score"] = user.Activity.Damage },
+                ["rankDatas"] = rows,
                 ["rankRewardForClientShow"] = new JsonArray(
                     new JsonArray(new JsonObject { ["name"] = "item:13104", ["count"] = 10 }, new JsonObject { ["name"] = "item:13103", ["count"] = 5 }),
                     new JsonArray(new JsonObject { ["name"] = "item:13101", ["count"] = 20 })),
             });
         }
 
-        private static JsonObject HeroRow(int rank, long damage, string name)
+        /// <summary>A day's best single hits, as many as there are places rewarded.</summary>
+        private static JsonArray DayRanks(DateTime day, int places)
         {
-            return new JsonObject { ["rank"] = rank, ["detail"] = new JsonObject { ["rankValue"] = damage, ["headUrl"] = "head_1", ["name"] = name, ["vip"] = 1 } };
+            JsonArray rows = new JsonArray();
+            List<UserState> ranked = Ranked(u => u.Activity.BestHits.GetValueOrDefault(day));
+            for (int i = 0; i < ranked.Count && i < places; i++)
+            {
+                rows.Add(new JsonObject { ["un"] = ranked[i].Name, ["score"] = ranked[i].Activity.BestHits[day] });
+            }
+            return rows;
         }
 
-        /// <summary>Today's best single hits (the player's among them once it hit) and yesterday's.</summary>
+        /// <summary>Today's best single hits (the player's place among all) and yesterday's.</summary>
         private static void DamageRank(Session session, JsonObject request)
         {
             UserState user = session.User;
-            JsonArray now = new JsonArray(new JsonObject { ["un"] = "海王", ["score"] = 40000 });
-            if (user.Activity.BestHit > 0)
-            {
-                now.Add(new JsonObject { ["un"] = user.Name, ["score"] = user.Activity.BestHit });
-            }
+            JsonArray rewards = new JsonArray(
+                new JsonObject { ["name"] = "user:diamond", ["count"] = 100 },
+                new JsonObject { ["name"] = "user:diamond", ["count"] = 50 },
+                new JsonObject { ["name"] = "user:chip", ["count"] = 50000 });
+            List<UserState> today = Ranked(u => u.Activity.BestHits.GetValueOrDefault(DateTime.Today));
             session.Send("game_getCNYSingleDamageRank", new JsonObject
             {
                 ["res"] = new JsonObject
                 {
                     ["nowTs"] = DateTimeOffset.Now.ToUnixTimeSeconds(),
-                    ["ownScore"] = user.Activity.BestHit,
-                    ["ownRank"] = user.Activity.BestHit > 0 ? now.Count : 0,
-                    ["nowRanks"] = now,
-                    ["ysRanks"] = new JsonArray(new JsonObject { ["un"] = "渔夫", ["score"] = 30000 }, new JsonObject { ["un"] = "海王", ["score"] = 20000 }),
-                    ["everydaySuperRewardForClientShow"] = new JsonArray(
-                        new JsonObject { ["name"] = "user:diamond", ["count"] = 100 },
-                        new JsonObject { ["name"] = "user:diamond", ["count"] = 50 },
-                        new JsonObject { ["name"] = "user:chip", ["count"] = 50000 }),
+                    ["ownScore"] = user.Activity.BestHits.GetValueOrDefault(DateTime.Today),
+                    ["ownRank"] = today.IndexOf(user) + 1,
+                    ["nowRanks"] = DayRanks(DateTime.Today, rewards.Count),
+                    ["ysRanks"] = DayRanks(DateTime.Today.AddDays(-1), rewards.Count),
+                    ["everydaySuperRewardForClientShow"] = rewards,
                 },
             });
         }

@@ -222,7 +222,7 @@ namespace FishServer
                         ["seatId"] = 1,
                         ["fId"] = fishId,
                         ["weaponId"] = weaponId,
-                        ["items"] = new JsonArray(),
+                        ["items"] = Activities.Dropped(session, "3", new JsonArray()),
                         ["rounds"] = BossRounds - 1,
                         ["gain"] = gold,
                         ["isCarrierBall"] = false,
@@ -237,7 +237,7 @@ namespace FishServer
                     ["bulletId"] = bulletId,
                     ["fishId"] = fishId,
                     ["weaponId"] = weaponId,
-                    ["items"] = Matches.Items(session, multiple, new JsonObject { ["itemId"] = 1, ["itemCount"] = gold }),
+                    ["items"] = Activities.Dropped(session, Column("ct_fish", kind, 1), Matches.Items(session, multiple, new JsonObject { ["itemId"] = 1, ["itemCount"] = gold })),
                     ["dirx"] = (double?)request["x"] ?? 0,
                     ["diry"] = (double?)request["y"] ?? 0,
                 });

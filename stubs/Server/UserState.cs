@@ -90,6 +90,15 @@ namespace FishServer
             }
         }
 
+        /// <summary>Every user the server keeps.</summary>
+        public static List<UserState> All()
+        {
+            lock (users)
+            {
+                return new List<UserState>(users.Values);
+            }
+        }
+
         /// <summary>The yuan paid this month.</summary>
         public int PaidThisMonth()
         {

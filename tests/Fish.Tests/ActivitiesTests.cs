@@ -307,27 +307,70 @@ namespace Fish.Tests
         }
 
         [Fact]
-        public void SharkRankingsShowTheHeroesTheDaysBestHitsAndYesterdays()
+        public void SharkRankingsRankThePlayersByTheDamageTheyDidAndTheDaysBestHitsAndYesterdays()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
             UserState user = LobbyTests.Guest();
+            UserState other = UserState.Get(1);
             user.Activity.Damage = 30000;
-            user.Activity.BestHit = 20000;
-            LobbyTests.Returning(2101, 1000);
-            HuntSharkMain tab = SharkTab();
-            HuntSharkRankHero hero = tab.GetComponentInChildren<HuntSharkRankHero>();
-            HuntSharkRankHurt hurt = tab.GetComponentInChildren<HuntSharkRankHurt>();
-            Fixture.FramesUntil(() => hero.myScore.text == "30000" && hurt.maxHurt.text == "20000");
-            Assert.Equal("30000", hero.myScore.text);
-            Assert.Equal("狂暴", hero.pointers[0].title);
-            Assert.Equal(3, hero.scrooView.GetComponentsInChildren<HuntSharkRankHeroItem>().Length);
-            Assert.Equal("2", hurt.rank.text);
-            Assert.Equal(DateTime.Now.Day.ToString(), hurt.day.text);
+            user.Activity.BestHits[DateTime.Today] = 20000;
+            other.Activity.Damage = 50000;
+            other.Activity.BestHits[DateTime.Today] = 40000;
+            other.Activity.BestHits[DateTime.Today.AddDays(-1)] = 30000;
+            try
+            {
+                LobbyTests.Returning(2101, 1000);
+                HuntSharkMain tab = SharkTab();
+                HuntSharkRankHero hero = tab.GetComponentInChildren<HuntSharkRankHero>();
+                HuntSharkRankHurt hurt = tab.GetComponentInChildren<HuntSharkRankHurt>();
+                Fixture.FramesUntil(() => hero.myScore.text == "30000" && hurt.maxHurt.text == "20000");
+                Assert.Equal("30000", hero.myScore.text);
+                Assert.Equal("common_medal_2", hero.myRank.imgMedal.sprite.name);
+                Assert.Equal("狂暴", hero.pointers[0].title);
+                Assert.Equal(new[] { other.Name, user.Name }, hero.scrooView.GetComponentsInChildren<HuntSharkRankHeroItem>().Select(item => item.name.text));
+                Assert.Equal("2", hurt.rank.text);
+                Assert.Equal(DateTime.Now.Day.ToString(), hurt.day.text);
 
-            hurt.OnBtnYesterday();
-            HuntSharkYesterday yesterday = Await<HuntSharkYesterday>();
-            Fixture.Frames(2);
-            Assert.Equal(2, yesterday.scrooView.GetComponentsInChildren<HuntSharkYesterdayItem>().Length);
+                hurt.OnBtnYesterday();
+                HuntSharkYesterday yesterday = Await<HuntSharkYesterday>();
+                Fixture.Frames(2);
+                Assert.Single(yesterday.scrooView.GetComponentsInChildren<HuntSharkYesterdayItem>());
+            }
+            finally
+            {
+                user.Activity.Damage = 0;
+                user.Activity.BestHits.Clear();
+                other.Activity.Damage = 0;
+                other.Activity.BestHits.Clear();
+            }
+        }
+
+        [Fact]
+        public void CaughtFishDropTheTorpedoesTheHuntAnnounces()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            Func<bool> drops = Activities.SmallDrops;
+            Activities.SmallDrops = () => true;
+            Table.Catches = multiple => true;
+            UserState user = LobbyTests.Guest();
+            user.Activity.Torpedoes = 0;
+            try
+            {
+                TableTests.Seated(servers, 1000);
+                Vector3 middle = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+                Input.SetMouse(true, middle);
+                Fixture.FramesUntil(() => UI.popup.Find("drop_torpedo") != null);
+                Input.SetMouse(false, middle);
+                Assert.NotNull(UI.popup.Find("drop_torpedo"));
+                Fixture.FramesUntil(() => ActivityHuntShark.inst.torpedo > 0 && ActivityHuntShark.inst.torpedo == user.Activity.Torpedoes);
+                Assert.Equal(user.Activity.Torpedoes, ActivityHuntShark.inst.torpedo);
+                Assert.True(user.Activity.Torpedoes > 0);
+            }
+            finally
+            {
+                Activities.SmallDrops = drops;
+                user.Activity.Torpedoes = 0;
+            }
         }
 
         [Fact]
