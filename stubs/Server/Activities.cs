@@ -5,7 +5,8 @@
 // hunt (torpedoes claimed once a day by VIP level, bought for conch or dropped by caught fish: a
 // boss its five, a small fish one, one catch in a hundred; fired at one shark whose HP all players
 // wear down, ranked by the damage each player did and by each day's best single hits), sharing
-// (what to share and its daily reward) and the lucky strike (a draw, a box, eggs bought for conch).
+// (what to share and its daily reward) and the lucky strike (a draw and a box, not open while it
+// does not run; eggs bought for conch).
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -96,8 +97,8 @@ namespace FishServer
                 ["share_res_type"] = "html",
             }));
             server.On("get_share_info_share_complete_reward", ShareReward);
-            server.On("game_lucky_strike_draw", (session, request) => session.Send("game_lucky_strike_draw", new JsonObject { ["res_code"] = 0, ["type"] = (int?)request["type"] ?? 0 }));
-            server.On("game_second_anniversary_lottery_lock_box_reward", (session, request) => session.Send("game_second_anniversary_lottery_lock_box_reward", new JsonObject { ["res_code"] = 0, ["index"] = (int?)request["index"] ?? 0 }));
+            server.On("game_lucky_strike_draw", (session, request) => session.Send("game_lucky_strike_draw", new JsonObject { ["res_code"] = LuckyStrikeCode(), ["type"] = (int?)request["type"] ?? 0 }));
+            server.On("game_second_anniversary_lottery_lock_box_reward", (session, request) => session.Send("game_second_anniversary_lottery_lock_box_reward", new JsonObject { ["res_code"] = LuckyStrikeCode(), ["index"] = (int?)request["index"] ?? 0 }));
             server.On("game_second_anniversary_buy_egg", BuyEggs);
         }
 
@@ -494,6 +495,19 @@ namespace FishServer
                 ["code"] = code,
                 ["giftItems"] = code == 0 ? new JsonArray(Gift(101, 2000)) : new JsonArray(),
             });
+        }
+
+        /// <summary>The lucky strike's answer to a draw or its box: -2 (not open) while it is not among the activities running.</summary>
+        private static int LuckyStrikeCode()
+        {
+            foreach (JsonNode activity in Running())
+            {
+                if ((string)activity["Id"] == "lucky_strike")
+                {
+                    return 0;
+                }
+            }
+            return -2;
         }
 
         /// <summary>Eggs for 60 conch each.</summary>

@@ -408,20 +408,29 @@ namespace Fish.Tests
         }
 
         [Fact]
-        public void LuckyStrikeDrawAndBoxReachTheirHandlers()
+        public void LuckyStrikeDrawAndBoxAreRefusedWhileItDoesNotRun()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
             LobbyTests.Returning(2101, 1000);
             int results = 0;
             Action<object[]> onResult = args => results++;
             EventCenter.Listen("refresh_lottery_resutl", onResult);
-            LuaUtils.LuckyStrikeDraw(1);
-            Fixture.FramesUntil(() => results == 1);
-            LuaUtils.LuckyStrikeBox(2);
-            Fixture.FramesUntil(() => results == 2);
-            EventCenter.Ignore("refresh_lottery_resutl", onResult);
-            LuaUtils.isLuckyStrikeDraw = false;
-            Assert.Equal(2, results);
+            try
+            {
+                LuaUtils.LuckyStrikeDraw(1);
+                Fixture.FramesUntil(() => LoginTests.BoxText() != null);
+                Assert.Equal("活动未开放", LoginTests.BoxText());
+                LoginTests.PressOk();
+                LuaUtils.LuckyStrikeBox(2);
+                Fixture.FramesUntil(() => LoginTests.BoxText() != null);
+                Assert.Equal("活动未开放", LoginTests.BoxText());
+                Assert.Equal(0, results);
+            }
+            finally
+            {
+                EventCenter.Ignore("refresh_lottery_resutl", onResult);
+                LuaUtils.isLuckyStrikeDraw = false;
+            }
         }
     }
 }
