@@ -1,6 +1,6 @@
 // Stand-in of the game server's login part: the client's login message (bind_user) is answered
-// with the user's data, the game data, the rooms, the module tips and the day's flap-face notice;
-// heart_beat with heart_beat.
+// with the user's data, the game data, the rooms, the module tips, the day's flap-face notice and
+// the gift store's shelves; heart_beat with heart_beat.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,6 +31,8 @@ namespace FishServer
             session.Send("room_list", new JsonObject { ["rooms"] = Rooms() });
             session.Send("module_tip_update", new JsonObject { ["modules"] = new JsonObject { ["checkin"] = SignedToday(user) ? 0 : 1 } });
             session.Send("game_flap_your_face", Lobby.FlapFace(true));
+            // The gift store's shelves, which the shop's gift tab waits for.
+            session.Send("game_get_gift_store", Store.Shelves(user));
         }
 
         /// <summary>The hall's game data, then the fish game's.</summary>

@@ -1,7 +1,7 @@
 // Stand-in of the game server's monthly sign-in (month_checkin_fish): a window of thirty days, each
 // with its reward, some special, some doubled from a VIP level on. The player signs once a day, for
 // the next day of the window, and gets that day's reward; after the thirtieth the window starts
-// again. A second sign the same day is refused.
+// again; a day's wing is worn for its hours. A second sign the same day is refused.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -89,6 +89,16 @@ namespace FishServer
             else if (itemId == 102)
             {
                 user.Diamond += count;
+            }
+            else if (itemId > 3900 && itemId < 4000)
+            {
+                // A wing for that many hours, on from now or from its expiry.
+                long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                lock (user)
+                {
+                    user.Wings[itemId] = Math.Max(now, user.Wings.GetValueOrDefault(itemId)) + count * 3600L;
+                }
+                session.Send("game_update_wing_info", Wings.Info(user));
             }
             else
             {

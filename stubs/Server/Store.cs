@@ -1,5 +1,6 @@
 // Stand-in of the game server's store and of what the billing backend tells it. Gold and diamonds
-// are sold for conch (the shop's lists, from the shipped ct_shop rows, with the VIP bonus on gold),
+// are sold for conch (the shop's lists, from the shipped ct_shop rows, with the VIP bonus on gold;
+// a product's first purchase gives its gold or diamonds again),
 // as are the monthly card, the gift store's packs and the growth gift; conch and the first charge
 // cost real money: an order for them is refused with a real-name or age limit code (30300
 // unverified, 30301 under 8, 30302 over a minor's single limit, 30303 over their monthly limit),
@@ -21,6 +22,8 @@ namespace FishServer
         private static readonly Dictionary<string, int> conchs = new Dictionary<string, int> { { "TY28T000601", 10801 }, { "TY28T003001", 10802 }, { "TY28T009801", 10803 } };
 
         public const string Penny = "TY28P000610102";
+        /// <summary>The cannon the first charge gives.</summary>
+        public const int PennyCannon = 100;
         public const string Member = "TY28_TEXMEMBER30";
         private const int MemberConch = 300;
         private const int MemberDays = 30;
@@ -28,12 +31,19 @@ namespace FishServer
         private const long MemberDailyGold = 20000;
         private const long PennyGold = 60000;
 
-        /// <summary>The gift store's packs: id, price in yuan (conch tenfold; 0 free), limit, gold and diamonds in it.</summary>
-        private static readonly (string Id, int Price, string Limit, long Gold, long Diamond)[] packs =
+        /// <summary>How many purchases of a gold or diamond product give its number again.</summary>
+        private const int GiftTimes = 1;
+
+        /// <summary>
+        /// The gift store's packs: id, price in yuan (conch tenfold; 0 free), limit and the times it
+        /// allows, gold and diamonds in it, its texts, and the hours it is on sale from the account's
+        /// making (0: always).
+        /// </summary>
+        private static readonly (string Id, int Price, string Limit, int Times, long Gold, long Diamond, string Desc, string Tips, int Hours)[] packs =
         {
-            ("TY28TEXGIFTSTORE12101", 0, "perDay", 5000, 0),
-            ("TY28TEXGIFTSTORE12202", 30, "life", 300000, 30),
-            ("TY28TEXGIFTSTORE12209", 1, "perDay", 10000, 0),
+            ("TY28TEXGIFTSTORE12101", 0, "perDay", 1, 5000, 0, "每日福利", "", 0),
+            ("TY28TEXGIFTSTORE12202", 30, "life", 1, 300000, 30, "新手礼包", "注册三天内限购", 72),
+            ("TY28TEXGIFTSTORE12209", 1, "perDay", 2, 10000, 0, "一元特惠", "", 0),
         };
 
         /// <summary>The growth gift: its price in conch and, per level, the weapon multiple it needs and the gold it gives (level 0 at once).</summary>
@@ -73,11 +83,11 @@ namespace FishServer
             JsonArray chipList = new JsonArray(), diamondList = new JsonArray(), conchList = new JsonArray();
             foreach (KeyValuePair<string, int> chip in chips)
             {
-                chipList.Add(new JsonObject { ["id"] = chip.Key, ["innerId"] = chip.Value, ["buyTimes"] = 0, ["prstTimes"] = 0, ["addition"] = 0 });
+                chipList.Add(new JsonObject { ["id"] = chip.Key, ["innerId"] = chip.Value, ["buyTimes"] = user.ProductsBought.GetValueOrDefault(chip.Key), ["prstTimes"] = GiftTimes, ["addition"] = 0 });
             }
             foreach (KeyValuePair<string, int> diamond in diamonds)
             {
-                diamondList.Add(new JsonObject { ["id"] = diamond.Key, ["innerId"] = diamond.Value, ["buyTimes"] = 0, ["prstTimes"] = 0 });
+                diamondList.Add(new JsonObject { ["id"] = diamond.Key, ["innerId"] = diamond.Value, ["buyTimes"] = user.ProductsBought.GetValueOrDefault(diamond.Key), ["prstTimes"] = GiftTimes });
             }
             foreach (KeyValuePair<string, int> conch in conchs)
             {
@@ -241,13 +251,18 @@ namespace FishServer
             {
                 return Activities.BankruptDeliver(user);
             }
+            int again = chips.ContainsKey(product) || diamonds.ContainsKey(product) ? user.ProductsBought.GetValueOrDefault(product) < GiftTimes ? 2 : 1 : 0;
+            if (again > 0)
+            {
+                user.ProductsBought[product] = user.ProductsBought.GetValueOrDefault(product) + 1;
+            }
             if (chips.TryGetValue(product, out int inner))
             {
-                gold = Shop(inner, 5) + Shop(inner, 5) / 100 * Bonus(user);
+                gold = Shop(inner, 5) * again + Shop(inner, 5) / 100 * Bonus(user);
             }
             else if (diamonds.TryGetValue(product, out inner))
             {
-                diamond = Shop(inner, 5);
+                diamond = Shop(inner, 5) * again;
             }
             else if (conchs.TryGetValue(product, out inner))
             {
@@ -268,7 +283,7 @@ namespace FishServer
             {
                 if (pack.Id == product)
                 {
-                    user.PacksBought[product] = DateTime.Now;
+                    user.PacksBought.Add((product, DateTime.Now));
                     gold = pack.Gold;
                     diamond = pack.Diamond;
                 }
@@ -292,20 +307,27 @@ namespace FishServer
             return content;
         }
 
-        /// <summary>Whether the pack's limit is used up: once for life, or once a day.</summary>
+        /// <summary>Whether the pack's limit is used up (its times for life, or a day), or its sale is over.</summary>
         private static bool SoldOut(UserState user, string product)
         {
             foreach (var pack in packs)
             {
-                if (pack.Id == product && user.PacksBought.TryGetValue(product, out DateTime bought))
+                if (pack.Id == product)
                 {
-                    return pack.Limit == "life" || bought.Date == DateTime.Today;
+                    int bought = user.PacksBought.FindAll(p => p.Pack == product && (pack.Limit == "life" || p.When.Date == DateTime.Today)).Count;
+                    return bought >= pack.Times || pack.Hours > 0 && SaleLeft(user, pack.Hours) <= 0;
                 }
             }
             return false;
         }
 
-        private static JsonObject Shelves(UserState user)
+        /// <summary>The seconds left of a sale of that many hours from the account's making.</summary>
+        private static int SaleLeft(UserState user, int hours)
+        {
+            return (int)Math.Max(0, (user.Created.AddHours(hours) - DateTime.Now).TotalSeconds);
+        }
+
+        public static JsonObject Shelves(UserState user)
         {
             JsonArray list = new JsonArray();
             foreach (var pack in packs)
@@ -320,13 +342,13 @@ namespace FishServer
                     ["prodId"] = pack.Id,
                     ["soldOut"] = SoldOut(user, pack.Id),
                     ["limit_type"] = pack.Limit,
-                    ["title"] = "1",
+                    ["title"] = pack.Times.ToString(),
                     ["icon"] = "gift_icon",
-                    ["desc"] = "",
-                    ["tips"] = "",
+                    ["desc"] = pack.Desc,
+                    ["tips"] = pack.Tips,
                     ["items"] = items,
                     ["value"] = pack.Price == 0 ? "" : "gift_value_" + pack.Price,
-                    ["countdown"] = 0,
+                    ["countdown"] = pack.Hours > 0 ? SaleLeft(user, pack.Hours) : 0,
                     ["price"] = pack.Price,
                 });
             }
@@ -392,9 +414,12 @@ namespace FishServer
             int multiple = int.Parse(Table.Column("ct_weapon", user.Weapon.ToString(), 2));
             JsonArray levels = new JsonArray();
             bool bought = user.GrowthLevels.ContainsKey(0);
+            // Finished once every level is claimed.
+            bool finished = bought;
             for (int i = 0; i < growthLevels.Length; i++)
             {
                 int stat = user.GrowthLevels.GetValueOrDefault(i) == 2 ? 2 : bought && multiple >= growthLevels[i].Multiple ? 1 : 0;
+                finished &= stat == 2;
                 levels.Add(new JsonObject
                 {
                     ["levelId"] = i,
@@ -419,7 +444,7 @@ namespace FishServer
                     ["bought"] = bought,
                     ["levels"] = levels,
                 }),
-                ["finished"] = false,
+                ["finished"] = finished,
             };
         }
 

@@ -5,7 +5,7 @@
 // multiple, in gold (a boss's over its rounds of explosions), and the multiple in experience
 // (each level reached has its reward); a player left with less gold than the cheapest shot is
 // bankrupt. The weapon played changes up to the one unlocked, and the next is unlocked for
-// diamonds; the cannon changes among those of the cannon table. Caught bosses fill a jackpot,
+// diamonds; the cannon changes among those the player owns. Caught bosses fill a jackpot,
 // drawn for one of its prizes. A chat emoji goes to the table. Leaving sends the player back to
 // the lobby.
 using System;
@@ -345,12 +345,12 @@ namespace FishServer
             });
         }
 
-        /// <summary>The cannon changes to one of the cannon table; at a table, the table sees it.</summary>
+        /// <summary>The cannon changes to one the player owns; at a table, the table sees it.</summary>
         private static void ChangeGun(Session session, JsonObject request)
         {
             UserState user = session.User;
             int cannon = (int)request["crgId"];
-            int reason = Row("ct_paotai", cannon.ToString()) != null ? 0 : 1;
+            int reason = Wings.Cannons(user).Contains(cannon) ? 0 : 1;
             if (reason == 0)
             {
                 user.Cannon = cannon;

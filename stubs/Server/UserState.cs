@@ -42,8 +42,10 @@ namespace FishServer
         /// <summary>The monthly card's last day, and when its daily reward was last taken.</summary>
         public DateTime MemberUntil;
         public DateTime MemberClaimed;
-        /// <summary>The gift store's packs bought, and when each was last.</summary>
-        public readonly Dictionary<string, DateTime> PacksBought = new Dictionary<string, DateTime>();
+        /// <summary>The gift store's packs bought, each with when.</summary>
+        public readonly List<(string Pack, DateTime When)> PacksBought = new List<(string, DateTime)>();
+        /// <summary>The times each gold or diamond product was bought.</summary>
+        public readonly Dictionary<string, int> ProductsBought = new Dictionary<string, int>();
         /// <summary>The growth gift's levels: level 0 present once bought, 2 for a level claimed.</summary>
         public readonly Dictionary<int, int> GrowthLevels = new Dictionary<int, int>();
         /// <summary>The days signed in all (the sign-in window is the last thirty of them).</summary>

@@ -1,6 +1,7 @@
 // Stand-in of the game server's wing part: the wings shown (every row of the shipped wing table),
 // the wings a user owns with their expiry, dressing one that is in effect (or taking it off), and
-// the equipment hall that shows them with the user's cannon.
+// the equipment hall that shows them with the user's cannons: those of the cannon table, the
+// second once the weapon reaches 2114 and the first charge's once it is bought.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -34,8 +35,15 @@ namespace FishServer
                 ["gameId"] = Login.FishGameId,
                 ["userId"] = session.User.UserId,
                 ["crgId"] = session.User.Cannon,
-                ["activeGuns"] = new JsonArray(session.User.Cannon),
+                ["activeGuns"] = new JsonArray(Cannons(session.User).ConvertAll(id => (JsonNode)id).ToArray()),
             }));
+        }
+
+        /// <summary>The cannons the user owns.</summary>
+        public static List<int> Cannons(UserState user)
+        {
+            List<int> cannons = Table.Ids("ct_paotai").ConvertAll(int.Parse);
+            return cannons.FindAll(id => id == 2 ? user.Weapon >= 2114 : id == Store.PennyCannon ? user.Penny : true);
         }
 
         /// <summary>The wings shown, in the wing table's order (game config display_wing).</summary>

@@ -16,6 +16,7 @@ namespace Fish.Tests
         {
             UserState user = LobbyTests.Guest();
             user.Penny = false;
+            user.Cannon = 1;
             user.Age = 0;
             user.VipLevel = 0;
             user.MonthMember = false;
@@ -39,6 +40,7 @@ namespace Fish.Tests
             user.MemberUntil = default;
             user.MemberClaimed = default;
             user.PacksBought.Clear();
+            user.ProductsBought.Clear();
             user.GrowthLevels.Clear();
             user.Paid.Clear();
             Store.inst.chipShopLists.Clear();
@@ -56,13 +58,19 @@ namespace Fish.Tests
         }
 
         [Fact]
-        public void ShopTabsListTheirProductsWithTheVipBar()
+        public void ShopFromTheVipWindowListsItsTabsWithTheGiftTabAndTheVipBar()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
+            ShopGiftData.inst.packages = null;
             Shopper(0);
-            ShopItem[] chips = Tab("chip");
-            Assert.Equal(new[] { "60点券", "300点券" }, chips.Select(item => item.textPrice.text));
+            Popup.Show<VipView>("ui_lobby", "vip").OnBtnShop();
+            Fixture.Frames(2);
             Fish.Shop shop = UnityEngine.Object.FindObjectOfType<Fish.Shop>();
+            Assert.True(shop.btnGift.gameObject.activeSelf);
+            shop.OnBtnGold();
+            Fixture.Frames(2);
+            ShopItem[] chips = UnityEngine.Object.FindObjectsOfType<ShopItem>();
+            Assert.Equal(new[] { "60点券", "300点券" }, chips.Select(item => item.textPrice.text));
             Assert.Equal("VIP0", shop.textCurVip.text);
             Assert.Equal("VIP1", shop.textNextVip.text);
 
@@ -78,21 +86,32 @@ namespace Fish.Tests
         }
 
         [Fact]
-        public void GoldForConchIsConfirmedPaysTheVipBonusShownOnItsBadgeAndLandsInTheBalance()
+        public void GoldForConchIsConfirmedPaysTheVipBonusShownOnItsBadgeAndTheFirstTimeItsGoldAgain()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
-            UserState user = Shopper(100, 2);
+            UserState user = Shopper(120, 2);
             ShopItem item = Tab("chip")[0];
             Fixture.FramesUntil(() => item.artifactAddition.transform.Find("value").GetComponent<Text>().text != "");
             Assert.Equal(Utils.AbbrWan(3000), item.artifactAddition.transform.Find("value").GetComponent<Text>().text);
+            Assert.True(item.twiceImg.gameObject.activeSelf);
 
             item.OnBtnItem();
             Assert.Equal("您确定消耗60点券兑换60000金币吗", LoginTests.BoxText());
             LoginTests.PressOk();
-            Fixture.FramesUntil(() => user.Conch == 40 && HandlerPlayerProperty.inst.conch == 40);
-            Assert.Equal("充值成功,获得63000金币，您的豪气照亮了整个游戏!", LoginTests.BoxText());
-            Assert.Equal(64000, user.Gold);
+            Fixture.FramesUntil(() => user.Conch == 60 && HandlerPlayerProperty.inst.conch == 60);
+            Assert.Equal("充值成功,获得123000金币，您的豪气照亮了整个游戏!", LoginTests.BoxText());
+            Assert.Equal(124000, user.Gold);
             Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+
+            // The second time, no gold again.
+            LoginTests.PressOk();
+            item = UnityEngine.Object.FindObjectsOfType<ShopItem>()[0];
+            Fixture.FramesUntil(() => !item.twiceImg.gameObject.activeSelf);
+            Assert.False(item.twiceImg.gameObject.activeSelf);
+            item.OnBtnItem();
+            LoginTests.PressOk();
+            Fixture.FramesUntil(() => user.Conch == 0 && HandlerPlayerProperty.inst.conch == 0);
+            Assert.Equal(124000 + 63000, user.Gold);
         }
 
         [Fact]
@@ -141,7 +160,7 @@ namespace Fish.Tests
         }
 
         [Fact]
-        public void FirstChargeComesBeforeTheShopUntilItIsPaidThenTheShopOpensOnItsTab()
+        public void FirstChargeComesBeforeTheShopUntilItIsPaidGivesItsCannonThenTheShopOpensOnItsTab()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
             UserState user = Shopper(0, 0, false, "110101200906011237");
@@ -168,6 +187,14 @@ namespace Fish.Tests
             Assert.True(user.Penny);
             ActivitiesTests.CloseReward();
             Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+            // The charge's cannon is the player's: worn, and in the equipment hall.
+            Fixture.FramesUntil(() => Weapon.inst.gunCrgId == FishServer.Store.PennyCannon);
+            Assert.Equal(FishServer.Store.PennyCannon, user.Cannon);
+            Assert.Null(LoginTests.BoxText());
+            NetSender.WeaponUnclockHall();
+            Fixture.FramesUntil(() => Weapon.inst._unLockList.Contains(FishServer.Store.PennyCannon));
+            Assert.Equal(new System.Collections.Generic.List<int> { 1, FishServer.Store.PennyCannon }, Weapon.inst._unLockList);
+            UnityEngine.Object.Destroy(UI.popup.Find("gun").gameObject);
             charge.OnBtnClose();
             Fixture.Frames(2);
             Assert.All(UnityEngine.Object.FindObjectsOfType<ShopItem>(), item => Assert.Equal("diamond", item.productType));
@@ -189,25 +216,30 @@ namespace Fish.Tests
             try
             {
                 LoginTests.PressOk();
-                Fixture.FramesUntil(() => user.Gold == 61000);
+                Fixture.FramesUntil(() => user.Gold == 121000);
             }
             finally
             {
                 FrameworkHelper.pays = false;
             }
-            Assert.Equal(61000, user.Gold);
+            Assert.Equal(121000, user.Gold);
             Assert.Equal(0, user.Conch);
             Assert.Equal(6, user.PaidThisMonth());
         }
 
         [Fact]
-        public void GiftPacksFreeClaimedConchBoughtThenSoldOut()
+        public void GiftPacksShowTheirLimitsTextsAndSaleTimeAndAreFreeClaimedConchBoughtThenSoldOut()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
             UserState user = Shopper(300);
             Fish.Shop.ShowWindow("gift");
             Fixture.FramesUntil(() => UnityEngine.Object.FindObjectsOfType<ShopGiftItem>().Length == 3);
             ShopGiftItem[] packs = UnityEngine.Object.FindObjectsOfType<ShopGiftItem>();
+            Assert.Equal(new[] { "每日限购1次", "终身限购1次", "每日限购2次" }, packs.Select(pack => pack.title.text));
+            Assert.Equal(new[] { "每日福利", "新手礼包", "一元特惠" }, packs.Select(pack => pack.desc.text));
+            Assert.Equal("注册三天内限购", packs[1].tipsTxt.text);
+            Assert.True(packs[1].countdown.gameObject.activeSelf);
+            Assert.False(packs[0].countdown.gameObject.activeSelf);
             packs[0].OnBtn();
             ActivitiesTests.CloseReward();
             Assert.Equal(6000, user.Gold);
@@ -274,6 +306,18 @@ namespace Fish.Tests
             // What the window shows is not given: a minute on, the balance is the server's.
             Fixture.Frames(2000);
             Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+
+            // Every level claimed, the gift is finished.
+            Assert.False(GrowthGiftData.inst.finished);
+            user.Weapon = 2114;
+            NetSender.SendFishMsg("growth_gift", "info");
+            Fixture.FramesUntil(() => levels[2].txtGet.text == "领取");
+            levels[1].OnBtnGet();
+            ActivitiesTests.CloseReward();
+            levels[2].OnBtnGet();
+            ActivitiesTests.CloseReward();
+            Fixture.FramesUntil(() => GrowthGiftData.inst.finished);
+            Assert.True(GrowthGiftData.inst.finished);
         }
     }
 }

@@ -101,6 +101,25 @@ namespace Fish.Tests
         }
 
         [Fact]
+        public void TheSeventhDaysWingIsWornForItsHours()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            (UserState user, SignIn window) = Opened(6);
+            try
+            {
+                window.OnBtnSign();
+                Fixture.FramesUntil(() => Wing.inst.InEffect(3901));
+                Assert.True(Wing.inst.InEffect(3901));
+                Assert.InRange(user.Wings[3901] - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 72 * 3600 - 60, 72 * 3600);
+                Assert.False(user.Items.ContainsKey(3901));
+            }
+            finally
+            {
+                user.Wings.Clear();
+            }
+        }
+
+        [Fact]
         public void AfterTheThirtiethDayTheWindowStartsAgain()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
