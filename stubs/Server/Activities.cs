@@ -1,6 +1,7 @@
 // Stand-in of the game server's activities: the list of those running (activity_fish_update, sent
 // when the client asks what changed), the magic box (one draw for each day with 30 yuan paid), the
-// pearl gift (caught fish drop pearls towards a task whose reward is claimed once it is full; a
+// pearl gift (caught fish drop pearls towards a task whose reward, gold, items, diamonds or the
+// pinball's balls, is claimed once it is full; a
 // bankrupt player is offered a gift pack for conch, and a free one once that is bought), the shark
 // hunt (torpedoes claimed once a day by VIP level, bought for conch or dropped by caught fish: a
 // boss its five, a small fish one, one catch in a hundred; fired at one shark whose HP all players
@@ -35,6 +36,8 @@ namespace FishServer
             public bool BankruptFree;
             /// <summary>The day the share reward was last taken.</summary>
             public DateTime Shared;
+            /// <summary>The pinball's balls, won from the pearl gift.</summary>
+            public int Balls;
         }
 
         /// <summary>The shark's HP, shared by every player.</summary>
@@ -60,7 +63,10 @@ namespace FishServer
         };
 
         /// <summary>The pearl tasks in turn: pearls needed and the reward.</summary>
-        private static readonly (int Need, string Name, int Count)[] PearlTasks = { (5, "user:chip", 5000), (10, "item:13101", 3), (20, "user:diamond", 20) };
+        private static readonly (int Need, string Name, int Count)[] PearlTasks = { (5, "user:chip", 5000), (10, "item:13101", 3), (20, "user:diamond", 20), (30, "gangzhu", 3) };
+
+        /// <summary>The pinball's buckets: the chips each pays.</summary>
+        public static readonly int[] BallBuckets = { 100, 500, 1000, 5000, 1000, 500, 100 };
 
         /// <summary>The bankrupt gift: the pack sold for conch (its limit) and the free one.</summary>
         public const string BankruptPack = "TY28PG006010001";
@@ -142,6 +148,10 @@ namespace FishServer
             else if (name == "user:diamond")
             {
                 user.Diamond += count;
+            }
+            else if (name == "gangzhu")
+            {
+                user.Activity.Balls += count;
             }
             else
             {

@@ -1,6 +1,6 @@
 // Stand-in of the game's HTTP servers: the CDN (status.txt, manifest.txt and the bundles under
 // /<cdnVer>/<platform>/) and the web API the client calls (getconn, the app-store check, user info,
-// BI reports), with the notices of the platform's billing and real-name backends. Binds 127.0.0.1
+// the hall's notice page, BI reports), with the notices of the platform's billing and real-name backends. Binds 127.0.0.1
 // only.
 using System;
 using System.Collections.Specialized;
@@ -25,6 +25,8 @@ namespace FishServer
         public int GamePort { get; set; }
         /// <summary>While the servers are under maintenance, getconn answers 503.</summary>
         public bool Maintenance { get; set; }
+        /// <summary>The address the web API was last started on ("http://127.0.0.1:port/").</summary>
+        public static string Address { get; private set; } = "";
 
         private HttpListener listener;
 
@@ -43,6 +45,7 @@ namespace FishServer
             listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
             listener.Start();
+            Address = "http://127.0.0.1:" + Port + "/";
             Task.Run(Loop);
         }
 
@@ -85,6 +88,7 @@ namespace FishServer
                 else if (json != null)
                 {
                     body = Encoding.UTF8.GetBytes(json);
+                    type = path == Lobby.NoticePage ? "text/html; charset=utf-8" : type;
                 }
                 else
                 {
@@ -139,6 +143,8 @@ namespace FishServer
                     // The real-name service: a player's identity was accepted, with the age it gives.
                     UserState.Get(int.Parse(query["userId"])).Age = int.Parse(query["age"]);
                     return "{\"code\":0}";
+                case Lobby.NoticePage:
+                    return Lobby.NoticeHtml();
                 case "fish3d/api/bi/report":
                     Console.WriteLine("bi report {0}", Uri.UnescapeDataString(rawQuery.TrimStart('?')));
                     return "{\"code\":0}";

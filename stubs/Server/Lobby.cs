@@ -1,6 +1,8 @@
 // Stand-in of the game server's lobby part: what the lobby asks for as it opens (the menu, the
-// bag, the lottery types, the user's data, the hall notice, the game
-// configs, the pinball heat, the flap-face notice once shown), answered from the user's state.
+// bag, the lottery types (the jackpot's grades that its bosses and pool reach), the user's data,
+// the hall notice (the address of the day's notice page), the game configs, the pinball heat (the
+// player's balls and the buckets), the flap-face notice once shown), answered from the user's state.
+using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -29,20 +31,37 @@ namespace FishServer
         {
             server.On("menu_list", (session, request) => session.Send("menu_list", new JsonObject
             {
-                ["menus"] = new JsonArray("btn_checkin", "btn_mail", "btn_notice", "btn_music", "btn_code", "btn_help"),
+                ["menus"] = new JsonArray("btn_checkin", "btn_mail", "btn_notice", "btn_music", "btn_code", "btn_help", "btn_huanqu"),
             }));
             server.On("item_list", (session, request) => session.Send("item_list", new JsonObject { ["items"] = Items(session.User) }));
             server.On("user_info", (session, request) => session.Send("user_info", new JsonObject { ["udata"] = Login.UserData(session.User) }));
-            server.On("user_hallNotice", (session, request) => session.Send("user_hallNotice", new JsonObject { ["notice"] = "" }));
-            server.On("game_update_lottery_types", (session, request) => session.Send("game_update_lottery_types", new JsonObject { ["lotteryType"] = "" }));
+            server.On("user_hallNotice", (session, request) => session.Send("user_hallNotice", new JsonObject { ["notice"] = HttpServer.Address + NoticePage }));
+            server.On("game_update_lottery_types", (session, request) => session.Send("game_update_lottery_types", new JsonObject { ["lotteryType"] = Table.LotteryGrades(session.User) }));
             server.On("game_get_game_config", GameConfig);
             server.On("game_flap_your_face", (session, request) => session.Send("game_flap_your_face", FlapFace(false)));
             server.On("game_get_pinball_info", (session, request) => session.Send("game_get_pinball_info", new JsonObject
             {
-                ["ballNum"] = 0,
+                ["ballNum"] = session.User.Activity.Balls,
                 ["chipNum"] = 0,
-                ["bucketPool"] = new JsonArray(),
+                ["bucketPool"] = new JsonArray(Array.ConvertAll(Activities.BallBuckets, chips => (JsonNode)chips)),
             }));
+        }
+
+        /// <summary>Where the web API serves the day's notice.</summary>
+        public const string NoticePage = "fish3d/hall/notice";
+
+        /// <summary>The day's notices: a title and a text each.</summary>
+        public static readonly (string Title, string Content)[] Notices = { ("每日公告", "欢迎来到捕鱼大厅") };
+
+        /// <summary>The notice page: each notice's title and text.</summary>
+        public static string NoticeHtml()
+        {
+            string html = "<html><body>";
+            foreach (var notice in Notices)
+            {
+                html += "<h3>" + notice.Title + "</h3><p>" + notice.Content + "</p>";
+            }
+            return html + "</body></html>";
         }
 
         /// <summary>The day's notice that the lobby flaps in the player's face until it was shown.</summary>
@@ -53,7 +72,7 @@ namespace FishServer
                 ["result"] = new JsonObject
                 {
                     ["state"] = state,
-                    ["notice_list"] = new JsonArray(new JsonObject { ["title"] = "每日公告", ["content"] = "欢迎来到捕鱼大厅" }),
+                    ["notice_list"] = new JsonArray(Array.ConvertAll(Notices, notice => (JsonNode)new JsonObject { ["title"] = notice.Title, ["content"] = notice.Content })),
                 },
             };
         }

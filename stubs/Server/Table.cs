@@ -345,6 +345,13 @@ namespace FishServer
             });
         }
 
+        /// <summary>The jackpot's grades (ct_lottery ids) the player may draw now, as "1,2"; "" for none.</summary>
+        public static string LotteryGrades(UserState user)
+        {
+            List<string> grades = Rows("ct_lottery").FindAll(row => user.LotteryFish >= 5 && user.LotteryPool >= long.Parse(row[19])).ConvertAll(row => row[0]);
+            return string.Join(",", grades);
+        }
+
         /// <summary>The cannon changes to one the player owns; at a table, the table sees it.</summary>
         private static void ChangeGun(Session session, JsonObject request)
         {

@@ -224,6 +224,36 @@ namespace Fish.Tests
         }
 
         [Fact]
+        public void PearlTaskOfBallsGivesThePinballItsBalls()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Guest();
+            user.Activity.PearlTask = 3;
+            user.Activity.Pearls = 30;
+            user.Activity.Balls = 0;
+            int shown = 0;
+            Action<object[]> onShow = args => shown++;
+            EventCenter.Listen("evt_ballinko_show", onShow);
+            try
+            {
+                TableTests.Seated(servers, 1000);
+                Fixture.FramesUntil(() => Find<PearlGiftBtn>() != null && PearlGiftData.inst.msgPearlGiftTaskInfo != null);
+                Find<PearlGiftBtn>().OnBtnGetCurrentReward();
+                Fixture.FramesUntil(() => shown > 0);
+                Assert.Equal(3, user.Activity.Balls);
+                Assert.Equal(3, Ballinko.inst.ballNum);
+                Assert.Equal(Activities.BallBuckets, Ballinko.inst.buckets);
+            }
+            finally
+            {
+                EventCenter.Ignore("evt_ballinko_show", onShow);
+                user.Activity.PearlTask = 0;
+                user.Activity.Pearls = 0;
+                user.Activity.Balls = 0;
+            }
+        }
+
+        [Fact]
         public void BankruptPlayerBuysThePearlPackForConchThenTakesTheFreeOne()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();

@@ -57,15 +57,41 @@ namespace Fish.Tests
             Assert.True(mode.room3.transform.Find("lock").gameObject.activeSelf);
             Assert.True(mode.room4.transform.Find("lock").gameObject.activeSelf);
             LobbyMenu menu = UnityEngine.Object.FindObjectOfType<LobbyMenu>();
-            Assert.Equal(new[] { "btn_checkin", "btn_mail", "btn_notice", "btn_music", "btn_code", "btn_help" }, LobbyMenu.menuLists);
+            Assert.Equal(new[] { "btn_checkin", "btn_mail", "btn_notice", "btn_music", "btn_code", "btn_help", "btn_huanqu" }, LobbyMenu.menuLists);
             Assert.Equal("lobby_btn_checkin", menu.menus[0].image.sprite.name);
             GameRedDot checkin = menu.menus[0].GetComponentInChildren<GameRedDot>();
             Assert.Equal("checkin", checkin.dotName);
             Assert.True(checkin.dot.activeSelf);
             menu.OnClickButton(2);
             menu.OnClickButton(3);
+            menu.OnClickButton(6);
             Assert.NotNull(UI.popup.Find("notice"));
             Assert.NotNull(UI.popup.Find("setting"));
+            Assert.NotNull(UI.popup.Find("huanqu_shop"));
+        }
+
+        [Fact]
+        public void LobbyIsToldTheJackpotGradesItsBossesAndPoolReachAndWhereTheDaysNoticeIs()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = Guest();
+            user.LotteryFish = 5;
+            user.LotteryPool = 500;
+            Hall.notice_url = "";
+            try
+            {
+                Returning(2101, 1000);
+                Fixture.FramesUntil(() => Activity.inst.lotteryType == "1" && Hall.notice_url != "");
+                Assert.Equal("1", Activity.inst.lotteryType);
+                Assert.Equal(HttpServer.Address + "fish3d/hall/notice", Hall.notice_url);
+                using System.Net.Http.HttpClient http = new System.Net.Http.HttpClient();
+                Assert.Contains("欢迎来到捕鱼大厅", http.GetStringAsync(Hall.notice_url).Result);
+            }
+            finally
+            {
+                user.LotteryFish = 0;
+                user.LotteryPool = 0;
+            }
         }
 
         [Fact]
