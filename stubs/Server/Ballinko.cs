@@ -1,5 +1,6 @@
 // Stand-in of the game server's ballinko: a player's balls, the chips they won and the bucket
-// pool are the server's own gift (a pushed game_get_pinball_info), which the lobby asks for. A
+// pool are the server's own gift (a pushed game_get_pinball_info), which the lobby asks for; with
+// none pushed, the balls are those the pearl gift's ball task gave and the pool is the buckets. A
 // launch drops one ball from a bucket at random down Rows peg rows, a column left, right or none
 // at each, into the bucket under its last column, whose chips it wins in gold (telling the balance).
 using System;
@@ -30,9 +31,13 @@ namespace FishServer
                 Board board = BoardOf(session);
                 lock (board)
                 {
+                    if (board.Pool.Count == 0)
+                    {
+                        board.Pool = new List<int>(Activities.BallBuckets);
+                    }
                     JsonArray pool = new JsonArray();
                     board.Pool.ForEach(chips => pool.Add(chips));
-                    session.Send("game_get_pinball_info", new JsonObject { ["ballNum"] = board.Balls, ["chipNum"] = board.Chips, ["bucketPool"] = pool });
+                    session.Send("game_get_pinball_info", new JsonObject { ["ballNum"] = board.Balls + session.User.Activity.Balls, ["chipNum"] = board.Chips, ["bucketPool"] = pool });
                 }
             });
             server.On("game_get_pinball_path", Launch);
@@ -81,9 +86,9 @@ namespace FishServer
             JsonObject answer;
             lock (board)
             {
-                if (board.Balls <= 0 || board.Pool.Count == 0)
+                if (board.Balls + user.Activity.Balls <= 0 || board.Pool.Count == 0)
                 {
-                    answer = new JsonObject { ["code"] = 1, ["ballNum"] = board.Balls, ["totalChip"] = board.Chips };
+                    answer = new JsonObject { ["code"] = 1, ["ballNum"] = board.Balls + user.Activity.Balls, ["totalChip"] = board.Chips };
                 }
                 else
                 {
@@ -95,7 +100,14 @@ namespace FishServer
                         column = Math.Clamp(column + random.Next(-1, 2), 0, board.Pool.Count - 1);
                         path.Add(column);
                     }
-                    board.Balls--;
+                    if (board.Balls > 0)
+                    {
+                        board.Balls--;
+                    }
+                    else
+                    {
+                        user.Activity.Balls--;
+                    }
                     board.Chips += board.Pool[column];
                     user.Gold += board.Pool[column];
                     answer = new JsonObject
@@ -103,7 +115,7 @@ namespace FishServer
                         ["code"] = 0,
                         ["startPos"] = start,
                         ["endPos"] = column,
-                        ["ballNum"] = board.Balls,
+                        ["ballNum"] = board.Balls + user.Activity.Balls,
                         ["totalChip"] = board.Chips,
                         ["path"] = string.Join(",", path),
                     };

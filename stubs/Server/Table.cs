@@ -5,7 +5,7 @@
 // multiple, in gold (a boss's over its rounds of explosions), and the multiple in experience
 // (each level reached has its reward); a player left with less gold than the cheapest shot is
 // bankrupt. The weapon played changes up to the one unlocked, and the next is unlocked for
-// diamonds; the cannon changes among those of the cannon table. Caught bosses fill a jackpot,
+// diamonds; the cannon changes among those the player owns. Caught bosses fill a jackpot,
 // drawn for one of its prizes. A chat emoji goes to the table. Leaving sends the player back to
 // the lobby.
 using System;
@@ -224,7 +224,7 @@ namespace FishServer
                         ["seatId"] = 1,
                         ["fId"] = fishId,
                         ["weaponId"] = weaponId,
-                        ["items"] = new JsonArray(new JsonObject { ["itemId"] = 1, ["itemCount"] = gold }),
+                        ["items"] = Activities.Dropped(session, "3", new JsonArray()),
                         ["rounds"] = BossRounds - 1,
                         ["gain"] = gold,
                         ["isCarrierBall"] = false,
@@ -239,7 +239,7 @@ namespace FishServer
                     ["bulletId"] = bulletId,
                     ["fishId"] = fishId,
                     ["weaponId"] = weaponId,
-                    ["items"] = Matches.Items(session, multiple, new JsonObject { ["itemId"] = 1, ["itemCount"] = gold }),
+                    ["items"] = Activities.Dropped(session, Column("ct_fish", kind, 1), Matches.Items(session, multiple, new JsonObject { ["itemId"] = 1, ["itemCount"] = gold })),
                     ["dirx"] = (double?)request["x"] ?? 0,
                     ["diry"] = (double?)request["y"] ?? 0,
                 });
@@ -347,12 +347,19 @@ namespace FishServer
             });
         }
 
-        /// <summary>The cannon changes to one of the cannon table; at a table, the table sees it.</summary>
+        /// <summary>The jackpot's grades (ct_lottery ids) the player may draw now, as "1,2"; "" for none.</summary>
+        public static string LotteryGrades(UserState user)
+        {
+            List<string> grades = Rows("ct_lottery").FindAll(row => user.LotteryFish >= 5 && user.LotteryPool >= long.Parse(row[19])).ConvertAll(row => row[0]);
+            return string.Join(",", grades);
+        }
+
+        /// <summary>The cannon changes to one the player owns; at a table, the table sees it.</summary>
         private static void ChangeGun(Session session, JsonObject request)
         {
             UserState user = session.User;
             int cannon = (int)request["crgId"];
-            int reason = Row("ct_paotai", cannon.ToString()) != null ? 0 : 1;
+            int reason = Wings.Cannons(user).Contains(cannon) ? 0 : 1;
             if (reason == 0)
             {
                 user.Cannon = cannon;

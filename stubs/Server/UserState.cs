@@ -11,6 +11,8 @@ namespace FishServer
         private static readonly Dictionary<int, UserState> users = new Dictionary<int, UserState>();
 
         public int UserId;
+        /// <summary>When the player's account was made.</summary>
+        public DateTime Created = DateTime.Now;
         public string Name;
         public int Sex;
         public int Level = 1;
@@ -40,8 +42,10 @@ namespace FishServer
         /// <summary>The monthly card's last day, and when its daily reward was last taken.</summary>
         public DateTime MemberUntil;
         public DateTime MemberClaimed;
-        /// <summary>The gift store's packs bought, and when each was last.</summary>
-        public readonly Dictionary<string, DateTime> PacksBought = new Dictionary<string, DateTime>();
+        /// <summary>The gift store's packs bought, each with when.</summary>
+        public readonly List<(string Pack, DateTime When)> PacksBought = new List<(string, DateTime)>();
+        /// <summary>The times each gold or diamond product was bought.</summary>
+        public readonly Dictionary<string, int> ProductsBought = new Dictionary<string, int>();
         /// <summary>The growth gift's levels: level 0 present once bought, 2 for a level claimed.</summary>
         public readonly Dictionary<int, int> GrowthLevels = new Dictionary<int, int>();
         /// <summary>The days signed in all (the sign-in window is the last thirty of them).</summary>
@@ -64,6 +68,8 @@ namespace FishServer
         public int DressWing;
         /// <summary>The best arena score, and the arena rewards won (rank, gold, whether claimed).</summary>
         public int ArenaTopScore;
+        /// <summary>The day the player last entered the arena.</summary>
+        public DateTime ArenaEntered;
         public readonly List<(int Rank, long Gold, bool Claimed)> ArenaRewards = new List<(int, long, bool)>();
         /// <summary>The player's torpedoes, magic box draws, pearls, bankrupt gift and shares.</summary>
         public readonly Activities.Progress Activity = new Activities.Progress();
@@ -92,6 +98,15 @@ namespace FishServer
                     users[userId] = user;
                 }
                 return user;
+            }
+        }
+
+        /// <summary>Every user the server keeps.</summary>
+        public static List<UserState> All()
+        {
+            lock (users)
+            {
+                return new List<UserState>(users.Values);
             }
         }
 
