@@ -8,7 +8,7 @@ namespace Fish
     /// The super bomb a seat won from a fish: it appears where the fish was caught and bursts
     /// burstTimes times. sbomb_loc (where the bombs are, in percent of the UI) spreads its bombs
     /// there; each sbomb_burst of its seat blows up the bomb nearest the burst's point and shows
-    /// the chips it won there. After the last burst the total is shown at the seat and the
+    /// the chips it won there, which go to the local seat's balance. After the last burst the total is shown at the seat and the
     /// effect removes itself.
     /// </summary>
     public class GameEffectBomb : MonoBehaviour
@@ -94,6 +94,10 @@ namespace Fish
             }
             var loc = (List<float>)arr[1];
             int gain = (int)arr[2];
+            if (seatId == Game.seatId && gain > 0)
+            {
+                HandlerPlayerProperty.inst.RegisterPropertyEvent(2.5f, gain, 101);
+            }
             Vector2 pt = loc != null && loc.Count >= 2 ? Position.Percent2ValueUI(loc[0], loc[1]) : fishPos;
             GameObject nearest = null;
             float nearestDistance = float.MaxValue;

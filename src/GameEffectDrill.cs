@@ -9,7 +9,7 @@ namespace Fish
     /// sends drill fire (x, y in percent of the UI, the drill fish's id), which the server passes
     /// on to the other seats as drill_fire. Launched, it runs on at Speed, bouncing off the screen
     /// edges, until drill_over stops it; drill_explode blows it up at the server's point and shows
-    /// the chips it won, then the effect removes itself.
+    /// the chips it won, which go to the local seat's balance, then the effect removes itself.
     /// </summary>
     public class GameEffectDrill : MonoBehaviour
     {
@@ -161,6 +161,10 @@ namespace Fish
             aiming.End();
             Vector2 explodePos = (Vector2)arr[1];
             int gain = (int)arr[3];
+            if (seatId == Game.seatId && gain > 0)
+            {
+                HandlerPlayerProperty.inst.RegisterPropertyEvent(2.5f, gain, 101);
+            }
             if (drillGo != null)
             {
                 drillGo.StopAllActions();

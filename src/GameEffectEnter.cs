@@ -43,7 +43,7 @@ namespace Fish
                 Text nameText = nameTran.GetComponent<Text>();
                 if (nameText != null)
                 {
-                    nameText.text = fishCfg.fishName;
+                    nameText.text = Config.Str(fishCfg.fishName);
                 }
             }
             enterGo.transform.localScale = Vector3.zero;

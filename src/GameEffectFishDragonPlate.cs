@@ -7,7 +7,8 @@ namespace Fish
     /// The dragon plate a seat won from the dragon plate fish: the plate (a GameEffectDragonPlate
     /// prefab) comes out where the fish was caught with the scores on its slots, goes in front of
     /// the seat, and its needle spins round to the slot the server chose (index); there the gain
-    /// shows, and after a while the plate fades and the effect removes itself.
+    /// shows, and goes to the local seat's balance, and after a while the plate fades and the
+    /// effect removes itself.
     /// </summary>
     public class GameEffectFishDragonPlate : MonoBehaviour
     {
@@ -30,6 +31,7 @@ namespace Fish
                 plate.texts[i].text = scores[i].ToString();
             }
             plate.gainText.text = "";
+            int evtId = seatId == Game.seatId ? HandlerPlayerProperty.inst.RegisterPropertyEvent(MoveTime + SpinTime + ShowTime, gain, 101) : -1;
             plate.stopEffect.SetActive(false);
 
             int relativeSeat = Position.GetRelativeSeat(seatId);
@@ -53,6 +55,7 @@ namespace Fish
                 {
                     plate.stopEffect.SetActive(true);
                     plate.gainText.text = Utils.GetGainNumberString(gain);
+                    EventCenter.Trigger(PropertyEvents.event_add_property, evtId);
                 }),
                 GAction.DelayTime(ShowTime),
                 GAction.FadeTo(0.5f, 0f),

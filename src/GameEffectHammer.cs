@@ -6,7 +6,7 @@ namespace Fish
     /// <summary>
     /// The hammer a seat won from the hammer fish: it rises from the seat's cannon to the middle
     /// of the screen and waits there; hammer_burst of its seat swings it down, bursts it and shows
-    /// the chips it won, then the effect removes itself.
+    /// the chips it won, which go to the local seat's balance, then the effect removes itself.
     /// </summary>
     public class GameEffectHammer : MonoBehaviour
     {
@@ -51,6 +51,10 @@ namespace Fish
             }
             isBurst = true;
             int gain = (int)arr[1];
+            if (seatId == Game.seatId && gain > 0)
+            {
+                HandlerPlayerProperty.inst.RegisterPropertyEvent(2.5f, gain, 101);
+            }
             Vector2 burstPos = hammerGo != null ? (Vector2)hammerGo.transform.localPosition : Vector2.zero;
             if (hammerGo != null)
             {

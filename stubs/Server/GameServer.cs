@@ -38,6 +38,7 @@ namespace FishServer
             Wings.Register(this);
             Matches.Register(this);
             Activities.Register(this);
+            SpecialFish.Register(this);
         }
 
         /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>

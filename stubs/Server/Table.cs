@@ -1,13 +1,14 @@
 // Stand-in of the game server's tables. Quick start seats the player at a table of its own in the
 // room asked for (or the best its weapon and gold allow): the table's clock, then a fish group
-// every few seconds from the shipped tracks. A shot costs the weapon's cost in gold; a bullet's
-// hit catches the fish with the chance 1 / its multiple and wins the multiple times the weapon's
-// multiple, in gold (a boss's over its rounds of explosions), and the multiple in experience
-// (each level reached has its reward); a player left with less gold than the cheapest shot is
-// bankrupt. The weapon played changes up to the one unlocked, and the next is unlocked for
-// diamonds; the cannon changes among those of the cannon table. Caught bosses fill a jackpot,
-// drawn for one of its prizes. A chat emoji goes to the table. Leaving sends the player back to
-// the lobby.
+// every few seconds from the shipped tracks, a boss's or special fish's after each round of the
+// others, in turn. A shot costs the weapon's cost in gold; a bullet's hit catches the fish with
+// the chance 1 / its multiple and wins the multiple times the weapon's multiple, in gold (a boss's
+// over its rounds of explosions), and the multiple in experience (each level reached has its
+// reward); a special fish also gives its power (SpecialFish). A player left with less gold than
+// the cheapest shot is bankrupt. The weapon played changes up to the one unlocked, and the next is
+// unlocked for diamonds; the cannon changes among those of the cannon table. Caught bosses fill a
+// jackpot, drawn for one of its prizes. A chat emoji goes to the table. Leaving sends the player
+// back to the lobby.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,6 +24,9 @@ namespace FishServer
         public static double GroupEvery = 4;
 
         private static readonly Random random = new Random();
+
+        /// <summary>Whether a boss or special fish group has its turn at the tables (a test may choose).</summary>
+        public static Func<string, bool> HasTurn = track => true;
 
         /// <summary>Whether a hit catches a fish of that multiple: with the chance 1 / multiple (a test may decide).</summary>
         public static Func<int, bool> Catches = multiple => random.Next(Math.Max(1, multiple)) == 0;
@@ -121,22 +125,34 @@ namespace FishServer
             }
         }
 
-        /// <summary>The next track's fish come in now (or that track's), numbered on from the table's last fish.</summary>
+        /// <summary>
+        /// The next track's fish come in now (or that track's), numbered on from the table's last
+        /// fish: the ordinary tracks in turn, and after each round of them one of the boss and
+        /// special fish tracks, in turn.
+        /// </summary>
         private static void AddGroup(Session session, State table, string track = null)
         {
             List<string[]> tracks = Rows("ct_fish_track");
             List<string> names = new List<string>();
+            List<string> specials = new List<string>();
             foreach (string[] row in tracks)
             {
-                if (!names.Contains(row[0]))
+                bool special = row[0].Contains("boss") || row[0].Contains("special");
+                List<string> list = special ? specials : names;
+                if (!list.Contains(row[0]) && (!special || HasTurn(row[0])))
                 {
-                    names.Add(row[0]);
+                    list.Add(row[0]);
                 }
             }
             JsonObject group;
             lock (table)
             {
-                string name = track ?? names[table.NextTrack++ % names.Count];
+                string name = track;
+                if (name == null)
+                {
+                    int turn = table.NextTrack % (names.Count + 1), round = table.NextTrack++ / (names.Count + 1);
+                    name = turn < names.Count || specials.Count == 0 ? names[turn % names.Count] : specials[round % specials.Count];
+                }
                 double enter = Now() - table.Start;
                 int first = table.NextFishId;
                 foreach (string[] row in tracks)
@@ -231,6 +247,7 @@ namespace FishServer
                     return;
                 }
                 Activities.Caught(session, fishId);
+                SpecialFish.Caught(session, fishId, kind, weaponId);
                 session.Send("catch_success", new JsonObject
                 {
                     ["seatId"] = 1,
@@ -435,9 +452,10 @@ namespace FishServer
 
         /// <summary>
         /// A skill's hit on a fish of the player's table, caught by the same rule as a shot, at the
-        /// multiple of the player's weapon: the gold it brings (added to the balance), or 0.
+        /// multiple of the player's weapon (or of that weapon): the gold it brings (added to the
+        /// balance), or 0.
         /// </summary>
-        public static long Hit(Session session, int fishId)
+        public static long Hit(Session session, int fishId, int weaponId = 0)
         {
             State table = TableOf(session);
             UserState user = session.User;
@@ -447,7 +465,21 @@ namespace FishServer
             }
             lock (table)
             {
-                return TryCatch(session, table, fishId, user.Weapon, out _, out _, out long gold) == 0 ? gold : 0;
+                return TryCatch(session, table, fishId, weaponId > 0 ? weaponId : user.Weapon, out _, out _, out long gold) == 0 ? gold : 0;
+            }
+        }
+
+        /// <summary>The kind of a fish at the player's table, or 0 when it is not there.</summary>
+        public static int KindOf(Session session, int fishId)
+        {
+            State table = TableOf(session);
+            if (table == null)
+            {
+                return 0;
+            }
+            lock (table)
+            {
+                return table.Fishes.TryGetValue(fishId, out double[] fish) ? (int)fish[0] : 0;
             }
         }
 

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,22 @@ namespace Fish.Tests
                 Assert.NotNull(Asset.LoadText(table));
             }
             Assert.Equal(10, Config.GetWeapon(2110).multiple);
+        }
+
+        [Fact]
+        public void EveryTextKeyTheCodeAndTheServerNameHasItsText()
+        {
+            Config.Init();
+            string root = System.IO.Path.Combine(Application.streamingAssetsPath, "..");
+            // A key named whole (not the head of one built on).
+            System.Text.RegularExpressions.Regex key = new System.Text.RegularExpressions.Regex("\"(string_\\w+)\"(?!\\s*\\+)");
+            string[] missing = new[] { "src", "stubs/Server" }
+                .SelectMany(folder => Directory.GetFiles(System.IO.Path.Combine(root, folder), "*.cs"))
+                .SelectMany(file => key.Matches(File.ReadAllText(file)).Select(match => match.Groups[1].Value))
+                .Where(name => name != "string_zhcn" && name != "string_en" && Config.Str(name) == name)
+                .Distinct().ToArray();
+
+            Assert.Empty(missing);
         }
 
         [Fact]

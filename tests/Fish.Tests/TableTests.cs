@@ -21,6 +21,21 @@ namespace Fish.Tests
             return user;
         }
 
+        /// <summary>A finger on the fish, following it, until it is caught; then lifted.</summary>
+        private static void ShootUntilCaught(FishView fish)
+        {
+            Fixture.FramesUntil(() =>
+            {
+                if (fish)
+                {
+                    Vector2 at = Position.UI2Screen(GameView.inst.GetFishPosUI(fish.fishId));
+                    Input.SetMouse(true, new Vector3(at.x, at.y, 0));
+                }
+                return !fish;
+            });
+            Press(false);
+        }
+
         /// <summary>A finger on the middle of the screen.</summary>
         private static void Press(bool down)
         {
@@ -257,16 +272,7 @@ namespace Fish.Tests
                 int rounds = 0;
                 System.Action<object[]> onRound = args => rounds++;
                 EventCenter.Listen("boss_catch_round", onRound);
-                Fixture.FramesUntil(() =>
-                {
-                    if (boss)
-                    {
-                        Vector2 at = Position.UI2Screen(GameView.inst.GetFishPosUI(boss.fishId));
-                        Input.SetMouse(true, new Vector3(at.x, at.y, 0));
-                    }
-                    return !boss;
-                });
-                Press(false);
+                ShootUntilCaught(boss);
                 Fixture.FramesUntil(() => rounds == 3 && HandlerPlayerProperty.inst.gold == user.Gold);
                 EventCenter.Ignore("boss_catch_round", onRound);
 
@@ -282,6 +288,132 @@ namespace Fish.Tests
                 Table.GroupEvery = every;
                 Table.Catches = catches;
             }
+        }
+
+        /// <summary>
+        /// A group every half second, no boss or special fish until Comes, then only that one's,
+        /// and only fish of that multiple are caught; the server's rules come back when disposed.
+        /// </summary>
+        private sealed class SpecialTurn : System.IDisposable
+        {
+            private readonly double every = Table.GroupEvery;
+            private readonly System.Func<int, bool> catches = Table.Catches;
+            private readonly System.Func<string, bool> hasTurn = Table.HasTurn;
+            private readonly string track;
+
+            public SpecialTurn(string track, int multiple)
+            {
+                this.track = track;
+                Table.GroupEvery = 0.5;
+                Table.HasTurn = name => false;
+                Table.Catches = m => m == multiple;
+            }
+
+            public void Comes()
+            {
+                Table.HasTurn = name => name == track;
+            }
+
+            public void Dispose()
+            {
+                Table.GroupEvery = every;
+                Table.Catches = catches;
+                Table.HasTurn = hasTurn;
+            }
+        }
+
+        /// <summary>
+        /// Seated, once fish swim in the middle the special fish comes, and the player shoots it
+        /// until it is caught; then every hit catches.
+        /// </summary>
+        private static UserState CatchSpecial(LoginTests.Servers servers, SpecialTurn turn, int kind)
+        {
+            UserState user = Seated(servers, 100000);
+            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectsOfType<FishView>().Count(f => f.transform.localPosition.magnitude < 2) >= 3);
+            turn.Comes();
+            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectsOfType<FishView>().Any(f => f.fishResId == kind));
+            ShootUntilCaught(UnityEngine.Object.FindObjectsOfType<FishView>().First(f => f.fishResId == kind));
+            Table.Catches = multiple => true;
+            return user;
+        }
+
+        /// <summary>Once the shots still flying have landed, the seat shows the gold the server holds.</summary>
+        private static void AssertBalanceSettles(UserState user)
+        {
+            Fixture.FramesUntil(() => Game.bulletManager.GetFireLength(1) == 0 && HandlerPlayerProperty.inst.gold == user.Gold);
+            Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+        }
+
+        [Fact]
+        public void CaughtDrillCrabsDrillGoesWhereTappedAndExplodesItsWinIntoTheBalance()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            using SpecialTurn turn = new SpecialTurn("special_1401", 30);
+            UserState user = CatchSpecial(servers, turn, 1401);
+            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<GameEffectDrill>() != null);
+            Assert.True(Game.play.isSkillDrill);
+            int gain = -1;
+            System.Action<object[]> onExplode = args => gain = (int)args[3];
+            EventCenter.Listen("drill_explode", onExplode);
+
+            Press(true);
+            Fixture.Frames(1);
+            Press(false);
+            Fixture.FramesUntil(() => gain >= 0);
+            EventCenter.Ignore("drill_explode", onExplode);
+
+            Assert.True(gain > 0);
+            Assert.False(Game.play.isSkillDrill);
+            AssertBalanceSettles(user);
+        }
+
+        [Fact]
+        public void CaughtHammerFallsOnTheMiddleAndItsWinGoesToTheBalance()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            using SpecialTurn turn = new SpecialTurn("special_1402", 30);
+            int gain = -1;
+            System.Action<object[]> onBurst = args => gain = (int)args[1];
+            EventCenter.Listen("hammer_burst", onBurst);
+            UserState user = CatchSpecial(servers, turn, 1402);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<GameEffectHammer>());
+            Fixture.FramesUntil(() => gain >= 0);
+            EventCenter.Ignore("hammer_burst", onBurst);
+
+            Assert.True(gain > 0);
+            AssertBalanceSettles(user);
+        }
+
+        [Fact]
+        public void CaughtBombFishSpreadsItsBombsWhichBurstInTurnIntoTheBalance()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            using SpecialTurn turn = new SpecialTurn("special_140201", 30);
+            int bursts = 0;
+            System.Action<object[]> onBurst = args => bursts++;
+            EventCenter.Listen("sbomb_burst", onBurst);
+            UserState user = CatchSpecial(servers, turn, 140201);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<GameEffectBomb>());
+            Fixture.FramesUntil(() => bursts == 3);
+            EventCenter.Ignore("sbomb_burst", onBurst);
+
+            Assert.Equal(3, bursts);
+            AssertBalanceSettles(user);
+        }
+
+        [Fact]
+        public void CaughtDragonPlateShowsItsScoresSpinsToItsGainAndPaysIt()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            using SpecialTurn turn = new SpecialTurn("special_1410", 40);
+            UserState user = CatchSpecial(servers, turn, 1410);
+            GameEffectDragonPlate plate = UnityEngine.Object.FindObjectOfType<GameEffectDragonPlate>();
+
+            Assert.Equal("10", plate.texts[0].text);
+            Assert.Equal("100", plate.texts[7].text);
+            Fixture.FramesUntil(() => plate.gainText.text != "");
+            Assert.NotEqual("", plate.gainText.text);
+            AssertBalanceSettles(user);
         }
 
         [Fact]
