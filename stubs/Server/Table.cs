@@ -262,8 +262,9 @@ namespace FishServer
         }
 
         /// <summary>
-        /// A caught boss's round: the fish its explosion reaches die, and the round pays its share
-        /// of the boss's gold, the last round the rest.
+        /// A caught boss's round: the ordinary fish its explosion reaches die (not another boss or
+        /// special fish, whose catch has its own play), and the round pays its share of the boss's
+        /// gold, the last round the rest.
         /// </summary>
         private static void BossExplode(Session session, JsonObject request)
         {
@@ -287,7 +288,7 @@ namespace FishServer
                 }
                 foreach (JsonNode id in request["fishes"].AsArray())
                 {
-                    if (table.Fishes.Remove((int)id))
+                    if (table.Fishes.TryGetValue((int)id, out double[] fish) && fish[0] <= 1200 && table.Fishes.Remove((int)id))
                     {
                         caught[((int)id).ToString()] = new JsonArray(new JsonObject { ["itemId"] = 1, ["itemCount"] = 0 });
                     }

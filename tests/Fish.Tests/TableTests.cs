@@ -261,9 +261,11 @@ namespace Fish.Tests
             using LoginTests.Servers servers = new LoginTests.Servers();
             double every = Table.GroupEvery;
             System.Func<int, bool> catches = Table.Catches;
+            System.Func<string, bool> hasTurn = Table.HasTurn;
             Table.GroupEvery = 0.5;
-            // Only the boss is caught, at its first hit.
+            // Only the boss is caught, at its first hit; another comes after it.
             Table.Catches = multiple => multiple >= 100;
+            Table.HasTurn = track => track == "boss_1502" || track == "boss_1501";
             try
             {
                 UserState user = Seated(servers, 100000);
@@ -278,6 +280,9 @@ namespace Fish.Tests
 
                 Assert.Equal(3, rounds);
                 Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+                // The other boss is not one of the fish its explosions take.
+                FishView other = UnityEngine.Object.FindObjectOfType<FishView1501>();
+                Assert.NotNull(GameView.inst.GetFishByFishId(other.fishId));
                 // The boss counts for the jackpot, whose panel shows it.
                 GameUILottery jackpot = UnityEngine.Object.FindObjectOfType<GameUILottery>();
                 Assert.Equal(Lottery.inst.lotteryFishNum + "/" + Lottery.lotteryNeedFish, jackpot.fishNum.text);
@@ -287,6 +292,7 @@ namespace Fish.Tests
             {
                 Table.GroupEvery = every;
                 Table.Catches = catches;
+                Table.HasTurn = hasTurn;
             }
         }
 
