@@ -18,7 +18,7 @@ namespace FishServer
         /// <summary>The drill's speed (UI pixels a second), its run, and the steps it tries the fish at.</summary>
         private const double DrillSpeed = 600;
         private const double DrillSeconds = 4;
-        private const double DrillStep = 0.2;
+        private const double DrillStep = 0.1;
         /// <summary>The UI's size and the seat's cannon (fractions of the screen), where the drill sets off.</summary>
         private const double UiWidth = 1136, UiHeight = 640;
         private const double CannonX = 0.25, CannonY = 60 / UiHeight;
