@@ -50,6 +50,7 @@ namespace FishServer
             BigMonster.Register(this);
             Ballinko.Register(this);
             Dole.Register(this);
+            SpecialFish.Register(this);
         }
 
         /// <summary>Answers the requests of that name ("cmd_action", or "cmd" when they carry no action).</summary>
