@@ -5,8 +5,8 @@ using UnityEngine.UI;
 namespace Fish
 {
     /// <summary>
-    /// The ballinko (pinball) view of a game room: SceneGame adds it to the view root once the
-    /// table is known. Balls to play (evt_ballinko_show) open its panel (ui_game_ui/ballinko) with
+    /// The ballinko (pinball) view of a game room (SceneGame adds it to the view root once the
+    /// table is known) and of the lobby, where the pop-ups go on once it is closed. Balls to play (evt_ballinko_show) open its panel (ui_game_ui/ballinko) with
     /// the balls and chips left and each bucket's chips; the launch button asks for a drop while
     /// none runs. A drop (evt_ballinko_start) runs the ball from its bucket down its track, row by
     /// row, to the bucket it ends in, which lights; then its reward shows and flies to the seat.
@@ -43,7 +43,7 @@ namespace Fish
             {
                 panel = Asset.LoadPrefab(transform, "ui_game_ui", "ballinko");
                 Part("btn_launch").GetComponent<Button>().onClick.AddListener(OnBtnLaunch);
-                Part("btn_close").GetComponent<Button>().onClick.AddListener(() => Destroy(panel));
+                Part("btn_close").GetComponent<Button>().onClick.AddListener(OnBtnClose);
             }
             List<int> buckets = Ballinko.inst.buckets ?? new List<int>();
             for (int i = 0; i < buckets.Count; i++)
@@ -52,6 +52,15 @@ namespace Fish
                 Part("buckets/bucket" + i + "/light").gameObject.SetActive(false);
             }
             ShowCounts();
+        }
+
+        private void OnBtnClose()
+        {
+            Destroy(panel);
+            if (Global.currentScene == SceneLobby.SCENE_LOBBY)
+            {
+                LobbyPopNotice.inst.ShowNotice();
+            }
         }
 
         private void ShowCounts()
@@ -113,7 +122,10 @@ namespace Fish
             shown.gameObject.SetActive(true);
             shown.GetComponent<Text>().text = "+" + Utils.GetGainNumberString(reward);
             ShowCounts();
-            GameEffect.inst.GoldPie(Game.seatId, Vector2.zero, reward, true, false);
+            if (Game.playing)
+            {
+                GameEffect.inst.GoldPie(Game.seatId, Vector2.zero, reward, true, false);
+            }
         }
     }
 }

@@ -212,6 +212,28 @@ namespace Fish.Tests
         }
 
         [Fact]
+        public void LobbyPopUpsShowTheBallsLeftAndGoOnOnceTheBallinkoCloses()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Guest();
+            user.Activity.Balls = 2;
+            try
+            {
+                LobbyTests.Returning(2101, 1000);
+                Assert.Equal("2", Text("ballinko/balls"));
+                Assert.Equal(0, UI.popup.childCount);
+                Click("ballinko/btn_close");
+                Fixture.FramesUntil(() => UI.popup.childCount > 0);
+                Assert.NotEqual(0, UI.popup.childCount);
+            }
+            finally
+            {
+                user.Activity.Balls = 0;
+                Ballinko.inst.ballNum = 0;
+            }
+        }
+
+        [Fact]
         public void ReliefGiftWindowShowsTheOfferAndItsDrawWindowWinsGoldOnce()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
