@@ -339,10 +339,12 @@ namespace Fish.Tests
             Fixture.FramesUntil(() => (frames = InLobby() ? frames + 1 : 0) >= 10);
         }
 
-        /// <summary>In the lobby, and staying there: its loading overlay is gone.</summary>
+        /// <summary>In the lobby, and staying there: its loading overlay is gone, and its pop-ups, which wait for the player's data, have started.</summary>
         internal static bool InLobby()
         {
-            return Global.currentScene == "lobby" && GameObject.Find("Canvas/loading") == null;
+            SceneLobby lobby = UnityEngine.Object.FindObjectOfType<SceneLobby>();
+            return Global.currentScene == "lobby" && GameObject.Find("Canvas/loading") == null
+                && lobby != null && !(bool)typeof(SceneLobby).GetField("popsDue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lobby);
         }
 
         [Fact]

@@ -77,7 +77,10 @@ end
             EventCenter.Listen("lua_example", onBack);
             try
             {
-                LobbyTests.Guest().Conch = 0;
+                FishServer.UserState guest = LobbyTests.Guest();
+                guest.Conch = 0;
+                // The lobby's flap-face notice, which opens this window too, was seen already.
+                NoticeFlapData.inst.FlapUserId = guest.UserId;
                 LobbyTests.Returning(2101, 1000);
                 // The Lua state and bundles as the lobby makes them (once a process, so again here).
                 LuaUtils.InitBundle();

@@ -263,6 +263,8 @@ namespace Fish.Tests
                 Assert.True(signedOut);
                 Fixture.FramesUntil(() => Me.userId > 0);
                 Assert.NotEqual(deleted, Me.userId);
+                // The later tests play this new guest, who has seen the lobby's flap-face notice as the deleted one had.
+                NoticeFlapData.inst.FlapUserId = Me.userId;
             }
             finally
             {

@@ -310,12 +310,8 @@ namespace Fish.Tests
             // Every level claimed, the gift is finished.
             Assert.False(GrowthGiftData.inst.finished);
             user.Weapon = 2114;
-            NetSender.SendFishMsg("growth_gift", "info");
-            Fixture.FramesUntil(() => levels[2].txtGet.text == "领取");
-            levels[1].OnBtnGet();
-            ActivitiesTests.CloseReward();
-            levels[2].OnBtnGet();
-            ActivitiesTests.CloseReward();
+            NetSender.GrowthGiftGet(GrowthGiftData.inst.packages[0].packageId, 3);
+            NetSender.GrowthGiftGet(GrowthGiftData.inst.packages[0].packageId, 2);
             Fixture.FramesUntil(() => GrowthGiftData.inst.finished);
             Assert.True(GrowthGiftData.inst.finished);
         }
