@@ -22,13 +22,11 @@ namespace FishServer
             public List<int> Pool = new List<int>();
         }
 
-        private static readonly Dictionary<Session, Board> boards = new Dictionary<Session, Board>();
-
         public static void Register(GameServer server)
         {
             server.On("game_get_pinball_info", (session, request) =>
             {
-                Board board = BoardOf(session);
+                Board board = session.Kept<Board>();
                 lock (board)
                 {
                     if (board.Pool.Count == 0)
@@ -41,18 +39,11 @@ namespace FishServer
                 }
             });
             server.On("game_get_pinball_path", Launch);
-            server.Disconnected += session =>
-            {
-                lock (boards)
-                {
-                    boards.Remove(session);
-                }
-            };
             server.Pushed += (session, msg) =>
             {
                 if ((string)msg["cmd"] == "game_get_pinball_info")
                 {
-                    Board board = BoardOf(session);
+                    Board board = session.Kept<Board>();
                     lock (board)
                     {
                         board.Balls = (int?)msg["ballNum"] ?? 0;
@@ -67,22 +58,10 @@ namespace FishServer
             };
         }
 
-        private static Board BoardOf(Session session)
-        {
-            lock (boards)
-            {
-                if (!boards.TryGetValue(session, out Board board))
-                {
-                    boards[session] = board = new Board();
-                }
-                return board;
-            }
-        }
-
         private static void Launch(Session session, JsonObject request)
         {
             UserState user = session.User;
-            Board board = BoardOf(session);
+            Board board = session.Kept<Board>();
             JsonObject answer;
             lock (board)
             {

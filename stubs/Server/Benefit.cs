@@ -3,7 +3,6 @@
 // today's are used up), as a pushed countdown tells them too; a claim once those seconds are over pays the grant's gold (and the balance) and tells
 // it with the grants left, an early one gets the seconds left again.
 using System;
-using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
 namespace FishServer
@@ -25,18 +24,10 @@ namespace FishServer
             public double Due;
         }
 
-        private static readonly Dictionary<Session, State> states = new Dictionary<Session, State>();
 
         public static void Register(GameServer server)
         {
             server.On("fish_benefits_get", Get);
-            server.Disconnected += session =>
-            {
-                lock (states)
-                {
-                    states.Remove(session);
-                }
-            };
             server.Pushed += (session, msg) =>
             {
                 if ((string)msg["cmd"] == "bkrpt" && (int?)msg["seatId"] == 1)
@@ -57,12 +48,9 @@ namespace FishServer
 
         private static State StateOf(Session session)
         {
-            lock (states)
+            State state = session.Kept<State>();
+            lock (state)
             {
-                if (!states.TryGetValue(session, out State state))
-                {
-                    states[session] = state = new State();
-                }
                 if (state.Day != DateTime.Today)
                 {
                     state.Day = DateTime.Today;

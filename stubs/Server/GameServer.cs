@@ -178,6 +178,9 @@ namespace FishServer
 
         public UserState User { get; set; }
 
+        /// <summary>What each feature keeps for this connection, by its type.</summary>
+        private readonly Dictionary<Type, object> kept = new Dictionary<Type, object>();
+
         public Session(TcpClient client)
         {
             this.client = client;
@@ -210,6 +213,19 @@ namespace FishServer
         public void Close()
         {
             client.Close();
+        }
+
+        /// <summary>What a feature keeps for this connection: made on first use, gone with the connection.</summary>
+        public T Kept<T>() where T : class, new()
+        {
+            lock (kept)
+            {
+                if (!kept.TryGetValue(typeof(T), out object state))
+                {
+                    kept[typeof(T)] = state = new T();
+                }
+                return (T)state;
+            }
         }
     }
 }
