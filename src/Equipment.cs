@@ -4,11 +4,12 @@ using UnityEngine.UI;
 namespace Fish
 {
     /// <summary>
-    /// The equipment hall (ui_lobby/gun): the gun change page, or the forge page on the tab
-    /// named by showTap (each forge tab toggle is named after its page, e.g. "翅膀"). Callers set
-    /// the static choice before asking the server to open the hall.
+    /// The equipment hall (ui_lobby/gun): the gun change page, listing the cannons of
+    /// Weapon.ShowGunList, or the forge page on the tab named by showTap (each forge tab toggle is
+    /// named after its page, e.g. "翅膀"). Callers set the static choice before asking the server
+    /// to open the hall.
     /// </summary>
-    public class Equipment : MonoBehaviour
+    public class Equipment : WindowBase
     {
         public static bool showForge;
         public static string showTap = "";
@@ -23,6 +24,10 @@ namespace Fish
             forgeView.SetActive(showForge);
             if (!showForge)
             {
+                foreach (int id in Weapon.ShowGunList)
+                {
+                    Asset.LoadPrefab<GunItem>(changeView.transform, "ui_lobby", "gun_item").SetItemData(id);
+                }
                 return;
             }
             foreach (Toggle tab in forgeTabs)

@@ -1,7 +1,7 @@
 // Stand-in of the game server's lobby part: what the lobby asks for as it opens (the menu, the
 // bag, the lottery types (the jackpot's grades that its bosses and pool reach), the user's data,
-// the hall notice (the address of the day's notice page), the game configs, the flap-face notice
-// once shown), answered from the user's state.
+// the hall notice (the address of the day's notice page), the game configs (the cannons shown are
+// the cannon table's), the flap-face notice once shown), answered from the user's state.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -96,7 +96,7 @@ namespace FishServer
                     answer["configs"] = configs;
                     break;
                 case "display_gun_crg":
-                    answer["guns"] = new JsonArray();
+                    answer["guns"] = new JsonArray(Table.Ids("ct_paotai").ConvertAll(id => (JsonNode)int.Parse(id)).ToArray());
                     break;
                 case "display_wing":
                     answer["wings"] = Wings.Shown();

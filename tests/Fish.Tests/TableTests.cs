@@ -448,6 +448,33 @@ namespace Fish.Tests
         }
 
         [Fact]
+        public void EquipmentHallListsTheCannonsWearsAnUnlockedOneRefusesALockedOneAndCloses()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            UserState user = LobbyTests.Returning(2114, 100000, true);
+            user.Level = 30;
+            Logic.EnterRoom(28001);
+            Fixture.FramesUntil(() => Game.playing);
+            UnityEngine.Object.FindObjectOfType<GameUIMenu>().OnBtnChangeWeapon();
+            Fixture.FramesUntil(() => UI.popup.Find("gun") != null);
+            GunItem[] items = UI.popup.Find("gun/changeView").GetComponentsInChildren<GunItem>();
+            Assert.Equal(new[] { "普通炮", "青铜炮", "招财炮" }, items.Select(item => item.gunName.text));
+            Assert.Equal(new[] { false, false, true }, items.Select(item => item.locked.activeSelf));
+            Assert.Equal(new[] { true, false, false }, items.Select(item => item.dressed.activeSelf));
+
+            items[2].OnBtnClick();
+            Assert.Equal("首充获得", LoginTests.BoxText());
+            LoginTests.PressOk();
+            items[1].OnBtnClick();
+            Fixture.FramesUntil(() => Game.players.me.cannonId == 2);
+            Assert.Equal(2, user.Cannon);
+            Assert.Equal(new[] { false, true, false }, items.Select(item => item.dressed.activeSelf));
+            UI.popup.Find("gun").GetComponent<Equipment>().CloseWindow();
+            Fixture.Frames(1);
+            Assert.Null(UI.popup.Find("gun"));
+        }
+
+        [Fact]
         public void GuideShowsWhereToFireUntilTouchedAndAgainAfterHalfAMinuteIdle()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
