@@ -453,6 +453,7 @@ namespace Fish.Tests
             using LoginTests.Servers servers = new LoginTests.Servers();
             UserState user = LobbyTests.Returning(2114, 100000, true);
             user.Level = 30;
+            user.Cannon = 1;
             Logic.EnterRoom(28001);
             Fixture.FramesUntil(() => Game.playing);
             UnityEngine.Object.FindObjectOfType<GameUIMenu>().OnBtnChangeWeapon();
