@@ -1,15 +1,17 @@
 // Stand-in of the game server's matches. The room match runs by what the server pushes (its
 // countdown, start, scores, ranks and end); the reward of the match that ended is claimed once:
 // that of the player's rank in the match's level (ct_timematch_reward) and the table's first
-// place reward. The arena: its lobby's lists (the champions, yesterday's ranking, the player's
-// rewards, each claimed once for its gold), and the match itself, entered within the
-// competition's hours and sign-up time with the 1000-fold weapon and 100000 gold (a second entry
-// the same day costs the ticket in diamonds): a table of the arena room where each shot spends one
-// of the match's bullets and each catch scores its multiple; a catch tells the score and the
-// bullets left, and the last bullet ends the match and its table a moment later with the player's
-// result and a reward of its tier.
+// place reward. The arena: its lobby's lists, from each day's results of the players (the past
+// days' champions, yesterday's ranking, the player's rewards by day, each claimed once for its
+// gold), and the match itself, entered within the competition's hours and sign-up time with the
+// 1000-fold weapon and 100000 gold (a second entry the same day costs the ticket in diamonds): a
+// table of the arena room where each shot spends one of the match's bullets (none once spent) and
+// each catch scores its multiple; a catch tells the score and the bullets left, and the last bullet
+// ends the match and its table a moment later with the player's result, its place among the day's
+// results and the reward of its tier.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 
@@ -47,16 +49,8 @@ namespace FishServer
             {
                 ["rooms"] = new JsonArray(new JsonObject { ["roomId"] = ArenaRoom, ["matchId"] = 1 }),
             }));
-            server.On("match_famous", (session, request) => session.Send("match_famous", new JsonObject
-            {
-                ["famous"] = new JsonArray(new JsonObject { ["date"] = "昨日", ["name"] = "Nemo", ["score"] = 5200 }),
-            }));
-            server.On("match_info_ystd", (session, request) => session.Send("match_info_ystd", new JsonObject
-            {
-                ["rank"] = 0,
-                ["score"] = 0,
-                ["ranks"] = new JsonArray(new JsonObject { ["rank"] = 1, ["name"] = "Nemo", ["score"] = 5200 }),
-            }));
+            server.On("match_famous", (session, request) => session.Send("match_famous", Famous()));
+            server.On("match_info_ystd", (session, request) => session.Send("match_info_ystd", Yesterday(session.User)));
             server.On("match_reward_list", (session, request) => session.Send("match_reward_list", RewardList(session.User)));
             server.On("match_reward", ArenaReward);
             server.On("match_enter", ArenaEnter);
@@ -153,6 +147,43 @@ namespace FishServer
             return new JsonObject { ["matchId"] = 1, ["topScore"] = user.ArenaTopScore, ["rank"] = user.ArenaTopScore > 0 ? 1 : 0 };
         }
 
+        /// <summary>The place of a score among that day's results (each player's best): one after those above it; 0 for no score.</summary>
+        private static int Place(DateTime day, int score)
+        {
+            return score > 0 ? 1 + UserState.All().Count(u => u.ArenaScores.GetValueOrDefault(day) > score) : 0;
+        }
+
+        /// <summary>The players with a result that day, best first.</summary>
+        private static List<UserState> Ranked(DateTime day)
+        {
+            return UserState.All().Where(u => u.ArenaScores.GetValueOrDefault(day) > 0).OrderByDescending(u => u.ArenaScores[day]).ToList();
+        }
+
+        /// <summary>The champions: each past day's best, the latest first.</summary>
+        private static JsonObject Famous()
+        {
+            JsonArray famous = new JsonArray();
+            foreach (DateTime day in UserState.All().SelectMany(u => u.ArenaScores.Keys).Where(day => day < Clock().Date).Distinct().OrderByDescending(day => day))
+            {
+                UserState best = Ranked(day)[0];
+                famous.Add(new JsonObject { ["date"] = day.ToString("yyyy-MM-dd"), ["name"] = best.Name, ["score"] = best.ArenaScores[day] });
+            }
+            return new JsonObject { ["famous"] = famous };
+        }
+
+        /// <summary>Yesterday's ranking, and the player's place and score in it (0 for none).</summary>
+        private static JsonObject Yesterday(UserState user)
+        {
+            DateTime day = Clock().Date.AddDays(-1);
+            JsonArray ranks = new JsonArray();
+            foreach (UserState u in Ranked(day))
+            {
+                ranks.Add(new JsonObject { ["rank"] = Place(day, u.ArenaScores[day]), ["name"] = u.Name, ["score"] = u.ArenaScores[day] });
+            }
+            int score = user.ArenaScores.GetValueOrDefault(day);
+            return new JsonObject { ["rank"] = Place(day, score), ["score"] = score, ["ranks"] = ranks };
+        }
+
         private static JsonObject RewardList(UserState user)
         {
             JsonArray rewards = new JsonArray();
@@ -160,8 +191,8 @@ namespace FishServer
             {
                 for (int i = 0; i < user.ArenaRewards.Count; i++)
                 {
-                    (int rank, long gold, bool claimed) = user.ArenaRewards[i];
-                    rewards.Add(new JsonObject { ["id"] = i, ["date"] = "今日", ["rank"] = rank, ["itemId"] = 101, ["count"] = gold, ["state"] = claimed ? 1 : 0 });
+                    (DateTime day, int rank, long gold, bool claimed) = user.ArenaRewards[i];
+                    rewards.Add(new JsonObject { ["id"] = i, ["date"] = day.ToString("yyyy-MM-dd"), ["rank"] = rank, ["itemId"] = 101, ["count"] = gold, ["state"] = claimed ? 1 : 0 });
                 }
             }
             return new JsonObject { ["rewards"] = rewards };
@@ -177,7 +208,7 @@ namespace FishServer
                 if (id >= 0 && id < user.ArenaRewards.Count && !user.ArenaRewards[id].Claimed)
                 {
                     gold = user.ArenaRewards[id].Gold;
-                    user.ArenaRewards[id] = (user.ArenaRewards[id].Rank, gold, true);
+                    user.ArenaRewards[id] = user.ArenaRewards[id] with { Claimed = true };
                     user.Gold += gold;
                 }
             }
@@ -226,17 +257,18 @@ namespace FishServer
             }
         }
 
-        /// <summary>A shot at an arena table spends a bullet; the last one ends the match.</summary>
-        public static void Fired(Session session)
+        /// <summary>A shot at an arena table spends a bullet, the last one ending the match; false once they are spent.</summary>
+        public static bool Fired(Session session)
         {
             lock (arena)
             {
                 if (!arena.TryGetValue(session, out int[] match) || match[0] == 0 || --match[0] > 0)
                 {
-                    return;
+                    return match == null || match[0] > 0;
                 }
             }
             Task.Delay((int)(EndAfter * 1000)).ContinueWith(_ => ArenaEnd(session));
+            return true;
         }
 
         /// <summary>A catch's items: its gold, and at an arena table the match's score and bullets left.</summary>
@@ -255,7 +287,11 @@ namespace FishServer
             return items;
         }
 
-        /// <summary>The match's result: the rank its score reaches, and the reward of the rank's tier kept to claim.</summary>
+        /// <summary>
+        /// The match's result: the score is the player's result of the match's day if its best, the
+        /// rank its place among that day's results, and the reward of the rank's tier (as the end
+        /// window shows: 1-3, 4-10, 11-50, 51-100) kept to claim.
+        /// </summary>
         private static void ArenaEnd(Session session)
         {
             int score;
@@ -270,13 +306,18 @@ namespace FishServer
             // The match over, its table goes: the player leaves it from the end window.
             Table.Leave(session, false);
             UserState user = session.User;
-            int rank = score >= 100 ? 1 : score >= 50 ? 4 : score > 0 ? 11 : 0;
-            if (rank > 0)
+            DateTime day = user.ArenaEntered;
+            if (score > user.ArenaScores.GetValueOrDefault(day))
             {
-                long gold = long.Parse(Table.Column("ct_competition_reward", rank == 1 ? "1" : rank == 4 ? "4" : "5", 2));
+                user.ArenaScores[day] = score;
+            }
+            int rank = Place(day, score);
+            if (rank > 0 && rank <= 100)
+            {
+                long gold = long.Parse(Table.Column("ct_competition_reward", (rank <= 3 ? rank : rank <= 10 ? 4 : rank <= 50 ? 5 : 6).ToString(), 2));
                 lock (user.ArenaRewards)
                 {
-                    user.ArenaRewards.Add((rank, gold, false));
+                    user.ArenaRewards.Add((day, rank, gold, false));
                 }
             }
             if (score > user.ArenaTopScore)

@@ -138,13 +138,18 @@ namespace FishServer
                         furious.Add(session);
                     }
                 }
+                object table = Table.Current(session);
                 Task.Delay((int)(seconds * 1000)).ContinueWith(_ =>
                 {
                     lock (furious)
                     {
                         furious.Remove(session);
                     }
-                    session.Send(release, skillId == Freeze ? new JsonObject { ["releaseTime"] = Table.Now() } : new JsonObject { ["seatId"] = 1 });
+                    // Only a player still at that table hears the skill end.
+                    if (Table.Current(session) == table)
+                    {
+                        session.Send(release, skillId == Freeze ? new JsonObject { ["releaseTime"] = Table.Now() } : new JsonObject { ["seatId"] = 1 });
+                    }
                 });
             }
         }

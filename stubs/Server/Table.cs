@@ -175,7 +175,8 @@ namespace FishServer
             int weaponId = (int)request["wpId"];
             int bulletId = (int)request["fireId"];
             long cost = long.Parse(Column("ct_weapon", weaponId.ToString(), 1));
-            int reason = table == null ? 2 : weaponId > user.Weapon ? 3 : user.Gold < cost ? 1 : 0;
+            // 4: the arena match's bullets are spent.
+            int reason = table == null ? 2 : weaponId > user.Weapon ? 3 : user.Gold < cost ? 1 : !Matches.Fired(session) ? 4 : 0;
             if (reason == 0)
             {
                 lock (table)
@@ -183,7 +184,6 @@ namespace FishServer
                     user.Gold -= cost;
                     table.Bullets[bulletId] = weaponId;
                 }
-                Matches.Fired(session);
                 Newbie.Fired(session, cost);
             }
             session.Send("fire_response", new JsonObject
@@ -443,6 +443,12 @@ namespace FishServer
         public static bool Playing(Session session)
         {
             return TableOf(session) != null;
+        }
+
+        /// <summary>The table the player sits at, told apart from any later one; null when none.</summary>
+        public static object Current(Session session)
+        {
+            return TableOf(session);
         }
 
         /// <summary>The fish stop for that long from now: they leave that much later. Gives now.</summary>

@@ -66,11 +66,12 @@ namespace FishServer
         /// <summary>The wings owned with their expiry (seconds), and the wing worn (0: none).</summary>
         public readonly Dictionary<int, long> Wings = new Dictionary<int, long>();
         public int DressWing;
-        /// <summary>The best arena score, and the arena rewards won (rank, gold, whether claimed).</summary>
+        /// <summary>The best arena score, each day's best, and the arena rewards won (day, rank, gold, whether claimed).</summary>
         public int ArenaTopScore;
+        public readonly Dictionary<DateTime, int> ArenaScores = new Dictionary<DateTime, int>();
         /// <summary>The day the player last entered the arena.</summary>
         public DateTime ArenaEntered;
-        public readonly List<(int Rank, long Gold, bool Claimed)> ArenaRewards = new List<(int, long, bool)>();
+        public readonly List<(DateTime Day, int Rank, long Gold, bool Claimed)> ArenaRewards = new List<(DateTime, int, long, bool)>();
         /// <summary>The player's torpedoes, magic box draws, pearls, bankrupt gift and shares.</summary>
         public readonly Activities.Progress Activity = new Activities.Progress();
         /// <summary>The day the player signed up, and the days of the three-day gift claimed (0 the first).</summary>

@@ -122,7 +122,7 @@ namespace Fish.Tests
             Assert.Equal("", log.Errors());
         }
             [Fact]
-        public void ArenaLobbyListsEnterTheMatchWhoseBulletsRunOutWarnsAndEndsWithTheRewardOfItsTierClaimedFromTheList()
+        public void ArenaLobbyListsTheDaysResultsEnterTheMatchWhoseBulletsRunOutWarnsAndEndsWithItsPlaceAndTheRewardOfItsTierClaimedFromTheList()
         {
             using Log log = new Log();
             using LoginTests.Servers servers = new LoginTests.Servers();
@@ -131,6 +131,13 @@ namespace Fish.Tests
             user.ArenaRewards.Clear();
             user.ArenaTopScore = 0;
             user.ArenaEntered = System.DateTime.Today;
+            // Another player's results: yesterday's best, and today's above any match of three bullets.
+            System.DateTime yesterday = System.DateTime.Today.AddDays(-1);
+            UserState other = UserState.Get(1);
+            other.ArenaScores[yesterday] = 5200;
+            other.ArenaScores[System.DateTime.Today] = 1000000;
+            user.ArenaScores.Clear();
+            user.ArenaScores[yesterday] = 300;
             int bullets = Matches.ArenaBullets;
             System.Func<int, bool> catches = Table.Catches;
             System.Func<System.DateTime> clock = Matches.Clock;
@@ -146,10 +153,12 @@ namespace Fish.Tests
                 Assert.Equal(new[] { "09:00--24:00", "30", "未上榜" }, new[] { main.matchTime.text, main.bullets.text, main.rank.text });
                 main.OnBtnKing();
                 Fixture.FramesUntil(() => Find<ArenaKing>() != null);
-                Assert.Equal(1, Find<ArenaKing>().list.childCount);
+                Transform champion = Find<ArenaKing>().list.GetChild(0);
+                Assert.Equal(new[] { yesterday.ToString("yyyy-MM-dd"), other.Name, "5200" }, new[] { "date", "name", "score" }.Select(t => champion.Find(t).GetComponent<Text>().text));
                 main.OnBtnYesterday();
                 Fixture.FramesUntil(() => Find<ArenaYest>() != null);
-                Assert.Equal("未上榜", Find<ArenaYest>().myRank.text);
+                Assert.Equal(new[] { "2", "300" }, new[] { Find<ArenaYest>().myRank.text, Find<ArenaYest>().myScore.text });
+                Assert.Equal(2, Find<ArenaYest>().list.childCount);
 
                 main.OnBtnEnter();
                 Fixture.FramesUntil(() => Game.playing && Find<ArenaGame>() != null && Object.FindObjectsOfType<FishView>().Length > 0);
@@ -169,9 +178,11 @@ namespace Fish.Tests
 
                 Fixture.FramesUntil(() => Find<ArenaEnd>() != null);
                 ArenaEnd end = Find<ArenaEnd>();
-                int rank = int.Parse(end.rank.text);
+                Assert.Equal("2", end.rank.text);
                 Assert.Equal(user.ArenaTopScore.ToString(), end.score.text);
-                Assert.Equal("x" + Config.GetArenaReward(rank == 1 ? 1 : rank == 4 ? 4 : 5).reward_number, end.rewardNum.text);
+                Assert.Equal("x" + Config.GetArenaReward(2).reward_number, end.rewardNum.text);
+                // Only the match's bullets were charged; what they caught is the score.
+                Assert.Equal(100000 - 3 * long.Parse(Table.Column("ct_weapon", "2132", 1)) + 1000L * user.ArenaTopScore, user.Gold);
 
                 end.OnBtnClose();
                 Fixture.FramesUntil(() => Find<LobbyMode>() != null);
@@ -181,6 +192,7 @@ namespace Fish.Tests
                 Fixture.FramesUntil(() => Find<ArenaReward>() != null);
                 long before = user.Gold;
                 Transform item = Find<ArenaReward>().list.GetChild(0);
+                Assert.Equal(System.DateTime.Today.ToString("yyyy-MM-dd"), item.Find("date").GetComponent<Text>().text);
                 item.Find("btn_claim").GetComponent<Button>().onClick.Invoke();
                 Fixture.FramesUntil(() => !item.Find("btn_claim").gameObject.activeSelf || !item);
                 Assert.Equal(before + user.ArenaRewards[0].Gold, user.Gold);
@@ -193,6 +205,8 @@ namespace Fish.Tests
                 Table.Catches = catches;
                 Matches.Clock = clock;
                 user.ArenaEntered = default;
+                user.ArenaScores.Clear();
+                other.ArenaScores.Clear();
                 Arena.inArena = false;
                 Arena.leftBullet = 0;
             }

@@ -553,8 +553,9 @@ namespace Fish.Tests
         }
 
         [Fact]
-        public void FreezeWithoutItemsIsBoughtWithDiamondsAfterItsConfirmationAndStopsTheFish()
+        public void FreezeWithoutItemsIsBoughtWithDiamondsAfterItsConfirmationAndStopsTheFishWhoseEndALeftPlayerIsNotTold()
         {
+            using MatchTests.Log log = new MatchTests.Log();
             using LoginTests.Servers servers = new LoginTests.Servers();
             LobbyTests.Guest().Items.Remove(3102);
             UserState user = Seated(servers, 100000, 50);
@@ -565,6 +566,7 @@ namespace Fish.Tests
             GameObject.Find("MessageBox/message_box/toggle").GetComponent<Toggle>().isOn = true;
             LoginTests.PressOk();
             Fixture.FramesUntil(() => Game.play.isSkillFrozen);
+            System.Diagnostics.Stopwatch frozen = System.Diagnostics.Stopwatch.StartNew();
             Assert.False(Me.isShowSkillUseDiamond);
 
             Assert.Equal(40, user.Diamond);
@@ -572,6 +574,13 @@ namespace Fish.Tests
             Vector3 at = fish.transform.localPosition;
             Fixture.Frames(30);
             Assert.Equal(at, fish.transform.localPosition);
+
+            // Back in the lobby before its ten seconds are over.
+            UnityEngine.Object.FindObjectOfType<GameUIMenu>().OnBtnLeave();
+            LoginTests.PressOk();
+            LoginTests.SettleInLobby();
+            Fixture.FramesUntil(() => frozen.Elapsed.TotalSeconds > 11);
+            Assert.Equal("", log.Errors());
         }
 
         [Fact]
