@@ -36,6 +36,6 @@ namespace Fish
         public const int CRYSTAL3 = 3113;
         public const int CRYSTAL4 = 3114;
         public const int ITEM_BOMB2 = 3126;
-        public const int ITEM_SHARK = 3127;
+        public const int ITEM_SHARK = 3145;
     }
 }

@@ -419,7 +419,7 @@ namespace FishServer
             if (count > 0)
             {
                 user.Activity.Torpedoes += count;
-                items.Add(new JsonObject { ["itemId"] = 3127, ["itemCount"] = count });
+                items.Add(new JsonObject { ["itemId"] = 3145, ["itemCount"] = count });
                 session.Send("chg", new JsonObject { ["userId"] = user.UserId, ["ud"] = new JsonObject { ["big_firecrackers"] = user.Activity.Torpedoes } });
             }
             return items;

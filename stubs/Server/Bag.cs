@@ -1,9 +1,10 @@
 // Stand-in of the game server's bag part: each entry of the item list with its icon, actions
 // (the shipped item table's) and expiry; buying with diamonds (the item's price, its VIP level,
-// its most owned), selling for chips, resolving ten crystals into spar, making a super nuke of ten
-// nukes, unlocking a rare gun with its item and raising its tier, opening a laser box or a wing
-// box, and exchanging a phone card, each answered from and kept in the user's state; a change of
-// counts or balance is told by chg before the answer.
+// its most owned), the crystals that bonus fish and bosses drop, selling for chips, resolving
+// ten crystals into spar, making a super nuke of ten nukes, unlocking a rare gun with its item
+// and raising its tier, opening a laser box or a wing box, and exchanging a phone card, each
+// answered from and kept in the user's state; a change of counts or balance is told by chg before
+// the answer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,6 +23,11 @@ namespace FishServer
 
         /// <summary>The spar that ten crystals resolve into.</summary>
         private const int Spar = 3115;
+
+        /// <summary>The first of the four crystals, and how many a bonus fish (ct_fish type 2) and a boss (3) drop.</summary>
+        private const int Crystal = 3111;
+        private static readonly Dictionary<string, int> crystalDrops = new Dictionary<string, int> { { "2", 1 }, { "3", 5 } };
+        private static readonly Random random = new Random();
 
         public static void Register(GameServer server)
         {
@@ -214,6 +220,18 @@ namespace FishServer
                 Changed(session);
             }
             session.Send("item_fish_recycle", new JsonObject { ["result"] = new JsonObject { ["code"] = code, ["gain"] = new JsonObject { ["chip"] = chips } } });
+        }
+
+        /// <summary>The crystals, of one colour at random, that a caught fish of that type drops, added to the player's and to the catch's items.</summary>
+        public static JsonArray Crystals(UserState user, string fishType, JsonArray items)
+        {
+            if (crystalDrops.TryGetValue(fishType, out int count))
+            {
+                int crystal = Crystal + random.Next(4);
+                Give(user, crystal, count);
+                items.Add(new JsonObject { ["itemId"] = crystal, ["itemCount"] = count });
+            }
+            return items;
         }
 
         /// <summary>The item of a server item id (the item table's serve_id), or 0.</summary>

@@ -231,7 +231,8 @@ namespace FishServer
                 if (Column("ct_fish", kind, 1) == "3")
                 {
                     // A boss: its gold is paid over its rounds of explosions, and a ninth of it
-                    // goes to the jackpot it counts towards.
+                    // goes to the jackpot it counts towards; the catch's items carry it for the
+                    // client's jackpot, shown without being paid again (ct_fish's coin effects).
                     table.Bosses[fishId] = new long[] { gold, 0, 0 };
                     session.User.LotteryFish++;
                     session.User.LotteryPool += gold / 9;
@@ -240,7 +241,7 @@ namespace FishServer
                         ["seatId"] = 1,
                         ["fId"] = fishId,
                         ["weaponId"] = weaponId,
-                        ["items"] = Activities.Dropped(session, "3", new JsonArray()),
+                        ["items"] = Activities.Dropped(session, "3", Bag.Crystals(session.User, "3", new JsonArray(new JsonObject { ["itemId"] = 1, ["itemCount"] = gold }))),
                         ["rounds"] = BossRounds - 1,
                         ["gain"] = gold,
                         ["isCarrierBall"] = false,
@@ -256,7 +257,7 @@ namespace FishServer
                     ["bulletId"] = bulletId,
                     ["fishId"] = fishId,
                     ["weaponId"] = weaponId,
-                    ["items"] = Activities.Dropped(session, Column("ct_fish", kind, 1), Matches.Items(session, multiple, new JsonObject { ["itemId"] = 1, ["itemCount"] = gold })),
+                    ["items"] = Activities.Dropped(session, Column("ct_fish", kind, 1), Bag.Crystals(session.User, Column("ct_fish", kind, 1), Matches.Items(session, multiple, new JsonObject { ["itemId"] = 1, ["itemCount"] = gold }))),
                     ["dirx"] = (double?)request["x"] ?? 0,
                     ["diry"] = (double?)request["y"] ?? 0,
                 });

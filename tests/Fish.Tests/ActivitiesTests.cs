@@ -411,7 +411,16 @@ namespace Fish.Tests
                 Input.SetMouse(true, middle);
                 Fixture.FramesUntil(() => UI.popup.Find("drop_torpedo") != null);
                 Input.SetMouse(false, middle);
+                Activities.SmallDrops = () => false;
                 Assert.NotNull(UI.popup.Find("drop_torpedo"));
+                // The torpedo flies with its icon, and its window closes.
+                GameEffectItemFly fly = UnityEngine.Object.FindObjectOfType<GameEffectItemFly>();
+                Fixture.Frames(1);
+                Assert.Equal("icon_torpedo", fly._renderer.sprite.name);
+                for (Transform window; (window = UI.popup.Find("drop_torpedo")) != null; Fixture.Frames(1))
+                {
+                    window.gameObject.SendMessage("CloseWindow");
+                }
                 Fixture.FramesUntil(() => ActivityHuntShark.inst.torpedo > 0 && ActivityHuntShark.inst.torpedo == user.Activity.Torpedoes);
                 Assert.Equal(user.Activity.Torpedoes, ActivityHuntShark.inst.torpedo);
                 Assert.True(user.Activity.Torpedoes > 0);

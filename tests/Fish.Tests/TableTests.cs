@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using FishServer;
 using Newtonsoft.Json.Linq;
@@ -291,6 +292,11 @@ namespace Fish.Tests
                 GameUILottery jackpot = UnityEngine.Object.FindObjectOfType<GameUILottery>();
                 Assert.Equal(Lottery.inst.lotteryFishNum + "/" + Lottery.lotteryNeedFish, jackpot.fishNum.text);
                 Assert.True(Lottery.inst.lotteryFishNum >= 1);
+                // Its gold counts for the pool as on the server, and its crystals are the player's.
+                Assert.Equal(user.LotteryPool, Lottery.inst.lotteryPool);
+                int[] crystals = { ItemID.CRYSTAL1, ItemID.CRYSTAL2, ItemID.CRYSTAL3, ItemID.CRYSTAL4 };
+                Assert.True(crystals.Sum(c => user.Items.GetValueOrDefault(c)) >= 5);
+                Assert.All(crystals, c => Assert.Equal(user.Items.GetValueOrDefault(c), HandlerPlayerProperty.inst.GetItemCount(c)));
             }
             finally
             {
