@@ -141,7 +141,7 @@ namespace FishServer
                     return "{\"code\":0}";
                 case "fish3d/api/identity/notify":
                     // The real-name service: a player's identity was accepted, with the age it gives.
-                    UserState.Get(int.Parse(query["userId"])).Age = int.Parse(query["age"]);
+                    Login.Certified(UserState.Get(int.Parse(query["userId"])), int.Parse(query["age"]));
                     return "{\"code\":0}";
                 case Lobby.NoticePage:
                     return Lobby.NoticeHtml();

@@ -24,8 +24,14 @@ namespace FishServer
             "每日赠送金币补足|专属炮台炽天使|商城购买加赠20%|专属客服|尊贵标识",
         };
 
-        /// <summary>The VIP experience (charged diamonds times ten) each tier starts at, VIP0 to VIP9.</summary>
+        /// <summary>The VIP experience (yuan paid times ten) each tier starts at, VIP0 to VIP9.</summary>
         public static readonly int[] VipExp = { 0, 60, 300, 1000, 3000, 6000, 10000, 30000, 60000, 100000 };
+
+        /// <summary>The VIP experience the player's next tier starts at (the last tier's at the top).</summary>
+        public static int VipExpNext(UserState user)
+        {
+            return VipExp[Math.Min(user.VipLevel + 1, VipExp.Length - 1)];
+        }
 
         public static void Register(GameServer server)
         {

@@ -1,6 +1,7 @@
 // Stand-in of the game server's login part: the client's login message (bind_user) is answered
 // with the user's data, the game data, the rooms, the module tips, the day's flap-face notice and
-// the gift store's shelves; heart_beat with heart_beat.
+// the gift store's shelves; heart_beat with heart_beat. An identity the real-name service accepts is
+// told to the player's client, with its reward the first time.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +14,8 @@ namespace FishServer
         public const int FishGameId = 28;
         /// <summary>The hall's own game data: the first charge, the real-name state and the day signed.</summary>
         public const int HallGameId = 9999;
+        /// <summary>The diamonds an account's first accepted identity gives.</summary>
+        private const int CertificationDiamonds = 20;
 
         public static void Register(GameServer server)
         {
@@ -25,11 +28,12 @@ namespace FishServer
         {
             UserState user = UserState.Get((int)request["userId"]);
             session.User = user;
+            user.Session = session;
             Console.WriteLine("game: user {0} logged in", user.UserId);
             session.Send("user_info", new JsonObject { ["udata"] = UserData(user) });
             SendGameData(session);
             session.Send("room_list", new JsonObject { ["rooms"] = Rooms() });
-            session.Send("module_tip_update", new JsonObject { ["modules"] = new JsonObject { ["checkin"] = SignedToday(user) ? 0 : 1 } });
+            session.Send("module_tip_update", new JsonObject { ["modules"] = new JsonObject { ["checkin"] = SignedToday(user) ? 0 : 1, ["message"] = Mail.Pending(user) } });
             session.Send("game_flap_your_face", Lobby.FlapFace(true));
             // The gift store's shelves, which the shop's gift tab waits for.
             session.Send("game_get_gift_store", Store.Shelves(user));
@@ -57,7 +61,7 @@ namespace FishServer
                 ["exp"] = user.Exp,
                 ["vipLevel"] = user.VipLevel,
                 ["vipExp"] = user.VipExp,
-                ["vipExpNext"] = Lobby.VipExp[Math.Min(user.VipLevel + 1, Lobby.VipExp.Length - 1)],
+                ["vipExpNext"] = Lobby.VipExpNext(user),
                 ["purl"] = user.Purl,
                 ["chip"] = user.Gold,
                 ["diamond"] = user.Diamond,
@@ -89,7 +93,29 @@ namespace FishServer
 
         public static JsonObject HallData(UserState user)
         {
-            return new JsonObject { ["penny"] = user.Penny ? 1 : 0, ["isCertification"] = user.Age > 0, ["checkIn"] = SignedToday(user) ? 1 : 0 };
+            // The server knows no account's phone: each is a guest that needs a number bound.
+            return new JsonObject { ["penny"] = user.Penny ? 1 : 0, ["isCertification"] = user.Age > 0, ["isNeedBindNumber"] = true, ["checkIn"] = SignedToday(user) ? 1 : 0 };
+        }
+
+        /// <summary>
+        /// An identity the real-name service accepted: its age is kept, and the player's client asks
+        /// for its data again; the first one gives the real-name reward.
+        /// </summary>
+        public static void Certified(UserState user, int age)
+        {
+            bool first;
+            lock (user)
+            {
+                first = user.Age == 0;
+                user.Age = age;
+                user.Diamond += first ? CertificationDiamonds : 0;
+            }
+            if (first)
+            {
+                JsonArray gifts = new JsonArray(new JsonObject { ["id"] = 102, ["count"] = CertificationDiamonds });
+                user.Session?.Send("game_certificationReward", new JsonObject { ["action"] = "certificationReward", ["code"] = 0, ["giftItems"] = gifts });
+            }
+            user.Session?.Send("update_notify", new JsonObject { ["changes"] = new JsonArray("udata", "gdata") });
         }
 
         /// <summary>The rooms and their entry limits: the lowest weapon and the gold needed.</summary>

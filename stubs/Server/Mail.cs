@@ -1,7 +1,8 @@
 // Stand-in of the game server's mailbox (message): each player's mails, the sign-up welcome first,
 // kept in the user's state. The list answers them all; a mail read is marked read and the list
 // answers again (message_read); receiving a mail's attachments gives them to the player, once,
-// and tells them as gift items (message_receive).
+// and tells them as gift items (message_receive); the mail's red dot (module tip "message") shows
+// while a mail is unread or holds attachments.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -48,6 +49,7 @@ namespace FishServer
                     letter.Read = true;
                 }
                 session.Send("message_read", List(session.User));
+                SendTip(session);
             });
             server.On("message_receive", Receive);
         }
@@ -101,6 +103,21 @@ namespace FishServer
                 letter?.Rewards.Clear();
             }
             session.Send("message_receive", new JsonObject { ["msgGiftItems"] = gifts });
+            SendTip(session);
+        }
+
+        /// <summary>The mail's red dot: 1 while a mail is unread or holds attachments.</summary>
+        public static int Pending(UserState user)
+        {
+            lock (user.Mails)
+            {
+                return user.Mails.Exists(letter => !letter.Read || letter.Rewards.Count > 0) ? 1 : 0;
+            }
+        }
+
+        private static void SendTip(Session session)
+        {
+            session.Send("module_tip_update", new JsonObject { ["modules"] = new JsonObject { ["message"] = Pending(session.User) } });
         }
 
         /// <summary>

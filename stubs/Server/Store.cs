@@ -5,8 +5,8 @@
 // cost real money: an order for them is refused with a real-name or age limit code (30300
 // unverified, 30301 under 8, 30302 over a minor's single limit, 30303 over their monthly limit),
 // else opened, and delivered once the billing stand-in tells that it was paid
-// (fish3d/api/pay/notify). The member's daily reward, growth gift levels reached by the weapon and
-// the gift store's free pack are claimed here too.
+// (fish3d/api/pay/notify), each yuan paid adding ten VIP experience. The member's daily reward,
+// growth gift levels reached by the weapon and the gift store's free pack are claimed here too.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -246,8 +246,15 @@ namespace FishServer
             lock (user)
             {
                 user.Paid.Add((DateTime.Now, yuan));
+                // Ten VIP experience a yuan; the level is the last step reached.
+                user.VipExp += yuan * 10;
+                user.VipLevel = Array.FindLastIndex(Lobby.VipExp, exp => user.VipExp >= exp);
                 content = Deliver(user, order.Product);
             }
+            // The VIP as it changed, before the delivery, whose VIP event and product list read it (not
+            // all the player's data: its gold would count again what the delivery's reward lands).
+            JsonObject vip = new JsonObject { ["vipLevel"] = user.VipLevel, ["vipExp"] = user.VipExp, ["vipExpNext"] = Lobby.VipExpNext(user) };
+            order.Session.Send("chg", new JsonObject { ["userId"] = user.UserId, ["ud"] = vip });
             order.Session.Send("prod_delivery", new JsonObject { ["isError"] = false, ["prodId"] = order.Product, ["chip"] = (long?)content["chip"] ?? 0, ["content2"] = content });
         }
 

@@ -35,6 +35,8 @@ namespace FishServer
         public DateTime LastSigned;
         /// <summary>The age the real-name check gave, 0 while unverified.</summary>
         public int Age;
+        /// <summary>The connection the player last logged in on.</summary>
+        public Session Session;
         /// <summary>What the player paid in money, when and how many yuan.</summary>
         public readonly List<(DateTime When, int Yuan)> Paid = new List<(DateTime, int)>();
         /// <summary>Whether the first charge was bought.</summary>

@@ -314,6 +314,9 @@ namespace Fish.Tests
             UserState user = Returning(2101, 10000, true);
             try
             {
+                // The mail button's dot shows while a mail is unread or holds attachments.
+                GameObject dot = UnityEngine.Object.FindObjectsOfType<GameRedDot>().First(red => red.dotName == "message").dot;
+                Fixture.FramesUntil(() => dot.activeSelf);
                 UnityEngine.Object.FindObjectOfType<LobbyMenu>().OnClickButton(1);
                 MailView mail = ActivitiesTests.Await<MailView>();
                 Fixture.FramesUntil(() => mail.list.childCount == 1);
@@ -325,10 +328,12 @@ namespace Fish.Tests
                 Assert.Equal("金币x5000 奖章x30", mail.textRewards.text);
                 Fixture.Frames(1);
                 Assert.Equal("已读", mail.list.Find("mail_item/state").GetComponent<Text>().text);
+                Assert.True(dot.activeSelf);
 
                 mail.OnBtnReceive();
                 ActivitiesTests.CloseReward();
                 Fixture.FramesUntil(() => !mail.btnReceive.activeSelf);
+                Assert.False(dot.activeSelf);
                 Assert.Equal(15000, HandlerPlayerProperty.inst.gold);
                 Assert.Equal(15000, user.Gold);
                 Assert.Equal(30, user.Medal);

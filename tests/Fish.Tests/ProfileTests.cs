@@ -61,7 +61,8 @@ namespace Fish.Tests
                 Assert.Equal("大白鲨", user.Name);
                 LoginTests.PressOk();
 
-                // The account upgrade leads to the certification.
+                // A guest is to bind a number: the account upgrade shows and leads to the certification.
+                Assert.True(info.accountUpgrade.gameObject.activeSelf);
                 info.OnBtnAccountUpgrade();
                 Assert.False(info.gameObject.activeSelf);
                 Assert.NotNull(UnityEngine.Object.FindObjectOfType<Authentication>());

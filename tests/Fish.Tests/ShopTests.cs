@@ -19,6 +19,7 @@ namespace Fish.Tests
             user.Cannon = 1;
             user.Age = 0;
             user.VipLevel = 0;
+            user.VipExp = 0;
             user.MonthMember = false;
             FieldInfo idCards = typeof(FrameworkHelper).GetField("idCards", BindingFlags.NonPublic | BindingFlags.Static);
             ((System.Collections.IDictionary)idCards.GetValue(null)).Clear();
@@ -140,6 +141,12 @@ namespace Fish.Tests
             window.OnUserIdentify();
             Fixture.FramesUntil(() => LoginTests.BoxText() != null);
             LoginTests.PressOk();
+            // The client is told at once, and the first identity gives its reward.
+            Fixture.FramesUntil(() => Certificate.inst.isCertification);
+            Assert.Equal("20", ActivitiesTests.Await<GameRewardView>().transform.Find("item0/count").GetComponent<Text>().text);
+            ActivitiesTests.CloseReward();
+            Fixture.FramesUntil(() => HandlerPlayerProperty.inst.diamond == 120);
+            Assert.Equal(120, user.Diamond);
 
             UnityEngine.Object.FindObjectsOfType<ShopItem>()[0].OnBtnItem();
             Fixture.FramesUntil(() => LoginTests.BoxText() != null);
@@ -151,6 +158,8 @@ namespace Fish.Tests
             Fixture.FramesUntil(() => LoginTests.BoxText() != null);
             Assert.Contains("您的充值金额已达上限", LoginTests.BoxText());
             LoginTests.PressOk();
+            Assert.Null(UI.popup.GetComponentInChildren<GameRewardView>());
+            Assert.Equal(120, user.Diamond);
 
             // Allowed, paid with money: the billing stand-in answers unpaid, nothing comes.
             UnityEngine.Object.FindObjectsOfType<ShopItem>()[0].OnBtnItem();
@@ -225,6 +234,9 @@ namespace Fish.Tests
             Assert.Equal(121000, user.Gold);
             Assert.Equal(0, user.Conch);
             Assert.Equal(6, user.PaidThisMonth());
+            // Six yuan are VIP1's step; the shop's bar shows them against VIP2's.
+            Fixture.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Fish.Shop>().vipPro.text == "6/30");
+            Assert.Equal("VIP1", UnityEngine.Object.FindObjectOfType<Fish.Shop>().textCurVip.text);
         }
 
         [Fact]
