@@ -80,7 +80,7 @@ namespace FishServer
                 ["monthMemCanCheckin"] = user.MonthMember && user.MemberClaimed.Date != DateTime.Today,
                 ["checkIn"] = SignedToday(user) ? 1 : 0,
                 ["achievement_open"] = user.AchievementOpen,
-                ["dressWing"] = user.DressWing,
+                ["dressWing"] = Wings.Worn(user),
                 ["rareGunLists"] = new JsonArray(user.RareGuns.Keys.Select(gun => (JsonNode)gun).ToArray()),
                 ["rareGunDict"] = new JsonObject(user.RareGuns.Select(gun => KeyValuePair.Create(gun.Key.ToString(), (JsonNode)gun.Value))),
                 ["items"] = user.ItemsJson(),

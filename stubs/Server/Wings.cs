@@ -1,7 +1,8 @@
 // Stand-in of the game server's wing part: the wings shown (every row of the shipped wing table),
-// the wings a user owns with their expiry, dressing one that is in effect (or taking it off), and
-// the equipment hall that shows them with the user's cannons: those of the cannon table, the
-// second once the weapon reaches 2114 and the first charge's once it is bought.
+// the wings a user owns with their expiry, dressing one that is in effect (or taking it off; an
+// expired wing is not worn), and the equipment hall that shows them with the user's cannons: those
+// of the cannon table, the second once the weapon reaches 2114 and the first charge's once it is
+// bought.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -44,6 +45,19 @@ namespace FishServer
         {
             List<int> cannons = Table.Ids("ct_paotai").ConvertAll(int.Parse);
             return cannons.FindAll(id => id == 2 ? user.Weapon >= 2114 : id == Store.PennyCannon ? user.Penny : true);
+        }
+
+        /// <summary>The wing worn: none once its hours have ended.</summary>
+        public static int Worn(UserState user)
+        {
+            lock (user)
+            {
+                if (user.Wings.GetValueOrDefault(user.DressWing) <= DateTimeOffset.UtcNow.ToUnixTimeSeconds())
+                {
+                    user.DressWing = 0;
+                }
+                return user.DressWing;
+            }
         }
 
         /// <summary>The wings shown, in the wing table's order (game config display_wing).</summary>

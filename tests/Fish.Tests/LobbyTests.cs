@@ -231,6 +231,25 @@ namespace Fish.Tests
         }
 
         [Fact]
+        public void ClosingTheNoticeLetsTheNextPopUpFollow()
+        {
+            using LoginTests.Servers servers = new LoginTests.Servers();
+            // Today's three-day gift pops first; the day's sign-in waits behind it.
+            UserState user = Guest();
+            user.GiftDaysClaimed.Clear();
+            user.MonthMember = false;
+            Certificate.inst.isShowLobbyFirst = false;
+            Returning(2101, 10000);
+            ActivitiesTests.Await<ThreeDayGift>();
+            UnityEngine.Object.FindObjectOfType<LobbyMenu>().OnClickButton(2);
+            // (As its close button is wired in the prefab.)
+            UI.popup.Find("notice").SendMessage("OnBtnClose");
+            ActivitiesTests.Await<SignIn>();
+
+            Assert.Null(UI.popup.Find("notice"));
+        }
+
+        [Fact]
         public void PushedLedShowsOnTheMarqueeOnlyForTheLobbysScopeAndTheLobbyPlaysItsMusic()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();

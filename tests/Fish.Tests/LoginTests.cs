@@ -99,6 +99,8 @@ namespace Fish.Tests
             {
                 LoginUI login = OpenLogin();
                 Assert.True(login.loginButtons.leftLoginBtn.gameObject.activeSelf);
+                // The start view, whose play button connects, waits for a sign-in.
+                Assert.False(login.startView.activeSelf);
                 login.OnLeftLoginBtn();
                 Assert.Equal("请阅读并同意《用户协议》和《隐私政策》", BoxText());
                 PressOk();
@@ -280,13 +282,20 @@ namespace Fish.Tests
             Fixture.Frames(1);
             sdk.CheckUserIdentify(Global.token, false, 60);
             Fixture.Frames(1);
+            // The minor's play time used up yesterday: today's allowance starts again.
+            System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+            System.Collections.Generic.Dictionary<long, DateTime> firstPlayed = (System.Collections.Generic.Dictionary<long, DateTime>)typeof(FrameworkHelper).GetField("accounts", hidden).GetValue(null);
+            firstPlayed[(long)typeof(FrameworkHelper).GetField("signedIn", hidden).GetValue(null)] = DateTime.Today.AddHours(-2);
+            sdk.CheckUserIdentify(Global.token, false, 60);
+            Fixture.Frames(1);
             EventCenter.Ignore("check_useridentify_success", onCheck);
 
             Assert.False(window.gameObject.activeSelf);
             Assert.Equal("恭喜您实名认证通过，奖励已发送至您的邮箱，请注意查收！", BoxText());
-            Assert.Equal(new[] { false, true }, checks.Select(check => check.verified));
+            Assert.Equal(new[] { false, true, true }, checks.Select(check => check.verified));
             Assert.Equal(DateTime.Today.Year - 2014, checks[1].age);
             Assert.InRange(checks[1].remaining_time, 1, 3600);
+            Assert.InRange(checks[2].remaining_time, 3500, 3600);
             PressOk();
             window.OnGoBtn();
             Fixture.Frames(1);

@@ -31,6 +31,10 @@ namespace Fish.Tests
                 info.boyTog.isOn = true;
                 Fixture.FramesUntil(() => Me.sex == 1);
                 Assert.Equal(1, user.Sex);
+                // The two toggles are one group: ticking girl unticks boy.
+                info.girlTog.isOn = true;
+                Assert.False(info.boyTog.isOn);
+                Fixture.FramesUntil(() => Me.sex == 0);
 
                 info.OnBtnHead();
                 UI.popup.Find("user_info_head").GetComponent<UserInfoHead>().OnBtnHead("head_3");
@@ -171,7 +175,11 @@ namespace Fish.Tests
             {
                 user.Wings[3901] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3 * 86400 + 60;
                 user.Wings[3905] = Wings.Forever;
+                // A wing whose hours have ended is not worn.
+                user.Wings[3903] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60;
+                user.DressWing = 3903;
                 LobbyTests.Returning(2101, 10000, true);
+                Assert.Equal(0, Wing.inst.dressedWingId);
                 UnityEngine.Object.FindObjectOfType<LobbyMenu>().OnClickButton(2);
                 UI.popup.Find("notice").GetComponentInChildren<NoticeItemClick>().JumpTo("toChibang");
                 Fixture.FramesUntil(() => UI.popup.Find("gun") != null);

@@ -6,9 +6,9 @@
 // unpaid (a payment made tells the game server, as the billing backend does: fish3d/api/pay/notify);
 // the player is unverified until an identity is submitted, and the age comes from the ID
 // number, which the real-name service tells the game server (fish3d/api/identity/notify): an
-// unverified player or a minor may play an hour, then is limited (30003 unverified,
+// unverified player or a minor may play an hour a day, then is limited (30003 unverified,
 // 30004 minor); its own real-name view (thirdExtend) is done once an identity is accepted; the
-// accounts, their identities and when each first played are kept in the data folder; a phone
+// accounts, their identities and when each first played today are kept in the data folder; a phone
 // verification code is always sent and binding succeeds; deleting the account forgets it on the
 // device and signs out, so that login type's next sign-in is a new account; a share is done (only a test's own call may make it
 // fail); its exit dialog is confirmed at once. Commands it does
@@ -48,7 +48,7 @@ namespace com.talnotia.plugin.framework
         private static long signedIn;
         private static readonly Device device = File.Exists(DeviceFile) ? JsonSerializer.Deserialize<Device>(File.ReadAllText(DeviceFile)) : new Device();
         private static readonly Dictionary<long, string> idCards = device.idCards;
-        /// <summary>The accounts signed in on this device, and when each first played.</summary>
+        /// <summary>The accounts signed in on this device, and when each first played (today, once checked).</summary>
         private static readonly Dictionary<long, DateTime> accounts = device.accounts;
 
         private static string DeviceFile
@@ -244,7 +244,7 @@ namespace com.talnotia.plugin.framework
         /// <summary>
         /// The player's real-name state, to be checked again after interval seconds (five minutes
         /// when none is asked): an unverified player or a minor has what is left of the play
-        /// allowance, and once it is used up the login limit code.
+        /// allowance of the day, and once it is used up the login limit code.
         /// </summary>
         private static void CheckUserIdentify(int interval)
         {
@@ -255,6 +255,12 @@ namespace com.talnotia.plugin.framework
             if (limited)
             {
                 DateTime start = accounts.TryGetValue(signedIn, out DateTime first) ? first : DateTime.Now;
+                if (start < DateTime.Today)
+                {
+                    // A new day's allowance, from this first play of the day.
+                    accounts[signedIn] = start = DateTime.Now;
+                    Save();
+                }
                 remaining = Math.Max(0, playAllowance - (int)(DateTime.Now - start).TotalSeconds);
             }
             Answer(new JsonObject
