@@ -228,7 +228,8 @@ namespace FishServer
                     failed(reason);
                     return;
                 }
-                if (Column("ct_fish", kind, 1) == "3")
+                string type = Column("ct_fish", kind, 1);
+                if (type == "3")
                 {
                     // A boss: its gold is paid over its rounds of explosions, and a ninth of it
                     // goes to the jackpot it counts towards; the catch's items carry it for the
@@ -241,7 +242,7 @@ namespace FishServer
                         ["seatId"] = 1,
                         ["fId"] = fishId,
                         ["weaponId"] = weaponId,
-                        ["items"] = Activities.Dropped(session, "3", Bag.Crystals(session.User, "3", new JsonArray(new JsonObject { ["itemId"] = 1, ["itemCount"] = gold }))),
+                        ["items"] = Activities.Dropped(session, type, Bag.Crystals(session.User, type, new JsonArray(new JsonObject { ["itemId"] = 1, ["itemCount"] = gold }))),
                         ["rounds"] = BossRounds - 1,
                         ["gain"] = gold,
                         ["isCarrierBall"] = false,
@@ -257,7 +258,7 @@ namespace FishServer
                     ["bulletId"] = bulletId,
                     ["fishId"] = fishId,
                     ["weaponId"] = weaponId,
-                    ["items"] = Activities.Dropped(session, Column("ct_fish", kind, 1), Bag.Crystals(session.User, Column("ct_fish", kind, 1), Matches.Items(session, multiple, new JsonObject { ["itemId"] = 1, ["itemCount"] = gold }))),
+                    ["items"] = Activities.Dropped(session, type, Bag.Crystals(session.User, type, Matches.Items(session, multiple, new JsonObject { ["itemId"] = 1, ["itemCount"] = gold }))),
                     ["dirx"] = (double?)request["x"] ?? 0,
                     ["diry"] = (double?)request["y"] ?? 0,
                 });

@@ -23,7 +23,7 @@ namespace FishServer
                 int code = 0;
                 lock (user)
                 {
-                    if (wing != 0 && user.Wings.GetValueOrDefault(wing) <= DateTimeOffset.UtcNow.ToUnixTimeSeconds())
+                    if (wing != 0 && Expired(user, wing))
                     {
                         code = 1;
                     }
@@ -52,12 +52,18 @@ namespace FishServer
         {
             lock (user)
             {
-                if (user.Wings.GetValueOrDefault(user.DressWing) <= DateTimeOffset.UtcNow.ToUnixTimeSeconds())
+                if (Expired(user, user.DressWing))
                 {
                     user.DressWing = 0;
                 }
                 return user.DressWing;
             }
+        }
+
+        /// <summary>Whether a wing is not owned or its hours have ended.</summary>
+        private static bool Expired(UserState user, int wing)
+        {
+            return user.Wings.GetValueOrDefault(wing) <= DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         }
 
         /// <summary>The wings shown, in the wing table's order (game config display_wing).</summary>
