@@ -82,15 +82,16 @@ namespace FishServer
             }
         }
 
-        /// <summary>Sends that message to every connected client.</summary>
+        /// <summary>Sends that message to every connected client, each its own copy, which a feature may complete from that player's state.</summary>
         public void Push(JsonObject msg)
         {
             lock (sessions)
             {
                 sessions.ForEach(s =>
                 {
-                    Pushed?.Invoke(s, msg);
-                    s.Send(msg);
+                    JsonObject copy = (JsonObject)msg.DeepClone();
+                    Pushed?.Invoke(s, copy);
+                    s.Send(copy);
                 });
             }
         }

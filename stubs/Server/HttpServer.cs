@@ -143,6 +143,10 @@ namespace FishServer
                     // The real-name service: a player's identity was accepted, with the age it gives.
                     Login.Certified(UserState.Get(int.Parse(query["userId"])), int.Parse(query["age"]));
                     return "{\"code\":0}";
+                case "fish3d/api/phone/notify":
+                    // The account backend: a phone was bound to a player's account.
+                    Login.PhoneBound(UserState.Get(int.Parse(query["userId"])), query["mobile"]);
+                    return "{\"code\":0}";
                 case Lobby.NoticePage:
                     return Lobby.NoticeHtml();
                 case "fish3d/api/bi/report":

@@ -1,7 +1,8 @@
 // Stand-in of the game server's lobby part: what the lobby asks for as it opens (the menu, the
-// bag, the lottery types (the jackpot's grades that its bosses and pool reach), the user's data,
-// the hall notice (the address of the day's notice page), the game configs (the cannons shown are
-// the cannon table's), the flap-face notice once shown), answered from the user's state.
+// bag, the lottery types (the jackpot's grades that its bosses and pool reach), the user's data
+// (after the hall's game data), the hall notice (the address of the day's notice page), the game
+// configs (the cannons shown are the cannon table's), the flap-face notice once shown), answered from
+// the user's state.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -40,7 +41,13 @@ namespace FishServer
                 ["menus"] = new JsonArray("btn_checkin", "btn_mail", "btn_notice", "btn_music", "btn_code", "btn_help", "btn_huanqu"),
             }));
             server.On("item_list", (session, request) => session.Send("item_list", new JsonObject { ["items"] = Items(session.User) }));
-            server.On("user_info", (session, request) => session.Send("user_info", new JsonObject { ["udata"] = Login.UserData(session.User) }));
+            server.On("user_info", (session, request) =>
+            {
+                // The hall's data comes first: the lobby's pop-ups, which start with the player's
+                // data, read its first-login flags (those of the login are dropped with its scene).
+                session.Send("game_data", Login.HallGameData(session.User));
+                session.Send("user_info", new JsonObject { ["udata"] = Login.UserData(session.User) });
+            });
             server.On("user_hallNotice", (session, request) => session.Send("user_hallNotice", new JsonObject { ["notice"] = HttpServer.Address + NoticePage }));
             server.On("game_update_lottery_types", (session, request) => session.Send("game_update_lottery_types", new JsonObject { ["lotteryType"] = Table.LotteryGrades(session.User) }));
             server.On("game_get_game_config", GameConfig);

@@ -1,7 +1,7 @@
 // Stand-in of the game server's login part: the client's login message (bind_user) is answered
 // with the user's data, the game data, the rooms, the module tips, the day's flap-face notice and
 // the gift store's shelves; heart_beat with heart_beat. An identity the real-name service accepts is
-// told to the player's client, with its reward the first time.
+// told to the player's client, with its reward the first time, as is a phone bound to the account.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +16,8 @@ namespace FishServer
         public const int HallGameId = 9999;
         /// <summary>The diamonds an account's first accepted identity gives.</summary>
         private const int CertificationDiamonds = 20;
+        /// <summary>The gold an account's first phone binding gives.</summary>
+        private const int BindPhoneGold = 10000;
 
         public static void Register(GameServer server)
         {
@@ -29,6 +31,8 @@ namespace FishServer
             UserState user = UserState.Get((int)request["userId"]);
             session.User = user;
             user.Session = session;
+            user.FirstLoginOfDay = user.LastLogin.Date != DateTime.Today;
+            user.LastLogin = DateTime.Now;
             Console.WriteLine("game: user {0} logged in", user.UserId);
             session.Send("user_info", new JsonObject { ["udata"] = UserData(user) });
             SendGameData(session);
@@ -42,7 +46,7 @@ namespace FishServer
         /// <summary>The hall's game data, then the fish game's.</summary>
         private static void SendGameData(Session session)
         {
-            session.Send("game_data", new JsonObject { ["gameId"] = HallGameId, ["gdata"] = HallData(session.User) });
+            session.Send("game_data", HallGameData(session.User));
             session.Send("game_data", new JsonObject { ["gameId"] = FishGameId, ["gdata"] = GameData(session.User) });
         }
 
@@ -91,15 +95,31 @@ namespace FishServer
             };
         }
 
-        public static JsonObject HallData(UserState user)
+        /// <summary>The hall's game data message.</summary>
+        public static JsonObject HallGameData(UserState user)
         {
-            // The server knows no account's phone: each is a guest that needs a number bound.
-            return new JsonObject { ["penny"] = user.Penny ? 1 : 0, ["isCertification"] = user.Age > 0, ["isNeedBindNumber"] = true, ["checkIn"] = SignedToday(user) ? 1 : 0 };
+            return new JsonObject { ["gameId"] = HallGameId, ["gdata"] = HallData(user) };
+        }
+
+        private static JsonObject HallData(UserState user)
+        {
+            // Each account is asked to bind a number (the client knows the phone it signed in with); the
+            // day's first login pops the lobby's own notices, and a notice is served each day.
+            return new JsonObject
+            {
+                ["penny"] = user.Penny ? 1 : 0,
+                ["isCertification"] = user.Age > 0,
+                ["isNeedBindNumber"] = true,
+                ["checkIn"] = SignedToday(user) ? 1 : 0,
+                ["fishFirst"] = user.FirstLoginOfDay ? 1 : 0,
+                ["autoHallNotice"] = 1,
+            };
         }
 
         /// <summary>
-        /// An identity the real-name service accepted: its age is kept, and the player's client asks
-        /// for its data again; the first one gives the real-name reward.
+        /// An identity the real-name service accepted: its age is kept, and the player's client is
+        /// told the hall data that holds the real-name state (not all its data: the reward window
+        /// adds the reward); the first one gives the real-name reward.
         /// </summary>
         public static void Certified(UserState user, int age)
         {
@@ -115,7 +135,24 @@ namespace FishServer
                 JsonArray gifts = new JsonArray(new JsonObject { ["id"] = 102, ["count"] = CertificationDiamonds });
                 user.Session?.Send("game_certificationReward", new JsonObject { ["action"] = "certificationReward", ["code"] = 0, ["giftItems"] = gifts });
             }
-            user.Session?.Send("update_notify", new JsonObject { ["changes"] = new JsonArray("udata", "gdata") });
+            user.Session?.Send("game_data", HallGameData(user));
+        }
+
+        /// <summary>A phone the account backend bound to the account: the first binding gives its reward.</summary>
+        public static void PhoneBound(UserState user, string mobile)
+        {
+            bool first;
+            lock (user)
+            {
+                first = user.Mobile == null;
+                user.Mobile = mobile;
+                user.Gold += first ? BindPhoneGold : 0;
+            }
+            if (first)
+            {
+                JsonArray gifts = new JsonArray(new JsonObject { ["id"] = 101, ["count"] = BindPhoneGold });
+                user.Session?.Send("game_bindPhoneReward", new JsonObject { ["action"] = "bindPhoneReward", ["code"] = 0, ["giftItems"] = gifts });
+            }
         }
 
         /// <summary>The rooms and their entry limits: the lowest weapon and the gold needed.</summary>

@@ -7,8 +7,8 @@
 // 1000-fold weapon and 100000 gold (a second entry the same day costs the ticket in diamonds): a
 // table of the arena room where each shot spends one of the match's bullets (none once spent) and
 // each catch scores its multiple; a catch tells the score and the bullets left, and the last bullet
-// ends the match and its table a moment later with the player's result, its place among the day's
-// results and the reward of its tier.
+// ends the match and its table a moment later with the player's result, its place among the other
+// players' results of the day and the reward of its tier; the lobby shows the day's best and its place.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,10 +65,18 @@ namespace FishServer
             };
         }
 
-        /// <summary>The room match's info gives its level; its end the player's ranks, to claim.</summary>
+        /// <summary>The room match's info gives its level; its end the player's ranks, to claim. The arena's info gets what the pushed line leaves out.</summary>
         private static void RoomMatchPushed(Session session, JsonObject msg)
         {
             string cmd = (string)msg["cmd"];
+            if (cmd == "match_info" && session.User != null)
+            {
+                // The arena lobby the server opens shows the player's best of the day and its place.
+                foreach (KeyValuePair<string, JsonNode> field in Info(session.User))
+                {
+                    msg[field.Key] ??= field.Value.DeepClone();
+                }
+            }
             lock (arena)
             {
                 int[] match = roomMatch.GetValueOrDefault(session) ?? new[] { 1, 0, 0, 1 };
@@ -144,13 +152,15 @@ namespace FishServer
 
         private static JsonObject Info(UserState user)
         {
-            return new JsonObject { ["matchId"] = 1, ["topScore"] = user.ArenaTopScore, ["rank"] = user.ArenaTopScore > 0 ? 1 : 0 };
+            DateTime today = Clock().Date;
+            int best = user.ArenaScores.GetValueOrDefault(today);
+            return new JsonObject { ["matchId"] = 1, ["topScore"] = best, ["rank"] = Place(today, best, user) };
         }
 
-        /// <summary>The place of a score among that day's results (each player's best): one after those above it; 0 for no score.</summary>
-        private static int Place(DateTime day, int score)
+        /// <summary>The place of a player's score among the other players' results that day (each one's best): one after those above it; 0 for no score.</summary>
+        private static int Place(DateTime day, int score, UserState player)
         {
-            return score > 0 ? 1 + UserState.All().Count(u => u.ArenaScores.GetValueOrDefault(day) > score) : 0;
+            return score > 0 ? 1 + UserState.All().Count(u => u != player && u.ArenaScores.GetValueOrDefault(day) > score) : 0;
         }
 
         /// <summary>The players with a result that day, best first.</summary>
@@ -178,10 +188,10 @@ namespace FishServer
             JsonArray ranks = new JsonArray();
             foreach (UserState u in Ranked(day))
             {
-                ranks.Add(new JsonObject { ["rank"] = Place(day, u.ArenaScores[day]), ["name"] = u.Name, ["score"] = u.ArenaScores[day] });
+                ranks.Add(new JsonObject { ["rank"] = Place(day, u.ArenaScores[day], u), ["name"] = u.Name, ["score"] = u.ArenaScores[day] });
             }
             int score = user.ArenaScores.GetValueOrDefault(day);
-            return new JsonObject { ["rank"] = Place(day, score), ["score"] = score, ["ranks"] = ranks };
+            return new JsonObject { ["rank"] = Place(day, score, user), ["score"] = score, ["ranks"] = ranks };
         }
 
         private static JsonObject RewardList(UserState user)
@@ -289,8 +299,8 @@ namespace FishServer
 
         /// <summary>
         /// The match's result: the score is the player's result of the match's day if its best, the
-        /// rank its place among that day's results, and the reward of the rank's tier (as the end
-        /// window shows: 1-3, 4-10, 11-50, 51-100) kept to claim.
+        /// rank its place among the other players' results of that day, and the reward of the rank's
+        /// tier (as the end window shows: 1-3, 4-10, 11-50, 51-100) kept to claim.
         /// </summary>
         private static void ArenaEnd(Session session)
         {
@@ -311,7 +321,7 @@ namespace FishServer
             {
                 user.ArenaScores[day] = score;
             }
-            int rank = Place(day, score);
+            int rank = Place(day, score, user);
             if (rank > 0 && rank <= 100)
             {
                 long gold = long.Parse(Table.Column("ct_competition_reward", (rank <= 3 ? rank : rank <= 10 ? 4 : rank <= 50 ? 5 : 6).ToString(), 2));

@@ -72,10 +72,12 @@ namespace FishServer
             server.On("growth_gift_get", GrowthGet);
         }
 
-        /// <summary>The gold bonus in percent that the VIP level gives on gold bought: 5 from VIP 2.</summary>
+        /// <summary>The gold bonus in percent that each VIP level gives on gold bought, as the VIP window's tiers promise.</summary>
+        private static readonly int[] VipBonus = { 0, 0, 0, 5, 5, 8, 10, 12, 15, 20 };
+
         public static int Bonus(UserState user)
         {
-            return user.VipLevel >= 2 ? 5 : 0;
+            return VipBonus[user.VipLevel];
         }
 
         private static JsonObject ProductLists(UserState user)

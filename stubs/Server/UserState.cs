@@ -35,6 +35,11 @@ namespace FishServer
         public DateTime LastSigned;
         /// <summary>The age the real-name check gave, 0 while unverified.</summary>
         public int Age;
+        /// <summary>The phone bound to the account, or null.</summary>
+        public string Mobile;
+        /// <summary>When the player last logged in, and whether that was the day's first login.</summary>
+        public DateTime LastLogin;
+        public bool FirstLoginOfDay;
         /// <summary>The connection the player last logged in on.</summary>
         public Session Session;
         /// <summary>What the player paid in money, when and how many yuan.</summary>

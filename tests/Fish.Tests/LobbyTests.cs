@@ -27,10 +27,11 @@ namespace Fish.Tests
             return UserState.Get((int)id);
         }
 
-        /// <summary>A returning guest with that weapon and gold, logged in and in the lobby.</summary>
-        internal static UserState Returning(int weapon, long gold, bool signedToday = false, long diamond = 100)
+        /// <summary>A returning guest with that weapon and gold, logged in and in the lobby (not the day's first login unless asked).</summary>
+        internal static UserState Returning(int weapon, long gold, bool signedToday = false, long diamond = 100, bool firstToday = false)
         {
             UserState user = Guest();
+            user.LastLogin = firstToday ? default : DateTime.Now;
             user.Exp = 10;
             user.Weapon = weapon;
             user.Gold = gold;
@@ -234,18 +235,18 @@ namespace Fish.Tests
         public void ClosingTheNoticeLetsTheNextPopUpFollow()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
-            // Today's three-day gift pops first; the day's sign-in waits behind it.
+            // A verified player's first login of the day: the notice pops by itself; closed (as its
+            // close button is wired in the prefab), today's three-day gift follows.
             UserState user = Guest();
             user.GiftDaysClaimed.Clear();
             user.MonthMember = false;
+            user.Age = 30;
             Certificate.inst.isShowLobbyFirst = false;
-            Returning(2101, 10000);
+            Returning(2101, 10000, false, 100, true);
+            ActivitiesTests.Await<NoticeView>().SendMessage("OnBtnClose");
             ActivitiesTests.Await<ThreeDayGift>();
-            UnityEngine.Object.FindObjectOfType<LobbyMenu>().OnClickButton(2);
-            // (As its close button is wired in the prefab.)
-            UI.popup.Find("notice").SendMessage("OnBtnClose");
-            ActivitiesTests.Await<SignIn>();
-
+            user.Age = 0;
+            Fixture.Frames(1);
             Assert.Null(UI.popup.Find("notice"));
         }
 

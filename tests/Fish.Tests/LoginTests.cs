@@ -300,6 +300,8 @@ namespace Fish.Tests
             window.OnGoBtn();
             Fixture.Frames(1);
             Assert.Equal("恭喜您完成了实名认证", BoxText());
+            // The guest's identity stays with it: other tests give their own.
+            ((System.Collections.IDictionary)typeof(FrameworkHelper).GetField("idCards", hidden).GetValue(null)).Clear();
         }
 
         [Fact]

@@ -138,6 +138,8 @@ namespace Fish.Tests
             other.ArenaScores[System.DateTime.Today] = 1000000;
             user.ArenaScores.Clear();
             user.ArenaScores[yesterday] = 300;
+            // The player's own first match of the day, which does not count against his second.
+            user.ArenaScores[System.DateTime.Today] = 999999;
             int bullets = Matches.ArenaBullets;
             System.Func<int, bool> catches = Table.Catches;
             System.Func<System.DateTime> clock = Matches.Clock;
@@ -146,11 +148,12 @@ namespace Fish.Tests
             Matches.Clock = () => System.DateTime.Today.AddHours(12);
             try
             {
-                Push(servers, "{\"cmd\":\"match_info\",\"matchId\":1,\"topScore\":0,\"rank\":0}");
+                // The lobby the server opens shows the player's best of the day and its place.
+                Push(servers, "{\"cmd\":\"match_info\",\"matchId\":1}");
                 Fixture.FramesUntil(() => Find<ArenaMain>() != null);
                 ArenaMain main = Find<ArenaMain>();
                 Fixture.Frames(1);
-                Assert.Equal(new[] { "09:00--24:00", "30", "未上榜" }, new[] { main.matchTime.text, main.bullets.text, main.rank.text });
+                Assert.Equal(new[] { "09:00--24:00", "30", "999999", "2" }, new[] { main.matchTime.text, main.bullets.text, main.topScore.text, main.rank.text });
                 main.OnBtnKing();
                 Fixture.FramesUntil(() => Find<ArenaKing>() != null);
                 Transform champion = Find<ArenaKing>().list.GetChild(0);

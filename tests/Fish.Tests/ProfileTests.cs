@@ -69,10 +69,26 @@ namespace Fish.Tests
                 Assert.True(info.accountUpgrade.gameObject.activeSelf);
                 info.OnBtnAccountUpgrade();
                 Assert.False(info.gameObject.activeSelf);
-                Assert.NotNull(UnityEngine.Object.FindObjectOfType<Authentication>());
+                Authentication window = UnityEngine.Object.FindObjectOfType<Authentication>();
+
+                // A phone bound: its reward once, counted once, and the next login knows the phone.
+                long gold = user.Gold;
+                window.mobileIF.text = "13800138000";
+                window.vcode.text = "1234";
+                window.OnBindUserBtn();
+                Assert.Equal("1万", ActivitiesTests.Await<GameRewardView>().transform.Find("item0/count").GetComponent<Text>().text);
+                ActivitiesTests.CloseReward();
+                window.OnBindUserBtn();
+                Fixture.Frames(20);
+                Assert.Null(UI.popup.GetComponentInChildren<GameRewardView>());
+                Assert.Equal(gold + 10000, user.Gold);
+                Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+                LoginTests.LogIn();
+                Assert.Equal(13800138000, Me.mobile);
             }
             finally
             {
+                user.Mobile = null;
                 user.Name = name;
                 user.Level = 1;
                 user.Renamed = false;

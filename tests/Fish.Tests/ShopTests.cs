@@ -90,18 +90,19 @@ namespace Fish.Tests
         public void GoldForConchIsConfirmedPaysTheVipBonusShownOnItsBadgeAndTheFirstTimeItsGoldAgain()
         {
             using LoginTests.Servers servers = new LoginTests.Servers();
-            UserState user = Shopper(120, 2);
+            // VIP5's tier promises 8%.
+            UserState user = Shopper(120, 5);
             ShopItem item = Tab("chip")[0];
             Fixture.FramesUntil(() => item.artifactAddition.transform.Find("value").GetComponent<Text>().text != "");
-            Assert.Equal(Utils.AbbrWan(3000), item.artifactAddition.transform.Find("value").GetComponent<Text>().text);
+            Assert.Equal(Utils.AbbrWan(4800), item.artifactAddition.transform.Find("value").GetComponent<Text>().text);
             Assert.True(item.twiceImg.gameObject.activeSelf);
 
             item.OnBtnItem();
             Assert.Equal("您确定消耗60点券兑换60000金币吗", LoginTests.BoxText());
             LoginTests.PressOk();
             Fixture.FramesUntil(() => user.Conch == 60 && HandlerPlayerProperty.inst.conch == 60);
-            Assert.Equal("充值成功,获得123000金币，您的豪气照亮了整个游戏!", LoginTests.BoxText());
-            Assert.Equal(124000, user.Gold);
+            Assert.Equal("充值成功,获得124800金币，您的豪气照亮了整个游戏!", LoginTests.BoxText());
+            Assert.Equal(125800, user.Gold);
             Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
 
             // The second time, no gold again.
@@ -112,7 +113,7 @@ namespace Fish.Tests
             item.OnBtnItem();
             LoginTests.PressOk();
             Fixture.FramesUntil(() => user.Conch == 0 && HandlerPlayerProperty.inst.conch == 0);
-            Assert.Equal(124000 + 63000, user.Gold);
+            Assert.Equal(125800 + 64800, user.Gold);
         }
 
         [Fact]
@@ -146,6 +147,9 @@ namespace Fish.Tests
             Assert.Equal("20", ActivitiesTests.Await<GameRewardView>().transform.Find("item0/count").GetComponent<Text>().text);
             ActivitiesTests.CloseReward();
             Fixture.FramesUntil(() => HandlerPlayerProperty.inst.diamond == 120);
+            Fixture.Frames(10);
+            // Counted once: the client agrees with the server.
+            Assert.Equal(120, HandlerPlayerProperty.inst.diamond);
             Assert.Equal(120, user.Diamond);
 
             UnityEngine.Object.FindObjectsOfType<ShopItem>()[0].OnBtnItem();
@@ -153,6 +157,15 @@ namespace Fish.Tests
             Assert.Contains("您未满8周岁，无法进行充值", LoginTests.BoxText());
             LoginTests.PressOk();
 
+            // A later identity is refused: the child's age stays.
+            Framework4Unity.Instance.sdkInterface.DoUserIdentify("张三", "110101201401011236");
+            UnityEngine.Object.FindObjectsOfType<ShopItem>()[2].OnBtnItem();
+            Fixture.FramesUntil(() => LoginTests.BoxText() != null);
+            Assert.Contains("您未满8周岁，无法进行充值", LoginTests.BoxText());
+            LoginTests.PressOk();
+
+            // Once the device forgets it, a 12-year-old's identity: the single limit.
+            ((System.Collections.IDictionary)typeof(FrameworkHelper).GetField("idCards", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             Framework4Unity.Instance.sdkInterface.DoUserIdentify("张三", "110101201401011236");
             UnityEngine.Object.FindObjectsOfType<ShopItem>()[2].OnBtnItem();
             Fixture.FramesUntil(() => LoginTests.BoxText() != null);

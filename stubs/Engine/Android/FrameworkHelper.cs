@@ -7,9 +7,11 @@
 // the player is unverified until an identity is submitted, and the age comes from the ID
 // number, which the real-name service tells the game server (fish3d/api/identity/notify): an
 // unverified player or a minor may play an hour a day, then is limited (30003 unverified,
-// 30004 minor); its own real-name view (thirdExtend) is done once an identity is accepted; the
-// accounts, their identities and when each first played today are kept in the data folder; a phone
-// verification code is always sent and binding succeeds; deleting the account forgets it on the
+// 30004 minor); an account keeps the first identity accepted (a later one fails); its own real-name
+// view (thirdExtend) is done once an identity is accepted; the accounts, their identities and phones
+// and when each first played today are kept in the data folder; a phone verification code is always
+// sent and binding succeeds, the account backend telling the game server (fish3d/api/phone/notify);
+// an account's phone (signed in with or bound) comes with its login; deleting the account forgets it on the
 // device and signs out, so that login type's next sign-in is a new account; a share is done (only a test's own call may make it
 // fail); its exit dialog is confirmed at once. Commands it does
 // not know get no answer. Client id and server URL come from the same settings as the client's;
@@ -40,6 +42,7 @@ namespace com.talnotia.plugin.framework
         private class Device
         {
             public Dictionary<long, string> idCards { get; set; } = new Dictionary<long, string>();
+            public Dictionary<long, string> mobiles { get; set; } = new Dictionary<long, string>();
             public Dictionary<long, DateTime> accounts { get; set; } = new Dictionary<long, DateTime>();
             public List<long> deleted { get; set; } = new List<long>();
         }
@@ -67,7 +70,12 @@ namespace com.talnotia.plugin.framework
                 case "loginByType":
                     string type = (string)cmd["loginType"];
                     string mobile = (string)cmd["mobile"];
-                    Login(string.IsNullOrEmpty(type) ? 0 : UserId(mobile != null ? "mobile:" + mobile : type));
+                    long account = string.IsNullOrEmpty(type) ? 0 : UserId(mobile != null ? "mobile:" + mobile : type);
+                    if (account != 0 && mobile != null)
+                    {
+                        device.mobiles[account] = mobile;
+                    }
+                    Login(account);
                     break;
                 case "loginByToken":
                     Login(FromToken((string)cmd["token"]));
@@ -92,7 +100,7 @@ namespace com.talnotia.plugin.framework
                     break;
                 case "DoUserIdentify":
                     string idCard = (string)cmd["idCardNo"];
-                    bool valid = signedIn != 0 && BirthDate(idCard) != null;
+                    bool valid = signedIn != 0 && !idCards.ContainsKey(signedIn) && BirthDate(idCard) != null;
                     if (valid)
                     {
                         idCards[signedIn] = idCard;
@@ -113,11 +121,15 @@ namespace com.talnotia.plugin.framework
                     Answer(new JsonObject { ["cmd"] = done ? "third_extend_success_ret" : "third_extend_failed_ret", ["action"] = (string)cmd["param"]?["action"] });
                     break;
                 case "binbSnid":
+                    device.mobiles[signedIn] = (string)cmd["mobile"];
+                    Save();
+                    Notify("fish3d/api/phone/notify?userId=" + signedIn + "&mobile=" + Uri.EscapeDataString((string)cmd["mobile"]));
                     Answer(new JsonObject { ["cmd"] = "bind_sns_id_succ" });
                     break;
                 case "DeleteAccount":
                     accounts.Remove((long)cmd["userId"]);
                     idCards.Remove((long)cmd["userId"]);
+                    device.mobiles.Remove((long)cmd["userId"]);
                     device.deleted.Add((long)cmd["userId"]);
                     Save();
                     signedIn = 0;
@@ -235,7 +247,7 @@ namespace com.talnotia.plugin.framework
                 ["token"] = token,
                 ["jwttoken"] = token,
                 ["userPwd"] = "",
-                ["mobile"] = "",
+                ["mobile"] = device.mobiles.GetValueOrDefault(userId, ""),
                 ["authorCode"] = "",
                 ["userList"] = userList,
             });
