@@ -328,8 +328,10 @@ namespace Fish.Tests
             ActivitiesTests.CloseReward();
             Fixture.FramesUntil(() => levels[0].txtGet.text == "已领取");
             Assert.Equal(1000 + 98000 + 50000, user.Gold);
-            // What the window shows is not given: a minute on, the balance is the server's.
-            Fixture.Frames(2000);
+            // What the window shows is not given: once its delayed credit is due (40 s), the balance
+            // is the server's (real time passes, so the heartbeats are answered).
+            float due = UnityEngine.Time.time + 41;
+            Fixture.FramesUntil(() => UnityEngine.Time.time > due);
             Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
 
             // Every level claimed, the gift is finished.
