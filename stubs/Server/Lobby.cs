@@ -44,8 +44,10 @@ namespace FishServer
             server.On("user_info", (session, request) =>
             {
                 // The hall's data comes first: the lobby's pop-ups, which start with the player's
-                // data, read its first-login flags (those of the login are dropped with its scene).
+                // data, read its first-login flags (those of the login are dropped with its scene),
+                // the day's first only on the day's first lobby entry.
                 session.Send("game_data", Login.HallGameData(session.User));
+                session.User.FirstLoginOfDay = false;
                 session.Send("user_info", new JsonObject { ["udata"] = Login.UserData(session.User) });
             });
             server.On("user_hallNotice", (session, request) => session.Send("user_hallNotice", new JsonObject { ["notice"] = HttpServer.Address + NoticePage }));

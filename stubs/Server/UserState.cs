@@ -37,7 +37,7 @@ namespace FishServer
         public int Age;
         /// <summary>The phone bound to the account, or null.</summary>
         public string Mobile;
-        /// <summary>When the player last logged in, and whether that was the day's first login.</summary>
+        /// <summary>When the player last logged in, and whether that was the day's first login (until its first lobby entry).</summary>
         public DateTime LastLogin;
         public bool FirstLoginOfDay;
         /// <summary>The connection the player last logged in on.</summary>

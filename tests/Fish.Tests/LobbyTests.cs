@@ -245,8 +245,14 @@ namespace Fish.Tests
             Returning(2101, 10000, false, 100, true);
             ActivitiesTests.Await<NoticeView>().SendMessage("OnBtnClose");
             ActivitiesTests.Await<ThreeDayGift>();
-            user.Age = 0;
             Fixture.Frames(1);
+            Assert.Null(UI.popup.Find("notice"));
+
+            // The login's next lobby entry (as back from a table) pops no notice.
+            SceneLoading.LoadScene("lobby");
+            LoginTests.SettleInLobby();
+            Fixture.Frames(30);
+            user.Age = 0;
             Assert.Null(UI.popup.Find("notice"));
         }
 

@@ -17,6 +17,7 @@ namespace Fish.Tests
             using LoginTests.Servers servers = new LoginTests.Servers();
             UserState user = LobbyTests.Guest();
             string name = user.Name;
+            string auto = Global.loginTypeAuto;
             try
             {
                 user.Sex = 0;
@@ -70,6 +71,8 @@ namespace Fish.Tests
                 info.OnBtnAccountUpgrade();
                 Assert.False(info.gameObject.activeSelf);
                 Authentication window = UnityEngine.Object.FindObjectOfType<Authentication>();
+                // On the phone page, with its close button.
+                Assert.True(window.vcode_panel.activeSelf && window.closeBtn.activeSelf && !window.card_panel.activeSelf);
 
                 // A phone bound: its reward once, counted once, and the next login knows the phone.
                 long gold = user.Gold;
@@ -78,16 +81,29 @@ namespace Fish.Tests
                 window.OnBindUserBtn();
                 Assert.Equal("1万", ActivitiesTests.Await<GameRewardView>().transform.Find("item0/count").GetComponent<Text>().text);
                 ActivitiesTests.CloseReward();
+                Assert.True(window.card_panel.activeSelf && !window.vcode_panel.activeSelf);
                 window.OnBindUserBtn();
                 Fixture.Frames(20);
                 Assert.Null(UI.popup.GetComponentInChildren<GameRewardView>());
                 Assert.Equal(gold + 10000, user.Gold);
                 Assert.Equal(user.Gold, HandlerPlayerProperty.inst.gold);
+                window.OnCloseBtn();
                 LoginTests.LogIn();
                 Assert.Equal(13800138000, Me.mobile);
+
+                // A code login with the bound phone reaches that account.
+                LoginUI login = LoginTests.OpenLogin();
+                login.OnPrivateCheckBoxClick();
+                LoginPanel panel = login.accountPanel.GetComponent<LoginPanel>();
+                panel.vcodeMobile.text = "13800138000";
+                panel.vcode.text = "1234";
+                panel.OnVcodeLoginBtnClick();
+                Fixture.FramesUntil(() => Global.currentScene == "lobby");
+                Assert.Equal(user.UserId, Me.userId);
             }
             finally
             {
+                Global.loginTypeAuto = auto;
                 user.Mobile = null;
                 user.Name = name;
                 user.Level = 1;

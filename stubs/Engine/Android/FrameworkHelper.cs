@@ -2,7 +2,7 @@
 // a plain sign-in, billing and real-name service. callSDKFunction takes a JSON command and answers
 // as the native SDK does, by UnitySendMessage to Framework4Unity.OnJavaMessage with a JSON whose
 // "cmd" names the event: guest, type and token login give a user id and token stable per device (an
-// account login, per phone number), with the accounts signed in on the device; payment answers
+// account login, per phone number, or the account the phone is bound to), with the accounts signed in on the device; payment answers
 // unpaid (a payment made tells the game server, as the billing backend does: fish3d/api/pay/notify);
 // the player is unverified until an identity is submitted, and the age comes from the ID
 // number, which the real-name service tells the game server (fish3d/api/identity/notify): an
@@ -20,6 +20,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
@@ -70,7 +71,9 @@ namespace com.talnotia.plugin.framework
                 case "loginByType":
                     string type = (string)cmd["loginType"];
                     string mobile = (string)cmd["mobile"];
-                    long account = string.IsNullOrEmpty(type) ? 0 : UserId(mobile != null ? "mobile:" + mobile : type);
+                    // A phone bound to an account signs in to that account.
+                    long bound = mobile != null ? device.mobiles.FirstOrDefault(pair => pair.Value == mobile).Key : 0;
+                    long account = string.IsNullOrEmpty(type) ? 0 : bound != 0 ? bound : UserId(mobile != null ? "mobile:" + mobile : type);
                     if (account != 0 && mobile != null)
                     {
                         device.mobiles[account] = mobile;
