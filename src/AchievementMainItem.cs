@@ -33,15 +33,16 @@ namespace Fish
         }
 
         /// <summary>
-        /// Sets the selected look only; no event is raised, so siblings are not reset by this call.
+        /// Sets the selected (yellow) or unselected (blue) look only; no event is raised, so
+        /// siblings are not reset by this call.
         /// </summary>
         public void SetSelected(bool selected)
         {
             isSelected = selected;
             // Color channels are given in 0–255 and divided by 255, e.g. 151/255 ≈ 0.59 red.
-            textName.color = new Color(151f, 61f, 26f, 255f) / 255f;
-            arrImg.sprite = Asset.LoadSprite("atlas_achievement", "achievement_arrow_yellow");
-            bgImg.sprite = Asset.LoadSprite("atlas_achievement", "achievement_btn_yellow");
+            textName.color = (selected ? new Color(151f, 61f, 26f, 255f) : new Color(10f, 66f, 178f, 255f)) / 255f;
+            arrImg.sprite = Asset.LoadSprite("atlas_achievement", selected ? "achievement_arrow_yellow" : "achievement_arrow_blue");
+            bgImg.sprite = Asset.LoadSprite("atlas_achievement", selected ? "achievement_btn_yellow" : "achievement_btn_blue");
         }
 
         public void OnClickItem()

@@ -43,6 +43,8 @@ namespace Fish
 
         void OnEvtHide(params object[] arr)
         {
+            // A sticky tip hidden by event stays hidden.
+            autoHide = true;
             view.SetActive(false);
         }
 

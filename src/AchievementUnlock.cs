@@ -9,6 +9,7 @@ namespace Fish
     {
         public Image mask;
         int unlockTipCount;
+        bool unlock1Shown;
 
         public AchievementUnlockItem unlock1;
         public AchievementUnlockItem unlock2;
@@ -35,37 +36,40 @@ namespace Fish
             }
 
             MsgAchievementUnlock msg = (MsgAchievementUnlock)arr[0];
-            // Counter above 2 drops the message; at exactly 2 it rises to 3 and nothing is shown.
-            if (unlockTipCount > 2)
+            // With both pop-ups open the message is dropped.
+            if (unlockTipCount >= 2)
             {
                 return;
             }
             unlockTipCount += 1;
-            if (unlockTipCount == 1)
+            // The message goes to whichever slot is free: slot 1 unless it is still shown.
+            if (!unlock1Shown)
             {
-                Audio.PlayEffect("get_achievement_single", false);
-                unlock1.ShowUnlockView(unlockTipCount, msg);
+                Audio.PlayEffect(unlockTipCount == 1 ? "get_achievement_single" : "get_achievement_multi", false);
+                unlock1Shown = true;
+                unlock1.ShowUnlockView(1, msg);
             }
-            else if (unlockTipCount == 2)
+            else
             {
                 Audio.PlayEffect("get_achievement_multi", false);
-                unlock2.ShowUnlockView(unlockTipCount, msg);
+                unlock2.ShowUnlockView(2, msg);
             }
         }
 
         /// <summary>
-        /// Index 2 closing resets the whole stack and hides the mask; any other index just
-        /// decrements.
+        /// Frees the closed slot; the last one closing hides the mask.
         /// </summary>
         void OnEvtHideAchievementUnlock(params object[] arr)
         {
-            if ((int)arr[0] == 2)
+            if ((int)arr[0] == 1)
             {
-                unlockTipCount = 0;
-                mask.gameObject.SetActive(false);
-                return;
+                unlock1Shown = false;
             }
             unlockTipCount -= 1;
+            if (unlockTipCount == 0)
+            {
+                mask.gameObject.SetActive(false);
+            }
         }
 
     }

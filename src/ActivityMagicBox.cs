@@ -306,6 +306,9 @@ public class ActivityMagicBox : WindowBase
 
     private void InitFrameText()
     {
+        // Cancelled first so repeated refreshes never stack several one-second timers, and one
+        // no longer counting down does not overwrite the message set below.
+        CancelInvoke("ShowRemainTime");
         if (AllMagicData.inst.msgMagicBoxInfo.isRoundEnd)
         {
             txt_frame.text = "本轮活动结束，明日即将刷新奖励！";
@@ -314,8 +317,6 @@ public class ActivityMagicBox : WindowBase
         {
             // Countdown to the next daily chance, in seconds, taken from the server info.
             totalSecond = AllMagicData.inst.msgMagicBoxInfo.dayLeftSeconds;
-            // Cancelled first so repeated refreshes never stack several one-second timers.
-            CancelInvoke("ShowRemainTime");
             InvokeRepeating("ShowRemainTime", 0f, 1f);
         }
         else

@@ -194,7 +194,7 @@ namespace Fish
             {
                 JObject js = new JObject();
                 js.Add(new JProperty("cmd", "share"));
-                js.Add(new JProperty("sdk", "sdk"));
+                js.Add(new JProperty("sdk", sdk));
                 callSDKFunction(js);
             }
         }

@@ -41,13 +41,13 @@ namespace Fish
         }
 
         /// <summary>
-        /// The login prefab is placed under this object's "UIRoot" child after Destroy, which works
-        /// because Destroy takes effect at the end of the frame.
+        /// The login prefab is placed under the login scene's "UIRoot", as SceneLogin places it, so it
+        /// outlives this notice.
         /// </summary>
         public void OnAuthLaterBtnClick()
         {
             Destroy(this.gameObject);
-            LoginUI login = Asset.LoadPrefab<LoginUI>(this.transform.Find("UIRoot"), "ui_base", "login");
+            LoginUI login = Asset.LoadPrefab<LoginUI>(UI.canvas.Find("UIRoot"), "ui_base", "login");
             login.Login();
         }
         public void OnAuthNowBtnClick()

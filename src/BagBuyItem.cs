@@ -43,7 +43,15 @@ namespace Fish
 
 		public void OnBtnOK()
 		{
-			NetSender.BagBuyItem(buyCount, _srvItemId);
+			// With a cap below 1 no diamonds afford even one; a count wrapped below 1 is not sent.
+			if (maxBuyCount < minBuyCount)
+			{
+				MessageBox.Inst.Show("钻石不够");
+			}
+			else if (buyCount >= minBuyCount)
+			{
+				NetSender.BagBuyItem(buyCount, _srvItemId);
+			}
 			Destroy(gameObject);
 		}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json.Linq;
 
 namespace Fish
@@ -918,9 +919,9 @@ namespace Fish
                 Dictionary<string, string> val = pair.Value;
                 ConfigBossEffect item = new ConfigBossEffect();
                 item.fishId = astrolabeId;
-                item.roundTime = float.Parse(val["roundTime"]);
-                item.explodeTime = float.Parse(val["explodeTime"]);
-                item.explodeFishDieDelayTime = float.Parse(val["explodeFishDieDelayTime"]);
+                item.roundTime = float.Parse(val["roundTime"], CultureInfo.InvariantCulture);
+                item.explodeTime = float.Parse(val["explodeTime"], CultureInfo.InvariantCulture);
+                item.explodeFishDieDelayTime = float.Parse(val["explodeFishDieDelayTime"], CultureInfo.InvariantCulture);
                 item.effectPrefab = val["effectPrefab"];
                 item.explodePrefab = val["explodePrefab"];
                 item.carrierPrefab = val["carrierPrefab"];
@@ -1126,7 +1127,7 @@ namespace Fish
                     item_id = int.Parse(val["item_id"]),
                     number = int.Parse(val["number"]),
                     probability = int.Parse(val["probability"]),
-                    icon_scale = float.Parse(val["icon_scale"]),
+                    icon_scale = float.Parse(val["icon_scale"], CultureInfo.InvariantCulture),
                     icon = val["icon"],
                 };
                 DailyQuestLuckys.Add(id, item);
@@ -1247,9 +1248,9 @@ namespace Fish
                 item.fishResId = id;
                 item.fishType = int.Parse(val["fish_type"]);
                 item.score = int.Parse(val["score"]);
-                item.fishValue = float.Parse(val["value"]);
+                item.fishValue = float.Parse(val["value"], CultureInfo.InvariantCulture);
                 item.fishName = val["fish_name"];
-                item.priority = float.Parse(val["priority"]);
+                item.priority = float.Parse(val["priority"], CultureInfo.InvariantCulture);
 
                 // Comma-separated list of ints. An empty cell splits into one empty string, which
                 // int.Parse rejects, so each of the three list columns needs at least one number.
@@ -1318,8 +1319,8 @@ namespace Fish
                     nms[i] = int.Parse(normals[i]);
                 }
                 item.normalFrames = nms;
-                item.normalDelay = float.Parse(val["normal_delay"]);
-                item.fastDelay = float.Parse(val["fast_delay"]);
+                item.normalDelay = float.Parse(val["normal_delay"], CultureInfo.InvariantCulture);
+                item.fastDelay = float.Parse(val["fast_delay"], CultureInfo.InvariantCulture);
                 string[] catchs = val["catch_frames"].Split(',');
                 int[] ctfms = new int[catchs.Length];
                 for (int i = 0; i < ctfms.Length; i++)
@@ -1327,7 +1328,7 @@ namespace Fish
                     ctfms[i] = int.Parse(catchs[i]);
                 }
                 item.catchFrames = ctfms;
-                item.catchDelay = float.Parse(val["catch_delay"]);
+                item.catchDelay = float.Parse(val["catch_delay"], CultureInfo.InvariantCulture);
                 fishFrames.Add(id, item);
             }
         }
@@ -1816,7 +1817,7 @@ namespace Fish
                     icon_1 = val["icon_1"],
 
                     gold = int.Parse(val["gold"]),
-                    icon_scale = float.Parse(val["icon_scale"]),
+                    icon_scale = float.Parse(val["icon_scale"], CultureInfo.InvariantCulture),
                 };
                 DictMerryChristmas.Add(id, item);
             }
@@ -2731,7 +2732,7 @@ namespace Fish
                 item.weaponId = id;
                 item.weaponCost = int.Parse(val["weapon_cost"]);
                 item.multiple = int.Parse(val["multiple"]);
-                item.cooldown = float.Parse(val["cool_down"]);
+                item.cooldown = float.Parse(val["cool_down"], CultureInfo.InvariantCulture);
                 item.bulletSpeed = int.Parse(val["bullet_speed"]);
                 item.weaponName = val["weapon_name"];
                 item.addition = int.Parse(val["addition"]);
@@ -2896,7 +2897,7 @@ namespace Fish
                 item.wingPicture = val["wing_picture"];
                 item.wingSpine = val["wing_spine"];
                 item.obtain = val["obtain"];
-                item.ui_scale = float.Parse(val["ui_scale"]);
+                item.ui_scale = float.Parse(val["ui_scale"], CultureInfo.InvariantCulture);
 
                 configWingsDic.Add(id, item);
             }

@@ -16,11 +16,11 @@ namespace Fish
 				case 3://catch success
 				{
 					Audio.PlayEffect("golden_pig_talk");
+					// The bone animator may have been disabled or slowed, so it is enabled first
+					// (enabling resets its parameters) and set back to full speed.
+					animatorBone.enabled = true;
 					animatorBone.SetInteger("state", 1);
 					animatorBone.speed = 1f;
-					// The bone animator may have been disabled or slowed, so it is enabled and set
-					// back to full speed before the catch state plays.
-					animatorBone.enabled = true;
 					break;
 				}
 			}

@@ -52,7 +52,7 @@ namespace Fish
             rectTransform.anchorMin = Vector2.zero;
             rectTransform.anchorMax = Vector2.one;
             rectTransform.offsetMin = Vector2.zero;
-            rectTransform.offsetMax = Vector2.one;
+            rectTransform.offsetMax = Vector2.zero;
             return go.AddComponent<T>();
         }
 

@@ -402,7 +402,7 @@ namespace Fish
                 {
                     // The share prompt runs only when no rating popup was shown and the catch
                     // belongs to the local player.
-                    if (!GetRating() && seatId == Game.seatId)
+                    if (seatId == Game.seatId && !GetRating())
                     {
                         ShareMgr.inst.gainChip = gain;
                         ShareMgr.inst.bossId = fishView.fishResId;

@@ -186,11 +186,11 @@ namespace Fish
 		{
 			animator.Play("game_ui_lottery_show");
 			isShow = true;
+			// Any pending hide is cancelled, so that the 3-second timer restarts from the newest
+			// show and a panel shown to stay is not hidden.
+			CancelInvoke("DelayForHide");
 			if (isAutoHide)
 			{
-				CancelInvoke("DelayForHide");
-				// Any pending hide is cancelled so that the 3-second timer restarts from the
-				// newest show.
 				Invoke("DelayForHide", 3f);
 			}
 		}

@@ -21,6 +21,7 @@ namespace Fish
 		public Text price;
 
 		private int selectIndex;
+		private bool packagesBuilt;
 
 		void Start()
 		{
@@ -44,6 +45,7 @@ namespace Fish
 			List<MsgGrowthGiftInfo.Package> packages = GrowthGiftData.inst.packages;
 			if (packages == null)
 				return;
+			packagesBuilt = true;
 			UIScrollView scrollView = packageRoot.GetComponent<UIScrollView>();
 			scrollView.Clear(false);
 			for (int i = 0, count = packages.Count; i < count; i++)
@@ -88,10 +90,16 @@ namespace Fish
 		}
 
 		/// <summary>
-		/// Fresh data from the server redraws the current selection.
+		/// Fresh data from the server redraws the current selection; the first data a window
+		/// opened without builds its packages.
 		/// </summary>
 		private void OnEventGrowthGiftInfo(params object[] arr)
 		{
+			if (!packagesBuilt)
+			{
+				Init();
+				return;
+			}
 			OnSelectPackage(selectIndex, true);
 		}
 

@@ -776,8 +776,8 @@ namespace Fish
         }
 
         /// <summary>
-        /// When no data holder exists yet, info and reward list requests are sent, and the current
-        /// reply is still stored right after.
+        /// When no data holder exists yet, info and reward list requests are sent, and the holder is
+        /// made so that the current reply is still stored right after.
         /// </summary>
         private void OnMsgMagicRewardInfoQuest(object obj)
         {
@@ -786,6 +786,7 @@ namespace Fish
             {
                 NetSender.RequestMagicInfo();
                 NetSender.RequestMagicRewardList();
+                AllMagicData.inst = new AllMagicData();
             }
             AllMagicData.inst.msgMagicRewardList = MsgMagicRewardList;
             EventCenter.Trigger("MAGIC_REWARDS_LIST");
@@ -2193,9 +2194,8 @@ namespace Fish
                                     break;
                             }
                         }
-                        // Removes the trailing ", " from the reward list. At least one reward key
-                        // must match, or the Substring length goes negative.
-                        reward = reward.Substring(0, reward.Length - 2);
+                        // Removes the trailing ", " from the reward list, when a reward key matched.
+                        reward = reward.Length < 2 ? reward : reward.Substring(0, reward.Length - 2);
                         var params5 = split[0] + userName + split[1] + fishName + split[2] + reward + split[3] + end_str;
                         EventCenter.Trigger("red_led", params5);
                     }

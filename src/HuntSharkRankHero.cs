@@ -55,8 +55,8 @@ namespace Fish
             for (int i = 0; i < ActivityHuntShark.inst.heroItems.Count && i < pointers.Length; i++)
             {
                 MsgSeckillingRank.RankRewardClass reward = ActivityHuntShark.inst.heroItems[i];
-                // Reward names carry a six-character prefix before the item id; for example
-                // "item:13088" gives 13088.
+                // Reward names carry the six-character prefix "item:1" before the item id; for
+                // example "item:13088" gives 3088.
                 int itemId = int.Parse(reward.name.Substring(6, reward.name.Length - 6));
                 Config.Item item = Config.GetItem(itemId);
                 // This id shows as a month card and drops its tooltip pointer; other ids without

@@ -185,8 +185,11 @@ namespace Fish
                     {
                         Debug.LogWarningFormat("Enter room failed! room={0}", roomId);
                         // Failed downloads retry after half a second with no limit, keeping the
-                        // progress view up.
-                        StartCoroutine(ReEnterRoom(roomId, room, downloadView, groups));
+                        // progress view up, while the lobby is there.
+                        if (!destroyed)
+                        {
+                            StartCoroutine(ReEnterRoom(roomId, room, downloadView, groups));
+                        }
                     }
 
                 }, groups);

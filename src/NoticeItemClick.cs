@@ -69,13 +69,19 @@ public class NoticeItemClick : MonoBehaviour
         {
             // Clears the image so an old picture does not show while the download runs.
             image.sprite = null;
-            WWW wWW = new WWW(path);
-            yield return wWW;
-            Texture2D texture = wWW.texture;
-            Sprite ss = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            image.sprite = ss;
-            // Only the texture is cached, and each cache hit makes a new Sprite.
-            list[path] = texture;
+            using (WWW wWW = new WWW(path))
+            {
+                yield return wWW;
+                Texture2D texture = wWW.texture;
+                Sprite ss = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+                image.sprite = ss;
+                // Only a downloaded texture is cached, so a failed one is tried again; each cache
+                // hit makes a new Sprite.
+                if (string.IsNullOrEmpty(wWW.error))
+                {
+                    list[path] = texture;
+                }
+            }
         }
     }
 

@@ -228,6 +228,7 @@ public class PearlGiftBtn : MonoBehaviour
             // s.
             if (taskInfo.current_peal_count >= taskInfo.require_peal_count)
             {
+                precentObj.StopAllActions();
                 precentObj.SetActive(true);
                 showAddNumText.text = "";
                 transform.Find("progress_bg/img_icon_bg/jinkuang").gameObject.SetActive(true);
@@ -237,9 +238,10 @@ public class PearlGiftBtn : MonoBehaviour
                 precentObj.StopAllActions();
                 precentObj.RunAction(GAction.Sequence(GAction.DelayTime(1.5f), GAction.Hide()));
             }
-            // Each refresh restarts the countdown, so only one repeat runs.
+            // Each refresh restarts the countdown, so only one repeat runs; its first tick is a
+            // second later, so a restart takes no extra second off.
             CancelInvoke("PearlCountDownFunc");
-            InvokeRepeating("PearlCountDownFunc", 0f, 1f);
+            InvokeRepeating("PearlCountDownFunc", 1f, 1f);
         }
     }
 

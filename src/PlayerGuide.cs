@@ -60,6 +60,11 @@ namespace Fish
             EventCenter.Ignore("player_fire", OnEventPlayerFire);
 		}
 
+		void OnDestroy()
+		{
+            TouchEngine.Remove(listener);
+		}
+
 		// 玩家开炮
         void OnEventPlayerFire(params object[] arr)
         {
@@ -109,11 +114,11 @@ namespace Fish
 		}
 
 		/// <summary>
-		/// Each call registers a new listener and keeps only the last in the field, so earlier ones
-		/// stay in TouchEngine.
+		/// Each call registers a new listener in place of the one in the field.
 		/// </summary>
 		void InitTouchListener()
 		{
+            TouchEngine.Remove(listener);
             listener = new TouchListener();
             listener.swallow = false;
             listener.onTouchBegin += OnTouchBegin;

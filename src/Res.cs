@@ -272,8 +272,8 @@ namespace Fish
         }
 
         /// <summary>
-        /// Unlike SyncAssetBundle, this compares md5 case-sensitively, and a ready file is skipped
-        /// before any group test. A file whose group is null throws on Equals.
+        /// As SyncAssetBundle, this compares md5 in either letter case; a ready file is skipped
+        /// before any group test, and a file with no group is in none.
         /// </summary>
         public static int CheckGroups(List<FileInfo> fileList, params string[] groupNames)
         {
@@ -288,10 +288,10 @@ namespace Fish
                     continue;
                 foreach (string groupName in groupNames)
                 {
-                    if (KVP.Value.group.Equals(groupName))
+                    if (groupName.Equals(KVP.Value.group))
                     {
                         // 查询StreamingAssets 如果命中，则走固有资源
-                        if (fileInfo.md5.Equals(GetFileMD5FromStreamingAssets(fileInfo.file)))
+                        if (fileInfo.md5.Equals(GetFileMD5FromStreamingAssets(fileInfo.file), StringComparison.OrdinalIgnoreCase))
                         {
                             fileInfo.state = FILE_STATE_READY;
                             fileInfo.path = GetStreamingAssetsFilePath(fileInfo.file);
@@ -301,7 +301,7 @@ namespace Fish
                             continue;
                         }
                         // 如果命中更新目录，则更新文件
-                        if (fileInfo.md5.Equals(GetFileMD5FromPersistentDataPath(fileInfo.file)))
+                        if (fileInfo.md5.Equals(GetFileMD5FromPersistentDataPath(fileInfo.file), StringComparison.OrdinalIgnoreCase))
                         {
                             fileInfo.state = FILE_STATE_READY;
                             fileInfo.path = GetPersistentFilePath(fileInfo.file);
@@ -373,10 +373,11 @@ namespace Fish
             string path = GetPersistentFilePath(fileName);
             try
             {
-                // If ComputeHash throws, the stream is never closed.
-                FileStream file = File.OpenRead(path);
-                byte[] data = MD5.Create().ComputeHash(file);
-                file.Close();
+                byte[] data;
+                using (FileStream file = File.OpenRead(path))
+                {
+                    data = MD5.Create().ComputeHash(file);
+                }
                 StringBuilder builder = new StringBuilder();
                 for (int i = 0; i < data.Length; i++)
                 {
@@ -412,6 +413,8 @@ namespace Fish
         /// </summary>
         public static void CleanOldResource()
         {
+            // The engine's path is read here, on the main thread; the thread may not read it.
+            cleanRoot = Application.persistentDataPath;
             // Deletes on a background thread so large folders do not stall startup; nothing waits
             // for or joins it.
             var t = new Thread(CleanThread);
@@ -438,9 +441,11 @@ namespace Fish
             }
         }
 
+        static private string cleanRoot;
+
         static private void CleanResource(string ver)
         {
-            string cleanDir = System.IO.Path.Combine(Application.persistentDataPath, ver);
+            string cleanDir = System.IO.Path.Combine(cleanRoot, ver);
             if (Directory.Exists(cleanDir))
             {
                 Directory.Delete(cleanDir, true);

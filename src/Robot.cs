@@ -18,6 +18,7 @@ namespace Fish
         public long hostUserId = 0;
         public int seatId = 0;
         long lastGetPosTime = 0;
+        float delyTime;
         Vector2 firePos;
         static long isTest = 0;
         /// <summary>
@@ -265,7 +266,8 @@ namespace Fish
             if (Game.players == null) return;
             var player = Game.players.Get(seatId);
             if (player == null) return;
-            if (player.userId != robotId) return;
+            // Only the robot's host verifies its catches.
+            if (!isMyRobot(player.userId)) return;
 
             // The fire id is freed before the catch is verified, so the id can be given out again
             // right away.
@@ -295,18 +297,18 @@ namespace Fish
         }
 
         /// <summary>
-        /// The random spot is kept for a random 3.5 to 13 seconds, drawn anew on each call, before
+        /// The random spot is kept for a random 3.5 to 13 seconds, drawn with each new spot, before
         /// a new one is picked. A lastGetPosTime of 0 always forces a new pick.
         /// </summary>
         Vector2 GetRandomFirePosWithRandomTime()
         {
-            float delyTime = Random.Range(3.5f, 13f);
             // Example: with a delay of 5.2 s, a new position is chosen once more than 5200 ticks
             // have passed.
             if (lastGetPosTime == 0 || Utils.Tick - lastGetPosTime > (delyTime * 1000))
             {
                 firePos = GetRandomFirePos();
                 lastGetPosTime = Utils.Tick;
+                delyTime = Random.Range(3.5f, 13f);
             }
             return firePos;
         }
@@ -364,7 +366,7 @@ namespace Fish
                     CacheFire(curLockFishId, GameView.inst.GetFishPosUI(curLockFishId));
                     break;
                 case 2:
-                    curLockFishId = FindLockFishId();
+                    curLockFishId = FindLockFishId(true);
                     player.lockFishId = curLockFishId;
                     CacheFire(curLockFishId, GameView.inst.GetFishPosUI(curLockFishId), true);
                     break;

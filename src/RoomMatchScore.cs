@@ -14,15 +14,15 @@ namespace Fish
         public Text[] textScores;
 
         /// <summary>
-        /// Each badge's x is aligned with its seat's fire position every time the panel is enabled.
-        /// The y and z come from world position but are written as local.
+        /// Each badge's x is aligned with its seat's fire position every time the panel is enabled;
+        /// its local y and z stay.
         /// </summary>
         void OnEnable()
         {
-            scores[0].transform.localPosition = new Vector3(Position.GetFirePositionUI(1).x, scores[0].transform.position.y, scores[0].transform.position.z);
-            scores[1].transform.localPosition = new Vector3(Position.GetFirePositionUI(2).x, scores[1].transform.position.y, scores[1].transform.position.z);
-            scores[2].transform.localPosition = new Vector3(Position.GetFirePositionUI(3).x, scores[2].transform.position.y, scores[2].transform.position.z);
-            scores[3].transform.localPosition = new Vector3(Position.GetFirePositionUI(4).x, scores[3].transform.position.y, scores[3].transform.position.z);
+            scores[0].transform.localPosition = new Vector3(Position.GetFirePositionUI(1).x, scores[0].transform.localPosition.y, scores[0].transform.localPosition.z);
+            scores[1].transform.localPosition = new Vector3(Position.GetFirePositionUI(2).x, scores[1].transform.localPosition.y, scores[1].transform.localPosition.z);
+            scores[2].transform.localPosition = new Vector3(Position.GetFirePositionUI(3).x, scores[2].transform.localPosition.y, scores[2].transform.localPosition.z);
+            scores[3].transform.localPosition = new Vector3(Position.GetFirePositionUI(4).x, scores[3].transform.localPosition.y, scores[3].transform.localPosition.z);
             EventCenter.Listen("room_match_update_score", OnEventUpdateScore);
             EventCenter.Listen("room_match_end", OnEventShowEnd);
             EventCenter.Listen("player_leave", OnEventPlayerLeave);
@@ -61,18 +61,18 @@ namespace Fish
         }
 
         /// <summary>
-        /// The arguments are the player index, score and rank; the badge text is set from the rank
-        /// argument.
+        /// The arguments are the player index, rank and score, as Handler sends them; the badge
+        /// shows the score, as SetScore does.
         /// </summary>
         private void OnEventUpdateScore(params object[] arr)
         {
             int idx = (int) arr[0];
-            int score = (int) arr[1];
-            int rank = (int) arr[2];
+            int rank = (int) arr[1];
+            int score = (int) arr[2];
 
             int loc = Position.GetRelativeSeat(Game.players.Get(idx).seatId) - 1;
             scores[loc].gameObject.SetActive(true);
-            textScores[loc].text = rank.ToString();
+            textScores[loc].text = score.ToString();
         }
 
         private void OnEventShowEnd(params object[] arr)

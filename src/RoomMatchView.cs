@@ -99,15 +99,18 @@ namespace Fish
         }
 
         /// <summary>
-        /// matchState -1 or being already in the match shows the entry tip. This branch always
-        /// loads a new prefab, even if one is already referenced.
+        /// matchState -1 or being already in the match shows the entry tip, on the main panel
+        /// already shown if there is one.
         /// </summary>
         private void OnEventDataReady(params object[] arr)
         {
             //未开始转入已开始
             if (RoomMatch.inst.matchState == -1 || RoomMatch.inst._isInRoomMatch)
             {
-                roomMatchMain = Asset.LoadPrefab<RoomMatchMain>(transform, "ui_room_match", "room_match");
+                if (roomMatchMain == null)
+                {
+                    roomMatchMain = Asset.LoadPrefab<RoomMatchMain>(transform, "ui_room_match", "room_match");
+                }
                 roomMatchMain.ShowEnterTip();
             }
 

@@ -134,7 +134,12 @@ namespace Fish
             else if (type == "gift")
             {
                 // The gift view goes under anchor, not the scroll content, so the clear loop above
-                // does not remove it; the other tab handlers destroy it.
+                // does not remove it; the other tab handlers destroy it, and a rebuild of this tab
+                // its old one.
+                if (gift != null)
+                {
+                    Destroy(gift.gameObject);
+                }
                 gift = Asset.LoadPrefab<ShopGift>(anchor.transform, "ui_shop", "shop_gift");
                 if (gift != null && isNeedScrollGift == true)
                 {

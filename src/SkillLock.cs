@@ -145,8 +145,13 @@ namespace Fish
             }
             else
             {
-                listener.enable = false;
-                GameView.inst.ClearFishLockMark();
+                // Lock also uses the listener and marks, so ending fury leaves them running while
+                // lock is active.
+                if (!Game.play.isSkillLock)
+                {
+                    listener.enable = false;
+                    GameView.inst.ClearFishLockMark();
+                }
             }
         }
 

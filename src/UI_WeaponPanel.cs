@@ -93,6 +93,11 @@ namespace Fish
 
         void HideWeaponEvent(params object[] arr)
         {
+            // Only this seat's laser or nuke closes the panel.
+            if ((int)arr[0] != Game.seatId)
+            {
+                return;
+            }
             HideWeapon(Vector2.zero);
         }
     }

@@ -73,9 +73,9 @@ namespace Fish
             }else
             {
                 // Keeps the previous selection only if that item is still in the bag. Otherwise it
-                // falls back to the first entry.
+                // falls back to the first item, past empty slots.
                 tmpSelectId = _curSelectItemId != 0 && Bag.inst.GetItemInfoById(_curSelectItemId) != null ?
-                    _curSelectItemId : Bag.itemArr[0].itemId;
+                    _curSelectItemId : Bag.itemArr.Find(info => info != null)?.itemId ?? 0;
             }
             EventCenter.Trigger("click_bag_item", tmpSelectId);
                 

@@ -22,8 +22,9 @@ namespace Fish
             deviceInfo.mac = SystemInfo.deviceUniqueIdentifier;
 
             // The callback must be registered before InitSDK, so that no reply from initialisation
-            // is missed.
-            SetCallBack(CallBackFun);
+            // is missed; the field keeps the delegate that native code holds from being collected.
+            callBack = CallBackFun;
+            SetCallBack(callBack);
 
             InitSDK();
         }
@@ -46,6 +47,8 @@ namespace Fish
         }
 
         public delegate void CallBack(string s);
+
+        private static CallBack callBack;
 
         /// <summary>
         /// This is an instance method handed to native code; the delegate has to stay reachable for

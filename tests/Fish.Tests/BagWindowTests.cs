@@ -91,6 +91,11 @@ namespace Fish.Tests
                 Assert.Equal(7, user.Items[3101]);
                 Assert.Equal(80, user.Diamond);
                 Assert.Equal(80, Me.HandlerGetDiamond());
+
+                // A list whose first slot is empty selects its first item.
+                Bag.inst.SetBagInfo(Newtonsoft.Json.Linq.JObject.Parse("{\"items\":[null,{\"itemId\":3111,\"count\":12,\"special\":\"\",\"actions\":[]}]}").ToObject<MsgItemList>());
+                Fixture.Frames(1);
+                Assert.True(bag.itemList[1]._selectLight.gameObject.activeSelf);
             }
             finally
             {
@@ -141,6 +146,15 @@ namespace Fish.Tests
                 UI.canvas.Find("bag_buy").GetComponent<BagBuyItem>().OnBtnOK();
                 WaitForBox("钻石不够");
                 Assert.Equal(0, user.Items[3101]);
+
+                // With too few diamonds for one, a count wrapped below one is not sent.
+                HandlerPlayerProperty.inst.diamond = 5;
+                Select(bag, 3101);
+                bag.OnBtnLeft();
+                buy = UI.canvas.Find("bag_buy").GetComponent<BagBuyItem>();
+                buy.OnBtnSub();
+                buy.OnBtnOK();
+                WaitForBox("钻石不够");
             }
             finally
             {

@@ -17,6 +17,19 @@ namespace Fish.Tests
                 Assert.NotNull(Asset.LoadText(table));
             }
             Assert.Equal(10, Config.GetWeapon(2110).multiple);
+
+            // The tables' decimals read the same where a comma is the decimal separator.
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                Config.Init();
+                Assert.Equal(0.2f, Config.GetWeapon(2101).cooldown);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -69,5 +69,19 @@ namespace Fish.Tests
             Assert.Equal("hunter", Achievement.inst.achieveMains[0].name);
             Assert.Equal(new[] { 206 }, granted.Distinct());
         }
+
+        [Fact]
+        public void MagicRewardListBeforeAnyInfoIsKept()
+        {
+            using ServerLine server = new ServerLine();
+            server.Connect();
+            Bind();
+            AllMagicData.inst = null;
+
+            server.Write("{\"cmd\":\"game_get_magicbox_rewards\",\"rewardArr\":[{\"pos\":1}]}");
+            Fixture.FramesUntil(() => AllMagicData.inst != null && AllMagicData.inst.msgMagicRewardList != null);
+
+            Assert.Equal(1, AllMagicData.inst.msgMagicRewardList.rewardArr[0].pos);
+        }
     }
 }

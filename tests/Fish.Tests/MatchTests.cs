@@ -73,6 +73,15 @@ namespace Fish.Tests
             Assert.Equal(new[] { "2", "1" }, rank.rankList.Take(2).Select(c => c.textRank.text));
             Assert.False(rank.rankList[2].gameObject.activeSelf);
 
+            // The match's data again, during the match, shows on the same main panel.
+            bool ready = false;
+            System.Action<object[]> onReady = args => ready = true;
+            EventCenter.Listen("show_rmatch_data_ready", onReady);
+            Push(servers, "{\"cmd\":\"cmtbMatch_info\",\"matchConfigId\":1,\"level\":1,\"matchState\":1,\"isInMatch\":true,\"timeLong\":300,\"ranks\":[{\"sid\":1,\"sc\":40}]}");
+            Fixture.FramesUntil(() => ready);
+            EventCenter.Ignore("show_rmatch_data_ready", onReady);
+            Assert.Same(main, Assert.Single(UnityEngine.Object.FindObjectsOfType<RoomMatchMain>()));
+
             Push(servers, "{\"cmd\":\"cmTbMatch_end\",\"rank\":2,\"score\":60,\"tableRank\":1,\"nextTime\":\"20:00\",\"rankList\":[{\"id\":\"Nemo\",\"rank\":1,\"score\":90},{\"id\":\"Me\",\"rank\":2,\"score\":60}]}");
             Fixture.FramesUntil(() => Find<RoomMatchEnd>() != null);
             RoomMatchEnd end = Find<RoomMatchEnd>();

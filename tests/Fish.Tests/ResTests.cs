@@ -30,7 +30,8 @@ namespace Fish.Tests
         {
             using CdnServer cdn = new CdnServer();
             string dir = UseCdn(cdn);
-            string manifest = "base\nfish_a 5 " + Md5("AAAAA") + "\nfish_b 3 " + Md5("BBB") + "\nlobby\nfish_c 1 " + Md5("C") + "\n";
+            // An entry before any group is in none; an md5 may be written in either case.
+            string manifest = "fish_z 1 " + Md5("Z") + "\nbase\nfish_a 5 " + Md5("AAAAA").ToLowerInvariant() + "\nfish_b 3 " + Md5("BBB") + "\nlobby\nfish_c 1 " + Md5("C") + "\n";
             cdn.files[dir + "manifest.txt"] = manifest;
             cdn.files[dir + "status.txt"] = Md5(manifest).ToLowerInvariant() + "\n";
             cdn.files[dir + "fish_b"] = "BBB";

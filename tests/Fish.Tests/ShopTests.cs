@@ -281,6 +281,16 @@ namespace Fish.Tests
             Assert.True(packs[0].soldOut.activeSelf);
             packs[1].OnSoldOut();
             Assert.Equal("非常抱歉，该礼包已售罄，请选择其它商品", LoginTests.BoxText());
+
+            // New product lists (as a delivery asks for) rebuild the gift tab in place.
+            bool listed = false;
+            System.Action<object[]> onList = args => listed = true;
+            EventCenter.Listen("shop_charge_success", onList);
+            NetSender.RequestStoreConfig();
+            Fixture.FramesUntil(() => listed);
+            Fixture.Frames(1);
+            EventCenter.Ignore("shop_charge_success", onList);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<ShopGift>());
         }
 
         [Fact]
@@ -312,10 +322,14 @@ namespace Fish.Tests
             using LoginTests.Servers servers = new LoginTests.Servers();
             UserState user = Shopper(980, 0, false);
             user.Weapon = 2110;
-            NetSender.SendFishMsg("growth_gift", "info");
+            // The window opens before the first reply, which builds its packages.
+            GrowthGiftData.inst.packages = null;
             Popup.Show("ui_growth_gift", "growth_gift");
+            Fixture.Frames(1);
+            NetSender.SendFishMsg("growth_gift", "info");
             GrowthGift gift = UnityEngine.Object.FindObjectOfType<GrowthGift>();
             Fixture.FramesUntil(() => gift.titlePrice.text == "980");
+            Assert.True(gift.packageRoot.GetChild(0).GetComponent<Toggle>().isOn);
             gift.OnBtnBuy();
             Fixture.FramesUntil(() => gift.txtGet.text == "领取" && !gift.btnBuy.activeSelf);
             Assert.Equal(0, user.Conch);

@@ -498,6 +498,16 @@ namespace Fish.Tests
             Assert.Empty(shown());
             Fixture.FramesUntil(() => shown().Length > 0);
             Assert.Equal(new[] { "ui_yindao_kaipao_tishi", "ui_yindao_click" }, shown());
+
+            // The shown-again prompt closes once at a touch.
+            int closed = 0;
+            System.Action<object[]> onClose = args => closed++;
+            EventCenter.Listen("EVT_FIRE_TIPS_CLOSE", onClose);
+            Press(true);
+            Fixture.Frames(2);
+            Press(false);
+            EventCenter.Ignore("EVT_FIRE_TIPS_CLOSE", onClose);
+            Assert.Equal(1, closed);
         }
 
         [Fact]
@@ -573,6 +583,14 @@ namespace Fish.Tests
             Fixture.FramesUntil(() => Game.play.isSkillLock);
             Assert.Equal(1, user.Items[3101]);
             Assert.Equal(1, HandlerPlayerProperty.inst.GetItemCount(3101));
+
+            // A fury ending at this seat leaves the lock's taps working.
+            bool furyEnded = false;
+            System.Action<object[]> onFury = args => furyEnded = true;
+            EventCenter.Listen("set_fury_stat", onFury);
+            MatchTests.Push(servers, "{\"cmd\":\"storm_release\",\"seatId\":" + Game.seatId + "}");
+            Fixture.FramesUntil(() => furyEnded);
+            EventCenter.Ignore("set_fury_stat", onFury);
 
             Fixture.FramesUntil(() => GameView.inst.GetFishesInScreen().Count > 0);
             FishView fish = GameView.inst.GetFishesInScreen()[0];

@@ -1,10 +1,11 @@
 // Stand-in for Unity's old WWW download: a coroutine yields it until the body has arrived; its
 // texture takes the image's size (nothing is decoded).
+using System;
 using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private readonly UnityWebRequest request;
         private readonly UnityWebRequestAsyncOperation operation;
@@ -36,6 +37,11 @@ namespace UnityEngine
                 }
                 return tex;
             }
+        }
+
+        public void Dispose()
+        {
+            request.Dispose();
         }
     }
 }
