@@ -134,8 +134,8 @@ namespace Fish
             else if (type == "gift")
             {
                 // The gift view goes under anchor, not the scroll content, so the clear loop above
-                // does not remove it; the other tab handlers destroy it, and a rebuild of this tab
-                // its old one.
+                // does not remove it; the other tab handlers destroy it, and rebuilding this tab
+                // destroys the old one first.
                 if (gift != null)
                 {
                     Destroy(gift.gameObject);

@@ -76,15 +76,13 @@ namespace Fish.Tests
                 // stays: b in 1, c in 2, 1 closed, d in 1, 2 closed, e in 2.
                 AchievementUnlock view = UnityEngine.Object.FindObjectOfType<AchievementUnlock>();
                 Fixture.FramesUntil(() => !view.unlock1.gameObject.activeSelf);
-                foreach (string title in new[] { "b", "c", "1", "d", "2", "e" })
-                {
-                    if (title == "1" || title == "2")
-                    {
-                        (title == "1" ? view.unlock1 : view.unlock2).OnBtnClose();
-                        continue;
-                    }
-                    EventCenter.Trigger("show_achievement_unlock", new MsgAchievementUnlock { title = title, icon = "" });
-                }
+                Action<string> unlocked = title => EventCenter.Trigger("show_achievement_unlock", new MsgAchievementUnlock { title = title, icon = "" });
+                unlocked("b");
+                unlocked("c");
+                view.unlock1.OnBtnClose();
+                unlocked("d");
+                view.unlock2.OnBtnClose();
+                unlocked("e");
                 Assert.Equal(new[] { "【d】", "【e】" }, new[] { view.unlock1.desc.text, view.unlock2.desc.text });
                 Fixture.Frames(1);
                 Assert.True(view.unlock1.gameObject.activeSelf && view.unlock2.gameObject.activeSelf);
