@@ -2556,7 +2556,7 @@ namespace Fish
         {
             MsgSigninCheckin msg = (MsgSigninCheckin)obj;
             if(msg.code == 0)
-                Sign.inst.SetChectInData(msg);
+                Sign.inst.SetCheckInData(msg);
         }
 
         void OnMsgGameNotify(object obj)

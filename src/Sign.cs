@@ -35,23 +35,23 @@ namespace Fish
             for (int i = 0; i < 30; i++)
             {
                 int itemId = GetItemId(result.items[i]);
-                string eIemIcon = GetIemIcon(result.items[i]);
-                int num2 = result.count[i];
+                string itemIcon = GetItemIcon(result.items[i]);
+                int count = result.count[i];
                 // Wing items (ids 3901 to 3999) arrive with a count in hours and are shown in
                 // days, e.g. 72 becomes 3; medal and coupon map to 103 and are excluded
                 // explicitly.
                 if ((((result.items[i] != "user:medal") && (result.items[i] != "user:coupon")) && (itemId >= 3901)) && (itemId <= 3999))
                 {
-                    num2 /= 0x18;
+                    count /= 24;
                 }
-                int num3 = 0;
+                int doubleValue = 0;
                 // Bonus multipliers are keyed by one-based day as a string; a missing day leaves
-                // num3 at 0.
-                result.doubles.TryGetValue((i + 1).ToString(), out num3);
+                // doubleValue at 0.
+                result.doubles.TryGetValue((i + 1).ToString(), out doubleValue);
                 float itemScale = GetItemScale(result.items[i]);
                 // A cell counts as received when its zero-based index is below the number of days
                 // already signed.
-                data.Add(new SignInItemDate(itemId, eIemIcon, num2, result.especial[i], num3, days > i, itemScale));
+                data.Add(new SignInItemDate(itemId, itemIcon, count, result.especial[i], doubleValue, days > i, itemScale));
             }
             Popup.Show("ui_lobby", "sign_in");
         }
@@ -60,7 +60,7 @@ namespace Fish
         /// Marks the next unclaimed cell and advances days in the same step, so calling this twice
         /// without a refresh claims two cells.
         /// </summary>
-        public void SetChectInData(MsgSigninCheckin msg)
+        public void SetCheckInData(MsgSigninCheckin msg)
         {
             data[days++].received = true;
             canSign = false;
@@ -74,35 +74,35 @@ namespace Fish
         /// </summary>
         private int GetItemId(string id)
         {
-            int num = 0;
+            int itemId = 0;
             switch (id)
             {
                 case "user:chip":
-                    num = 0x65;
+                    itemId = 101;
                     break;
 
                 case "user:diamond":
-                    num = 0x66;
+                    itemId = 102;
                     break;
 
                 case "user:medal":
                 case "user:coupon":
-                    num = 0x67;
+                    itemId = 103;
                     break;
 
                 default:
-                    int num2 = Convert.ToInt32(id);
-                    if (num2 > 0x2710)
+                    int numericId = Convert.ToInt32(id);
+                    if (numericId > 10000)
                     {
-                        num = num2 - 0x2710;
+                        itemId = numericId - 10000;
                     }
                     else
                     {
-                        num = num2;
+                        itemId = numericId;
                     }
                     break;
             }
-            return num;
+            return itemId;
         }
 
         private float GetItemScale(string id)
@@ -123,9 +123,8 @@ namespace Fish
         /// <summary>
         /// Unknown or null ids fall through to an empty icon name.
         /// </summary>
-        private string GetIemIcon(string id)
+        private string GetItemIcon(string id)
         {
-            string str = "";
             if (id != null)
             {
                 if (id == "user:chip")
@@ -205,7 +204,7 @@ namespace Fish
                     return "icon_summon";
                 }
             }
-            return str;
+            return "";
         }
     }
 }

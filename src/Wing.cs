@@ -45,19 +45,19 @@ namespace Fish
         /// </summary>
         public void InitGameConfigWing()
         {
-            long time;
+            long expireTime;
             this._wings.Clear();
             for (int i = 0; i < GameConfig.inst.wingConfig.Count; i++)
             {
-                int item = GameConfig.inst.wingConfig[i];
-                if (!this.wingsInfo.TryGetValue(item, out time))
+                int wingId = GameConfig.inst.wingConfig[i];
+                if (!this.wingsInfo.TryGetValue(wingId, out expireTime))
                 {
-                    time = 0L;
+                    expireTime = 0L;
                 }
-                WingInfo info2 = new WingInfo(item, time);
+                WingInfo wingInfo = new WingInfo(wingId, expireTime);
                 // Add throws if the config lists the same wing id twice.
-                this._wings.Add(item, info2);
-                Debug.Log("_wings.Add(wingId, w):" + item);
+                this._wings.Add(wingId, wingInfo);
+                Debug.Log("_wings.Add(wingId, w):" + wingId);
             }
         }
 
@@ -67,8 +67,8 @@ namespace Fish
             {
                 // Server wing ids may carry the 10000 prefix, so modulo 10000 maps 13902 to 3902;
                 // a failed dress clears the wing to 0.
-                this.SetDressedWingId(msg.wingId % 0x2710);
-                EventCenter.Trigger("wing_dress", new object[] { msg.userId, msg.wingId % 0x2710 });
+                this.SetDressedWingId(msg.wingId % 10000);
+                EventCenter.Trigger("wing_dress", new object[] { msg.userId, msg.wingId % 10000 });
             }
             else
             {
@@ -98,7 +98,7 @@ namespace Fish
         {
             if (gameData.gameId == 28)
             {
-                inst.dressedWingId = gameData.gdata.dressWing % 0x2710;
+                inst.dressedWingId = gameData.gdata.dressWing % 10000;
             }
         }
 
@@ -200,7 +200,7 @@ namespace Fish
         /// </summary>
         public Vector3 GetWingScale(int wingId)
         {
-            float a = 1f;
+            float scale = 1f;
 
             switch (wingId)
             {
@@ -209,37 +209,37 @@ namespace Fish
                 case 3903:
                 case 3904:
                 case 3905:
-                    a = 1f;
+                    scale = 1f;
                     break;
                 case 3906:
-                    a = 1.4f;
+                    scale = 1.4f;
                     break;
                 case 3907:
-                    a = 1f;
+                    scale = 1f;
                     break;
                 case 3908:
-                    a = 1.4f;
+                    scale = 1.4f;
                     break;
                 case 3909:
-                    a = 1.1f;
+                    scale = 1.1f;
                     break;
                 case 3910:
-                    a = 1.2f;
+                    scale = 1.2f;
                     break;
                 case 3911:
-                    a = 1.2f;
+                    scale = 1.2f;
                     break;
                 case 3912:
-                    a = 1.4f;
+                    scale = 1.4f;
                     break;
                 case 3913:
-                    a = 1.2f;
+                    scale = 1.2f;
                     break;
                 case 3914:
-                    a = 1.2f;
+                    scale = 1.2f;
                     break;
             }
-            return new Vector3(a, a, a);
+            return new Vector3(scale, scale, scale);
         }
     }
 }
