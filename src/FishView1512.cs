@@ -31,13 +31,13 @@ namespace Fish
         public override void Init(int fishResId, int fishId, double enterTime, double frozenTime, int pathId)
         {
             base.Init(fishResId, fishId, enterTime, frozenTime, pathId);
-            ShowStandAction(Handler.inst.goldOfWealthLevel);
-            SetPanelText(Handler.inst.goldOfWealthValue);
-            SetBodyEffect(Handler.inst.goldOfWealthLevel);
+            ShowStandAction(Handler.inst.godOfWealthLevel);
+            SetPanelText(Handler.inst.godOfWealthValue);
+            SetBodyEffect(Handler.inst.godOfWealthLevel);
             // Level is 1-based and indexes sprites and bodyEffects, so it must stay in 1..4.
-            panelRenderer.sprite = sprites[Handler.inst.goldOfWealthLevel - 1];
-            level = Handler.inst.goldOfWealthLevel;
-            value = Handler.inst.goldOfWealthValue;
+            panelRenderer.sprite = sprites[Handler.inst.godOfWealthLevel - 1];
+            level = Handler.inst.godOfWealthLevel;
+            value = Handler.inst.godOfWealthValue;
         }
 
         private void OnEnable()

@@ -65,7 +65,7 @@ namespace Fish
             InitPlayRuLaiShenZhang();
             InitWeaponPrivilege();
             InitMonopoly();
-            InitAchiecement();
+            InitAchievement();
             InitFlapFace();
             // InitFmod does more than register listeners. It loads the audio bundle and applies
             // the saved volumes, and it may finish asynchronously after Init returns.
@@ -77,7 +77,7 @@ namespace Fish
         /// Achievement messages. The detail reply is routed to the unlock handler, so the method
         /// names and the message names do not line up one to one.
         /// </summary>
-        public void InitAchiecement()
+        public void InitAchievement()
         {
             NetCenter.Listen("game_get_achievement_info", OnMsgGetAchievementInfo);
             NetCenter.Listen("game_get_achievement_reward", OnMsgGetAchievementReward);
@@ -206,20 +206,20 @@ namespace Fish
             ActivityDailyTask.inst.items.Clear();
             for (int i = 0, imax = msg.list.Count; i < imax; i++)
             {
-                var msgD = msg.list[i];
+                var quest = msg.list[i];
                 // The quest id arrives as a string and is parsed to int, so a non-numeric id
                 // throws and stops the rebuild. An id with no config is logged and skipped.
-                Config.DailyQuest config = Config.GetDailyQuest(int.Parse(msgD.Id));
+                Config.DailyQuest config = Config.GetDailyQuest(int.Parse(quest.Id));
                 if (config == null)
                 {
-                  UnityEngine.Debug.LogWarning(msgD.Id);
+                  UnityEngine.Debug.LogWarning(quest.Id);
                   continue;
                 }
                 ActivityDailyTask.Item item = new ActivityDailyTask.Item();
                 item.id = config.quest_id;
                 item.icon = config.quest_icon;
                 item.task = Config.Str(config.quest_description);
-                item.currVal = msgD.v;
+                item.currVal = quest.v;
                 item.goalVal = config.quest_goal;
                 item.reward = config.quest_activevalue;
                 // A quest counts as finished when its progress reaches or passes the goal. For
@@ -496,9 +496,9 @@ namespace Fish
             ActivityHuntShark.inst.heros = msg.rankDatas;
             List<MsgSeckillingRank.RankRewardClass> items = ActivityHuntShark.inst.heroItems;
             items.Clear();
-            foreach (var wsRange in msg.rankRewardForClientShow)
+            foreach (var tier in msg.rankRewardForClientShow)
             {
-                foreach (var item in wsRange)
+                foreach (var item in tier)
                 {
                     items.Add(item);
                 }
@@ -584,7 +584,7 @@ namespace Fish
         {
             NetCenter.Listen("game_lucky_strike_draw", OnMsgLuckyStrikeReward);
             NetCenter.Listen("game_second_anniversary_lottery_lock_box_reward", OnMsgLuckyStrikeReward);
-            NetCenter.Listen("game_second_anniversary_buy_egg", OnMsgBuyFishCoin);
+            NetCenter.Listen("game_second_anniversary_buy_egg", OnMsgLuckyStrikeBuyEgg);
         }
         /// <summary>
         /// Builds the lottery prize list. A free draw is available when free_lottery_states is 0.
@@ -699,7 +699,7 @@ namespace Fish
         /// Codes 1 and 2 are specific failures. Every other code, including unlisted ones, is
         /// treated as success, so the reward popup is shown and the egg count is pushed.
         /// </summary>
-        void OnMsgBuyFishCoin(object obj)
+        void OnMsgLuckyStrikeBuyEgg(object obj)
         {
             var msg = (MsgSecondAnniversaryLotteryBuyEgg)obj;
             if (msg.code == 1)
@@ -729,8 +729,8 @@ namespace Fish
         /// </summary>
         public void InitActivityMagic()
         {
-            NetCenter.Listen("game_get_magicbox_info", OnMsgMagicQuestUpdate);
-            NetCenter.Listen("game_get_magicbox_rewards", OnMsgMagicRewardInfoQuest);
+            NetCenter.Listen("game_get_magicbox_info", OnMsgMagicBoxInfo);
+            NetCenter.Listen("game_get_magicbox_rewards", OnMsgMagicRewardList);
             NetCenter.Listen("game_magicbox_slot", OnMsgMagicSlotResultHandle);
 
             EventCenter.Listen("MAGIC_CLICK_OPEN", ChangeIsClickOpenBtn);
@@ -750,17 +750,17 @@ namespace Fish
         /// The data holder is created lazily, because info may be the first magic message to
         /// arrive.
         /// </summary>
-        private void OnMsgMagicQuestUpdate(object obj)
+        private void OnMsgMagicBoxInfo(object obj)
         {
-            var MsgMagicBoxInfo = (MsgMagicBoxInfo)obj;
+            var info = (MsgMagicBoxInfo)obj;
             if (AllMagicData.inst == null)
             {
                 AllMagicData.inst = new AllMagicData();
             }
-            AllMagicData.inst.msgMagicBoxInfo = MsgMagicBoxInfo;
+            AllMagicData.inst.msgMagicBoxInfo = info;
             // A closed box fires the finish event before the base info event, so listeners learn
             // the box is closed first.
-            if (!MsgMagicBoxInfo.isOpen)
+            if (!info.isOpen)
             {
                 EventCenter.Trigger("MAGIC_FINISH");
             }
@@ -779,16 +779,16 @@ namespace Fish
         /// When no data holder exists yet, info and reward list requests are sent, and the holder is
         /// made so that the current reply is still stored right after.
         /// </summary>
-        private void OnMsgMagicRewardInfoQuest(object obj)
+        private void OnMsgMagicRewardList(object obj)
         {
-            var MsgMagicRewardList = (MsgMagicRewardList)obj;
+            var rewardList = (MsgMagicRewardList)obj;
             if (AllMagicData.inst == null)
             {
                 NetSender.RequestMagicInfo();
                 NetSender.RequestMagicRewardList();
                 AllMagicData.inst = new AllMagicData();
             }
-            AllMagicData.inst.msgMagicRewardList = MsgMagicRewardList;
+            AllMagicData.inst.msgMagicRewardList = rewardList;
             EventCenter.Trigger("MAGIC_REWARDS_LIST");
         }
 
@@ -1131,7 +1131,7 @@ namespace Fish
             NetCenter.Listen("game_user_laser_box", OnMsgUserLaserBox);
             NetCenter.Listen("item_fish_exchange", OnMsgUseCard);
             NetCenter.Listen("game_batteryItemUse", OnMsgBatteryItemUse);
-            NetCenter.Listen("game_deal_new_battery_level_up", OnMsgNewBattreryLevelUp);
+            NetCenter.Listen("game_deal_new_battery_level_up", OnMsgNewBatteryLevelUp);
             NetCenter.Listen("game_use_wing_box", OnMsgUseWingBox);
         }
 
@@ -1299,7 +1299,7 @@ namespace Fish
         /// Only replies for the local user are handled. On success the rare gun's entry is set to
         /// 1, whether or not it existed before.
         /// </summary>
-        void OnMsgNewBattreryLevelUp(object obj)
+        void OnMsgNewBatteryLevelUp(object obj)
         {
             var msg = (MsgNewBattreryLevelUp)obj;
             if(msg.userId == Me.userId)
@@ -1317,18 +1317,18 @@ namespace Fish
                     }
                 }else if(msg.code == 1)
                 {
-                    string weaponNameExten = "";
+                    string weaponName = "";
                     // Code 1 names the weapon to unlock for gun ids 109 and 110. Any other id
                     // leaves the name empty.
                     if (msg.rareGunId == 109)
                     {
-                        weaponNameExten = "守护者";
+                        weaponName = "守护者";
                     }
                     else if(msg.rareGunId == 110)
                     {
-                        weaponNameExten = "大黄蜂";
+                        weaponName = "大黄蜂";
                     }
-                    MessageBox.Inst.Show("需先解锁"+ weaponNameExten + "炮台后，才能使用此道具。");
+                    MessageBox.Inst.Show("需先解锁"+ weaponName + "炮台后，才能使用此道具。");
                 }else if(msg.code == 2)
                 {
                     MessageBox.Inst.Show("您的炮台已经是最高阶状态，不需要再次升阶");
@@ -1720,8 +1720,8 @@ namespace Fish
             NetCenter.Listen("dragonKing_dizzyRecover", OnMsgDragonKingDizzyRecover);
             NetCenter.Listen("dragonKing_bossEnd", OnMsgDragonKingBossEnd);
 
-            NetCenter.Listen("table_chat", OnMsgReciveEmoji);
-            NetCenter.Listen("table_smile", OnMsgReciveInteractive);
+            NetCenter.Listen("table_chat", OnMsgReceiveEmoji);
+            NetCenter.Listen("table_smile", OnMsgReceiveInteractive);
         }
 
         /// <summary>
@@ -1759,7 +1759,7 @@ namespace Fish
         void OnMsgFishSync(object obj)
         {
             var msg = (MsgFishSync)obj;
-            float diff = Mathf.Abs((float)((double)Utils.GetServerNowTime() * 0.001 - msg.nowServerTime));
+            float diff = Mathf.Abs((float)(Utils.GetServerNowTime() * 0.001 - msg.nowServerTime));
             if (diff > 5f)
             {
                 Debug.LogWarningFormat("Sync Time Diff:{0}", diff);
@@ -1904,7 +1904,7 @@ namespace Fish
             var msg = (MsgDragonKingEnd)obj;
         }
 
-        void OnMsgReciveEmoji(object obj)
+        void OnMsgReceiveEmoji(object obj)
         {
             var msg = (MsgTableChat)obj;
             EventCenter.Trigger("table_chat", msg.seatId, msg.msg);
@@ -1915,13 +1915,12 @@ namespace Fish
         /// fires, and the local sender pays 12000 chips for smile ids above 11302 and 3000
         /// otherwise.
         /// </summary>
-        void OnMsgReciveInteractive(object obj)
+        void OnMsgReceiveInteractive(object obj)
         {
             var msg = (MsgTableSmile)obj;
             if (msg.code != 0)
             {
-                string strTmp = Config.Str(msg.str);
-                MessageTip2.Inst.Show(strTmp, MessageTip2.MessageTypes.skill);
+                MessageTip2.Inst.Show(Config.Str(msg.str), MessageTip2.MessageTypes.skill);
 
                 return;
             }
@@ -1942,28 +1941,28 @@ namespace Fish
             }
         }
 
-        public int goldOfWealthValue;
-        public int goldOfWealthType;
+        public int godOfWealthValue;
+        public int godOfWealthType;
         public int maxValue;
 
         public void InitGodOfWealth()
         {
 
-            NetCenter.Listen("fortune_boss_update", MsgFortuneBossValue);
+            NetCenter.Listen("fortune_boss_update", OnMsgFortuneBoss);
         }
 
         /// <summary>
         /// Stores the fortune boss progress and pushes level, value and max to the UI in that
         /// order.
         /// </summary>
-        private void MsgFortuneBossValue(object obj)
+        private void OnMsgFortuneBoss(object obj)
         {
             MsgFortuneBoss msgFortuneBoss = (MsgFortuneBoss)obj;
-            goldOfWealthValue = msgFortuneBoss.value;
-            goldOfWealthType = msgFortuneBoss.type;
-            goldOfWealthLevel = msgFortuneBoss.level;
+            godOfWealthValue = msgFortuneBoss.value;
+            godOfWealthType = msgFortuneBoss.type;
+            godOfWealthLevel = msgFortuneBoss.level;
             maxValue = msgFortuneBoss.maxValue;
-            EventCenter.Trigger("god_of_wealth_up",goldOfWealthLevel, goldOfWealthValue, maxValue);
+            EventCenter.Trigger("god_of_wealth_up",godOfWealthLevel, godOfWealthValue, maxValue);
         }
 
         public void InitGoldenPig()
@@ -2084,19 +2083,19 @@ namespace Fish
         public void InitLed()
         {
             NetCenter.Listen("game_data", OnMsgGameData);
-            NetCenter.Listen("led_prepareGrabEvlp", OnMsgLedDate);
-            NetCenter.Listen("led_grabingEvlp", OnMsgLedDate);
-            NetCenter.Listen("led_killboss", OnMsgLedDate);
-            NetCenter.Listen("led_severRestart", OnMsgLedDate);
-            NetCenter.Listen("led_killPhonefareBoss", OnMsgLedDate);
-            NetCenter.Listen("led_phonefareBossStart", OnMsgLedDate);
-            NetCenter.Listen("led_cmTbMatchAdvNotice", OnMsgLedDate);
-            NetCenter.Listen("led_shuihuReward", OnMsgLedDate);
-            NetCenter.Listen("led_chineseNewYear", OnMsgLedDate);
-            NetCenter.Listen("led_zhounianLed", OnMsgLedDate);
-            NetCenter.Listen("led_smallNianComing", OnMsgLedDate);
-            NetCenter.Listen("led_fortune_king_led", OnMsgLedDate);
-            NetCenter.Listen("led", OnMsgLedDate);
+            NetCenter.Listen("led_prepareGrabEvlp", OnMsgLedData);
+            NetCenter.Listen("led_grabingEvlp", OnMsgLedData);
+            NetCenter.Listen("led_killboss", OnMsgLedData);
+            NetCenter.Listen("led_severRestart", OnMsgLedData);
+            NetCenter.Listen("led_killPhonefareBoss", OnMsgLedData);
+            NetCenter.Listen("led_phonefareBossStart", OnMsgLedData);
+            NetCenter.Listen("led_cmTbMatchAdvNotice", OnMsgLedData);
+            NetCenter.Listen("led_shuihuReward", OnMsgLedData);
+            NetCenter.Listen("led_chineseNewYear", OnMsgLedData);
+            NetCenter.Listen("led_zhounianLed", OnMsgLedData);
+            NetCenter.Listen("led_smallNianComing", OnMsgLedData);
+            NetCenter.Listen("led_fortune_king_led", OnMsgLedData);
+            NetCenter.Listen("led", OnMsgLedData);
         }
 
         /// <summary>
@@ -2122,7 +2121,7 @@ namespace Fish
         /// Drops messages whose scope matches neither stored scope. Template strings split on "$$",
         /// so each template must contain enough markers for the indices used below.
         /// </summary>
-        void OnMsgLedDate(object msg)
+        void OnMsgLedData(object msg)
         {
             MsgLedData recv = (MsgLedData)msg;
             if (!gameType.ContainsKey("scope") || !gameType.ContainsKey("scope2"))
@@ -2154,8 +2153,8 @@ namespace Fish
                         var arr = Config.Str("string_led1_1").Split('|');
                         // Picks one of the first five parts of the ending text, so string_led1_1
                         // must contain at least five "|"-separated parts.
-                        var tmp = UnityEngine.Random.Range(0, 5);
-                        var end_str = arr[tmp];
+                        var endIndex = UnityEngine.Random.Range(0, 5);
+                        var end_str = arr[endIndex];
                         if (!recv.param_s.ContainsKey("gain") || !recv.param_s.ContainsKey("name") ||
                             !recv.param_s.ContainsKey("fishId"))
                         {
@@ -2166,7 +2165,7 @@ namespace Fish
                         var split = str.Replace("$$", "|").Split('|');
                         var reward = "";
 
-                        foreach (Newtonsoft.Json.Linq.JProperty r in (IEnumerable<Newtonsoft.Json.Linq.JToken>)recv.param_s["gain"])
+                        foreach (Newtonsoft.Json.Linq.JProperty r in recv.param_s["gain"])
                         {
                             action = r.Name;
                             switch (action)
@@ -2196,8 +2195,8 @@ namespace Fish
                         }
                         // Removes the trailing ", " from the reward list, when a reward key matched.
                         reward = reward.Length < 2 ? reward : reward.Substring(0, reward.Length - 2);
-                        var params5 = split[0] + userName + split[1] + fishName + split[2] + reward + split[3] + end_str;
-                        EventCenter.Trigger("red_led", params5);
+                        var ledText = split[0] + userName + split[1] + fishName + split[2] + reward + split[3] + end_str;
+                        EventCenter.Trigger("red_led", ledText);
                     }
                     break;
                 case "severRestart":
@@ -2236,8 +2235,8 @@ namespace Fish
                             return;
                         }
                         var split = Config.Str("string_led15").Replace("$$", "|").Split('|');
-                        var params6 = split[0] + (string)recv.param_s["name"] + split[1];
-                        EventCenter.Trigger("red_led", params6);
+                        var ledText = split[0] + (string)recv.param_s["name"] + split[1];
+                        EventCenter.Trigger("red_led", ledText);
                     }
                     break;
                 case "smallNianComing":
@@ -2454,10 +2453,10 @@ namespace Fish
                 gunlist.InsertRange(0, Weapon.inst._unLockList);
                 Weapon.ShowGunList = gunlist;
 
-                Equipment tmp = Popup.Show<Equipment>("ui_lobby", "gun");
-                if (tmp != null)
+                Equipment equipment = Popup.Show<Equipment>("ui_lobby", "gun");
+                if (equipment != null)
                 {
-                    tmp.ShowView();
+                    equipment.ShowView();
                 }
             }
         }
@@ -2490,9 +2489,9 @@ namespace Fish
             {
                 if (Game.players != null)
                 {
-                    var sit = Game.players.Get(recv.seatId);
-                    if (sit != null) {
-                        sit.cannonId = recv.crgId;
+                    var player = Game.players.Get(recv.seatId);
+                    if (player != null) {
+                        player.cannonId = recv.crgId;
                         EventCenter.Trigger("weapon_changed",recv.seatId,recv.crgId);
                     }
                     if (recv.userId == Me.userId)
@@ -2527,18 +2526,18 @@ namespace Fish
         {
             var recv = (JObject)obj;
             var result = (JObject)recv.GetValue("result");
-            int reson = (int)result.GetValue("reason");
+            int reason = (int)result.GetValue("reason");
             string verifyUserName = (string)result.GetValue("verifyUserName");
             int verifyUserId = (int)result.GetValue("verifyUserId");
-            if (reson == 0)
+            if (reason == 0)
             {
                 //成功
-                EventCenter.Trigger("verify_call_back", reson, verifyUserId, verifyUserName);
+                EventCenter.Trigger("verify_call_back", reason, verifyUserId, verifyUserName);
             }
             else
             {
                 //失败
-                EventCenter.Trigger("verify_call_back", reson, verifyUserId, verifyUserName);
+                EventCenter.Trigger("verify_call_back", reason, verifyUserId, verifyUserName);
             }
         }
         public void OnMsgGameDress(object msgObj) {
@@ -2664,13 +2663,11 @@ namespace Fish
             
             if (Global.disableCSButton)
             {
-                var menustmp = serverMsg.menus.FindAll(x => x != "btn_help");
-                LobbyMenu.menuLists = menustmp;
+                LobbyMenu.menuLists = serverMsg.menus.FindAll(x => x != "btn_help");
             }
             else if (Global.platform == "ios" || Global.platform == "windows")
             {
-                var menustmp = serverMsg.menus.FindAll(x => x != "btn_code");
-                LobbyMenu.menuLists = menustmp;
+                LobbyMenu.menuLists = serverMsg.menus.FindAll(x => x != "btn_code");
             }
             else
             {
@@ -2781,7 +2778,7 @@ namespace Fish
             NetCenter.Listen("game_data", OnMsgFishGameData);
             NetCenter.Listen("chg", OnMsgChange);
             NetCenter.Listen("user_hallNotice", OnMsgHallNotice);
-            NetCenter.Listen("game_get_privilege_add_ratio_info", OnMsgBuyGoldAddtion);
+            NetCenter.Listen("game_get_privilege_add_ratio_info", OnMsgBuyGoldAddition);
         }
 
         /// <summary>
@@ -2793,8 +2790,8 @@ namespace Fish
 
             for (int i = 0; i < serverMsg.changes.Count; i++)
             {
-                var log = serverMsg.changes[i];
-                switch (log)
+                var change = serverMsg.changes[i];
+                switch (change)
                 {
                     case "udata":
                         NetSender.SendHallMsg("user_info");
@@ -2887,11 +2884,11 @@ namespace Fish
         /// The same raw message feeds two events: the ratio value and the parsed shop theme
         /// addition.
         /// </summary>
-        void OnMsgBuyGoldAddtion(object jobj)
+        void OnMsgBuyGoldAddition(object jobj)
         {
-            var msgError = (JObject)jobj;
-            var msg =(JObject)msgError.GetValue("result");
-            int privilege_add_ratio = (int)msg.GetValue("privilege_add_ratio");
+            var recv = (JObject)jobj;
+            var result =(JObject)recv.GetValue("result");
+            int privilege_add_ratio = (int)result.GetValue("privilege_add_ratio");
             EventCenter.Trigger("buy_gold_addition",privilege_add_ratio);
 
             MsgShopThemeAddition msgData = new MsgShopThemeAddition((JObject)jobj);
@@ -3109,16 +3106,16 @@ namespace Fish
         /// </summary>
         private void OnEvtMultipleChange(params object[] arr)
         {
-            int gunId = (int)arr[0];
-            int lv = (int)arr[1];
+            int seatId = (int)arr[0];
+            int multiple = (int)arr[1];
 
             if (!NewbieReward.isShowNewbieTask)
             {
                 return;
             }
-            if (gunId == Game.seatId)
+            if (seatId == Game.seatId)
             {
-                NewbieReward.inst.needFireNum = System.Math.Ceiling(NewbieReward.inst.needCostChip / lv);
+                NewbieReward.inst.needFireNum = System.Math.Ceiling(NewbieReward.inst.needCostChip / multiple);
                 EventCenter.Trigger("newbie_reward_change");
             }
         }
@@ -3135,7 +3132,7 @@ namespace Fish
             NetCenter.Listen("game_big_nian_dead", OnMsgBigMonsterDead);
             NetCenter.Listen("game_big_nian_near_end", OnMsgBigMonsterNearEnd);
             NetCenter.Listen("game_big_nian_ready", OnMsgBigMonsterReady);
-            NetCenter.Listen("game_big_nian_start", OnMsgBigMonsterSatrt);
+            NetCenter.Listen("game_big_nian_start", OnMsgBigMonsterStart);
         }
 
         /// <summary>
@@ -3252,7 +3249,7 @@ namespace Fish
             NianMonster.inst.bigNianStat = 1;
         }
 
-        private void OnMsgBigMonsterSatrt(object obj)
+        private void OnMsgBigMonsterStart(object obj)
         {
             MsgBigMonsterStart msg = (MsgBigMonsterStart)obj;
             NianMonster.inst.bigNianStat = 2;
@@ -3306,9 +3303,9 @@ namespace Fish
             NetCenter.Listen("nbomb_use", OnMsgNbombBegin);
             NetCenter.Listen("nbomb_shot", OnMsgNbombFire);
             NetCenter.Listen("nbomb_explode", OnMsgNbombExplode);
-            NetCenter.Listen("supper_nbomb_use", OnMsgSupperNbombBegin);
-            NetCenter.Listen("supper_nbomb_shot", OnMsgSupperNbombFire);
-            NetCenter.Listen("supper_nbomb_explode", OnMsgSupperNbombExplode);
+            NetCenter.Listen("supper_nbomb_use", OnMsgSuperNbombBegin);
+            NetCenter.Listen("supper_nbomb_shot", OnMsgSuperNbombFire);
+            NetCenter.Listen("supper_nbomb_explode", OnMsgSuperNbombExplode);
             NetCenter.Listen("skill_return", OnMsgSkillReturn);
         }
 
@@ -3674,7 +3671,7 @@ namespace Fish
             }
         }
 
-        void OnMsgSupperNbombBegin(object obj)
+        void OnMsgSuperNbombBegin(object obj)
         {
             var serverMsg = (MsgNbombBegin)obj;
 
@@ -3687,14 +3684,14 @@ namespace Fish
             EventCenter.Trigger("nbomb_begin", serverMsg.seatId, 5111, serverMsg.reason,serverMsg.isUseDiamond);
         }
 
-        void OnMsgSupperNbombFire(object obj)
+        void OnMsgSuperNbombFire(object obj)
         {
             var serverMsg = (MsgNbombFire)obj;
             Vector2 pos = new Vector2(serverMsg.x, serverMsg.y);
             EventCenter.Trigger("nbomb_fire", serverMsg.seatId, pos);
         }
 
-        void OnMsgSupperNbombExplode(object obj)
+        void OnMsgSuperNbombExplode(object obj)
         {
             var serverMsg = (MsgNbombExplode)obj;
             Vector2 pos = new Vector2(serverMsg.x, serverMsg.y);
@@ -3730,8 +3727,8 @@ namespace Fish
             var serverMsg = (MsgSbombGet)obj;
             FishView view = GameView.inst.GetFishByFishId(serverMsg.fishId);
             if (view == null) return;
-            Vector2 tmp = GameView.inst.GetFishPosUI(serverMsg.fishId);
-            GameEffect.inst.AddEffect<GameEffectBomb>("1402_sbomb_effect").Init(serverMsg.seatId, tmp, serverMsg.burstTimes, serverMsg.fishId, view.fishResId);
+            Vector2 fishPos = GameView.inst.GetFishPosUI(serverMsg.fishId);
+            GameEffect.inst.AddEffect<GameEffectBomb>("1402_sbomb_effect").Init(serverMsg.seatId, fishPos, serverMsg.burstTimes, serverMsg.fishId, view.fishResId);
         }
 
         void OnMsgSbombLoc(object obj)
@@ -3820,8 +3817,8 @@ namespace Fish
         {
             var serverMsg = (MsgDragonPlate)obj;
 
-            Vector2 tmp = GameView.inst.GetFishPosUI(serverMsg.fishId);
-            GameEffect.inst.AddEffect<GameEffectFishDragonPlate>("1410_dragonplate").Init(serverMsg.seatId, tmp, serverMsg.fishId, serverMsg.scores, serverMsg.index, serverMsg.gain);
+            Vector2 fishPos = GameView.inst.GetFishPosUI(serverMsg.fishId);
+            GameEffect.inst.AddEffect<GameEffectFishDragonPlate>("1410_dragonplate").Init(serverMsg.seatId, fishPos, serverMsg.fishId, serverMsg.scores, serverMsg.index, serverMsg.gain);
         }
 
         public void InitPlayDrill()
@@ -3839,9 +3836,9 @@ namespace Fish
             FishView view = GameView.inst.GetFishByFishId(serverMsg.fishId);
             if (view == null) return;
             if (serverMsg.userId == Me.userId) Game.play.isSkillDrill = true;
-            Vector2 tmp = GameView.inst.GetFishPosUI(serverMsg.fishId);
+            Vector2 fishPos = GameView.inst.GetFishPosUI(serverMsg.fishId);
             EventCenter.Trigger("drill_drop", serverMsg.seatId);
-            GameEffect.inst.AddEffect<GameEffectDrill>("1401_drill_effect").Init(serverMsg.seatId, tmp, serverMsg.fishId, view.fishResId);
+            GameEffect.inst.AddEffect<GameEffectDrill>("1401_drill_effect").Init(serverMsg.seatId, fishPos, serverMsg.fishId, view.fishResId);
         }
 
         void OnMsgDrillFire(object obj)
@@ -3944,11 +3941,11 @@ namespace Fish
         private void OnMsgKilledFishes(object obj)
         {
             var serverMsg = (MsgKilledFishes)obj;
-            var arr = serverMsg.fishes;
-            Game.fishManager.DeleteByFishIds(arr.ToArray());
-            for (int i = 0; i < arr.Count; i++)
+            var fishIds = serverMsg.fishes;
+            Game.fishManager.DeleteByFishIds(fishIds.ToArray());
+            for (int i = 0; i < fishIds.Count; i++)
             {
-                GameView.inst.FishDie(arr[i], 1, 0, null, 0,0);
+                GameView.inst.FishDie(fishIds[i], 1, 0, null, 0,0);
             }
         }
 
@@ -4037,8 +4034,8 @@ namespace Fish
 
         void OnMsgRoomMatchInfo(object msg)
         {
-            var g_msg = (MsgRoomMatchInfo)msg;
-            RoomMatch.inst.SetRoomMatchInfo(g_msg);
+            var recv = (MsgRoomMatchInfo)msg;
+            RoomMatch.inst.SetRoomMatchInfo(recv);
         }
 
         void OnMsgRoomTournamentCountDown(object obj)
@@ -4118,9 +4115,9 @@ namespace Fish
         { 
             int seconds = leftTime % 60;
             int minutes = leftTime / 60;
-            string str = String.Format("{0:D2}", seconds)+"秒";
-            string str1 = String.Format("{0:D2}", minutes) + "分";
-            return str1 + ":" + str;
+            string secondsText = String.Format("{0:D2}", seconds)+"秒";
+            string minutesText = String.Format("{0:D2}", minutes) + "分";
+            return minutesText + ":" + secondsText;
         }
 
         public void OnMsgLobbyMatchInfo(object msg)
@@ -4159,13 +4156,13 @@ namespace Fish
 
         public void InitStore()
         {
-            NetCenter.Listen("game_prod_list", OnMsgPordList);
+            NetCenter.Listen("game_prod_list", OnMsgProdList);
             NetCenter.Listen("store_fish_order_transaction", OnMsgOrderTransaction);
             NetCenter.Listen("store_fish_buy", OnMsgStoreFishBuy);
             NetCenter.Listen("prod_delivery", OnProductDelivery);
         }
 
-        void OnMsgPordList(object obj)
+        void OnMsgProdList(object obj)
         {
             var serverMsg = (MsgStoreConfigFishUpdate)obj;
             if (serverMsg.medalShopList.Count > 0)
@@ -4546,7 +4543,7 @@ namespace Fish
             // Touching inst creates the model if its getter does so.
             var newBieTask = NewbieTaskModel.inst;
         }
-        public int goldOfWealthLevel = 1;
+        public int godOfWealthLevel = 1;
 
         /// <summary>
         /// Created when the class is first used, so Init must still be called once.

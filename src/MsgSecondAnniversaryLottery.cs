@@ -64,7 +64,7 @@ namespace Fish
         public int res_code;
     }
 
-    /// <summary>Lucky strike egg purchase result (OnMsgBuyFishCoin).</summary>
+    /// <summary>Lucky strike egg purchase result (OnMsgLuckyStrikeBuyEgg).</summary>
     public class MsgSecondAnniversaryLotteryBuyEgg
     {
         public int code;

@@ -337,7 +337,7 @@ namespace Fish.Tests
                 ("{'cmd':'game_get_free_coin_info','freeCoinCounter':60,'rouletteCounter':1,'diceCounter':1,'freeCoinGain':10}", "free_coin_info", () => ActivityFreeCoin.inst.coinSeconds == 60),
                 ("{'cmd':'daily_quest_update','totalValue':40,'list':[],'gotReward':[1]}", null, () => ActivityDailyTask.inst.activeValue == 40),
                 ("{'cmd':'game_grow_up_fund_list','code':0,'isUnlock':1,'gunUpReward':[],'growUpFundReward':[]}", "evt_grow_up_update", () => ActivityGrowthBigGift.inst.isUnlock),
-                ("{'cmd':'fortune_boss_update','level':2,'type':1,'value':50,'maxValue':100}", "god_of_wealth_up", () => Handler.inst.goldOfWealthLevel == 2),
+                ("{'cmd':'fortune_boss_update','level':2,'type':1,'value':50,'maxValue':100}", "god_of_wealth_up", () => Handler.inst.godOfWealthLevel == 2),
                 ("{'cmd':'game_big_nian_ready','bigNianVersion':1,'leftTs':60}", "big_monster_ready", () => NianMonster.inst.bigNianStat == 1),
                 ("{'cmd':'boss_warning'}", null, () => true),
                 ("{'cmd':'tide_warning'}", null, () => true),
@@ -372,7 +372,7 @@ namespace Fish.Tests
                 ArtifactData.desc = null;
                 MonopolyData.spinLeft = 0;
                 NewbieReward.isShowNewbieTask = false;
-                Handler.inst.goldOfWealthLevel = 1;
+                Handler.inst.godOfWealthLevel = 1;
                 Ballinko.inst.ballNum = 0;
             }
             Assert.Equal("", log.Errors());
