@@ -73,7 +73,7 @@ public class ActivityMagicBox : WindowBase
     /// <summary>
     /// Does nothing while the activity is closed, so the grid and button keep their previous state.
     /// </summary>
-    public void InitMaigc()
+    public void InitMagic()
     {
         if (!AllMagicData.inst.msgMagicBoxInfo.isOpen)
         {
@@ -344,7 +344,7 @@ public class ActivityMagicBox : WindowBase
         }
         else
         {
-            // At zero the timer stops and fresh info is requested, which re-runs InitMaigc through
+            // At zero the timer stops and fresh info is requested, which re-runs InitMagic through
             // MAGIC_BASE_INFO.
             CancelInvoke("ShowRemainTime");
             NetSender.RequestMagicInfo();
@@ -353,7 +353,7 @@ public class ActivityMagicBox : WindowBase
 
     private void RefushUI(params object[] arr)
     {
-        InitMaigc();
+        InitMagic();
     }
 
     private void ShowFinish(params object[] arr)
@@ -472,7 +472,7 @@ public class ActivityMagicBox : WindowBase
         // Blocks repeat clicks until the result finishes or, for the shop path, 0.5 s passes.
         if (!canSlotBtnUse) return;
         canSlotBtnUse = false;
-        // The returns after this point leave canSlotBtnUse false until the next InitMaigc sets it
+        // The returns after this point leave canSlotBtnUse false until the next InitMagic sets it
         // back.
         if (!AllMagicData.inst.msgMagicBoxInfo.isOpen) return;
         if (!AllMagicData.inst.msgMagicBoxInfo.hasGotSlotTime && AllMagicData.inst.msgMagicBoxInfo.slotTimes <= 0)

@@ -30,7 +30,7 @@ public class ActivityPearlBankruptGift : WindowBase
 
         // The display and countdown start only when the offer data is already there; otherwise the
         // GIFTINFO event starts them later.
-        if (PearlGiftData.inst.msgPearBankruptGift != null && PearlGiftData.inst.msgPearBankruptGift.giftList != null)
+        if (PearlGiftData.inst.msgPearlBankruptGift != null && PearlGiftData.inst.msgPearlBankruptGift.giftList != null)
         {
             RefrushUIFunc();
 
@@ -63,7 +63,7 @@ public class ActivityPearlBankruptGift : WindowBase
     private void RefrushUIFunc(params object[] arr)
     {
         // Expects at least two gifts, each with at least three rewards, or the indexing throws.
-        List<MsgPearBankruptGiftInfo> giftList = PearlGiftData.inst.msgPearBankruptGift.giftList;
+        List<MsgPearBankruptGiftInfo> giftList = PearlGiftData.inst.msgPearlBankruptGift.giftList;
 
         SetImageSprite(gift1.transform.Find("reward1"), giftList[0].list[0].name, giftList[0].list[0].count);
         SetImageSprite(gift1.transform.Find("reward2"), giftList[0].list[1].name, giftList[0].list[1].count);
@@ -147,39 +147,39 @@ public class ActivityPearlBankruptGift : WindowBase
 
     public void OnBuyFunc() 
     {
-        if (PearlGiftData.inst != null && PearlGiftData.inst.msgPearBankruptGift != null) 
+        if (PearlGiftData.inst != null && PearlGiftData.inst.msgPearlBankruptGift != null) 
         {
             // With too few conch the purchase goes through the store; otherwise it asks to confirm
             // and pays with conch.
-            if (HandlerPlayerProperty.inst.conch < PearlGiftData.inst.msgPearBankruptGift.giftList[0].exchange_count)
+            if (HandlerPlayerProperty.inst.conch < PearlGiftData.inst.msgPearlBankruptGift.giftList[0].exchange_count)
             {
-                StoreEx.inst.Buy(PearlGiftData.inst.msgPearBankruptGift.giftList[0].product_id, "", "遗迹礼包", PearlGiftData.inst.msgPearBankruptGift.giftList[0].exchange_count);
+                StoreEx.inst.Buy(PearlGiftData.inst.msgPearlBankruptGift.giftList[0].product_id, "", "遗迹礼包", PearlGiftData.inst.msgPearlBankruptGift.giftList[0].exchange_count);
             }
             else 
             {
                 MessageBox.Inst.Show(() =>
                 {
-                    NetSender.OrderTransaction(PearlGiftData.inst.msgPearBankruptGift.giftList[0].product_id);
+                    NetSender.OrderTransaction(PearlGiftData.inst.msgPearlBankruptGift.giftList[0].product_id);
 
-                }, null, string.Format("您确定消耗{0}点券\n购买遗迹礼包吗？", PearlGiftData.inst.msgPearBankruptGift.giftList[0].exchange_count));
+                }, null, string.Format("您确定消耗{0}点券\n购买遗迹礼包吗？", PearlGiftData.inst.msgPearlBankruptGift.giftList[0].exchange_count));
             }
         }
     }
 
     public void OnFreeBuyFunc()
     {
-        if (PearlGiftData.inst == null || PearlGiftData.inst.msgPearBankruptGift == null)
+        if (PearlGiftData.inst == null || PearlGiftData.inst.msgPearlBankruptGift == null)
             return;
 
         // The free gift stays locked until gift 1 is bought up to its limit; until then the lock
         // just shakes.
-        if (PearlGiftData.inst.msgPearBankruptGift.giftList[0].buy_count < PearlGiftData.inst.msgPearBankruptGift.giftList[0].buy_limit)
+        if (PearlGiftData.inst.msgPearlBankruptGift.giftList[0].buy_count < PearlGiftData.inst.msgPearlBankruptGift.giftList[0].buy_limit)
         {
             ShakeLock();
         }
         else 
         {
-            NetSender.FinishPearlBkrpFreeGift("game", "peal_present_free_discount_rewards", PearlGiftData.inst.msgPearBankruptGift.giftList[1].product_id);
+            NetSender.FinishPearlBkrpFreeGift("game", "peal_present_free_discount_rewards", PearlGiftData.inst.msgPearlBankruptGift.giftList[1].product_id);
         }
     }
 
@@ -197,9 +197,9 @@ public class ActivityPearlBankruptGift : WindowBase
     private void ShowFreeResult(params object[] arr)
     {
         List<MsgGiftItem> list = new List<MsgGiftItem>();
-        for (int i = 0; i < PearlGiftData.inst.msgPearBankruptGift.giftList[1].list.Count; i++)
+        for (int i = 0; i < PearlGiftData.inst.msgPearlBankruptGift.giftList[1].list.Count; i++)
         {
-            MsgGiftItem gift = new MsgGiftItem(Config.GetItemId(PearlGiftData.inst.msgPearBankruptGift.giftList[1].list[i].name), PearlGiftData.inst.msgPearBankruptGift.giftList[1].list[i].count);
+            MsgGiftItem gift = new MsgGiftItem(Config.GetItemId(PearlGiftData.inst.msgPearlBankruptGift.giftList[1].list[i].name), PearlGiftData.inst.msgPearlBankruptGift.giftList[1].list[i].count);
             list.Add(gift);
         }
 
@@ -213,7 +213,7 @@ public class ActivityPearlBankruptGift : WindowBase
     private void RefrushTime() 
     {
         // The countdown is read from shared data, which this window never changes.
-        if (PearlGiftData.inst.msgPearBankruptGift.countdown <= 0)
+        if (PearlGiftData.inst.msgPearlBankruptGift.countdown <= 0)
         {
             Destroy(gameObject);
 
@@ -221,7 +221,7 @@ public class ActivityPearlBankruptGift : WindowBase
             return;
         }
 
-        remainTime = PearlGiftData.inst.msgPearBankruptGift.countdown;
+        remainTime = PearlGiftData.inst.msgPearlBankruptGift.countdown;
         // Formats seconds as hh:mm:ss, e.g. 3725 gives 01:02:05.
         timeText.text = string.Format("{0:D2}:{1:D2}:{2:D2}", remainTime / 3600, (remainTime / 60) % 60, remainTime % 60);    
     }
@@ -252,7 +252,7 @@ public class ActivityPearlBankruptGift : WindowBase
 
         storeNeedCheckUnlock = false;
 
-        if (PearlGiftData.inst.msgPearBankruptGift.giftList[0].buy_count >= PearlGiftData.inst.msgPearBankruptGift.giftList[0].buy_limit)
+        if (PearlGiftData.inst.msgPearlBankruptGift.giftList[0].buy_count >= PearlGiftData.inst.msgPearlBankruptGift.giftList[0].buy_limit)
         {
             Fish.Audio.PlayEffect("activity_pearlgift_freegift_unlock");
             img_lock.SetActive(false);

@@ -42,7 +42,7 @@ namespace Fish
             EventCenter.Trigger("benefit_useup");
         }
 
-        public void HandleBenefitYestodayMsg(MsgBenefitsYesterday msg)
+        public void HandleBenefitYesterdayMsg(MsgBenefitsYesterday msg)
         {
             EventCenter.Trigger("benefit_yesterday", msg.chip);
         }

@@ -198,7 +198,7 @@ namespace Fish
         {
             Show("history", true);
             List<string> lines = new List<string>();
-            foreach (string key in NianMonster.inst.ransKeyList)
+            foreach (string key in NianMonster.inst.rankKeyList)
             {
                 lines.Add(key);
                 lines.Add(Ranks(NianMonster.inst.bigMonsterRanks[key]));

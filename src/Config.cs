@@ -1608,7 +1608,7 @@ namespace Fish
         /// index must be one of "prize1" to "prize6". Any other text, or an unknown lottery, gives
         /// 0.
         /// </summary>
-        public static int GetLotterPrize(int lotteryId, string index)
+        public static int GetLotteryPrize(int lotteryId, string index)
         {
             Config.Lottery lottery = Config.GetLottery(lotteryId);
             if (lottery != null)
@@ -1643,7 +1643,7 @@ namespace Fish
             return 0;
         }
         /// <summary>
-        /// Same index rule as GetLotterPrize, with "" as the not-found result.
+        /// Same index rule as GetLotteryPrize, with "" as the not-found result.
         /// </summary>
         public static string GetLotteryPrizeIcon(int lotteryId, string index)
         {
@@ -1900,7 +1900,7 @@ namespace Fish
                 DictMerryChristmasTips.Add(id, item);
             }
         }
-        public static MerryChristmasTips GetMerryChristmasTtips(int position_id)
+        public static MerryChristmasTips GetMerryChristmasTips(int position_id)
         {
             if (inst.DictMerryChristmasTips.ContainsKey(position_id))
                 return inst.DictMerryChristmasTips[position_id];
@@ -1961,7 +1961,7 @@ namespace Fish
         /// Level 1 reads only the first mini-game table and level 2 only the second, each at that
         /// same level key. Every other level gives 0.
         /// </summary>
-        public static int GetUulockWeapon(int level)
+        public static int GetUnlockWeapon(int level)
         {
             if (level == 1)
             {
@@ -1977,7 +1977,7 @@ namespace Fish
         }
 
         /// <summary>
-        /// Same level routing as GetUulockWeapon.
+        /// Same level routing as GetUnlockWeapon.
         /// </summary>
         public static int GetMinGold(int level)
         {

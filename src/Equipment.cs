@@ -5,14 +5,14 @@ namespace Fish
 {
     /// <summary>
     /// The equipment hall (ui_lobby/gun): the gun change page, listing the cannons of
-    /// Weapon.ShowGunList, or the forge page on the tab named by showTap (each forge tab toggle is
+    /// Weapon.ShowGunList, or the forge page on the tab named by showTab (each forge tab toggle is
     /// named after its page, e.g. "翅膀"). Callers set the static choice before asking the server
     /// to open the hall.
     /// </summary>
     public class Equipment : WindowBase
     {
         public static bool showForge;
-        public static string showTap = "";
+        public static string showTab = "";
 
         public GameObject changeView;
         public GameObject forgeView;
@@ -32,7 +32,7 @@ namespace Fish
             }
             foreach (Toggle tab in forgeTabs)
             {
-                if (tab.name == showTap)
+                if (tab.name == showTab)
                 {
                     tab.isOn = true;
                 }

@@ -190,7 +190,7 @@ namespace Fish
         }
 
         /// <summary>The fish came out of a summon: it grows from nothing to its size.</summary>
-        public void SummonAppare()
+        public void SummonAppear()
         {
             Vector3 scale = transform.localScale;
             transform.localScale = Vector3.zero;

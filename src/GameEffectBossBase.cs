@@ -505,7 +505,7 @@ namespace Fish
                     GAction.BlendTo(1f, 0),
                     GAction.RemoveSelf()
                ));
-                counterGo.DisappareEffect(1f);
+                counterGo.DisappearEffect(1f);
             }
             else
             {

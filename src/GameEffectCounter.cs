@@ -32,14 +32,14 @@ namespace Fish
                 GAction.ScaleBy(1, 0.666f, 0.666f, 1))
                 );
         }
-        public void DisappareEffect(float delayTime = 0)
+        public void DisappearEffect(float delayTime = 0)
         {
             //逐渐消失
             this.gameObject.RunAction(GAction.Sequence(
                 GAction.DelayTime(delayTime),
                 GAction.BlendTo(1, 0)));
         }
-        public void AppareEffect()
+        public void AppearEffect()
         {
             // Scale snaps to zero first, so the growth always starts from nothing.
             this.gameObject.RunAction(GAction.Sequence(

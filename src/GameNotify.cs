@@ -32,7 +32,7 @@ namespace Fish
         }
 
         /// <summary>The reported module has been seen: its dot goes.</summary>
-        public void OnMsgGameNotifyUpdate(MsgGameNotifyReport msg)
+        public void OnMsgGameNotifyReport(MsgGameNotifyReport msg)
         {
             if (msg.module != null)
             {

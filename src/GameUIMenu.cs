@@ -82,7 +82,7 @@ namespace Fish
         public void OnBtnChangeWeapon()
         {
             Equipment.showForge = false;
-            NetSender.WeaponUnclockHall();
+            NetSender.WeaponUnlockHall();
         }
 
         public void OnBtnFishBook()

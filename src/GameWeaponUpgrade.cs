@@ -59,7 +59,7 @@ namespace Fish
 			// guide in place of the diamond progress.
 			if (config.unlockCost <= diamondNum)
 			{
-				PanelAppare();
+				PanelAppear();
 				goldGo.SetActive(true);
 				diamonGo.SetActive(false);
 				effectGo.SetActive(true);
@@ -92,7 +92,7 @@ namespace Fish
 				textDiamond.text = diamondNum + "/" + config.unlockCost;
 				slider.value = (float)diamondNum / (float)config.unlockCost;
 				textGold.text = Utils.GetGainNumberString(config.unlockAward);
-				if (!isShow) PanelAppare();
+				if (!isShow) PanelAppear();
 				// Any diamond change keeps the panel open for another 3 seconds.
 				timer = 0;
 
@@ -213,11 +213,11 @@ namespace Fish
 			}
 			if (!isShow)
 			{ 
-				PanelAppare();
+				PanelAppear();
 			}
 			else
 			{
-				PanelDisAppare();
+				PanelDisappear();
 			}
 			timer = 0;
 		}
@@ -230,7 +230,7 @@ namespace Fish
 			}
 		}
 
-		private void PanelAppare()
+		private void PanelAppear()
 		{
 			animator.SetBool("isShow", true);
 			if (config.unlockCost <= diamondNum)
@@ -240,7 +240,7 @@ namespace Fish
 			isShow = true;
 		}
 
-		private void PanelDisAppare()
+		private void PanelDisappear()
 		{
 			animator.SetBool("isShow", false);
 			isShow = false;
@@ -260,7 +260,7 @@ namespace Fish
 						return;
 					}
 					isShow = false;
-					PanelDisAppare();
+					PanelDisappear();
 					timer = 0f;
 				}
 			}

@@ -880,7 +880,7 @@ namespace Fish
 
         void OnMsgPearlBankruptGift(object msg)
         {
-            PearlGiftData.inst.msgPearBankruptGift = (MsgPearlBankruptGift)msg;
+            PearlGiftData.inst.msgPearlBankruptGift = (MsgPearlBankruptGift)msg;
             EventCenter.Trigger("ZHENZHU_BANKRUPT_GIFTINFO");
         }
 
@@ -1397,7 +1397,7 @@ namespace Fish
         void OnMsgBankRuptYesterday(object msg)
         {
             var recv = (MsgBenefitsYesterday)msg;
-            Benefit.inst.HandleBenefitYestodayMsg(recv);
+            Benefit.inst.HandleBenefitYesterdayMsg(recv);
         }
 
         void OnMsgBankRuptGet(object msg)
@@ -2309,7 +2309,7 @@ namespace Fish
             NetCenter.Listen("month_checkin_fish_checkin_new", OnMsgSigninCheckIn);
 
             NetCenter.Listen("module_tip_update", OnMsgGameNotify);
-            NetCenter.Listen("module_tip_report", OnMsgGameNotifyUpdate);
+            NetCenter.Listen("module_tip_report", OnMsgGameNotifyReport);
             NetCenter.Listen("room_list", OnMsgGameRoomList);
             NetCenter.Listen("game_get_game_config", OnMsgGameConfig);
             NetCenter.Listen("vip_addChipTo", OnMsgVipAddChipTo);
@@ -2564,10 +2564,10 @@ namespace Fish
             GameNotify.Inst.OnMsgGameNotify(msg);
         }
 
-        void OnMsgGameNotifyUpdate(object obj)
+        void OnMsgGameNotifyReport(object obj)
         {
             MsgGameNotifyReport msg = (MsgGameNotifyReport)obj;
-            GameNotify.Inst.OnMsgGameNotifyUpdate(msg);
+            GameNotify.Inst.OnMsgGameNotifyReport(msg);
         }
 
         /// <summary>
@@ -2615,11 +2615,11 @@ namespace Fish
 
             if (serverMsg.artifactToNum > 0)
             {
-                LobbyPopNotice.inst.isShowVipAddStr = string.Format("尊贵的VIP用户，现已将您的金币补足至{0}(含神器加成{1})",serverMsg.toNum,serverMsg.artifactToNum);
+                LobbyPopNotice.inst.vipAddMessage = string.Format("尊贵的VIP用户，现已将您的金币补足至{0}(含神器加成{1})",serverMsg.toNum,serverMsg.artifactToNum);
             }
             else
             {
-                LobbyPopNotice.inst.isShowVipAddStr = string.Format("尊贵的VIP用户，现已将您的金币补足至{0}",serverMsg.toNum);
+                LobbyPopNotice.inst.vipAddMessage = string.Format("尊贵的VIP用户，现已将您的金币补足至{0}",serverMsg.toNum);
             }
         }
 
@@ -3167,9 +3167,9 @@ namespace Fish
         {
             MsgBigMonsterRankInfo msgBigMonsterRank = (MsgBigMonsterRankInfo)obj;
             NianMonster.inst.bigMonsterRanks = msgBigMonsterRank.bigMonsterRanks;
-            NianMonster.inst.ransKeyList = msgBigMonsterRank._bigMonsterRanksKey;
+            NianMonster.inst.rankKeyList = msgBigMonsterRank._bigMonsterRanksKey;
             // Rank keys are sorted in place, so the history shows in key order.
-            NianMonster.inst.ransKeyList.Sort();
+            NianMonster.inst.rankKeyList.Sort();
             EventCenter.Trigger("big_monster_history");
         }
 
@@ -4318,7 +4318,7 @@ namespace Fish
                     #region 贵族尊享礼包兑换完成+配置重新拉去
                     DeliveryChipDiamondMsgbox(rewards);
                     NetSender.RequestStoreConfig();
-                    HandlerPlayerProperty.inst.SubStractConch(Config.GetProduct(proId).price);
+                    HandlerPlayerProperty.inst.SubtractConch(Config.GetProduct(proId).price);
                     #endregion
                     break;
 
@@ -4332,7 +4332,7 @@ namespace Fish
                     #region 炮台礼包兑换完成
                     DeliveryChipDiamondMsgbox(rewards);
                     NetSender.RequestStoreConfig();
-                    HandlerPlayerProperty.inst.SubStractConch(Config.GetProduct(proId).price);
+                    HandlerPlayerProperty.inst.SubtractConch(Config.GetProduct(proId).price);
                     #endregion
                     break;
                 case "TY28GIFTSTORE12101":

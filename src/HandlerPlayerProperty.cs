@@ -95,7 +95,7 @@ namespace Fish
             conch += value;
         }
 
-        public void SubStractConch(long value)
+        public void SubtractConch(long value)
         {
             conch -= value;
         }

@@ -18,7 +18,7 @@ namespace Fish
 
         bool isThreeDayGiftPoped = false;
         bool isFestivalCheckinCanPoped = true;
-        public string isShowVipAddStr = "";
+        public string vipAddMessage = "";
 
         //https登录大厅成功，根据判断，弹出公告
         public bool autoHallNotice = false;
@@ -30,7 +30,7 @@ namespace Fish
             isThreeDayGiftPoped = false;
             isFestivalCheckinCanPoped = true;
             autoHallNotice = false;
-            isShowVipAddStr = "";
+            vipAddMessage = "";
         }
         /// <summary>
         /// Only game data with gameId 9999 carries these first-login flags.
@@ -63,9 +63,9 @@ namespace Fish
                 return;
             }
             // The VIP message is shown at once rather than queued.
-            if (inst.isShowVipAddStr != "")
+            if (inst.vipAddMessage != "")
             {
-                MessageBox.Inst.Show(inst.isShowVipAddStr); 
+                MessageBox.Inst.Show(inst.vipAddMessage); 
             }
 
             pops.Add("ballinko_heat");
@@ -91,7 +91,7 @@ namespace Fish
                 pops.Add("notice");
             }
 
-            if (ThreeDayGiftModel.inst.canShow && !isThreeDayGiftPoped && Me.exp != 0 && !ThreeDayGiftModel.inst.isRewardGeted)
+            if (ThreeDayGiftModel.inst.canShow && !isThreeDayGiftPoped && Me.exp != 0 && !ThreeDayGiftModel.inst.isRewardClaimed)
             {
                 isThreeDayGiftPoped = true;
                 pops.Add("3day_gift");
@@ -178,7 +178,7 @@ namespace Fish
                     }
                     break;
                 case "ballinko_heat":
-                    NetSender.SendBallInkoHeatInfo();
+                    NetSender.SendBallinkoInfo();
                     pops.Remove("ballinko_heat");
                     break;
                 case "dole":

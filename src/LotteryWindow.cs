@@ -33,7 +33,7 @@ namespace Fish
             {
                 for (int i = 1; i <= CardCount; i++)
                 {
-                    int prize = Config.GetLotterPrize(id, "prize" + i);
+                    int prize = Config.GetLotteryPrize(id, "prize" + i);
                     Config.Item item = Config.GetItem(prize);
                     if (item != null)
                     {
@@ -97,7 +97,7 @@ namespace Fish
             string prize = "prize" + reward.prize;
             // Lands after 10 s even if the card never does.
             int count = Config.GetLotteryPrizeNum(reward.level, prize);
-            evtId = HandlerPlayerProperty.inst.RegisterPropertyEvent(10, count, Config.GetLotterPrize(reward.level, prize));
+            evtId = HandlerPlayerProperty.inst.RegisterPropertyEvent(10, count, Config.GetLotteryPrize(reward.level, prize));
             for (int i = 0; i < cards.Count; i++)
             {
                 cards[i].ShowCardFlip(i == pickedCard);

@@ -42,7 +42,7 @@ namespace Fish
                     {
                         ActivityMagicBox activityMagicBoxUI = go.GetComponent<ActivityMagicBox>();
 
-                        activityMagicBoxUI.InitMaigc();
+                        activityMagicBoxUI.InitMagic();
                     }
                 }
             }, "activity");

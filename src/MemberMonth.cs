@@ -66,7 +66,7 @@ namespace Fish
         void OnEnable()
         {
             EventCenter.Listen("noble_gift_buy", OnEvtMemberBuy);
-            EventCenter.Listen("buy_gold_addition", OnEvtBuyGoldAddtion);
+            EventCenter.Listen("buy_gold_addition", OnEvtBuyGoldAddition);
             // Requested on every enable so the bonus line is refreshed through the
             // buy_gold_addition event.
             NetSender.SendFishMsg("game", "get_privilege_add_ratio_info");
@@ -75,7 +75,7 @@ namespace Fish
         void OnDisable()
         {
             EventCenter.Ignore("noble_gift_buy", OnEvtMemberBuy);
-            EventCenter.Ignore("buy_gold_addition", OnEvtBuyGoldAddtion);
+            EventCenter.Ignore("buy_gold_addition", OnEvtBuyGoldAddition);
         }
 
         void OnEvtMemberBuy(params object[] arr)
@@ -85,7 +85,7 @@ namespace Fish
             UnityEngine.Object.Destroy(this.gameObject);
         }
 
-        void OnEvtBuyGoldAddtion(object[] arr)
+        void OnEvtBuyGoldAddition(object[] arr)
         {
             // arr[0] must be a boxed int; any other type throws on the cast.
             int precent = (int)arr[0];

@@ -190,7 +190,7 @@ namespace Fish
         }
 
         /// <summary>Opens the gun hall; answered by game_activeGunCrg.</summary>
-        public static void WeaponUnclockHall()
+        public static void WeaponUnlockHall()
         {
             SendFishMsg("game", "activeGunCrg");
         }
@@ -300,7 +300,7 @@ namespace Fish
         }
 
         /// <summary>Answered by game_get_pinball_info.</summary>
-        public static void SendBallInkoHeatInfo()
+        public static void SendBallinkoInfo()
         {
             SendFishMsg("game", "get_pinball_info");
         }

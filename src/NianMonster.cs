@@ -30,7 +30,7 @@ namespace Fish
 
         public Dictionary<string, JToken> bigMonsterRanks;
         /// <summary>The keys of bigMonsterRanks, sorted.</summary>
-        public List<string> ransKeyList;
+        public List<string> rankKeyList;
 
         /// <summary>The "big_nian" game config.</summary>
         public JToken nianRewards;
@@ -41,7 +41,7 @@ namespace Fish
         }
 
         /// <summary>Forgets the table state when the game scene goes.</summary>
-        public void Destory()
+        public void Destroy()
         {
             bigNianStat = 0;
             bigNianOpen = false;

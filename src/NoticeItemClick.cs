@@ -152,9 +152,9 @@ public class NoticeItemClick : MonoBehaviour
                 {
                     // The forge flags are set before the request and are read when the hall opens.
                     Equipment.showForge = true;
-                    Equipment.showTap = "翅膀";
+                    Equipment.showTab = "翅膀";
 
-                    NetSender.WeaponUnclockHall();
+                    NetSender.WeaponUnlockHall();
                 }
                 break;
             case "toShuangdanChongci":

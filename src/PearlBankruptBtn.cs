@@ -38,12 +38,12 @@ public class PearlBankruptBtn : MonoBehaviour
     /// </summary>
     void RefrushTime()
     {
-        remainTime = PearlGiftData.inst.msgPearBankruptGift.countdown;
+        remainTime = PearlGiftData.inst.msgPearlBankruptGift.countdown;
         if (remainTime <= 0)
         {
             if (PearlGiftData.inst.isOpenBankruptGift)
             {
-                PearlGiftData.inst.msgPearBankruptGift.countdown = 0;
+                PearlGiftData.inst.msgPearlBankruptGift.countdown = 0;
             }
             else
             {
@@ -56,7 +56,7 @@ public class PearlBankruptBtn : MonoBehaviour
             remainTime -= 1;
             timeText.text = string.Format("{0:D2}:{1:D2}:{2:D2}",
                 remainTime / 3600, remainTime / 60 % 60, remainTime % 60);
-            PearlGiftData.inst.msgPearBankruptGift.countdown = remainTime;
+            PearlGiftData.inst.msgPearlBankruptGift.countdown = remainTime;
         }
     }
 }

@@ -137,7 +137,7 @@ public class PearlGiftBtn : MonoBehaviour
             // This reward has no popup, so the bar can go straight to the next task.
             if (rewardItemName == gzItemName)
             {
-                NetSender.SendBallInkoHeatInfo();
+                NetSender.SendBallinkoInfo();
                 UpdatePearlData();
                 ShowAddAnim();
             }

@@ -22,7 +22,7 @@ public class PearlGiftData
     /// </summary>
     public MsgPearlGiftTaskInfo fishCreatePearl;
     public MsgPearlPresentReward msgPearlPresentReward;
-    public MsgPearlBankruptGift msgPearBankruptGift;
+    public MsgPearlBankruptGift msgPearlBankruptGift;
     public MsgPearlBankruptFreeGift msgPearlBankruptFreeGift;
     public bool isOpenBankruptGift = false;
     public bool isNeedShowRoleMain;//false--不需要显示roleMain

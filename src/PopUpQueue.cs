@@ -13,7 +13,7 @@ namespace Fish
         /// <summary>
         /// Priority per prefab name; a smaller number pops earlier.
         /// </summary>
-        public static Dictionary<string, int> popPrority = new Dictionary<string, int>()
+        public static Dictionary<string, int> popPriority = new Dictionary<string, int>()
         {
             {"3day_gift",1 },
             {"sign_in",2 },
@@ -23,11 +23,11 @@ namespace Fish
         {
             public string bundleName;
             public string prefabName;
-            public int prority;
+            public int priority;
 
-            public PopWinInfo(string bundleName, string prefabName, int prority)
+            public PopWinInfo(string bundleName, string prefabName, int priority)
             {
-                this.prority = prority;
+                this.priority = priority;
                 this.bundleName = bundleName;
                 this.prefabName = prefabName;
             }
@@ -36,7 +36,7 @@ namespace Fish
             {
                 // Subtraction works for the small priority values here; very far-apart values
                 // could overflow.
-                return x.prority - y.prority;
+                return x.priority - y.priority;
             }
         }
 
@@ -44,9 +44,9 @@ namespace Fish
 
         public static void Show(string bundleName, string prefabName)
         {
-            // Throws for a prefab name that is not in popPrority.
-            int prority = popPrority[prefabName];
-            PopWinInfo winInfo = new PopWinInfo(bundleName, prefabName, prority);
+            // Throws for a prefab name that is not in popPriority.
+            int priority = popPriority[prefabName];
+            PopWinInfo winInfo = new PopWinInfo(bundleName, prefabName, priority);
             popWinList.Add(winInfo);
             // List.Sort is not stable, so windows of equal priority may come out in any order.
             popWinList.Sort(new PopWinInfo("", "", 0));

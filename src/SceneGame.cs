@@ -82,7 +82,7 @@ namespace Fish
             //夺宝场数据
             GoldenPig.inst.GoldenPigRelease();
 
-            NianMonster.inst.Destory();
+            NianMonster.inst.Destroy();
         }
 
         private void OnSDKLogout(params object[] a)
@@ -168,7 +168,7 @@ namespace Fish
 
         void DelayShowPopUI()
         {
-            if (Me.exp == 0 && ThreeDayGiftModel.inst.canShow && !ThreeDayGiftModel.inst.isRewardGeted)
+            if (Me.exp == 0 && ThreeDayGiftModel.inst.canShow && !ThreeDayGiftModel.inst.isRewardClaimed)
                 Popup.Show("ui_lobby", "3day_gift");
         }
 

@@ -35,17 +35,17 @@ namespace Fish
 		private int nNumber;
 		private void OnEnable()
 		{
-			EventCenter.Listen("buy_gold_addition", OnEvtBuyGoldAddtion);
+			EventCenter.Listen("buy_gold_addition", OnEvtBuyGoldAddition);
 			EventCenter.Listen("shop_theme_addition", OnEvtShopThemeAddition);
 		}
 
 		void OnDisable()
 		{
-			EventCenter.Ignore("buy_gold_addition", OnEvtBuyGoldAddtion);
+			EventCenter.Ignore("buy_gold_addition", OnEvtBuyGoldAddition);
 			EventCenter.Ignore("shop_theme_addition", OnEvtShopThemeAddition);
 		}
 
-		void OnEvtBuyGoldAddtion(object[] arr)
+		void OnEvtBuyGoldAddition(object[] arr)
 		{
 			int addition = (int)arr[0];
 			if (addition > 0 && productType == "chip")

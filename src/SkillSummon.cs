@@ -64,7 +64,7 @@ namespace Fish
             {
                 summonPathList.Dequeue();
 
-                GameView.inst.GetFishByFishId(wave.fishId).SummonAppare();
+                GameView.inst.GetFishByFishId(wave.fishId).SummonAppear();
             }
         }
     }

@@ -46,7 +46,7 @@ namespace Fish
         private void Refresh()
         {
             textDay.text = string.Format("第{0}天", ThreeDayGiftModel.inst.reward_day);
-            textState.text = ThreeDayGiftModel.inst.isRewardGeted ? "今日已领取" : "今日可领取";
+            textState.text = ThreeDayGiftModel.inst.isRewardClaimed ? "今日已领取" : "今日可领取";
         }
 
         /// <summary>The next winner's line, if any came; the last stays shown.</summary>
@@ -60,7 +60,7 @@ namespace Fish
 
         public void OnBtnGet()
         {
-            if (ThreeDayGiftModel.inst.isRewardGeted)
+            if (ThreeDayGiftModel.inst.isRewardClaimed)
             {
                 MessageTip.Inst.Show("今日奖励已领取，明天再来吧", 2f);
                 return;

@@ -16,7 +16,7 @@ namespace Fish
         public Queue<LedItem> ledItems = new Queue<LedItem>();
         private static ThreeDayGiftModel _inst;
         public int reward_day;
-        public bool isRewardGeted;
+        public bool isRewardClaimed;
         public bool isEndorse;
         public bool canShow;
         public string nextPopType;
@@ -80,7 +80,7 @@ namespace Fish
             // The server's reward_day is shifted up by one before it is stored.
             reward_day = (int)jResult.GetValue("reward_day") + 1;
             int today_state = (int)jResult.GetValue("today_state");
-            isRewardGeted = today_state == 1;
+            isRewardClaimed = today_state == 1;
             // More ticker lines are requested only when fewer than four are queued.
             if (ledItems.Count < 4)
                 ReqLedInfo();

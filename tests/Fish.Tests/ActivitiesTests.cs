@@ -284,7 +284,7 @@ namespace Fish.Tests
             user.Conch = 100;
             TableTests.Seated(servers, 1);
             Input.SetMouse(true, new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
-            Fixture.FramesUntil(() => PearlGiftData.inst.msgPearBankruptGift != null);
+            Fixture.FramesUntil(() => PearlGiftData.inst.msgPearlBankruptGift != null);
             Input.SetMouse(false, Input.mousePosition);
             // The dock shows its button once the offer came.
             PearlBankruptBtn button = Find<PearlGiftBtn>().transform.parent.Find("btn_pearl_bankrupt").GetComponent<PearlBankruptBtn>();
@@ -299,7 +299,7 @@ namespace Fish.Tests
             Assert.False(user.Activity.BankruptFree);
             gift.OnBuyFunc();
             LoginTests.PressOk();
-            Fixture.FramesUntil(() => PearlGiftData.inst.msgPearBankruptGift.giftList[0].buy_count == 1);
+            Fixture.FramesUntil(() => PearlGiftData.inst.msgPearlBankruptGift.giftList[0].buy_count == 1);
             CloseReward();
             Assert.Equal(40, user.Conch);
             Assert.Equal("0/1", gift.gift1.transform.Find("txt_timeUse").GetComponent<Text>().text);

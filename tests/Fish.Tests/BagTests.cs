@@ -38,7 +38,7 @@ namespace Fish.Tests
 
             GameNotify.Inst.OnMsgGameNotify(JObject.Parse("{\"modules\":{\"message\":1,\"checkin\":0}}").ToObject<MsgGameNotify>());
             bool shown = GameNotify.Inst.GetNotify("message");
-            GameNotify.Inst.OnMsgGameNotifyUpdate(new MsgGameNotifyReport { module = "message" });
+            GameNotify.Inst.OnMsgGameNotifyReport(new MsgGameNotifyReport { module = "message" });
             EventCenter.Ignore("game_notify", onNotify);
 
             Assert.True(shown);

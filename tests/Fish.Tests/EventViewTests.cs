@@ -180,7 +180,7 @@ namespace Fish.Tests
             }
             finally
             {
-                NianMonster.inst.Destory();
+                NianMonster.inst.Destroy();
             }
         }
 

@@ -213,7 +213,7 @@ namespace Fish.Tests
             Fixture.FramesUntil(() => Weapon.inst.gunCrgId == FishServer.Store.PennyCannon);
             Assert.Equal(FishServer.Store.PennyCannon, user.Cannon);
             Assert.Null(LoginTests.BoxText());
-            NetSender.WeaponUnclockHall();
+            NetSender.WeaponUnlockHall();
             Fixture.FramesUntil(() => Weapon.inst._unLockList.Contains(FishServer.Store.PennyCannon));
             Assert.Equal(new System.Collections.Generic.List<int> { 1, FishServer.Store.PennyCannon }, Weapon.inst._unLockList);
             UnityEngine.Object.Destroy(UI.popup.Find("gun").gameObject);
