@@ -9,7 +9,7 @@ namespace Fish
     public class AchievementMainScrollView : MonoBehaviour
     {
         public Dictionary<int, AchievementMainItem> mainItemDic = new Dictionary<int, AchievementMainItem>();
-        GameObject orignal;
+        GameObject original;
         List<RectTransform> rectTransforms = new List<RectTransform>();
         public float cellHeight = 73;
 
@@ -20,7 +20,7 @@ namespace Fish
             Transform tran = transform.GetChild(0);
             if (tran != null)
             {
-                orignal = tran.gameObject;
+                original = tran.gameObject;
             }
         }
 
@@ -33,15 +33,15 @@ namespace Fish
             {
                 Destroy(transform.GetChild(i).gameObject);
             }
-            if (orignal != null)
+            if (original != null)
             {
-                orignal.SetActive(false);
+                original.SetActive(false);
             }
         }
 
         public GameObject Copy(int index)
         {
-            if (orignal == null)
+            if (original == null)
             {
                 return null;
             }
@@ -49,12 +49,12 @@ namespace Fish
             // Row 0 reuses the template in place, so its position is whatever the prefab set.
             if (index == 0)
             {
-                orignal.SetActive(true);
-                rectTransforms.Add(orignal.GetComponent<RectTransform>());
-                return orignal;
+                original.SetActive(true);
+                rectTransforms.Add(original.GetComponent<RectTransform>());
+                return original;
             }
 
-            GameObject go = Instantiate(orignal, transform);
+            GameObject go = Instantiate(original, transform);
             RectTransform rect = go.GetComponent<RectTransform>();
             rectTransforms.Add(rect);
             // Row n sits at -cellHeight·n, e.g. index 3 with 73 gives y = -219.

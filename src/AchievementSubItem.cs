@@ -66,9 +66,9 @@ namespace Fish
 
         void OnEvtGetReward(params object[] arr)
         {
-            // Only while listType is 0, and never for the currently open sub, so that row keeps
+            // Only while listType is SHOW_DETAIL, and never for the currently open sub, so that row keeps
             // its dot hidden.
-            if (Achievement.inst.listType == 0 && Achievement.inst.sub_id != subId)
+            if (Achievement.inst.listType == (int)AchievementListType.SHOW_DETAIL && Achievement.inst.sub_id != subId)
             {
                 redDot.SetActive(CheckRedDot());
             }

@@ -915,10 +915,10 @@ namespace Fish
             Dictionary<string, Dictionary<string, string>> lr = LoadRawTable("ct_boss_base_effect");
             foreach (KeyValuePair<string, Dictionary<string, string>> pair in lr)
             {
-                int astrolabeId = int.Parse(pair.Key);
+                int fishId = int.Parse(pair.Key);
                 Dictionary<string, string> val = pair.Value;
                 ConfigBossEffect item = new ConfigBossEffect();
-                item.fishId = astrolabeId;
+                item.fishId = fishId;
                 item.roundTime = float.Parse(val["roundTime"], CultureInfo.InvariantCulture);
                 item.explodeTime = float.Parse(val["explodeTime"], CultureInfo.InvariantCulture);
                 item.explodeFishDieDelayTime = float.Parse(val["explodeFishDieDelayTime"], CultureInfo.InvariantCulture);
@@ -926,13 +926,13 @@ namespace Fish
                 item.explodePrefab = val["explodePrefab"];
                 item.carrierPrefab = val["carrierPrefab"];
                 item.carrierBallPrefab = val["carrierBallPrefab"];
-                configBossEffectDic.Add(astrolabeId, item);
+                configBossEffectDic.Add(fishId, item);
             }
         }
-        public static ConfigBossEffect GetConfigBossEffect(int rank)
+        public static ConfigBossEffect GetConfigBossEffect(int fishResId)
         {
-            if (inst.configBossEffectDic.ContainsKey(rank))
-                return inst.configBossEffectDic[rank];
+            if (inst.configBossEffectDic.ContainsKey(fishResId))
+                return inst.configBossEffectDic[fishResId];
             else
                 return null;
         }
@@ -982,10 +982,10 @@ namespace Fish
                 configCardSysInfo.Add(id, item);
             }
         }
-        public static ConfigCardSysInfo GetCardSysInfo(int itemId)
+        public static ConfigCardSysInfo GetCardSysInfo(int seasonVer)
         {
-            if (inst.configCardSysInfo.ContainsKey(itemId))
-                return inst.configCardSysInfo[itemId];
+            if (inst.configCardSysInfo.ContainsKey(seasonVer))
+                return inst.configCardSysInfo[seasonVer];
             return null;
         }
 
@@ -1200,8 +1200,8 @@ namespace Fish
 
         private void LoadExperssion()
         {
-            Dictionary<string, Dictionary<string, string>> dq = LoadRawTable("ct_experssion");
-            foreach (KeyValuePair<string, Dictionary<string, string>> pair in dq)
+            Dictionary<string, Dictionary<string, string>> rs = LoadRawTable("ct_experssion");
+            foreach (KeyValuePair<string, Dictionary<string, string>> pair in rs)
             {
                 int id = int.Parse(pair.Key);
                 Dictionary<string, string> val = pair.Value;
@@ -1313,21 +1313,21 @@ namespace Fish
                 // Same list rule as the fish effects: "2,4,6" gives {2, 4, 6}, and an empty cell
                 // throws.
                 string[] normals = val["normal_frames"].Split(',');
-                int[] nms = new int[normals.Length];
-                for (int i = 0; i < nms.Length; i++)
+                int[] normalFrames = new int[normals.Length];
+                for (int i = 0; i < normalFrames.Length; i++)
                 {
-                    nms[i] = int.Parse(normals[i]);
+                    normalFrames[i] = int.Parse(normals[i]);
                 }
-                item.normalFrames = nms;
+                item.normalFrames = normalFrames;
                 item.normalDelay = float.Parse(val["normal_delay"], CultureInfo.InvariantCulture);
                 item.fastDelay = float.Parse(val["fast_delay"], CultureInfo.InvariantCulture);
                 string[] catchs = val["catch_frames"].Split(',');
-                int[] ctfms = new int[catchs.Length];
-                for (int i = 0; i < ctfms.Length; i++)
+                int[] catchFrames = new int[catchs.Length];
+                for (int i = 0; i < catchFrames.Length; i++)
                 {
-                    ctfms[i] = int.Parse(catchs[i]);
+                    catchFrames[i] = int.Parse(catchs[i]);
                 }
-                item.catchFrames = ctfms;
+                item.catchFrames = catchFrames;
                 item.catchDelay = float.Parse(val["catch_delay"], CultureInfo.InvariantCulture);
                 fishFrames.Add(id, item);
             }
@@ -1802,8 +1802,8 @@ namespace Fish
         /// </summary>
         private void LoadMerryChristmas()
         {
-            Dictionary<string, Dictionary<string, string>> misrs = LoadRawTable("ct_egg");
-            foreach (KeyValuePair<string, Dictionary<string, string>> pair in misrs)
+            Dictionary<string, Dictionary<string, string>> rs = LoadRawTable("ct_egg");
+            foreach (KeyValuePair<string, Dictionary<string, string>> pair in rs)
             {
                 int id = int.Parse(pair.Key);
                 Dictionary<string, string> val = pair.Value;
@@ -1831,8 +1831,8 @@ namespace Fish
 
         private void LoadMerryChristmasRanking()
         {
-            Dictionary<string, Dictionary<string, string>> dqr = LoadRawTable("ct_egg_ranking");
-            foreach (KeyValuePair<string, Dictionary<string, string>> pair in dqr)
+            Dictionary<string, Dictionary<string, string>> rs = LoadRawTable("ct_egg_ranking");
+            foreach (KeyValuePair<string, Dictionary<string, string>> pair in rs)
             {
                 int id = int.Parse(pair.Key);
                 Dictionary<string, string> val = pair.Value;
@@ -1856,8 +1856,8 @@ namespace Fish
 
         private void LoadMerryChristmasTask()
         {
-            Dictionary<string, Dictionary<string, string>> dqt = LoadRawTable("ct_egg_task");
-            foreach (KeyValuePair<string, Dictionary<string, string>> pair in dqt)
+            Dictionary<string, Dictionary<string, string>> rs = LoadRawTable("ct_egg_task");
+            foreach (KeyValuePair<string, Dictionary<string, string>> pair in rs)
             {
                 int id = int.Parse(pair.Key);
                 Dictionary<string, string> val = pair.Value;
@@ -1886,8 +1886,8 @@ namespace Fish
         {
             // The table name is spelled "ct_chrismas_tips", and that spelling must match the
             // asset.
-            Dictionary<string, Dictionary<string, string>> dqt = LoadRawTable("ct_chrismas_tips");
-            foreach (KeyValuePair<string, Dictionary<string, string>> pair in dqt)
+            Dictionary<string, Dictionary<string, string>> rs = LoadRawTable("ct_chrismas_tips");
+            foreach (KeyValuePair<string, Dictionary<string, string>> pair in rs)
             {
                 int id = int.Parse(pair.Key);
                 Dictionary<string, string> val = pair.Value;
@@ -1999,8 +1999,8 @@ namespace Fish
         /// </summary>
         private void LoadMoneyTree()
         {
-            Dictionary<string, Dictionary<string, string>> dqr = LoadRawTable("ct_pocket_shop");
-            foreach (KeyValuePair<string, Dictionary<string, string>> pair in dqr)
+            Dictionary<string, Dictionary<string, string>> rs = LoadRawTable("ct_pocket_shop");
+            foreach (KeyValuePair<string, Dictionary<string, string>> pair in rs)
             {
                 int id = int.Parse(pair.Key);
                 Dictionary<string, string> val = pair.Value;
@@ -2024,8 +2024,8 @@ namespace Fish
 
         private void LoadConfigMonopoly()
         {
-            Dictionary<string, Dictionary<string, string>> dqr = LoadRawTable("ct_monopoly");
-            foreach (KeyValuePair<string, Dictionary<string, string>> pair in dqr)
+            Dictionary<string, Dictionary<string, string>> rs = LoadRawTable("ct_monopoly");
+            foreach (KeyValuePair<string, Dictionary<string, string>> pair in rs)
             {
                 int id = int.Parse(pair.Key);
                 Dictionary<string, string> val = pair.Value;
@@ -2045,17 +2045,17 @@ namespace Fish
                 configMonopolyDic.Add(id, item);
             }
         }
-        public static ConfigMonopoly GetConfigMonopoly(int rank)
+        public static ConfigMonopoly GetConfigMonopoly(int missionId)
         {
-            if (inst.configMonopolyDic.ContainsKey(rank))
-                return inst.configMonopolyDic[rank];
+            if (inst.configMonopolyDic.ContainsKey(missionId))
+                return inst.configMonopolyDic[missionId];
             return null;
         }
 
         private void LoadNewbieTask()
         {
-            Dictionary<string, Dictionary<string, string>> dq = LoadRawTable("ct_newbie_task");
-            foreach (KeyValuePair<string, Dictionary<string, string>> pair in dq)
+            Dictionary<string, Dictionary<string, string>> rs = LoadRawTable("ct_newbie_task");
+            foreach (KeyValuePair<string, Dictionary<string, string>> pair in rs)
             {
                 int id = int.Parse(pair.Key);
                 Dictionary<string, string> val = pair.Value;
@@ -2081,8 +2081,8 @@ namespace Fish
 
         private void LoadNewShare()
         {
-            Dictionary<string, Dictionary<string, string>> dqt = LoadRawTable("ct_newshare");
-            foreach (KeyValuePair<string, Dictionary<string, string>> pair in dqt)
+            Dictionary<string, Dictionary<string, string>> rs = LoadRawTable("ct_newshare");
+            foreach (KeyValuePair<string, Dictionary<string, string>> pair in rs)
             {
                 int id = int.Parse(pair.Key);
                 Dictionary<string, string> val = pair.Value;
@@ -2160,10 +2160,10 @@ namespace Fish
         public static Dictionary<int, int> RealNameAuthReward()
         {
             Dictionary<int, int> dic = new Dictionary<int, int>();
-            JToken weekMemberRewardToken;
-            if (inst.publicConfigers.TryGetValue("realNameAuthReward", out weekMemberRewardToken))
+            JToken realNameAuthRewardToken;
+            if (inst.publicConfigers.TryGetValue("realNameAuthReward", out realNameAuthRewardToken))
             {
-                foreach (KeyValuePair<string, JToken> levelReward in (JObject)weekMemberRewardToken)
+                foreach (KeyValuePair<string, JToken> levelReward in (JObject)realNameAuthRewardToken)
                 {
                     dic.Add(int.Parse(levelReward.Key), (int)levelReward.Value);
                 }
@@ -2194,8 +2194,8 @@ namespace Fish
 
         private void LoadRebateTask()
         {
-            Dictionary<string, Dictionary<string, string>> misrs = LoadRawTable("ct_rebate_task");
-            foreach (KeyValuePair<string, Dictionary<string, string>> pair in misrs)
+            Dictionary<string, Dictionary<string, string>> rs = LoadRawTable("ct_rebate_task");
+            foreach (KeyValuePair<string, Dictionary<string, string>> pair in rs)
             {
                 int id = int.Parse(pair.Key);
                 Dictionary<string, string> val = pair.Value;
@@ -2302,8 +2302,8 @@ namespace Fish
         /// </summary>
         public static int GetMatchLevel(int matchId)
         {
-            Config.ConfigRoomTournament mds = GetTournament(matchId);
-            if (mds != null) return mds.match_lvl;
+            Config.ConfigRoomTournament tournament = GetTournament(matchId);
+            if (tournament != null) return tournament.match_lvl;
             return 0;
         }
 
@@ -2370,21 +2370,21 @@ namespace Fish
         /// </summary>
         public static int GetRoomTournamentRewardNum(int level, int rank)
         {
-            Config.ConfigRoomTournamentReward mds = GetTournamentReward(level);
-            if (mds != null)
+            Config.ConfigRoomTournamentReward reward = GetTournamentReward(level);
+            if (reward != null)
             {
                 switch (rank)
                 {
-                    case 1: return mds.rank1reward_number;
-                    case 2: return mds.rank2reward_number;
-                    case 3: return mds.rank3reward_number;
-                    case 4: return mds.rank4reward_number;
-                    case 5: return mds.rank5reward_number;
-                    case 6: return mds.rank6reward_number;
-                    case 7: return mds.rank7reward_number;
-                    case 8: return mds.rank8reward_number;
-                    case 9: return mds.rank9reward_number;
-                    case 10: return mds.rank10reward_number;
+                    case 1: return reward.rank1reward_number;
+                    case 2: return reward.rank2reward_number;
+                    case 3: return reward.rank3reward_number;
+                    case 4: return reward.rank4reward_number;
+                    case 5: return reward.rank5reward_number;
+                    case 6: return reward.rank6reward_number;
+                    case 7: return reward.rank7reward_number;
+                    case 8: return reward.rank8reward_number;
+                    case 9: return reward.rank9reward_number;
+                    case 10: return reward.rank10reward_number;
                 }
             }
             return 0;
@@ -2395,21 +2395,21 @@ namespace Fish
         /// </summary>
         public static int GetRoomTournamentRewardId(int level, int rank)
         {
-            Config.ConfigRoomTournamentReward mds = GetTournamentReward(level);
-            if (mds != null)
+            Config.ConfigRoomTournamentReward reward = GetTournamentReward(level);
+            if (reward != null)
             {
                 switch (rank)
                 {
-                    case 1: return mds.rank1reward_type;
-                    case 2: return mds.rank2reward_type;
-                    case 3: return mds.rank3reward_type;
-                    case 4: return mds.rank4reward_type;
-                    case 5: return mds.rank5reward_type;
-                    case 6: return mds.rank6reward_type;
-                    case 7: return mds.rank7reward_type;
-                    case 8: return mds.rank8reward_type;
-                    case 9: return mds.rank9reward_type;
-                    case 10: return mds.rank10reward_type;
+                    case 1: return reward.rank1reward_type;
+                    case 2: return reward.rank2reward_type;
+                    case 3: return reward.rank3reward_type;
+                    case 4: return reward.rank4reward_type;
+                    case 5: return reward.rank5reward_type;
+                    case 6: return reward.rank6reward_type;
+                    case 7: return reward.rank7reward_type;
+                    case 8: return reward.rank8reward_type;
+                    case 9: return reward.rank9reward_type;
+                    case 10: return reward.rank10reward_type;
                 }
             }
             return 0;
@@ -2421,35 +2421,35 @@ namespace Fish
         /// </summary>
         public static string GetRoomTournamentRewardDes(int level, int rank)
         {
-            Config.ConfigRoomTournamentReward mds = GetTournamentReward(level);
-            if (mds != null)
+            Config.ConfigRoomTournamentReward reward = GetTournamentReward(level);
+            if (reward != null)
             {
                 switch (rank)
                 {
-                    case 1: return Str(mds.rank1reward_description);
-                    case 2: return Str(mds.rank2reward_description);
-                    case 3: return Str(mds.rank3reward_description);
-                    case 4: return Str(mds.rank4reward_description);
-                    case 5: return Str(mds.rank5reward_description);
-                    case 6: return Str(mds.rank6reward_description);
-                    case 7: return Str(mds.rank7reward_description);
-                    case 8: return Str(mds.rank8reward_description);
-                    case 9: return Str(mds.rank9reward_description);
-                    case 10: return Str(mds.rank10reward_description);
+                    case 1: return Str(reward.rank1reward_description);
+                    case 2: return Str(reward.rank2reward_description);
+                    case 3: return Str(reward.rank3reward_description);
+                    case 4: return Str(reward.rank4reward_description);
+                    case 5: return Str(reward.rank5reward_description);
+                    case 6: return Str(reward.rank6reward_description);
+                    case 7: return Str(reward.rank7reward_description);
+                    case 8: return Str(reward.rank8reward_description);
+                    case 9: return Str(reward.rank9reward_description);
+                    case 10: return Str(reward.rank10reward_description);
                 }
             }
             return null;
         }
         public static int GetRoomTournamentTableRewardId(int level)
         {
-            Config.ConfigRoomTournamentReward mds = GetTournamentReward(level);
-            if (mds != null) return mds.tableno1_type;
+            Config.ConfigRoomTournamentReward reward = GetTournamentReward(level);
+            if (reward != null) return reward.tableno1_type;
             return 0;
         }
         public static int GetRoomTournamentTableRewardNum(int level)
         {
-            Config.ConfigRoomTournamentReward mds = GetTournamentReward(level);
-            if (mds != null) return mds.tableno1_number;
+            Config.ConfigRoomTournamentReward reward = GetTournamentReward(level);
+            if (reward != null) return reward.tableno1_number;
             return 0;
         }
         /// <summary>
@@ -2457,8 +2457,8 @@ namespace Fish
         /// </summary>
         public static string GetRoomTournamentTableRewardDes(int level)
         {
-            Config.ConfigRoomTournamentReward mds = GetTournamentReward(level);
-            if (mds != null) return Str(mds.tableno1_description);
+            Config.ConfigRoomTournamentReward reward = GetTournamentReward(level);
+            if (reward != null) return Str(reward.tableno1_description);
             return null;
         }
         /// <summary>
@@ -2467,8 +2467,8 @@ namespace Fish
         /// </summary>
         public static int GetMatchRewardByLevel(int level)
         {
-            Config.ConfigRoomTournamentReward mds = GetTournamentReward(level);
-            if (mds != null) return mds.match_lvl;
+            Config.ConfigRoomTournamentReward reward = GetTournamentReward(level);
+            if (reward != null) return reward.match_lvl;
             return 0;
         }
         /// <summary>
@@ -2503,8 +2503,8 @@ namespace Fish
 
         private void LoadStoreConfig()
         {
-            Dictionary<string, Dictionary<string, string>> mds = LoadRawTable("ct_shop");
-            foreach (KeyValuePair<string, Dictionary<string, string>> pair in mds)
+            Dictionary<string, Dictionary<string, string>> rs = LoadRawTable("ct_shop");
+            foreach (KeyValuePair<string, Dictionary<string, string>> pair in rs)
             {
                 int id = int.Parse(pair.Key);
                 Dictionary<string, string> val = pair.Value;
@@ -2638,10 +2638,10 @@ namespace Fish
                 treasureTaskConfig.Add(id, item);
             }
         }
-        public static TreasureTaskConfig GetTreasureTask(int itemId)
+        public static TreasureTaskConfig GetTreasureTask(int taskId)
         {
-            if (inst.treasureTaskConfig.ContainsKey(itemId))
-                return inst.treasureTaskConfig[itemId];
+            if (inst.treasureTaskConfig.ContainsKey(taskId))
+                return inst.treasureTaskConfig[taskId];
             return null;
         }
 
@@ -2650,8 +2650,8 @@ namespace Fish
         /// </summary>
         private void LoadTurnTable()
         {
-            Dictionary<string, Dictionary<string, string>> sd = LoadRawTable("ct_lucky_turntable");
-            foreach (KeyValuePair<string, Dictionary<string, string>> pair in sd)
+            Dictionary<string, Dictionary<string, string>> rs = LoadRawTable("ct_lucky_turntable");
+            foreach (KeyValuePair<string, Dictionary<string, string>> pair in rs)
             {
                 int id = int.Parse(pair.Key);
                 Dictionary<string, string> val = pair.Value;
@@ -2903,10 +2903,10 @@ namespace Fish
             }
         }
 
-        public static ConfigWing GetConfigWing(int rank)
+        public static ConfigWing GetConfigWing(int wingId)
         {
-            if (inst.configWingsDic.ContainsKey(rank))
-                return inst.configWingsDic[rank];
+            if (inst.configWingsDic.ContainsKey(wingId))
+                return inst.configWingsDic[wingId];
             return null;
         }
         /// <summary>

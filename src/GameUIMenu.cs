@@ -71,7 +71,7 @@ namespace Fish
             {
                 btnShowMenu.SetActive(false);
                 frame.gameObject.SetActive(true);
-                var tweener = frame.DOLocalMoveX(panelShowX, 0.1f).SetEase(Ease.Linear);
+                frame.DOLocalMoveX(panelShowX, 0.1f).SetEase(Ease.Linear);
                 menuVisible = true;
                 // Outside touches are tracked only while the menu is open.
                 listener.enable = true;

@@ -14,13 +14,13 @@ namespace Fish
         /// <summary>
         /// Fills one ranking row from the server rank entry.
         /// </summary>
-        public void Init(MsgSeckillingRank.RankDataClass randData)
+        public void Init(MsgSeckillingRank.RankDataClass rankData)
         {
-            rank.SetRank(randData.rank);
-            score.text = randData.detail.rankValue.ToString();
-            head.sprite = Utils.GetHeadSprite(randData.detail.headUrl);
-            name.text = randData.detail.name;
-            vip.text = "VIP" + randData.detail.vip;
+            rank.SetRank(rankData.rank);
+            score.text = rankData.detail.rankValue.ToString();
+            head.sprite = Utils.GetHeadSprite(rankData.detail.headUrl);
+            name.text = rankData.detail.name;
+            vip.text = "VIP" + rankData.detail.vip;
         }
 
     }

@@ -53,12 +53,12 @@ namespace Fish
 				label.text = messages.Dequeue();
 				// The label moves from x=290 to -(width+290). For a width of 300, that is 880
 				// units in 8.6 s.
-				float d = (label.preferredWidth + 560) * 0.01f;
+				float duration = (label.preferredWidth + 560) * 0.01f;
 				Vector3 pos1 = new Vector2(290f, 0);
 				Vector3 pos2 = new Vector2(-label.preferredWidth - 280 - 10, 0);
 				label.transform.localPosition = pos1;
 				label.gameObject.RunAction(GAction.Sequence(
-					GAction.MoveTo(d, pos2),
+					GAction.MoveTo(duration, pos2),
 					GAction.CallFunc(() =>
 					{
 						//隐藏跑马灯

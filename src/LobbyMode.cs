@@ -168,11 +168,11 @@ namespace Fish
                     {
                         downloadView.SetProgress(percent);
                     }
-                }, succss =>
+                }, success =>
                 {
                     // Cleared on both success and failure so a retry or another room can start.
                     downloading = false;
-                    if (succss)
+                    if (success)
                     {
                         if (!destroyed)
                         {

@@ -99,7 +99,7 @@ namespace Fish
             EventCenter.Listen("login_success_ret", OnSdkLoginSuccess);
             EventCenter.Listen("login_failed_ret", OnSdkLoginFailed);
             EventCenter.Listen("login_cancel_ret", OnSdkLoginCancel);
-            EventCenter.Listen("check_useridentify_success", OnSDKCheckUserIdentifySucess);
+            EventCenter.Listen("check_useridentify_success", OnSDKCheckUserIdentifySuccess);
             EventCenter.Listen("shanyan_show_code", OnShanyanShowCode);
             EventCenter.Listen("shanyan_show_fast", OnShanyanShowFast);
             EventCenter.Listen("shanyan_preget_complete", OnShanyanPregetComplete);
@@ -125,7 +125,7 @@ namespace Fish
             EventCenter.Ignore("login_success_ret", OnSdkLoginSuccess);
             EventCenter.Ignore("login_failed_ret", OnSdkLoginFailed);
             EventCenter.Ignore("login_cancel_ret", OnSdkLoginCancel);
-            EventCenter.Ignore("check_useridentify_success", OnSDKCheckUserIdentifySucess);
+            EventCenter.Ignore("check_useridentify_success", OnSDKCheckUserIdentifySuccess);
             EventCenter.Ignore("shanyan_show_code", OnShanyanShowCode);
             EventCenter.Ignore("shanyan_show_fast", OnShanyanShowFast);
             EventCenter.Ignore("shanyan_show_failed", OnShanyanShowFailed);
@@ -717,7 +717,7 @@ namespace Fish
         }
 
         // 防沉迷
-        private void OnSDKCheckUserIdentifySucess(params object[] args)
+        private void OnSDKCheckUserIdentifySuccess(params object[] args)
         {
             MsgCheckIdentify msg = new MsgCheckIdentify((JObject)args[0]);
             Global.verified = msg.verified;

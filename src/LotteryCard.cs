@@ -22,13 +22,11 @@ namespace Fish {
 		public void SetCardData (int grade,string prize){
             // 解锁后删除按钮方便点击穿透
             GameObject.Destroy (this.cardBtn.gameObject);
-            var lotteryMapRow = Config.GetLottery (grade);
             num.text = Utils.MoneyFormat (Config.GetLotteryPrizeNum (grade,prize),6);
 			// The prize id is used as a key into the name table. An id without an entry throws
 			// KeyNotFoundException.
 			pName.text = LotteryWindow._nameDic [Config.GetLotteryPrize (grade,prize).ToString()];
 			icon.sprite = Asset.LoadSprite("atlas_icon", Config.GetLotteryPrizeIcon (grade,prize));
-            int _prize = Config.GetLotteryPrize (grade,prize);
             // 计算坐标返回操作
             Vector2 toTrans = Position.GetSeatPositionUI (Position.GetRelativeSeat (Game.seatId));
             // 播放动作 1 等待2秒 2 触发属性改变事件 3 并行运动（缩放，平移） 4 等待3秒 5 触发评论 6 移除自身
@@ -80,12 +78,9 @@ namespace Fish {
         /// </summary>
         public void SetCardButtonInfo(int grade,string prize) {
             
-            var lotteryMapRow = Config.GetLottery(grade);
-
             num.text = Utils.MoneyFormat(Config.GetLotteryPrizeNum(grade, prize), 6);
             pName.text = LotteryWindow._nameDic[Config.GetLotteryPrize(grade, prize).ToString()];
             icon.sprite = Asset.LoadSprite("atlas_icon", Config.GetLotteryPrizeIcon(grade, prize));
-            int _prize = Config.GetLotteryPrize(grade, prize);
         }
 	}
 }

@@ -48,7 +48,7 @@ public class MagicItem : MonoBehaviour
                     }
                     else
                     {
-                        if (itemId == 3104)
+                        if (itemId == ItemID.ITEM_MULTI)
                         {
                             // This writes into the shared config item object, so the changed icon
                             // stays for later readers of that item.

@@ -48,8 +48,8 @@ namespace Fish {
         void OnEnable() {
             EventCenter.Listen("socket_connect_success", OnEvtConnectSuccess);
             EventCenter.Listen("socket_connect_failed", OnEvtConnectFailed);
-            EventCenter.Listen("socket_connect_finish", OnSocketConnnectFinish);
-            EventCenter.Listen("socket_connect_error", OnSocketConnnectError);
+            EventCenter.Listen("socket_connect_finish", OnSocketConnectFinish);
+            EventCenter.Listen("socket_connect_error", OnSocketConnectError);
             EventCenter.Listen("socket_recv_heartbeat", OnSocketRecvHeartbeat);
             EventCenter.Listen("login_finish", OnEvtLoginFinish);
             NetCenter.Listen("logout", OnMessageLogout);
@@ -59,8 +59,8 @@ namespace Fish {
         void OnDisable() {
             EventCenter.Ignore("socket_connect_success", OnEvtConnectSuccess);
             EventCenter.Ignore("socket_connect_failed", OnEvtConnectFailed);
-            EventCenter.Ignore("socket_connect_error", OnSocketConnnectError);
-            EventCenter.Ignore("socket_connect_finish", OnSocketConnnectFinish);
+            EventCenter.Ignore("socket_connect_error", OnSocketConnectError);
+            EventCenter.Ignore("socket_connect_finish", OnSocketConnectFinish);
             EventCenter.Ignore("socket_recv_heartbeat", OnSocketRecvHeartbeat);
             EventCenter.Ignore("login_finish", OnEvtLoginFinish);
             NetCenter.Ignore("logout", OnMessageLogout);
@@ -201,8 +201,8 @@ namespace Fish {
             }
         }
 
-        void OnSocketConnnectFinish(params object[] arr) {
-            Debug.LogWarning("NetMonitor OnSocketConnnectFinish networkState=2");
+        void OnSocketConnectFinish(params object[] arr) {
+            Debug.LogWarning("NetMonitor OnSocketConnectFinish networkState=2");
             // Marks the link connected and resets the heartbeat clock, but does not start the
             // heartbeat coroutine.
             networkState = NETWORK_STATE_CONNECTED;
@@ -230,9 +230,9 @@ namespace Fish {
             }
         }
 
-        void OnSocketConnnectError(params object[] parms)
+        void OnSocketConnectError(params object[] parms)
         {
-            Debug.LogWarning("OnSocketConnnectError");
+            Debug.LogWarning("OnSocketConnectError");
             if (networkState != NETWORK_STATE_DEFAULT) {
                 networkState = NETWORK_STATE_DEFAULT;
                 CheckNetwork("网络连接已断开，正在重试");

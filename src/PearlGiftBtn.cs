@@ -23,7 +23,7 @@ public class PearlGiftBtn : MonoBehaviour
     private GameObject game_pearlActivity;
     private bool hasListen = false;
     private bool storeOpenReward;
-    private float to, from, detalAdd, storeAdd, duration = 0.5f;
+    private float to, from, deltaAdd, storeAdd, duration = 0.5f;
     private string gzItemName = "gangzhu";
     int storeTime;
 
@@ -55,7 +55,7 @@ public class PearlGiftBtn : MonoBehaviour
     public void OnBtnGetCurrentReward()
     {
         NetSender.FinishPearlTask("game", "peal_present_reward", PearlGiftData.inst.msgPearlGiftTaskInfo.taskInfo.task_id);
-        // Hides the "ready to claim" frame, which RefrushPrecentUI shows when the bar is full.
+        // Hides the "ready to claim" frame, which RefreshPercentUI shows when the bar is full.
         transform.Find("progress_bg/img_icon_bg/jinkuang").gameObject.SetActive(false);
     }
     private void OnEnable()
@@ -68,14 +68,14 @@ public class PearlGiftBtn : MonoBehaviour
             // Waits for the reward animation to end so the next task's progress only shows after
             // it.
             EventCenter.Listen("lottery_reward_ani_finish", CheckContinueSetNum);
-            EventCenter.Listen("ZHENZHU_UPDATE_TASK", RefrushPrecentUI);
+            EventCenter.Listen("ZHENZHU_UPDATE_TASK", RefreshPercentUI);
             hasListen = true;
             // isLeft is a readonly false, so only the right-side offsets are ever used.
             transform.localPosition = PearlGiftData.isLeft ? Vector3.zero : new Vector3(-40f, 0f, 0f);
             precentObj.transform.localPosition = PearlGiftData.isLeft ? new Vector3(150f, -4f, 0f) : new Vector3(-150f, -4f, 0f);
             Transform img_bg = activityOverObj.transform.Find("img_bg");
             img_bg.localPosition = PearlGiftData.isLeft ? new Vector3(132f, -4f, 0f) : new Vector3(-132f, -4f, 0f);
-            RefrushPrecentUI();
+            RefreshPercentUI();
         }
         else
         {
@@ -90,7 +90,7 @@ public class PearlGiftBtn : MonoBehaviour
             EventCenter.Ignore("ZHENZHU_FINISH_TASK", FinishZhenzhuTask);
             EventCenter.Ignore("ZHENZHU_ENTER_FINISH_TASK", ShowAddAnim);
             EventCenter.Ignore("lottery_reward_ani_finish", CheckContinueSetNum);
-            EventCenter.Ignore("ZHENZHU_UPDATE_TASK", RefrushPrecentUI);
+            EventCenter.Ignore("ZHENZHU_UPDATE_TASK", RefreshPercentUI);
             hasListen = false;
             // The countdown is only started after listening, so it is only cancelled then.
             CancelInvoke("PearlCountDownFunc");
@@ -182,7 +182,7 @@ public class PearlGiftBtn : MonoBehaviour
         }
         precentObj.SetActive(true);
         // Spreads the gain over 25 steps of 0.02 s, e.g. 10 pearls gives 0.4 per step.
-        detalAdd = (to - from) / (duration / 0.02f);
+        deltaAdd = (to - from) / (duration / 0.02f);
         storeAdd = from + 0;
         // Toggled off and on so the effect restarts even when already active.
         sliderAddnumEffect.SetActive(false);
@@ -206,19 +206,19 @@ public class PearlGiftBtn : MonoBehaviour
             TaskInfo taskInfo = PearlGiftData.inst.msgPearlPresentReward.task_info;
             if (taskInfo.items[0].name == gzItemName)
             {
-                RefrushReward();
+                RefreshReward();
             }
             else
             {
                 // The next reward flies from the screen origin to the button before the bar
                 // refreshes.
                 FlyNextRewardItem(Vector2.zero, desPos, Config.GetItemId(taskInfo.items[0].name), taskInfo.items[0].count);
-                RefrushReward();
+                RefreshReward();
             }
         }
     }
 
-    private void RefrushPrecentUI(params object[] arr)
+    private void RefreshPercentUI(params object[] arr)
     {
         if (PearlGiftData.inst.msgPearlGiftTaskInfo != null && PearlGiftData.inst.msgPearlGiftTaskInfo.taskInfo != null && this != null)
         {
@@ -247,7 +247,7 @@ public class PearlGiftBtn : MonoBehaviour
 
     private void SetNumProgress()
     {
-        storeAdd += detalAdd;
+        storeAdd += deltaAdd;
         // Below the target only the display moves; the stored count is set once the target is
         // reached.
         if (storeAdd < to)
@@ -258,8 +258,8 @@ public class PearlGiftBtn : MonoBehaviour
                 sliderEffect = _slider.transform.Find("Fill Area/Fill/btnPearlGift_jdt01").gameObject;
             }
             sliderEffect.transform.localScale = new Vector3(_slider.value, 1f, 1f);
-            int showPrecentInt = Mathf.FloorToInt(_slider.value * 100);
-            showPrecent.text = string.Format("{0}%", showPrecentInt);
+            int showPercentInt = Mathf.FloorToInt(_slider.value * 100);
+            showPrecent.text = string.Format("{0}%", showPercentInt);
         }
         else
         {
@@ -298,8 +298,8 @@ public class PearlGiftBtn : MonoBehaviour
                 sliderEffect = _slider.transform.Find("Fill Area/Fill/btnPearlGift_jdt01").gameObject;
             }
             sliderEffect.transform.localScale = new Vector3(_slider.value, 1f, 1f);
-            int showPrecentInt = Mathf.FloorToInt(_slider.value * 100);
-            showPrecent.text = string.Format("{0}%", showPrecentInt);
+            int showPercentInt = Mathf.FloorToInt(_slider.value * 100);
+            showPrecent.text = string.Format("{0}%", showPercentInt);
             Image iconGiftReward = transform.Find("progress_bg/icon").GetComponent<Image>();
             iconGiftReward.sprite = Asset.LoadSprite("atlas_icon", taskInfo.items[0].name == gzItemName ? "icon_ballinko" : Config.GetItemIcon(taskInfo.items[0].name));
             int itemCount = taskInfo.items[0].count;
@@ -341,7 +341,7 @@ public class PearlGiftBtn : MonoBehaviour
         CancelInvoke("SetNumProgress");
         // Commits the target as the shown count, so a later animation starts from here.
         PearlGiftData.inst.msgPearlGiftTaskInfo.taskInfo.current_peal_count = to;
-        RefrushPrecentUI();
+        RefreshPercentUI();
     }
 
     void PearlCountDownFunc()
@@ -383,7 +383,7 @@ public class PearlGiftBtn : MonoBehaviour
         EventCenter.Trigger("ZHENZHU_ACTIVITY_OVER");
     }
 
-    void RefrushReward()
+    void RefreshReward()
     {
         ShowAddAnim();
     }

@@ -34,8 +34,8 @@ namespace Fish
         /// </summary>
         private void OnEventShowBanner(params object[] arr)
         {
-            int i = (int) arr[0];
-            if (i == 2)
+            int state = (int) arr[0];
+            if (state == 2)
             {
                 title.ResetTime();
             }

@@ -42,20 +42,20 @@ namespace Fish
             signDay.text = Sign.days.ToString();
             for (int i = 0; i < buttons.Length; ++i)
             {
-                Transform icon = buttons[i].transform;
-                Image img = icon.Find("icon").gameObject.GetComponent<Image>();
-                Text txt = icon.Find("count").gameObject.GetComponent<Text>();
-                Image check = icon.Find("check").gameObject.GetComponent<Image>();
-                Image mask = icon.Find("mask").gameObject.GetComponent<Image>();
+                Transform cell = buttons[i].transform;
+                Image img = cell.Find("icon").gameObject.GetComponent<Image>();
+                Text txt = cell.Find("count").gameObject.GetComponent<Text>();
+                Image check = cell.Find("check").gameObject.GetComponent<Image>();
+                Image mask = cell.Find("mask").gameObject.GetComponent<Image>();
                 var data = Sign.data[i];
-				icon.gameObject.StopAllActions();
+				cell.gameObject.StopAllActions();
 
                 if(data.special > 0)
                 {
                     buttons[i].GetComponent<Image>().sprite = Asset.LoadSprite("atlas_sign", "sign_card_purple");
                 }
 
-                Image ribbon = icon.Find("ribbon").GetComponent<Image>();
+                Image ribbon = cell.Find("ribbon").GetComponent<Image>();
                 if (data.double_value == 0)
                 {
                     ribbon.gameObject.SetActive(false);
@@ -70,7 +70,7 @@ namespace Fish
                 // only it glows, and only while signing is allowed.
                 if (Sign.days == i && Sign.canSign)
                 {
-                    particle = Asset.LoadPrefab(icon, "ui_effect", "sign_in_qiandao_liuguang");
+                    particle = Asset.LoadPrefab(cell, "ui_effect", "sign_in_qiandao_liuguang");
                 }
                 else if (Sign.days > i)
                 {
@@ -101,7 +101,7 @@ namespace Fish
                     img.color = grayColor;
                     txt.color = grayColor;
                     ribbon.color = grayColor;
-                    icon.Find("day").gameObject.GetComponent<Text>().color = grayColor;
+                    cell.Find("day").gameObject.GetComponent<Text>().color = grayColor;
                     ribbon.transform.Find("vip").GetComponent<Text>().color = grayColor;
                     ribbon.transform.Find("label").GetComponent<Text>().color = grayColor;
                 }

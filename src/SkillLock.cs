@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,11 +23,11 @@ namespace Fish
             listener.onClick += OnClick;
             TouchEngine.Add(listener);
 
-            EventCenter.Listen("set_lock_stat", new Action<object[]>(OnEventSetLock));
-            EventCenter.Listen("set_fury_stat", new Action<object[]>(OnEventSetFury));
-            EventCenter.Listen("inner_fish_out_screen", new Action<object[]>(OnEventFishDie));
-            EventCenter.Listen("fish_die", new Action<object[]>(OnEventFishDie));
-            EventCenter.Listen("auto_lock_fish", new Action<object[]>(OnEventAutoLockFish));
+            EventCenter.Listen("set_lock_stat", OnEventSetLock);
+            EventCenter.Listen("set_fury_stat", OnEventSetFury);
+            EventCenter.Listen("inner_fish_out_screen", OnEventFishDie);
+            EventCenter.Listen("fish_die", OnEventFishDie);
+            EventCenter.Listen("auto_lock_fish", OnEventAutoLockFish);
         }
 
         private void OnDisable()
@@ -37,11 +36,11 @@ namespace Fish
 
             TouchEngine.Remove(listener);
 
-            EventCenter.Ignore("set_lock_stat", new Action<object[]>(OnEventSetLock));
-            EventCenter.Ignore("set_fury_stat", new Action<object[]>(OnEventSetFury));
-            EventCenter.Ignore("inner_fish_out_screen", new Action<object[]>(OnEventFishDie));
-            EventCenter.Ignore("fish_die", new Action<object[]>(OnEventFishDie));
-            EventCenter.Ignore("auto_lock_fish", new Action<object[]>(OnEventAutoLockFish));
+            EventCenter.Ignore("set_lock_stat", OnEventSetLock);
+            EventCenter.Ignore("set_fury_stat", OnEventSetFury);
+            EventCenter.Ignore("inner_fish_out_screen", OnEventFishDie);
+            EventCenter.Ignore("fish_die", OnEventFishDie);
+            EventCenter.Ignore("auto_lock_fish", OnEventAutoLockFish);
         }
 
         void OnClick(Vector2 ptUI)

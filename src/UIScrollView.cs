@@ -41,7 +41,7 @@ namespace Fish
                 original.SetActive(true);
                 return original;
             }
-            GameObject go = Instantiate(original, transform as Transform);
+            GameObject go = Instantiate(original, transform);
             SetItem(index, go);
             return go;
         }
@@ -67,7 +67,7 @@ namespace Fish
                 float start = item.offsetMin.x;
                 item.offsetMin = new Vector2(start + width * index, item.offsetMin.y);
                 item.offsetMax = new Vector2(start + width * (index + 1), item.offsetMax.y);
-                RectTransform rect = (transform as Transform).GetComponent<RectTransform>();
+                RectTransform rect = transform.GetComponent<RectTransform>();
                 rect.offsetMin = new Vector2(0, 0);
                 rect.offsetMax = new Vector2(start + width * (index + 1), 0);
             }
@@ -77,7 +77,7 @@ namespace Fish
                 float start = item.offsetMax.y;
                 item.offsetMax = new Vector2(item.offsetMax.x, start - height * index);
                 item.offsetMin = new Vector2(item.offsetMin.x, start - height * (index + 1));
-                RectTransform rect = (transform as Transform).GetComponent<RectTransform>();
+                RectTransform rect = transform.GetComponent<RectTransform>();
                 rect.offsetMax = new Vector2(0, 0);
                 rect.offsetMin = new Vector2(0, start - height * (index + 1));
             }

@@ -14,7 +14,7 @@ namespace Fish
         void OnEnable()
         {
             skillId = 5104;
-            itemID = 3104;
+            itemID = ItemID.ITEM_MULTI;
 
             Init();
 
@@ -42,16 +42,16 @@ namespace Fish
                 // A true state means fury started on this seat; false means it ended and the
                 // cooldown is cleared.
                 bool state = (bool)arr[1];
-                bool ziyou = (bool)arr[2];
+                bool useDiamond = (bool)arr[2];
                 if (state)
                 {
-                    if (ziyou)
+                    if (useDiamond)
                     {
                         HandlerPlayerProperty.inst.SubtractDiamond(Config.GetItem(itemID).price);
                     }
                     else
                     {
-                        HandlerPlayerProperty.inst.SubtractItem(3104, 1);
+                        HandlerPlayerProperty.inst.SubtractItem(ItemID.ITEM_MULTI, 1);
                     }
 
 

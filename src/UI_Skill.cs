@@ -232,10 +232,10 @@ namespace Fish
         /// <summary>
         /// 是否提示用钻石购买道具  false:提示  true:不提示
         /// </summary>
-        void SetUseDiamondWarning(bool flag)
+        void SetUseDiamondWarning(bool dontAskAgain)
         {
-            // Only a true flag turns the prompt off; false never turns it back on.
-            if (flag)
+            // Only a true dontAskAgain turns the prompt off; false never turns it back on.
+            if (dontAskAgain)
             {
                 Me.isShowSkillUseDiamond = false;
             }
