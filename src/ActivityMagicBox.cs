@@ -101,9 +101,9 @@ public class ActivityMagicBox : WindowBase
         ctrRotate_pos1 = true;
         ctrRotate_pos2 = true;
         EventCenter.Listen("MAGIC_SLOT_RESULT", GetMagicSlotResultSuccess);
-        EventCenter.Listen("MAGIC_BASE_INFO", RefushUI);
+        EventCenter.Listen("MAGIC_BASE_INFO", RefreshUI);
         EventCenter.Listen("MAGIC_RESULT_FINISH", ShowFinish);
-        EventCenter.Listen("MAGIC_FINISH", FinshActivity);
+        EventCenter.Listen("MAGIC_FINISH", FinishActivity);
     }
 
     private void OnDisable()
@@ -112,9 +112,9 @@ public class ActivityMagicBox : WindowBase
         ctrRotate_pos2 = false;
 
         EventCenter.Ignore("MAGIC_SLOT_RESULT", GetMagicSlotResultSuccess);
-        EventCenter.Ignore("MAGIC_BASE_INFO", RefushUI);
+        EventCenter.Ignore("MAGIC_BASE_INFO", RefreshUI);
         EventCenter.Ignore("MAGIC_RESULT_FINISH", ShowFinish);
-        EventCenter.Ignore("MAGIC_FINISH", FinshActivity);
+        EventCenter.Ignore("MAGIC_FINISH", FinishActivity);
         // The countdown is only started in InitFrameText under the same conditions, so only then
         // is it cancelled here.
         if (!AllMagicData.inst.msgMagicBoxInfo.isRoundEnd && AllMagicData.inst.msgMagicBoxInfo.hasGotSlotTime)
@@ -338,9 +338,9 @@ public class ActivityMagicBox : WindowBase
         if (totalSecond > 0)
         {
             totalSecond--;
-            string fommartStr = string.Format("{0:D2}:{1:D2}:{2:D2}", totalSecond / 3600, (totalSecond / 60) % 60,
+            string timeText = string.Format("{0:D2}:{1:D2}:{2:D2}", totalSecond / 3600, (totalSecond / 60) % 60,
                 totalSecond % 60);
-            txt_frame.text = fommartStr + "后，充值可再获抽奖机会！";
+            txt_frame.text = timeText + "后，充值可再获抽奖机会！";
         }
         else
         {
@@ -351,7 +351,7 @@ public class ActivityMagicBox : WindowBase
         }
     }
 
-    private void RefushUI(params object[] arr)
+    private void RefreshUI(params object[] arr)
     {
         InitMagic();
     }
@@ -360,7 +360,7 @@ public class ActivityMagicBox : WindowBase
     {
     }
 
-    private void FinshActivity(params object[] arr)
+    private void FinishActivity(params object[] arr)
     {
         // Result positions are 1-based; the cell for pos p is items[p - 1].
         int resultIndex = AllMagicData.inst.msgMagicSlotResult.slotResult.pos - 1;
@@ -564,27 +564,27 @@ public class ActivityMagicBox : WindowBase
     private void ShowSlotResultFunc()
     {
         if (slotAnim_mask) slotAnim_mask.SetActive(false);
-        List<MsgGiftItem> routine = new List<MsgGiftItem>();
-        string data = AllMagicData.inst.msgMagicSlotResult.slotResult.reward.name;
+        List<MsgGiftItem> rewards = new List<MsgGiftItem>();
+        string rewardName = AllMagicData.inst.msgMagicSlotResult.slotResult.reward.name;
         // Currency rewards map to fixed gift ids 101 and 102; anything else must carry its id
         // after ":1" in the name.
-        if (data == "user:chip")
+        if (rewardName == "user:chip")
         {
-            routine.Add(new MsgGiftItem(101, AllMagicData.inst.msgMagicSlotResult.slotResult.reward.count));
+            rewards.Add(new MsgGiftItem(101, AllMagicData.inst.msgMagicSlotResult.slotResult.reward.count));
         }
-        else if (data == "user:diamond")
+        else if (rewardName == "user:diamond")
         {
-            routine.Add(new MsgGiftItem(102, AllMagicData.inst.msgMagicSlotResult.slotResult.reward.count));
+            rewards.Add(new MsgGiftItem(102, AllMagicData.inst.msgMagicSlotResult.slotResult.reward.count));
         }
         else
         {
             // The text after the ":1" separator becomes the gift id; a name without that separator
             // fails here.
-            int itemid = int.Parse(data.Split(new string[] { ":1" }, System.StringSplitOptions.None)[1]);
-            routine.Add(new MsgGiftItem(itemid, AllMagicData.inst.msgMagicSlotResult.slotResult.reward.count));
+            int itemid = int.Parse(rewardName.Split(new string[] { ":1" }, System.StringSplitOptions.None)[1]);
+            rewards.Add(new MsgGiftItem(itemid, AllMagicData.inst.msgMagicSlotResult.slotResult.reward.count));
         }
 
-        GameReward.Inst.ShowReward(routine);
+        GameReward.Inst.ShowReward(rewards);
 
         // Ends the finished draw coroutine and any pending button re-enable before unlocking the
         // button below.

@@ -39,25 +39,25 @@ namespace Fish
             rank.text = result.rank.ToString(); ;
             if(result.rank > 0)
             {
-                Config.ConfigCompetitionReward cc = Config.GetArenaReward(1);
+                Config.ConfigCompetitionReward reward = Config.GetArenaReward(1);
                 if (result.rank >= 1 && result.rank <= 3)
                 {
-                    cc = Config.GetArenaReward(result.rank);
+                    reward = Config.GetArenaReward(result.rank);
                 }
                 else if (result.rank >= 4 && result.rank <= 10)
                 {
-                    cc = Config.GetArenaReward(4);
+                    reward = Config.GetArenaReward(4);
                 }
                 else if (result.rank >= 11 && result.rank <= 50)
                 {
-                    cc = Config.GetArenaReward(5);
+                    reward = Config.GetArenaReward(5);
                 }
                 else if (result.rank >= 51 && result.rank <= 100)
                 {
-                    cc = Config.GetArenaReward(6);
+                    reward = Config.GetArenaReward(6);
                 }
-                rewardNum.text = "x" + cc.reward_number;
-                Config.Item item = Config.GetItem(cc.reward_type);
+                rewardNum.text = "x" + reward.reward_number;
+                Config.Item item = Config.GetItem(reward.reward_type);
                 // Assumes the reward item exists in config.
                 string icon = item.bigIcon;
                 rewardIcon.sprite = Asset.LoadSprite("atlas_icon", icon);

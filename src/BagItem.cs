@@ -20,7 +20,7 @@ namespace Fish
 			_icon.sprite = Asset.LoadSprite("atlas_icon", info.icon);
 			_selectLight.gameObject.SetActive(false);
 			// Item 3104 swaps its icon by VIP tier, below 5 or from 5 up, and by the fury-up flag.
-			if (_itemId == 3104)
+			if (_itemId == ItemID.ITEM_MULTI)
 			{
 				if(Me.vipLevel < 5)
 					_icon.sprite = Asset.LoadSprite("atlas_icon", Wing.inst.furyUp ? "icon_fury2" : "icon_fury1"); 

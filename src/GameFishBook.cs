@@ -18,10 +18,10 @@ namespace Fish
 			{
 				// The index is copied so each listener captures its own tab index rather than the
 				// loop variable.
-				int ii = i;
+				int tabIndex = i;
 				Toggle toggle = t.GetChild(i).GetComponent<Toggle>();
 				toggle.onValueChanged.AddListener(delegate (bool value) {
-					OnSelectTab(ii, value);
+					OnSelectTab(tabIndex, value);
 				});
 			}
 			// Turning on the first toggle fires its listener, which shows image 0.

@@ -25,7 +25,7 @@ namespace Fish
 		void Start()
 		{
 			// A bankrupt player with at least 5 boss catches sees the panel and it stays open.
-			if (Benefit.isBankrupt && Lottery.inst.lotteryFishNum >= 5)
+			if (Benefit.isBankrupt && Lottery.inst.lotteryFishNum >= Lottery.lotteryNeedFish)
 			{
 				Init(true, false);
 			}
@@ -36,7 +36,7 @@ namespace Fish
 			
 			EventCenter.Listen("catch_success", OnEventCatchSuccess);
 			EventCenter.Listen("catch_boss", OnEventCatchSuccess);
-			EventCenter.Listen("lottery_result", OnEvtLotteryTask);
+			EventCenter.Listen("lottery_result", OnEvtLotteryResult);
 			EventCenter.Listen("bankrupt", OnEvtBankrupt);
 		}
 
@@ -82,25 +82,25 @@ namespace Fish
 		{
 			EventCenter.Ignore("catch_success", OnEventCatchSuccess);
 			EventCenter.Ignore("catch_boss", OnEventCatchSuccess);
-			EventCenter.Ignore("lottery_result", OnEvtLotteryTask);
+			EventCenter.Ignore("lottery_result", OnEvtLotteryResult);
 			EventCenter.Ignore("bankrupt", OnEvtBankrupt);
 		}
 
 		private void OnEvtBankrupt(params object[] arr)
 		{
 			int seatId = (int)arr[0];
-			if (seatId == Game.seatId && Lottery.inst.lotteryFishNum >= 5)
+			if (seatId == Game.seatId && Lottery.inst.lotteryFishNum >= Lottery.lotteryNeedFish)
 			{
 				Init(true, false);
 			}
 		}
 
-		private void OnEvtLotteryTask(params object[] arr)
+		private void OnEvtLotteryResult(params object[] arr)
 		{
-			int roomId = (int)arr[2];
+			int userId = (int)arr[2];
 			// The third argument is compared with the user id. On a match the local pool and count
 			// are reset and the panel is refreshed.
-			if (roomId == Me.userId)
+			if (userId == Me.userId)
 			{
 				Lottery.inst.lotteryPool = 0;
 				Lottery.inst.lotteryFishNum = 0;
@@ -115,21 +115,21 @@ namespace Fish
 		{
 			int catchType = (int)arr[0];
 			int seatId = (int)arr[1];
-			int targetCount = (int)arr[3];
+			int fishId = (int)arr[3];
 			if (catchType != 3) return; //只有捕获BOSS才算参加彩金
 
 			// The same fish id can be reported more than once (through catch_boss and
 			// catch_success), so repeats are ignored.
-			if (lastFishId == targetCount)
+			if (lastFishId == fishId)
 			{
 				return;
 			}
-			lastFishId = targetCount;
+			lastFishId = fishId;
 			List<MsgCommonItem> items = (List<MsgCommonItem>)arr[4];
 
 			if (seatId == Game.seatId)
 			{
-				FishView boss = GameView.inst.GetFishByFishId(targetCount);
+				FishView boss = GameView.inst.GetFishByFishId(fishId);
 				if (boss == null)
 				{
 					return;
@@ -146,17 +146,17 @@ namespace Fish
 					for (int i = 0, imax = items.Count; i < imax; i++) 
 					{
 						var item = items[i];
-						if (item.itemId >= 3106 && item.itemId <= 3109) 
+						if (item.itemId >= ItemID.LASER1 && item.itemId <= ItemID.LASER4) 
 						{
 							switch (item.itemId)
 							{
-								case 3106: bossCoin += 1500000 * item.itemCount; break;
-								case 3107: bossCoin += 2500000 * item.itemCount; break;
-								case 3108: bossCoin += 5000000 * item.itemCount; break;
-								case 3109: bossCoin += 10000000 * item.itemCount; break;
+								case ItemID.LASER1: bossCoin += 1500000 * item.itemCount; break;
+								case ItemID.LASER2: bossCoin += 2500000 * item.itemCount; break;
+								case ItemID.LASER3: bossCoin += 5000000 * item.itemCount; break;
+								case ItemID.LASER4: bossCoin += 10000000 * item.itemCount; break;
 							}
 						}
-						if (item.itemId == 1) 
+						if (item.itemId == ItemID.GOLD) 
 						{
 							// Item 1 is assigned, not added, so only the last item 1 entry counts.
 							priceCoin = item.itemCount;
@@ -169,7 +169,7 @@ namespace Fish
 					// coins plus one 3106 item gives 3,000,000 / 9 = 333,333.
 					Lottery.inst.lotteryPool += priceCoin / 9;
 
-					if (Benefit.isBankrupt && Lottery.inst.lotteryFishNum >= 5)
+					if (Benefit.isBankrupt && Lottery.inst.lotteryFishNum >= Lottery.lotteryNeedFish)
 					{
 						Init(true, false);
 					}
@@ -228,21 +228,21 @@ namespace Fish
 			// The range is split into `times` equal integer steps, and the last step lands exactly
 			// on dest to absorb the rounding. Example: 0 to 105 in 10 steps gives 10, 20, …, 90,
 			// 105.
-			long c = (dest - from) / times;
-			List<long> arr = new List<long>();
+			long step = (dest - from) / times;
+			List<long> values = new List<long>();
 			for (var i = 0; i < times - 1; i++)
 			{
-				from += c;
-				arr.Add(from);
+				from += step;
+				values.Add(from);
 			}
-			arr.Add(dest);
+			values.Add(dest);
 
 			int index = 0;
 			fnt.gameObject.RunAction(GAction.Sequence(
 				GAction.DelayTime(delay),
 				GAction.Repeat(GAction.Sequence(
 					GAction.DelayTime(0.06666667f), GAction.CallFunc(() => {
-					fnt.text = Utils.MoneyFormat(arr[index++]);
+					fnt.text = Utils.MoneyFormat(values[index++]);
 				})), times)
 			));
 		}

@@ -46,15 +46,15 @@ namespace Fish
         {
             // Price in coupons (conch); below it the purchase goes through the platform store
             // instead of the coupon confirm box.
-            int desc = 300;
-            if (HandlerPlayerProperty.inst.conch < desc)
+            int couponPrice = 300;
+            if (HandlerPlayerProperty.inst.conch < couponPrice)
             {
-                StoreEx.inst.Buy(memberStr, "30", "天月卡", desc);
+                StoreEx.inst.Buy(memberStr, "30", "天月卡", couponPrice);
             }
             else
             {
                 // The exchange is sent only after the player confirms; cancelling sends nothing.
-                MessageBox.Inst.Show(DoOrderTransaction, null, "您确定消耗"+desc+"点券兑换月卡礼包吗");
+                MessageBox.Inst.Show(DoOrderTransaction, null, "您确定消耗"+couponPrice+"点券兑换月卡礼包吗");
             }
         }
         
@@ -88,12 +88,12 @@ namespace Fish
         void OnEvtBuyGoldAddition(object[] arr)
         {
             // arr[0] must be a boxed int; any other type throws on the cast.
-            int precent = (int)arr[0];
+            int percent = (int)arr[0];
             // At zero or below the bonus node keeps whatever visibility it already had.
-            if (precent > 0)
+            if (percent > 0)
             {
                 artifactAddition.SetActive(true);
-                artifactAddition.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = precent + "%";
+                artifactAddition.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = percent + "%";
             }
         }
     }

@@ -11,11 +11,9 @@ public class NoticeItemClick : MonoBehaviour
 {
     private string lastName = "";
 
-    public void SelectItem(string arr)
+    public void SelectItem(string tabName)
     {
-        string name = arr;
-
-        if (lastName == name)
+        if (lastName == tabName)
         {
             return;
         }
@@ -24,12 +22,12 @@ public class NoticeItemClick : MonoBehaviour
         // looks them up by index text.
         for (int i = 1; i < transform.childCount; i++)
         {
-            transform.Find(i.ToString()).Find("Background/Checkmark").gameObject.SetActive(name == transform.GetChild(i).name);
-            if (name == transform.GetChild(i).name)
+            transform.Find(i.ToString()).Find("Background/Checkmark").gameObject.SetActive(tabName == transform.GetChild(i).name);
+            if (tabName == transform.GetChild(i).name)
             {
                 // The read mark is stored per day, tab and user, so it resets when the date string
                 // changes.
-                PlayerPrefs.SetInt(DateTime.Now.ToShortDateString() + name + Me.userId.ToString(), 1);
+                PlayerPrefs.SetInt(DateTime.Now.ToShortDateString() + tabName + Me.userId.ToString(), 1);
             }
         }
     }
@@ -56,30 +54,28 @@ public class NoticeItemClick : MonoBehaviour
     /// The texture cache is static, so it is shared across all instances and lives for the whole
     /// session.
     /// </summary>
-    private static Dictionary<String, Texture2D> list = new Dictionary<string, Texture2D>();
+    private static Dictionary<String, Texture2D> textureCache = new Dictionary<string, Texture2D>();
     IEnumerator LoadImage(Image image, string path)
     {
-        if(list.ContainsKey(path) && list[path] != null)
+        if(textureCache.ContainsKey(path) && textureCache[path] != null)
         {
-            Texture2D tt = list[path];
-            Sprite s = Sprite.Create(tt, new Rect(0, 0, tt.width, tt.height), new Vector2(0.5f, 0.5f));
-            image.sprite = s;
+            Texture2D cachedTexture = textureCache[path];
+            image.sprite = Sprite.Create(cachedTexture, new Rect(0, 0, cachedTexture.width, cachedTexture.height), new Vector2(0.5f, 0.5f));
         }
         else
         {
             // Clears the image so an old picture does not show while the download runs.
             image.sprite = null;
-            using (WWW wWW = new WWW(path))
+            using (WWW www = new WWW(path))
             {
-                yield return wWW;
-                Texture2D texture = wWW.texture;
-                Sprite ss = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-                image.sprite = ss;
+                yield return www;
+                Texture2D texture = www.texture;
+                image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                 // Only a downloaded texture is cached, so a failed one is tried again; each cache
                 // hit makes a new Sprite.
-                if (string.IsNullOrEmpty(wWW.error))
+                if (string.IsNullOrEmpty(www.error))
                 {
-                    list[path] = texture;
+                    textureCache[path] = texture;
                 }
             }
         }

@@ -46,7 +46,7 @@ namespace Fish
 		float timer;
 
 		/// <summary>
-		/// Never read in the code shown.
+		/// Never read.
 		/// </summary>
 		bool isFirstFire = true;
 

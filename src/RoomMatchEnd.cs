@@ -88,17 +88,17 @@ namespace Fish
             {
                 RoomMatch.Inst._rankList.RemoveAt(0);
             }
-            var level2 = RoomMatch.Inst.roomTournamentLevel;
-            _level = level2;
+            var level = RoomMatch.Inst.roomTournamentLevel;
+            _level = level;
 
             // The order matters: SetReward sets generic reward text first, and SetMyChampion then
             // overwrites it for ranks 1 and 2.
-            SetReward(level2);
-            SetDeskReward(level2);
+            SetReward(level);
+            SetDeskReward(level);
 
             SetRankTop3(_myRankFnt, _rank, myTop3);
 
-            SetMyChampion(level2);
+            SetMyChampion(level);
 
             // An empty next-time string keeps the label's existing text.
             if (_nextTime != "")

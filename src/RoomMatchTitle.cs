@@ -48,20 +48,20 @@ namespace Fish
         /// Mode 1 is the path used here. Mode 0 only sets needUpdate, and mode 2 runs the coroutine
         /// that counts leftTime down locally.
         /// </summary>
-        private void ShowCountDown(int n)
+        private void ShowCountDown(int mode)
         {
-            if (n == 0)
+            if (mode == 0)
             {
                 needUpdate = true;
             }
-            else if (n == 1)
+            else if (mode == 1)
             {
                 // The repeat interval is a little under one second, and each tick recomputes the
                 // remaining time from endTick. This keeps the displayed value from falling behind
                 // the clock.
                 InvokeRepeating("AutoCountDown", 1f, 0.97f);
             }
-            else if (n == 2)
+            else if (mode == 2)
             {
                 StartCoroutine(CountDown());
             }

@@ -81,7 +81,7 @@ namespace Fish
 			limit_type = package.limit_type;
 
 			// 额外加成
-			CheckArtifactAddtin(package);
+			CheckArtifactAddition(package);
 
 			// 图标
 			SetIcon(package.icon);
@@ -270,7 +270,7 @@ namespace Fish
 			icon.SetNativeSize();
 		}
 
-		void CheckArtifactAddtin(MsgGiftStore.Package package)
+		void CheckArtifactAddition(MsgGiftStore.Package package)
 		{
 			if (package.addition > 0)
 			{

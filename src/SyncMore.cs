@@ -112,9 +112,9 @@ namespace Fish
             if (pendingList.Count > 0)
             {
                 // 继续同步
-                string fileName1 = pendingList[0];
+                string nextFileName = pendingList[0];
                 pendingList.RemoveAt(0);
-                SyncOne.Sync(fileName1, _OnProgress, _OnFinish);
+                SyncOne.Sync(nextFileName, _OnProgress, _OnFinish);
             }
             else
             {

@@ -132,7 +132,7 @@ namespace Fish
             }
 
             //狂暴不显示III
-            if (itemId == 3104)
+            if (itemId == ItemID.ITEM_MULTI)
             {
                 // For item 3104, the name, icon and description come from Wing.inst.furyUp and VIP
                 // level rather than config. From VIP 5 upward every tier shifts up by one. This
@@ -343,17 +343,17 @@ namespace Fish
                 case "buy":
                     // VIP gates are checked before the stock limit. Each failed check shows its
                     // own message and stops.
-                    if (_curSelectItemId == 3110 && Me.vipLevel < 2)
+                    if (_curSelectItemId == ItemID.ITEM_BOMB1 && Me.vipLevel < 2)
                     {
                         MessageBox.Inst.Show("需要VIP2才能购买核弹技能哦！");
                         break;
                     }
-                    if (_curSelectItemId == 3126 && Me.vipLevel < 5)
+                    if (_curSelectItemId == ItemID.ITEM_BOMB2 && Me.vipLevel < 5)
                     {
                         MessageBox.Inst.Show("需要VIP5才能购买超级核弹技能哦！");
                         break;
                     }
-                    if (_curSelectItemId == 3104 && Me.vipLevel < 3)
+                    if (_curSelectItemId == ItemID.ITEM_MULTI && Me.vipLevel < 3)
                     {
                         MessageBox.Inst.Show("需要VIP3才能购买狂暴技能哦！");
                         break;
@@ -389,12 +389,12 @@ namespace Fish
                     {
                         // Assumes crystal ids 3111 to 3114 map in order to the four colours in
                         // crystalArr. Any other id would index outside the array.
-                        MessageBox.Inst.Show("您的" + crystalArr[_curSelectItemId - 3111] + "水晶不足10个，" +
+                        MessageBox.Inst.Show("您的" + crystalArr[_curSelectItemId - ItemID.CRYSTAL1] + "水晶不足10个，" +
                                              "击杀奖金鱼和BOSS可以掉落哦！");
                         break;
                     }
                     // ResolveCrystal runs only if the player confirms.
-                    MessageBox.Inst.Show(ResolveCrystal, null, "是否分解10个" + crystalArr[_curSelectItemId - 3111] + "晶石");
+                    MessageBox.Inst.Show(ResolveCrystal, null, "是否分解10个" + crystalArr[_curSelectItemId - ItemID.CRYSTAL1] + "晶石");
                     break;
                 case "torpedo":
                     // showTab is set before the activity window opens so that it opens on this

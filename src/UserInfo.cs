@@ -50,17 +50,17 @@ namespace Fish
                 textMember.text = "贵族月卡剩余" + Me.monthMemRemainDays + "天";
             }
             var exp = Me.exp;
-            var lvelData = Config.GetUserLvel(Me.level);
+            var levelData = Config.GetUserLvel(Me.level);
             textLevel.text = "Lv" + Me.level.ToString();
             // Progress is measured from the total_exp of the previous level; level 1 uses its own
             // entry as the base.
-            var exp2 = Config.GetUserLvel(Me.level == 1 ? Me.level : Me.level - 1).total_exp;
+            var prevTotalExp = Config.GetUserLvel(Me.level == 1 ? Me.level : Me.level - 1).total_exp;
             // If exp does not exceed that base, the raw exp is shown instead. For example, exp
             // 1500 with a base of 1000 gives 500.
-            var exp3 = exp - exp2 > 0 ? exp - exp2 : exp;
+            var levelExp = exp - prevTotalExp > 0 ? exp - prevTotalExp : exp;
             // The fill is a ratio against this level's exp span, so 500 of 2000 gives 0.25.
-            slider.value = exp3 * 1.0f / lvelData.exp;
-            textProgress.text = exp3.ToString() + "/" + lvelData.exp.ToString();
+            slider.value = levelExp * 1.0f / levelData.exp;
+            textProgress.text = levelExp.ToString() + "/" + levelData.exp.ToString();
             // The upgrade button appears only when binding is required and no mobile number is
             // stored.
             if (Certificate.inst.isNeedBindNumber)
@@ -137,20 +137,20 @@ namespace Fish
         /// </summary>
         private void OnUserFreeChgName(params object[] arr)
         {
-            var item = Popup.Show<ChangeName>("ui_lobby", "user_name");
+            var changeName = Popup.Show<ChangeName>("ui_lobby", "user_name");
             // Nothing happens if the popup could not be shown.
-            if (item == null)
+            if (changeName == null)
             {
                 return;
             }
             var result = (int)arr[0];
             if (result == 0)
             {
-                item.SetIsFree(1);
+                changeName.SetIsFree(1);
             }
             else if (result == 1)
             {
-                item.SetIsFree(0);
+                changeName.SetIsFree(0);
             }
         }
 

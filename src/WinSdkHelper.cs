@@ -51,7 +51,7 @@ namespace Fish
             if (!oprVal)
                 return;
             
-            WindowSdkInfo p = WindowSdkInfo.instance;
+            WindowSdkInfo sdkInfo = WindowSdkInfo.instance;
             string oprInfo = msg.GetValue("oprInfo").Value<string>();
             JObject infoObj = JObject.Parse(oprInfo);
             string loginType = infoObj.GetValue("Type").Value<string>();
@@ -61,13 +61,13 @@ namespace Fish
             string userId = infoObj.GetValue("UserID").Value<string>();
             string authYId = infoObj.GetValue("AuthYid").Value<string>();
 
-            p.loginType = loginType;
-            p.loginName = loginName;
-            p.userName = userName;
-            p.userToken = userToken;
-            p.userId = userId;
-            p.authYId = authYId;
-            Debug.Log("Token00: userId = " + p.userId + " authYid = " + p.authYId);
+            sdkInfo.loginType = loginType;
+            sdkInfo.loginName = loginName;
+            sdkInfo.userName = userName;
+            sdkInfo.userToken = userToken;
+            sdkInfo.userId = userId;
+            sdkInfo.authYId = authYId;
+            Debug.Log("Token00: userId = " + sdkInfo.userId + " authYid = " + sdkInfo.authYId);
         }
 
         /// <summary>
@@ -80,19 +80,19 @@ namespace Fish
             if (!oprVal)
                 return;
 
-            WindowSdkInfo p = WindowSdkInfo.instance;
+            WindowSdkInfo sdkInfo = WindowSdkInfo.instance;
             string oprInfo = msg.GetValue("oprInfo").Value<string>();
 
             JObject infoObj = JObject.Parse(oprInfo);
-            p.userToken = infoObj.GetValue("token").Value<string>();
+            sdkInfo.userToken = infoObj.GetValue("token").Value<string>();
             Debug.Log("Token11 : received");
 
             // JObject.Add throws if oprInfo already has a key with one of these names.
-            infoObj.Add("ch_yid", p.authYId);
-            infoObj.Add("ch_login_name", p.loginName);
-            infoObj.Add("ch_user_name", p.userName);
-            infoObj.Add("ch_login_type", p.loginType);
-            infoObj.Add("ch_uid", p.userId);
+            infoObj.Add("ch_yid", sdkInfo.authYId);
+            infoObj.Add("ch_login_name", sdkInfo.loginName);
+            infoObj.Add("ch_user_name", sdkInfo.userName);
+            infoObj.Add("ch_login_type", sdkInfo.loginType);
+            infoObj.Add("ch_uid", sdkInfo.userId);
 
             Framework4Unity.Instance.sdkInterface.Game360Login(infoObj);
         }   
