@@ -23,7 +23,7 @@ public class ActivityPearlBankruptGift : WindowBase
 
     private void OnEnable() 
     {
-        EventCenter.Listen("ZHENZHU_BANKRUPT_GIFTINFO", SetDateRefrushUI);
+        EventCenter.Listen("ZHENZHU_BANKRUPT_GIFTINFO", SetDataRefreshUI);
         EventCenter.Listen("ZHENZHU_BANKRUPT_BUY_SUCCESS", ShowBuyResult);
         EventCenter.Listen("ZHENZHU_BANKRUPT_FREE_SUCCESS", ShowFreeResult);
         EventCenter.Listen("lottery_reward_ani_finish", ShakeUnLock);
@@ -32,7 +32,7 @@ public class ActivityPearlBankruptGift : WindowBase
         // GIFTINFO event starts them later.
         if (PearlGiftData.inst.msgPearlBankruptGift != null && PearlGiftData.inst.msgPearlBankruptGift.giftList != null)
         {
-            RefrushUIFunc();
+            RefreshUI();
 
             CancelInvoke("RefrushTime");
             // Ticks every half second from now, and the cancel before it keeps only one repeat
@@ -44,7 +44,7 @@ public class ActivityPearlBankruptGift : WindowBase
     //关闭界面，移除监听
     private void OnDisable()
     {
-        EventCenter.Ignore("ZHENZHU_BANKRUPT_GIFTINFO", SetDateRefrushUI);
+        EventCenter.Ignore("ZHENZHU_BANKRUPT_GIFTINFO", SetDataRefreshUI);
         EventCenter.Ignore("ZHENZHU_BANKRUPT_BUY_SUCCESS", ShowBuyResult);
         EventCenter.Ignore("ZHENZHU_BANKRUPT_FREE_SUCCESS", ShowFreeResult);
         EventCenter.Ignore("lottery_reward_ani_finish", ShakeUnLock);
@@ -52,15 +52,15 @@ public class ActivityPearlBankruptGift : WindowBase
         CancelInvoke("RefrushTime");
     }
 
-    private void SetDateRefrushUI(params object[] arr)
+    private void SetDataRefreshUI(params object[] arr)
     {
-        RefrushUIFunc();
+        RefreshUI();
 
         CancelInvoke("RefrushTime");
         InvokeRepeating("RefrushTime", 0, 0.5f);
     }
 
-    private void RefrushUIFunc(params object[] arr)
+    private void RefreshUI(params object[] arr)
     {
         // Expects at least two gifts, each with at least three rewards, or the indexing throws.
         List<MsgPearBankruptGiftInfo> giftList = PearlGiftData.inst.msgPearlBankruptGift.giftList;
@@ -185,8 +185,7 @@ public class ActivityPearlBankruptGift : WindowBase
 
     private void ShowBuyResult(params object[] arr) 
     {
-        List<MsgGiftItem> list = new List<MsgGiftItem>();
-        list = (List<MsgGiftItem>)arr[1];
+        List<MsgGiftItem> list = (List<MsgGiftItem>)arr[1];
         // The unlock check then waits for the reward animation to finish before it runs.
         storeNeedCheckUnlock = true;
         // The reward list comes from index 1 and the addition from index 0.

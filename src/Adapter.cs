@@ -74,7 +74,7 @@ namespace Fish
             RectTransform rtTransform = GetComponent<RectTransform>();
             if (rtTransform != null)
             {
-                Canvas canvas = FindObjectOfType<Canvas>() as Canvas;
+                Canvas canvas = FindObjectOfType<Canvas>();
                 float screenWidth = canvas.GetComponent<RectTransform>().rect.width;
                 float screenHeight = canvas.GetComponent<RectTransform>().rect.height;
                 // Moves the rect to the canvas's bottom-left corner, which expects a pivot of
@@ -104,10 +104,10 @@ namespace Fish
         {
             if (GetComponent<BoxCollider2D>() != null)
             {
-                float camWidth = Camera.main.orthographicSize * 2;
-                float camHeight = camWidth / screenRatio;
-                // This divides by the 11.36 by 6.4 design size, with width and height crossed.
-                transform.localScale = new Vector3(camHeight / 11.36f, camWidth / 6.4f, 1);
+                float screenHeight = Camera.main.orthographicSize * 2;
+                float screenWidth = screenHeight / screenRatio;
+                // This divides the view size by the 11.36 by 6.4 design size.
+                transform.localScale = new Vector3(screenWidth / 11.36f, screenHeight / 6.4f, 1);
             }
         }
     }

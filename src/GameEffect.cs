@@ -230,9 +230,9 @@ namespace Fish
             var parent = GameObject.FindGameObjectWithTag("EffectUpperRoot");
             // The banner is parented under UI.view, not under this object, so it is not cleared
             // along with the other effects.
-            var state = Asset.LoadPrefab<GameEffectBigwin>(UI.view, "effect", "gold_bigwin");
-            state.gain = gain;
-            state.evtId = evtId;
+            var bigwin = Asset.LoadPrefab<GameEffectBigwin>(UI.view, "effect", "gold_bigwin");
+            bigwin.gain = gain;
+            bigwin.evtId = evtId;
         }
 
         //flash number
@@ -247,7 +247,7 @@ namespace Fish
         //boss coming
         public void BossComing()
         {
-            var go = Asset.LoadPrefab<GameEffectBossComing>(transform, "effect", "boss_coming");
+            Asset.LoadPrefab<GameEffectBossComing>(transform, "effect", "boss_coming");
         }
 
         //stop animation
@@ -784,17 +784,17 @@ namespace Fish
             go.Play(fishPos, loseHp, userId);
         }
 
-        public void PearlFly(Vector2 fishPos, Vector2 targetPos, Action _finish, int flyCount = 1)
+        public void PearlFly(Vector2 fishPos, Vector2 targetPos, Action onFinish, int flyCount = 1)
         {
             var eff = Asset.LoadPrefab<PearlFlyEffect>(transform, "ui_activity_pearlgift", "pearl_fly");
 
             // Both axes get an independent offset in [-65, 65). The starting point therefore lies
-            // in a square around the fish, not on a circle, despite the variable name.
-            float rnd = UnityEngine.Random.Range(-65f, 65f);
-            float radius = UnityEngine.Random.Range(-65f, 65f);
-            eff.ptFrom = fishPos + new Vector2(rnd, radius);
+            // in a square around the fish, not on a circle.
+            float offsetX = UnityEngine.Random.Range(-65f, 65f);
+            float offsetY = UnityEngine.Random.Range(-65f, 65f);
+            eff.ptFrom = fishPos + new Vector2(offsetX, offsetY);
             eff.ptTo = targetPos;
-            eff.actionFinish = _finish;
+            eff.actionFinish = onFinish;
 
             // The loop starts at 1 because the pearl loaded above counts as the first. A flyCount
             // of zero or less still yields exactly that one pearl.
@@ -802,12 +802,12 @@ namespace Fish
             {
                 // Each extra pearl is a copy of the first one, so it starts from the first pearl's
                 // already jittered origin plus a second offset of up to 87 units per axis. The
-                // copies get an empty finish callback, so _finish runs once per call, from the
+                // copies get an empty finish callback, so onFinish runs once per call, from the
                 // first pearl only.
                 var go = Instantiate(eff.gameObject, transform);
-                rnd = UnityEngine.Random.Range(-87f, 87f);
-                radius = UnityEngine.Random.Range(-87f, 87f);
-                go.GetComponent<PearlFlyEffect>().ptFrom += new Vector2(rnd, radius);
+                offsetX = UnityEngine.Random.Range(-87f, 87f);
+                offsetY = UnityEngine.Random.Range(-87f, 87f);
+                go.GetComponent<PearlFlyEffect>().ptFrom += new Vector2(offsetX, offsetY);
                 go.GetComponent<PearlFlyEffect>().actionFinish = () => { };
             }
         }

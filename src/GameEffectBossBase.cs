@@ -82,18 +82,18 @@ namespace Fish
         protected virtual void OnEventFishDie(params object[] arr)
         {
             int id = (int)arr[0];
-            int reson = (int)arr[2];
+            int reason = (int)arr[2];
             if (id != fishId)
             {
                 return;
             }
             // Reason 3 deaths are left to the round sequence, which ends the music and removes
             // this object itself.
-            if (reson != 3 && isLastWave)
+            if (reason != 3 && isLastWave)
             {
                 EventCenter.Trigger("special_game_music_end", "bg_boss_coming");
             }
-            if (reson != 3)
+            if (reason != 3)
             {
                 Destroy(gameObject);
             }
@@ -107,13 +107,13 @@ namespace Fish
             {
                 return;
             }
-            int reson = (int)arr[0];
+            int reason = (int)arr[0];
             seatId = (int)arr[1];
             catchWeaponId = (int)arr[5];
             isCarrierBall = (bool)arr[8];
             awakeRound = (int)arr[9];
             // Reason 3 is the multi-round catch; any other reason destroys this effect at once.
-            if (reson == 3)
+            if (reason == 3)
             {
                 // Incremented so round is the total number of rounds played.
                 round = (uint)((int)arr[6]);
@@ -203,8 +203,8 @@ namespace Fish
                 Debug.LogWarning("carrierBallGo == null :" + fishId + "    " + carrierBallPrefab);
                 return;
             }
-            Vector3 fishPosRestrcit = _CarrierEffectPositionRestrcit(fishPos);
-            carrierBallGo.transform.localPosition = fishPosRestrcit;
+            Vector3 fishPosRestrict = _CarrierEffectPositionRestrict(fishPos);
+            carrierBallGo.transform.localPosition = fishPosRestrict;
             carrierBallGo.transform.localScale = Vector3.zero;
             carrierBallGo.RunAction(GAction.Sequence(
                 GAction.CallFunc(() =>
@@ -215,7 +215,7 @@ namespace Fish
                         Debug.LogWarning("drop_ray == null : " + fishId);
                         return;
                     }
-                    dropRay.transform.localPosition = fishPosRestrcit;
+                    dropRay.transform.localPosition = fishPosRestrict;
                 }),
                 GAction.DelayTime(34f / 30f),
                 GAction.ScaleTo(6f / 30f, 1f, 1f, 1f),
@@ -330,7 +330,7 @@ namespace Fish
                 GAction.DelayTime(explodeTime),
                 GAction.CallFunc(() => { _ExplodeEffect(); }),
                 GAction.DelayTime(explodeFishDieDelayTime),
-                GAction.CallFunc(() => { _CaleExplodeFish(); }),
+                GAction.CallFunc(() => { _CalcExplodeFish(); }),
                 GAction.DelayTime(roundTime - explodeTime - explodeFishDieDelayTime),
                 GAction.RemoveSelf()
            ));
@@ -395,7 +395,7 @@ namespace Fish
                     {
                         GameEffect.inst.BigWin(gain, evtId);
                     }
-                    DisPlayAwakeEffect();
+                    HideAwakeEffect();
                 }),
                 GAction.DelayTime(6), //bigwin 后
                 GAction.CallFunc(() =>
@@ -435,8 +435,8 @@ namespace Fish
             {
                 Debug.LogWarning("carrierGo.animator == null");
             }
-            Vector3 fishPosRestrcit = _CarrierEffectPositionRestrcit(fishPos);
-            carrierGo.transform.localPosition = fishPosRestrcit;
+            Vector3 fishPosRestrict = _CarrierEffectPositionRestrict(fishPos);
+            carrierGo.transform.localPosition = fishPosRestrict;
             carrierGo.transform.localScale = Vector3.zero;
             carrierGo.RunAction(GAction.Sequence(
                 GAction.CallFunc(() =>
@@ -447,7 +447,7 @@ namespace Fish
                         Debug.LogWarning("drop_ray == null : " + fishId);
                         return;
                     }
-                    dropRay.transform.localPosition = fishPosRestrcit;
+                    dropRay.transform.localPosition = fishPosRestrict;
                 }),
                 GAction.DelayTime(34f / 30f),
                 GAction.ScaleTo(6f / 30f, 1, 1, 1),
@@ -539,7 +539,7 @@ namespace Fish
             Invoke("PlayScreenEffect", 0.7f);
         }
 
-        protected void DisPlayAwakeEffect()
+        protected void HideAwakeEffect()
         {
             if (awakeMaskGo == null)
             {
@@ -547,7 +547,7 @@ namespace Fish
             }
             awakeMaskGo.GetComponent<Animation>().Play("boss_awake_mask_disappare");
             Destroy(awakeMaskGo, 1f);
-            DisPlayScreenEffect();
+            HideScreenEffect();
         }
 
         /// <summary>
@@ -565,7 +565,7 @@ namespace Fish
             screenEffect = Asset.LoadPrefab(transform, "effect", effectName);
         }
 
-        public void DisPlayScreenEffect()
+        public void HideScreenEffect()
         {
             if (screenEffect)
             {
@@ -573,7 +573,7 @@ namespace Fish
             }
         }
 
-        protected virtual void _CaleExplodeFish()
+        protected virtual void _CalcExplodeFish()
         {
             // Only the catching player or its own robot reports the explosion, so the server gets
             // it once.
@@ -585,7 +585,7 @@ namespace Fish
             NetSender.BossExplode(fishId, fishIds, seatId);
         }
 
-        protected Vector2 _CarrierEffectPositionRestrcit(Vector2 fishPos)
+        protected Vector2 _CarrierEffectPositionRestrict(Vector2 fishPos)
         {
             return fishPos;
         }

@@ -134,7 +134,7 @@ namespace Fish
 					case ItemID.LASER4:
 						// Fish 1510 never shows a laser drop from this path, though other lasers
 						// still play for every other fish.
-						if (fish.fishResId == 1510)
+						if (fish.fishResId == FishID.FISH_BOSS1510)
 						{
 							continue;
 						}
@@ -264,24 +264,24 @@ namespace Fish
 			{
 				int mEffect = moneyEffect[i];
 				//最后一个元素为金额实际添加效果
-				bool turePropertyChange = isPropertyChange;
+				bool truePropertyChange = isPropertyChange;
 				if (mEffect < moneyEffect[length - 1])
 				{
-					turePropertyChange = false;
+					truePropertyChange = false;
 				}
 				switch (mEffect)
 				{
 					case 1:
-						GameEffect.inst.GoldFly(seatId, fishResId, fishPos, gold, weaponId, turePropertyChange, isRecovery);
+						GameEffect.inst.GoldFly(seatId, fishResId, fishPos, gold, weaponId, truePropertyChange, isRecovery);
 						break;
 					case 2:
-						GameEffect.inst.GoldPie(seatId, fishPos, gold, turePropertyChange, isRecovery);
+						GameEffect.inst.GoldPie(seatId, fishPos, gold, truePropertyChange, isRecovery);
 						break;
 					case 3:
-						GameEffect.inst.GoldScroll(seatId, fishPos, fishId, fishResId, gold, turePropertyChange, isRecovery);
+						GameEffect.inst.GoldScroll(seatId, fishPos, fishId, fishResId, gold, truePropertyChange, isRecovery);
 						break;
 					case 4:
-						GameEffect.inst.GoldTurntable(seatId, fishPos, fishId, fishResId, gold, weaponId, turePropertyChange, isRecovery);
+						GameEffect.inst.GoldTurntable(seatId, fishPos, fishId, fishResId, gold, weaponId, truePropertyChange, isRecovery);
 						break;
 					case 5:
 						GameEffect.inst.FloatScroll(seatId, fishId, fishResId, fishPos, gold);

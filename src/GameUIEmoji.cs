@@ -130,7 +130,7 @@ namespace Fish
             // Seats above relative index 2 get the emoji below them; the others get it above.
             pos.y += rSeat > 2 ? -200 : 200;
 
-            var path = "chat_emoji_" + id;
+            var animName = "chat_emoji_" + id;
             var go = GameObject.Instantiate(emojiPrefab, effectRoot.transform);
 
             if (go == null)
@@ -143,7 +143,7 @@ namespace Fish
             go.transform.localPosition = pos;
             var animator = go.GetComponentInChildren<Animator>();
 
-			animator.Play(path);
+			animator.Play(animName);
             // The emoji removes itself after 5 seconds. The slot then reads as null through
             // Unity's destroyed-object check.
             Destroy(go, 5);

@@ -79,8 +79,8 @@ namespace Fish
 			// The user id comes in as a long and is narrowed to int for the comparison.
 			if ((int)((long)arr[0]) != Me.userId) return;
 
-			long intChange = (long)arr[1];
-			if (diamondNum == intChange)
+			long newDiamond = (long)arr[1];
+			if (diamondNum == newDiamond)
 			{
 				return;
 			}
@@ -157,15 +157,15 @@ namespace Fish
 		{
 			//飘金币
 			GameObject effectRoot = GameObject.FindGameObjectWithTag("EffectRoot");
-			var text = Asset.LoadPrefab(effectRoot.transform, "effect", "ui_level_up");
-			if (text == null)
+			var levelUpEffect = Asset.LoadPrefab(effectRoot.transform, "effect", "ui_level_up");
+			if (levelUpEffect == null)
 			{
 				return;
 			}
 			Vector2 pos = Position.GetSeatPositionUI(Position.GetRelativeSeat(Game.seatId));
 			pos.y += 50;
-			text.transform.localPosition = pos;
-			Destroy(text, 3f);
+			levelUpEffect.transform.localPosition = pos;
+			Destroy(levelUpEffect, 3f);
 
 			// coin
 			gameObject.RunAction(GAction.Sequence(

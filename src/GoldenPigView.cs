@@ -127,13 +127,13 @@ namespace Fish
 				}
 				// Flight time scales with distance at 568 units per second, so a 284-unit trip
 				// takes 0.5 s.
-				var deltaY = Vector2.Distance(fishPos, batteryPos) / 568f;
+				var flyTime = Vector2.Distance(fishPos, batteryPos) / 568f;
 				GoldenPigSlot goldenPigSlot = Asset.LoadPrefab<GoldenPigSlot>(transform, "ui_golden_pig", "pig_slot");
 				goldenPigSlot.transform.localPosition = fishPos;
 				goldenPigSlot.SetSeatId(seatId);
 				goldenPigSlot.gameObject.RunAction(GAction.Sequence(
 					GAction.DelayTime(1.0f),
-					GAction.MoveTo(deltaY, batteryPos),
+					GAction.MoveTo(flyTime, batteryPos),
 					GAction.CallFunc(() =>
 					{
 						goldenPigSlot.SetAnimationType(6);
@@ -144,8 +144,8 @@ namespace Fish
 
 		private void OnEventShowGoldenPigDie(params object[] arr)
 		{
-			int fishSeatId = (int)arr[0];
-			fishPos = GameView.inst.GetFishPosUI(fishSeatId);
+			int fishId = (int)arr[0];
+			fishPos = GameView.inst.GetFishPosUI(fishId);
 		}
 
 		private void OnEventShowGoldenPigSlotEnd(params object[] arr)

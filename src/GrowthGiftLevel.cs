@@ -80,7 +80,7 @@ namespace Fish
 			{
 				icon = "icon_diamond2";
 			}
-			else if (item._id == 3111)
+			else if (item._id == ItemID.CRYSTAL1)
 			{
 				icon = "icon_crystal";
 			}

@@ -65,19 +65,19 @@ namespace Fish
 
                 string icon = (string)item.GetValue("icon_cdn");
                 string subscript = (string)item.GetValue("subscript");
-                Image icon1 = pointer.GetComponent<Image>();
-                Text icon2 = pointer.transform.GetChild(0).GetComponent<Text>();
+                Image iconImage = pointer.GetComponent<Image>();
+                Text subscriptText = pointer.transform.GetChild(0).GetComponent<Text>();
                 // This subscript gets a special image and an empty label instead of the configured
                 // icon.
                 if (subscript == "最高1亿")
                 {
-                    icon1.sprite = Asset.LoadSprite("atlas_activity_hunt_shark", "txt_1billion");
-                    icon2.text = "";
+                    iconImage.sprite = Asset.LoadSprite("atlas_activity_hunt_shark", "txt_1billion");
+                    subscriptText.text = "";
                 }
                 else
                 {
-                    icon1.sprite = Asset.LoadSprite("atlas_icon", icon);
-                    icon2.text = subscript;
+                    iconImage.sprite = Asset.LoadSprite("atlas_icon", icon);
+                    subscriptText.text = subscript;
                 }
                 if ((bool)item.GetValue("show_effects"))
                 {

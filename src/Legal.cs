@@ -27,15 +27,15 @@ namespace Fish
             webViewComponent.UpdateFrame();
             // A timestamp query parameter makes every load a distinct URL, which stops a cached
             // page from being shown.
-            string mTimeTicks = System.DateTime.Now.ToString("yyyyMMddHHmmssffff");
+            string timestamp = System.DateTime.Now.ToString("yyyyMMddHHmmssffff");
             // Any viewType other than "privacy" loads the protocol page.
             if (viewType.Equals("privacy"))
             {
-                webViewComponent.Load(Global.privacyUrl + "?t=" + mTimeTicks, false, null);
+                webViewComponent.Load(Global.privacyUrl + "?t=" + timestamp, false, null);
             }
             else
             {
-                webViewComponent.Load(Global.protocolUrl + "?t=" + mTimeTicks, false, null);
+                webViewComponent.Load(Global.protocolUrl + "?t=" + timestamp, false, null);
             }
             webViewComponent.Show(false, UniWebViewTransitionEdge.None, 0.4f, null);
         }

@@ -37,12 +37,12 @@ namespace Fish
 			// which lets the counters update as the icons fly in.
 			evtId1 = HandlerPlayerProperty.inst.RegisterPropertyEvent(10f, gainDiamond, 102);
 			evtId2 = HandlerPlayerProperty.inst.RegisterPropertyEvent(10f, gainItems[3101], 3101);
-			evtId3 = HandlerPlayerProperty.inst.RegisterPropertyEvent(10f, gainItems[3102], 3102);
+			evtId3 = HandlerPlayerProperty.inst.RegisterPropertyEvent(10f, gainItems[ItemID.ITEM_FREEZE], ItemID.ITEM_FREEZE);
 
 			textLevel.text = level.ToString();
 			count1.text = diamond.ToString();
 			count2.text = items[3101].ToString();
-			count3.text = items[3102].ToString();
+			count3.text = items[ItemID.ITEM_FREEZE].ToString();
 
 			icon1.sprite = Asset.LoadSprite("atlas_icon", "icon_diamond");
 			icon2.sprite = Asset.LoadSprite("atlas_icon", "icon_lock");

@@ -33,20 +33,20 @@ namespace Fish
 		//获得升级界面
 		private void OnEventLevelUp(params object[] arr)
 		{
-			LevelUpData d = new LevelUpData();
-			d.level = (int)arr[0];
-			d.chip = (int)arr[1];
-			d.dmd = (int)arr[2];
-			d.items = (Dictionary<int, int>)arr[3];
+			LevelUpData data = new LevelUpData();
+			data.level = (int)arr[0];
+			data.chip = (int)arr[1];
+			data.dmd = (int)arr[2];
+			data.items = (Dictionary<int, int>)arr[3];
 			//刚开始弹升级界面
-			_list.Add(d);
+			_list.Add(data);
 			// A popup opens only when the list was empty, because later entries wait for
 			// hide_level_up.
 			if (_list.Count == 1)
 			{
-				LevelUpData d1 = _list[0];
-				LevelUp l = Asset.LoadPrefab<LevelUp>(transform, "ui_game", "level_up");
-				l.Init(d1.level, d1.chip, d1.dmd, d1.items);
+				LevelUpData head = _list[0];
+				LevelUp levelUp = Asset.LoadPrefab<LevelUp>(transform, "ui_game", "level_up");
+				levelUp.Init(head.level, head.chip, head.dmd, head.items);
 			}
 		}
 
@@ -61,9 +61,9 @@ namespace Fish
 			}
 			if (_list.Count > 0)
 			{
-				LevelUpData d1 = _list[0];
-				LevelUp l = Asset.LoadPrefab<LevelUp>(transform, "ui_game", "level_up");
-				l.Init(d1.level, d1.chip, d1.dmd, d1.items);
+				LevelUpData head = _list[0];
+				LevelUp levelUp = Asset.LoadPrefab<LevelUp>(transform, "ui_game", "level_up");
+				levelUp.Init(head.level, head.chip, head.dmd, head.items);
 			}
 		}
 	}

@@ -16,8 +16,8 @@ namespace Fish
         /// </summary>
         static List<string> pops = new List<string>();
 
-        bool isThreeDayGiftPoped = false;
-        bool isFestivalCheckinCanPoped = true;
+        bool isThreeDayGiftPopped = false;
+        bool canPopFestivalCheckin = true;
         public string vipAddMessage = "";
 
         //https登录大厅成功，根据判断，弹出公告
@@ -27,8 +27,8 @@ namespace Fish
         {
             isFirstFish = false;
             isPop = true;
-            isThreeDayGiftPoped = false;
-            isFestivalCheckinCanPoped = true;
+            isThreeDayGiftPopped = false;
+            canPopFestivalCheckin = true;
             autoHallNotice = false;
             vipAddMessage = "";
         }
@@ -71,11 +71,11 @@ namespace Fish
             pops.Add("ballinko_heat");
 
             // Me.exp of 0 appears to mark a new player; most popups below are skipped for them.
-            if (Sign.canSign && Me.exp != 0 && isFestivalCheckinCanPoped && Sign.festivalCheckIn)
+            if (Sign.canSign && Me.exp != 0 && canPopFestivalCheckin && Sign.festivalCheckIn)
             {
                 // Some flags are cleared when queued so these popups appear once until Release
                 // resets them.
-                isFestivalCheckinCanPoped = false;
+                canPopFestivalCheckin = false;
                 pops.Add("festivalCheckIn");
             }
 
@@ -91,9 +91,9 @@ namespace Fish
                 pops.Add("notice");
             }
 
-            if (ThreeDayGiftModel.inst.canShow && !isThreeDayGiftPoped && Me.exp != 0 && !ThreeDayGiftModel.inst.isRewardClaimed)
+            if (ThreeDayGiftModel.inst.canShow && !isThreeDayGiftPopped && Me.exp != 0 && !ThreeDayGiftModel.inst.isRewardClaimed)
             {
-                isThreeDayGiftPoped = true;
+                isThreeDayGiftPopped = true;
                 pops.Add("3day_gift");
             }
 

@@ -8,16 +8,16 @@ namespace Fish
     {
         private void OnEnable()
         {
-            EventCenter.Listen("MAGIC_REWARDS_LIST", OnRecieveRewardListInfo);
+            EventCenter.Listen("MAGIC_REWARDS_LIST", OnReceiveRewardListInfo);
             EventCenter.Listen("MAGIC_UI_REFRESH", UpdateMagicBaseInfo);
-            EventCenter.Listen("MAGIC_FINISH", FinshActivityCloseBtn);
+            EventCenter.Listen("MAGIC_FINISH", FinishActivityCloseBtn);
         }
 
         private void OnDisable()
         {
-            EventCenter.Ignore("MAGIC_REWARDS_LIST", OnRecieveRewardListInfo);
+            EventCenter.Ignore("MAGIC_REWARDS_LIST", OnReceiveRewardListInfo);
             EventCenter.Ignore("MAGIC_UI_REFRESH", UpdateMagicBaseInfo);
-            EventCenter.Ignore("MAGIC_FINISH", FinshActivityCloseBtn);
+            EventCenter.Ignore("MAGIC_FINISH", FinishActivityCloseBtn);
 
         }
 
@@ -28,7 +28,7 @@ namespace Fish
         }
 
 
-        private void OnRecieveRewardListInfo(params object[] arr)
+        private void OnReceiveRewardListInfo(params object[] arr)
         {
             // The popup opens only after the activity resource group syncs successfully.
             Res.SyncGroups(p =>
@@ -50,7 +50,7 @@ namespace Fish
         }
 
 
-        private void FinshActivityCloseBtn(params object[] arr)
+        private void FinishActivityCloseBtn(params object[] arr)
         {
             // 关闭按钮
             gameObject.SetActive(false);

@@ -65,9 +65,9 @@ public class NoticeLoadWing : MonoBehaviour
             }
         }
         // Every child, including inactive ones, moves to the UI layer so the UI camera draws it.
-        foreach (Transform transform in wing.GetComponentsInChildren<Transform>(true))
+        foreach (Transform child in wing.GetComponentsInChildren<Transform>(true))
         {
-            transform.gameObject.layer = LayerMask.NameToLayer("UI");
+            child.gameObject.layer = LayerMask.NameToLayer("UI");
         }
         Animator animator = wing.GetComponentInChildren<Animator>();
         if (animator != null && wing.activeInHierarchy)

@@ -55,9 +55,9 @@ namespace Fish
             string timeTag = DateTime.Now.ToString("yyyyMMddHHmmssffff");
             // The timestamp query string makes every request a distinct URL, so a cached copy of
             // status.txt is never served.
-            string svnPath = System.IO.Path.Combine(Global.cdnUrl1, Global.cdnVer, Global.platform,
+            string statusUrl = System.IO.Path.Combine(Global.cdnUrl1, Global.cdnVer, Global.platform,
                                       "status.txt?t=" + timeTag);
-            Utils.HttpGet2(svnPath, 5000, (int code, string response) =>
+            Utils.HttpGet2(statusUrl, 5000, (int code, string response) =>
             {
                 // Code 0 means the status file arrived; -1 is a network failure and -2 an HTTP
                 // error, as the branches below treat them.
@@ -65,16 +65,16 @@ namespace Fish
                 {
                     UnityEngine.Debug.LogWarningFormat("sync status.txt return {0}", response);
                     // 解析服务器状态
-                    string svn = response.Trim();
+                    string remoteMd5 = response.Trim();
                     // 本地状态
                     string md5 = FileMd5("manifest.txt");
-                    UnityEngine.Debug.LogWarningFormat("check status.txt remote={0} local={1} ", svn, md5);
+                    UnityEngine.Debug.LogWarningFormat("check status.txt remote={0} local={1} ", remoteMd5, md5);
                     // status.txt holds the md5 of the current manifest; an empty value or "0"
                     // skips the download, and so does a match in either letter case with the local
                     // hash.
-                    if (svn.Length > 0 &&
-                        !svn.Equals("0") &&
-                        !string.Equals(md5, svn, StringComparison.OrdinalIgnoreCase))
+                    if (remoteMd5.Length > 0 &&
+                        !remoteMd5.Equals("0") &&
+                        !string.Equals(md5, remoteMd5, StringComparison.OrdinalIgnoreCase))
                     {
                         UnityEngine.Debug.LogWarning("start to sync manifest.txt");
                         // The manifest gets a 60 second timeout instead of the 300 second default.

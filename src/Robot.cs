@@ -18,9 +18,9 @@ namespace Fish
         public long hostUserId = 0;
         public int seatId = 0;
         long lastGetPosTime = 0;
-        float delyTime;
+        float delayTime;
         Vector2 firePos;
-        static long isTest = 0;
+        static long lastRobotId = 0;
         /// <summary>
         /// Fire ids come from this allocator. Ids are freed on each reported hit and all released
         /// on stop, so ids are reused across bursts.
@@ -33,7 +33,7 @@ namespace Fish
             seatId = sid;
             // This is a static field, so it holds the id of the most recently constructed robot,
             // shared by all instances.
-            isTest = robotId;
+            lastRobotId = robotId;
 
             Init();
         }
@@ -45,8 +45,8 @@ namespace Fish
         private void Init()
         {
             EventCenter.Listen("inner_bullet_hit_fish", OnEventBulletHitFish);
-            EventCenter.Listen(RobotEvent.EVT_ROBOT_FIRE_VERIFY, OnEventFireVeriry);
-            EventCenter.Listen(RobotEvent.EVT_ROBOT_LASER_HIT_FISH, onEvntLaserHit);
+            EventCenter.Listen(RobotEvent.EVT_ROBOT_FIRE_VERIFY, OnEventFireVerify);
+            EventCenter.Listen(RobotEvent.EVT_ROBOT_LASER_HIT_FISH, OnEventLaserHit);
             NetCenter.Listen("drill_get", OnMsgDrillGet);  // 钻头被拿走
             EventCenter.Listen("set_lock_stat", OnEventSetLock);
             EventCenter.Listen("fish_die", OnEventFishDie);
@@ -55,8 +55,8 @@ namespace Fish
         void Destroy()
         {
             EventCenter.Ignore("inner_bullet_hit_fish", OnEventBulletHitFish);
-            EventCenter.Ignore(RobotEvent.EVT_ROBOT_FIRE_VERIFY, OnEventFireVeriry);
-            EventCenter.Ignore(RobotEvent.EVT_ROBOT_LASER_HIT_FISH, onEvntLaserHit);
+            EventCenter.Ignore(RobotEvent.EVT_ROBOT_FIRE_VERIFY, OnEventFireVerify);
+            EventCenter.Ignore(RobotEvent.EVT_ROBOT_LASER_HIT_FISH, OnEventLaserHit);
             EventCenter.Ignore("set_lock_stat", OnEventSetLock);
             NetCenter.Ignore("drill_get", OnMsgDrillGet);
             EventCenter.Ignore("fish_die", OnEventFishDie);
@@ -129,7 +129,7 @@ namespace Fish
             return true;
         }
 
-        public void OnEventFireVeriry(params object[] arr)
+        public void OnEventFireVerify(params object[] arr)
         {
             long userId = (long)arr[0];
             int fireId = (int)arr[1];
@@ -137,11 +137,11 @@ namespace Fish
 
             // The player is looked up before the ownership check, so for a non-owned user the
             // lookup result is simply unused.
-            var p = Game.players.Get(userId);
+            var player = Game.players.Get(userId);
             if (!isMyRobot(userId)) return;
 
             Vector2 posPercent = Position.Value2PercentUI(posUI);
-            NetCenter.FireVerify(Me.userId, Game.tableId, p.seatId, p.curWeapon.weaponId,
+            NetCenter.FireVerify(Me.userId, Game.tableId, player.seatId, player.curWeapon.weaponId,
              posPercent.x, posPercent.y, fireId);
         }
 
@@ -232,10 +232,10 @@ namespace Fish
         /// arr holds the skill id, the fish id and the seat id in that order. Only a laser hit on
         /// this seat is reported, as a "penetrate" call.
         /// </summary>
-        void onEvntLaserHit(params object[] arr)
+        void OnEventLaserHit(params object[] arr)
         {
             int skillId = (int)arr[0];
-            int fId = (int)arr[1];
+            int fishId = (int)arr[1];
             int sid = (int)arr[2];
 
             if (sid != seatId) return;
@@ -248,7 +248,7 @@ namespace Fish
             w.SetParam("seatId", seatId);
             w.SetParam("subAction", "penetrate");
             w.SetParam("skillId", skillId);
-            w.SetParam("fId", fId);
+            w.SetParam("fId", fishId);
             NetCenter.Send(w.jobj);
         }
 
@@ -283,7 +283,7 @@ namespace Fish
         /// </summary>
         public void Fire(int type, int interval)
         {
-            Timers.inst.Add(0.016666668f, -1, Update);
+            Timers.inst.Add(1f / 60, -1, Update);
 
             fireType = type;
 
@@ -304,11 +304,11 @@ namespace Fish
         {
             // Example: with a delay of 5.2 s, a new position is chosen once more than 5200 ticks
             // have passed.
-            if (lastGetPosTime == 0 || Utils.Tick - lastGetPosTime > (delyTime * 1000))
+            if (lastGetPosTime == 0 || Utils.Tick - lastGetPosTime > (delayTime * 1000))
             {
                 firePos = GetRandomFirePos();
                 lastGetPosTime = Utils.Tick;
-                delyTime = Random.Range(3.5f, 13f);
+                delayTime = Random.Range(3.5f, 13f);
             }
             return firePos;
         }
@@ -381,11 +381,11 @@ namespace Fish
         void CacheFire(int fishId, Vector2 distPos = default(Vector2), bool isFury = false)
         {
             var player = Game.players.Get(robotId);
-            var p = Game.bulletManager.GetReadyLength(player.seatId);
-            var d = Game.bulletManager.GetFireLength(player.seatId);
+            var readyCount = Game.bulletManager.GetReadyLength(player.seatId);
+            var firedCount = Game.bulletManager.GetFireLength(player.seatId);
             // A locked fish overrides the given position with that fish's current UI position.
             if (fishId > 0) distPos = GameView.inst.GetFishPosUI(fishId);
-            if (p + d < 10)
+            if (readyCount + firedCount < 10)
             {
                 lastCacheTime = Utils.Tick;
                 Vector2 posPercent = Position.Value2PercentUI(distPos);
@@ -393,7 +393,7 @@ namespace Fish
                 NetCenter.FireVerify(Me.userId, Game.tableId, player.seatId, player.curWeapon.weaponId, posPercent.x, posPercent.y, fireId);
             }
 
-            if(p + d >= 10)
+            if(readyCount + firedCount >= 10)
             {
                 Game.bulletManager.Reset(seatId);
             }
@@ -433,10 +433,10 @@ namespace Fish
                 // A strict greater-than keeps the first fish among those with equal top score.
                 for (int i = 0, isz = allIds_resId.Count; i < isz; i++)
                 {
-                    int m = allIds_score[i];
-                    if (m > fish_score)
+                    int score = allIds_score[i];
+                    if (score > fish_score)
                     {
-                        fish_score = m;
+                        fish_score = score;
                         fish_id = allIds[i];
                     }
                 }

@@ -34,9 +34,9 @@ namespace Fish
 
         void OnEvtShowCountDown(params object[] arr)
         {
-            int num = (int)arr[0];
+            int seconds = (int)arr[0];
             var countdown = Asset.LoadPrefab<RoomMatchCount>(transform, "ui_room_match", "count_down");
-            countdown.ShowCountDown(num);
+            countdown.ShowCountDown(seconds);
         }
 
         /// <summary>

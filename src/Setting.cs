@@ -32,15 +32,15 @@ namespace Fish
         private void Start()
         {
             groupQuality.Refresh();
-            int ix = groupQuality.transform.childCount;
-            for (int i = 0; i < ix; i++)
+            int childCount = groupQuality.transform.childCount;
+            for (int i = 0; i < childCount; i++)
             {
                 // A copy of the index for each closure, so every listener sees its own index and
                 // not the final loop value.
-                int ii = i;
+                int index = i;
                 groupQuality.transform.GetChild(i).GetComponent<Toggle>().onValueChanged.AddListener((bool value) =>
                 {
-                    OnSelectQuality(ii, value);
+                    OnSelectQuality(index, value);
                 });
             }
             // Saved levels default to 1. currQualityLevel is set before the toggle is turned on,
@@ -50,13 +50,13 @@ namespace Fish
             SelectQuality(quality);
 
             groupFPS.Refresh();
-            ix = groupFPS.transform.childCount;
-            for (int i = 0; i < ix; i++)
+            childCount = groupFPS.transform.childCount;
+            for (int i = 0; i < childCount; i++)
             {
-                int ii = i;
+                int index = i;
                 groupFPS.transform.GetChild(i).GetComponent<Toggle>().onValueChanged.AddListener((bool value) =>
                 {
-                    OnSelectFPS(ii, value);
+                    OnSelectFPS(index, value);
                 });
             }
             int fps = PlayerPrefs.GetInt("fps_level", 1);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,16 +22,16 @@ namespace Fish
             listener.onTouchEnd += OnTouchEnd;
             TouchEngine.Add(listener);
 
-            EventCenter.Listen("inner_bullet_hit_fish", new Action<object[]>(OnEventBulletHitFish));
-            EventCenter.Listen("fire_allow", new Action<object[]>(OnEventFireAllow));
+            EventCenter.Listen("inner_bullet_hit_fish", OnEventBulletHitFish);
+            EventCenter.Listen("fire_allow", OnEventFireAllow);
         }
 
         private void OnDisable()
         {
             TouchEngine.Remove(listener);
 
-            EventCenter.Ignore("inner_bullet_hit_fish", new Action<object[]>(OnEventBulletHitFish));
-            EventCenter.Ignore("fire_allow", new Action<object[]>(OnEventFireAllow));
+            EventCenter.Ignore("inner_bullet_hit_fish", OnEventBulletHitFish);
+            EventCenter.Ignore("fire_allow", OnEventFireAllow);
 
             // Resets the static fire flag so a disabled fire state does not carry into the next
             // session.

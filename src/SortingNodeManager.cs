@@ -36,8 +36,8 @@ public class SortingNodeManager : MonoBehaviour
     {
         // Handle may swap root for the node's own transform after adding a Canvas, so children are
         // read from the updated reference.
-        bool flag = Handle(ref root);
-        hierarchy.Push(flag);
+        bool isSortingNode = Handle(ref root);
+        hierarchy.Push(isSortingNode);
 
         int childCount = root.childCount;
         for (int i = 0; i < childCount; ++i)

@@ -42,16 +42,15 @@ namespace Fish
             for (int i = 0; i < diamondNum; ++i)
             {
                 var go = Copy(i);
-                var tran = go.transform;
 
-                int mainValue = Mathf.FloorToInt((float)i / (float)sparkLineNum);//主行数
-                int mainSort = i % sparkLineNum;    // 主行顺序
+                int row = Mathf.FloorToInt((float)i / (float)sparkLineNum);//主行数
+                int column = i % sparkLineNum;    // 主行顺序
 
                 // With an odd count the rows after the first are shifted half a width to stagger
                 // them.
-                float sparkOffset = diamondNum % 2 == 0 || mainValue == 0 ? 0 : DIAMOND_SIZE * 0.5f;
-                float dstX = originX + mainSort * DIAMOND_SIZE + sparkOffset;
-                float dstY = sparkOrigin - mainValue * DIAMOND_SIZE + DIAMOND_SIZE / 2;
+                float sparkOffset = diamondNum % 2 == 0 || row == 0 ? 0 : DIAMOND_SIZE * 0.5f;
+                float dstX = originX + column * DIAMOND_SIZE + sparkOffset;
+                float dstY = sparkOrigin - row * DIAMOND_SIZE + DIAMOND_SIZE / 2;
 
                 dstX += DIAMOND_SIZE * UnityEngine.Random.Range(0.4f, 1);
                 dstY += DIAMOND_SIZE * UnityEngine.Random.Range(0.6f, 1);
@@ -159,15 +158,15 @@ namespace Fish
                 var go = Copy(i);
                 go.SetActive(false);
 
-                int mainValue = Mathf.FloorToInt((float)i / (float)sparkLineNum);//主行数
-                int mainSort = i % sparkLineNum;    // 主行顺序
+                int row = Mathf.FloorToInt((float)i / (float)sparkLineNum);//主行数
+                int column = i % sparkLineNum;    // 主行顺序
 
-                float sparkOffset = goldTreasureCount % 2 == 0 || mainValue == 0 ? 0 : COIN_SIZE * 0.5f;
+                float sparkOffset = goldTreasureCount % 2 == 0 || row == 0 ? 0 : COIN_SIZE * 0.5f;
                 // The second row waits sparkLineNum/30 s, 5/30 s for 5 coins, and the later wait
                 // subtracts it so both rows finish bouncing together.
-                float delay = mainValue == 0 ? 0 : sparkLineNum / 30f; //下一行延时
-                float dstX = originX + mainSort * COIN_SIZE + sparkOffset;
-                float dstY = sparkOrigin - mainValue * COIN_SIZE + 20;
+                float delay = row == 0 ? 0 : sparkLineNum / 30f; //下一行延时
+                float dstX = originX + column * COIN_SIZE + sparkOffset;
+                float dstY = sparkOrigin - row * COIN_SIZE + 20;
 
                 go.transform.localPosition = new Vector3(dstX, dstY, 0);
 
@@ -177,7 +176,7 @@ namespace Fish
                     maxDelay = disTime;
 
                 go.RunAction(GAction.Sequence(
-                        GAction.DelayTime(delay + (5 + 2 * mainSort) / 30f),
+                        GAction.DelayTime(delay + (5 + 2 * column) / 30f),
                         GAction.Show(),
                     GAction.Sequence(
                         GAction.MoveTo(5.0f / 30, new Vector2(dstX, dstY - 60)),

@@ -21,7 +21,7 @@ namespace Fish
 
         private void Adapt()
         {
-            Canvas canvas = FindObjectOfType<Canvas>() as Canvas;
+            Canvas canvas = FindObjectOfType<Canvas>();
             float screenW = canvas.GetComponent<RectTransform>().rect.width;
             float screenH = canvas.GetComponent<RectTransform>().rect.height;
 

@@ -25,7 +25,7 @@ namespace Fish
             else if (ratio < 1.7f)
             {
                 spine.AnimationState.SetAnimation(0, "main_start_ipad", true);
-                Canvas canvas = FindObjectOfType<Canvas>() as Canvas;
+                Canvas canvas = FindObjectOfType<Canvas>();
                 float screenH = canvas.GetComponent<RectTransform>().rect.height;
                 float scaleRatio = screenH / 640;
                 spine.transform.localScale = new Vector3(scaleRatio, scaleRatio, 1);

@@ -10,7 +10,7 @@ namespace Fish
         void OnEnable()
         {
             skillId = 5102;
-            itemID = 3102;
+            itemID = ItemID.ITEM_FREEZE;
 
             Init();
 
@@ -30,14 +30,14 @@ namespace Fish
         {
             int seatid = (int)arr[0];
             // The value is logged but not otherwise used here.
-            double guishu = (double)arr[1];
-            bool ziyou = (bool)arr[2];
+            double frozenTime = (double)arr[1];
+            bool useDiamond = (bool)arr[2];
             if (seatid == Game.seatId)
             {
-                Debug.LogWarning("Start freeze CD " + guishu);
+                Debug.LogWarning("Start freeze CD " + frozenTime);
                 // When the third argument is true the server charged diamonds, so the local
                 // diamond count drops by the item price; otherwise one item is removed.
-                if (ziyou)
+                if (useDiamond)
                 {
                     HandlerPlayerProperty.inst.SubtractDiamond(Config.GetItem(itemID).price);
                 }                

@@ -32,10 +32,10 @@ namespace Fish
             if (seatid == Game.seatId)
             {
                 bool state = (bool)arr[1];
-                bool ziyou = (bool)arr[2];
+                bool useDiamond = (bool)arr[2];
                 if (state)
                 {
-                    if (ziyou)
+                    if (useDiamond)
                     {
                         HandlerPlayerProperty.inst.SubtractDiamond(Config.GetItem(itemID).price);
                     }

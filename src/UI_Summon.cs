@@ -33,8 +33,8 @@ namespace Fish
                 // Here the cooldown starts before charging, unlike the other buttons, though the
                 // order has no effect on the count.
                 StartCD(2f);
-                bool ziyou = (bool)arr[2];
-                if (ziyou)
+                bool useDiamond = (bool)arr[2];
+                if (useDiamond)
                 {
                     HandlerPlayerProperty.inst.SubtractDiamond(Config.GetItem(itemID).price);
                 }

@@ -36,14 +36,14 @@ namespace Fish
 
             // Remembers the first wing key in dictionary order, used as the default selection when
             // nothing is dressed.
-            int tmpId = 0;
+            int firstWingId = 0;
             foreach (KeyValuePair<int, WingInfo> pair in Wing.inst._wings)
             {
                 WingItem item = Asset.LoadPrefab<WingItem>(scrollGunChange.content.transform, "ui_lobby", "wing_item");
                 item.SetItemData(pair.Key);
-                if(tmpId == 0)
+                if(firstWingId == 0)
                 {
-                    tmpId = pair.Key;
+                    firstWingId = pair.Key;
                 }
             }
 
@@ -51,7 +51,7 @@ namespace Fish
             // previewed; if the list is empty this sends 0.
             if(Wing.inst.dressedWingId <= 0)
             {
-                EventCenter.Trigger("click_wing_item", tmpId);
+                EventCenter.Trigger("click_wing_item", firstWingId);
             }
             else
             {
@@ -101,12 +101,12 @@ namespace Fish
             }
             else
             {
-                string s1 = Config.Str(data.skillDescribe);
+                string skillText = Config.Str(data.skillDescribe);
                 // Each "|"-separated skill line becomes a bulleted line; e.g. "A|B" becomes " ·A\n
                 // ·B".
-                s1 = s1.Replace("|", "\n ·");
-                s1 = s1.Insert(0, " ·");
-                wingDes.text = s1 ;
+                skillText = skillText.Replace("|", "\n ·");
+                skillText = skillText.Insert(0, " ·");
+                wingDes.text = skillText ;
                 wingDes.gameObject.SetActive(true);
             }
 
@@ -129,10 +129,10 @@ namespace Fish
                 return;
             }
 
-            SkeletonGraphic[] SGs = wing.GetComponentsInChildren<SkeletonGraphic>();
-            if (SGs != null)
+            SkeletonGraphic[] skeletons = wing.GetComponentsInChildren<SkeletonGraphic>();
+            if (skeletons != null)
             {
-                foreach (var sg in SGs)
+                foreach (var sg in skeletons)
                 {
                     // Queues the looping standby animation after whatever the skeleton is
                     // currently playing.
@@ -147,10 +147,10 @@ namespace Fish
                 item.gameObject.layer = LayerMask.NameToLayer("UI");
             }
 
-            Animator an = wing.GetComponentInChildren<Animator>();
-            if (an != null)
+            Animator animator = wing.GetComponentInChildren<Animator>();
+            if (animator != null)
             {
-                an.Play("Show2");
+                animator.Play("Show2");
             }
 
             float scale = Config.GetConfigWing(wingId).ui_scale;
@@ -222,17 +222,17 @@ namespace Fish
 
         public void OnBtnEquip()
         {
-            string btt = btnText.text;
-            if (btt == "装备")
+            string label = btnText.text;
+            if (label == "装备")
             {
                 // The server expects the 10000-offset id; sending 0 removes the current wing.
                 NetSender.SendDressWingMsg(wingId + 10000);
             }
-            else if (btt == "卸载")
+            else if (label == "卸载")
             {
                 NetSender.SendDressWingMsg(0);
             }
-            else if (btt == "获取")
+            else if (label == "获取")
             {
                 MessageBox.Inst.Show(Config.Str(Config.GetConfigWing(wingId).obtain));
             }
