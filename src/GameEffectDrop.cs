@@ -364,7 +364,7 @@ namespace Fish
 			crystalFly.seatId = seatId;
 			crystalFly.itemCount = itemCount;
 			crystalFly.itemId = itemId;
-			// Crystals register through the same property type 3 as items, keyed by their item id.
+			// Crystals register as items do, after a 3-second delay, keyed by their item id.
 			if (seatId == Game.seatId)
 			{
 				HandlerPlayerProperty.inst.RegisterPropertyEvent(3, itemCount, itemId);

@@ -37,8 +37,8 @@ public class MagicItem : MonoBehaviour
                 Sprite itemIcon = null;
                 if (itemInfo.reward.name.StartsWith("item:1"))
                 {
-                    // The id is the text after the six-character prefix "item:", e.g. "item:13905"
-                    // gives 13905.
+                    // The id is the text after the six-character prefix "item:1", e.g. "item:13905"
+                    // gives 3905.
                     int itemId = int.Parse(itemInfo.reward.name.Substring(6, itemInfo.reward.name.Length - 6));
                     // Ids 3901 to 3910 use the wider wing atlas and size.
                     if (itemId > 3900 && itemId < 3911)
